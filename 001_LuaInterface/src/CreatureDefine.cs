@@ -1,0 +1,25 @@
+public enum CreatureType
+{
+    Humanoid = 0,
+}
+
+public enum BodypartMeshType
+{
+    Skinned = 0,
+    Normal = 1,
+}
+
+public delegate void AlbenorAnimEvent(AlbenorAnimEventType eventType);
+
+/// <summary>
+/// Starts at 7, so default(AlbenorAnimEventType) is 0 and matches no named value.
+/// </summary>
+public enum AlbenorAnimEventType
+{
+    TriggerEffect = 7,
+    TriggerAttack = 8,
+    TriggerAttackEffect = 9,
+    TriggerNextAction = 10,
+    AnimStart = 11,
+    AnimComplete = 12,
+}

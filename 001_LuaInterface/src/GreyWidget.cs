@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members.
+/// </summary>
+[RequireComponent(typeof(UIWidget))]
+public class GreyWidget 
+{
+}

@@ -1,0 +1,21 @@
+/// <summary>
+/// iOS proxy; currently passes every call straight through.
+/// </summary>
+public class IOSLoaderProxy : AbstractLoaderProxy
+{
+
+    public IOSLoaderProxy(ASteinResLoaderBase loader)
+        : base(loader)
+    {
+    }
+
+    internal override bool StartLoadImpl()
+    {
+        return _internalResLoader.StartLoadImpl();
+    }
+
+    internal override void Update()
+    {
+        _internalResLoader.Update();
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class NormalShiftData : AShiftData
+{
+    public float speed;
+    public float offset;
+
+    public NormalShiftData()
+    {
+    }
+
+    public override void SetupShfitParam(params string[] shfitParams)
+    {
+        // Parameters are speed then offset.
+        speed = float.Parse(shfitParams[0]);
+        offset = float.Parse(shfitParams[1]);
+    }
+}
