@@ -1,5 +1,4 @@
 using System;
-using UnityAssetBundle;
 using UnityEngine;
 using System.IO;
 using System.Text;

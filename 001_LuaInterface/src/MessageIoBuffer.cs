@@ -269,9 +269,9 @@ public class MessageIoBuffer : AbstractPoolObject
             bufferString.Append(" ");
         }
 
-       Debug.Log(bufferString.ToString());
+       UnityEngine.Debug.Log(bufferString.ToString());
 
-        Debug.Log(BitConverter.ToString(buffer));
+        UnityEngine.Debug.Log(BitConverter.ToString(buffer));
     }
 
     public void Release()

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Gameplay;
-using Stein.Gameplay;
 /// <summary>
 /// Per-battle result holder; subclasses supply the team used for level/exp snapshots and the reward
 /// figures for each battle type.

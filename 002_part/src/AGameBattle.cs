@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Stein.Gameplay;
-using Stein.BattleHelper;
 /// <summary>
 /// Drives one battle: loads scene and hero resources, then runs combats one after another, moving
 /// the challenger or defender index on after each, until one side runs out of teams.

@@ -1,4 +1,3 @@
-using GameMessage;
 
 /// <summary>
 /// One recorded battle event, read from a message and replayed when it is executed.

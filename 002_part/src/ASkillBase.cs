@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Logger = Protocol.Logger;
 
 /// <summary>
 /// Base for all battle skills: set up with data and caster, then run through Begin, Cast and Finish

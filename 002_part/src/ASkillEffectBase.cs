@@ -1,6 +1,4 @@
-using com.stein;
 using UnityEngine;
-using superMap.logic;
 
 /// <summary>
 /// 技能效果基类

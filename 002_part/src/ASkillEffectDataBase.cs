@@ -1,7 +1,5 @@
-using com.stein;
 using UnityEngine;
 using System;
-using superMap.logic;
 
 /// <summary>
 /// 技能效果基类

@@ -1,4 +1,3 @@
-using FSMSystem;
 using System;
 using System.Collections.Generic;
 

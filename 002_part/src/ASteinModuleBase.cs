@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameMessage;
 
 /// <summary>
 /// Base for a game module; commands that arrive before the module can run them are queued and

@@ -1,5 +1,4 @@
 using System.Text;
-using com.stein;
 
 /// <summary>
 /// Static entry points that build an AlertData and ask the Alert module to open or close one of its

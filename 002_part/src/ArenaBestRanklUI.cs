@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using com.stein.GUI;
 
 /// <summary>
 /// Popup showing the player's previous best and current arena rank, the gain, and a diamond reward

@@ -1,5 +1,3 @@
-using ProtoBuf;
-using Proto;
 using System;
 using System.Text;
 using UnityEngine;

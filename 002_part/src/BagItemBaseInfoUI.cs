@@ -1,4 +1,3 @@
-using NorleTra.Utility.Collections;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SDataDispatcher;
 
 /// <summary>
 /// A hero portrait on the battle result screen. It fills the experience bar from its value before

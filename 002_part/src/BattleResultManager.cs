@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Stein.Gameplay;
 
 /// <summary>
 /// Lazily created singleton; it is not thread-safe, which fits Unity's main-thread use.

@@ -1,5 +1,3 @@
-using com.stein;
-using com.talbera.mogo.utils;
 
 /// <summary>
 /// 强制击飞效果

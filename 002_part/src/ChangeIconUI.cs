@@ -1,5 +1,4 @@
 using UnityEngine;
-using Stein;
 
 public class ChangeIconUI : AStein2DUIBase
 {

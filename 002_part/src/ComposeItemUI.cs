@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using NorleTra.Utility.Collections;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using superMap.logic;
 
 public class DamageSelfSkillEffect : ASkillEffectBase
 {

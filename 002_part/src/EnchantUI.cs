@@ -1,8 +1,6 @@
 #region
 
 using System.Collections.Generic;
-using Storage;
-using UItips;
 using UnityEngine;
 
 #endregion

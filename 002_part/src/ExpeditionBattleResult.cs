@@ -1,5 +1,4 @@
 using UnityEngine;
-using Stein.Gameplay;
 
 /// <summary>
 /// Expedition battles grant no coin or exp and cannot be restarted; levels and exp come from team

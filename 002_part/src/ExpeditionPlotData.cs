@@ -1,4 +1,3 @@
-using AppDto;
 
 /// <summary>
 /// One expedition node, read from the server in a fixed field order.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using SG;
-using Stein.ModuleInterface;
 
 public class ExpeditionUI : AStein2DUIBase
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Stein.UI;
 
 /// <summary>
 /// Portrait bound to one GameHero at a time. Its handler is removed on despawn, on remove and

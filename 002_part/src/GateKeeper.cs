@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using NetworkConfig;
+using static NetworkConfig;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NorleTra.Utility.Collections;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ClientServerCommon;
 
 /// <summary>
 /// Battle heroes for the tutorial, keyed by heroId, so there is one row per hero.

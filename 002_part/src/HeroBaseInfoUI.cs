@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Games.GlobeDefine;
-using Games.LogicObj;
-using GameFramework;
-using Story;
 using UnityEngine;
 
 public class HeroBaseInfoUI : AStein2DUIBase

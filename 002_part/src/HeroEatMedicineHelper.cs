@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Stein.Utils;
-using Stein.BaseClass;
 
 /// <summary>
 /// Singleton that holds one popup session of potion feeding: the potion item, remaining count, the

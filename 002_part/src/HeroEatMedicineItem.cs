@@ -1,5 +1,4 @@
 using UnityEngine;
-using Stein.Utils;
 
 /// <summary>
 /// One list row per DrugHero. It shows the exp bar, animates fills and level-ups, and turns presses

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Stein.BaseClass;
 
 /// <summary>
 /// Popup for feeding one potion type to the summoned heroes. Uses are sent in a single message when

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using Stein.Effect;
-using Stein.Player;
 
 public class HeroDetailUI : AStein2DUIBase
 {

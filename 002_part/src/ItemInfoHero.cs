@@ -1,5 +1,4 @@
 using UnityEngine;
-using Stein.Utils;
 
 /// <summary>
 /// Row showing a hero's icon, name, quality frame and "+N" quality bonus, looked up by hero id.

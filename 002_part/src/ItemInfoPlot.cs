@@ -1,5 +1,4 @@
 using UnityEngine;
-using Stein.Utils;
 
 /// <summary>
 /// Row for a chapter stage: icon, name, chapter, type, daily attempts, and grayed out when not

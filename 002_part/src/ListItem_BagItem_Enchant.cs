@@ -1,5 +1,4 @@
 using UnityEngine;
-using AppDto;
 
 /// <summary>
 /// One bag item in the enchant list, showing the selected count against the maximum and a remove

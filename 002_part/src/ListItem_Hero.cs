@@ -1,5 +1,4 @@
 using UnityEngine;
-using AppDto;
 
 /// <summary>
 /// One hero entry in the hero picker, showing head icon, quality frame, level and stars.

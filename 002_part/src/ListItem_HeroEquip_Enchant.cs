@@ -1,5 +1,4 @@
 using UnityEngine;
-using AppDto;
 
 /// <summary>
 /// 要进阶的装备列表中的item数据

@@ -1,7 +1,5 @@
 using System.Linq;
 using System.Text;
-using Smart.Packet;
-using NorleTra.Utility.Collections;
 using UnityEngine;
 
 /// <summary>

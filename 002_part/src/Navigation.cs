@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SteinCommand;
 
 /// <summary>
 /// 导引类

@@ -1,8 +1,6 @@
 using UnityEngine;
-using AppClient.GameData;
 using System.Collections.Generic;
 using System;
-using ClientServerCommon;
 
 public class OutfitData : ItemData, IProperty
 {

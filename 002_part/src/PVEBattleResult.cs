@@ -1,5 +1,4 @@
 using UnityEngine;
-using Stein.Gameplay;
 
 public class PVEBattleResult : ABattleResult
 {

@@ -1,4 +1,3 @@
-using GameMessage;
 using UnityEngine;
 
 /// <summary>

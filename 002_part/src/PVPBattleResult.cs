@@ -1,5 +1,4 @@
 using UnityEngine;
-using Stein.Gameplay;
 
 /// <summary>
 /// Arena battle result: no coin, no battle exp, no restart; levels and exp come from team 2.

@@ -1,4 +1,3 @@
-using BattleEngine.Logic;
 using UnityEngine;
 
 /// <summary>

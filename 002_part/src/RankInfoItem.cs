@@ -1,4 +1,3 @@
-using SDataDispatcher;
 using UnityEngine;
 using System.Collections.Generic;
 /// <summary>

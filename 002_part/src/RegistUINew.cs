@@ -1,7 +1,5 @@
 using System.Linq;
-using NorleTra.Utility.Collections;
 using UnityEngine;
-using Smart.Packet;
 
 /// <summary>
 /// Account sign-in form; its username field is filled with the current uid when it opens.

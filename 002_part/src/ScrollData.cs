@@ -1,5 +1,3 @@
-using AppClient.GameData;
-using ClientServerCommon;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Stein.Utils;
-using DynamicUIData;
+using static DynamicUIData;
 
 /// <summary>
 /// Sell confirmation popup. OnOpen expects a List&lt;ItemCell&gt;; it shows those cells and totals

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DynamicUIData;
+using static DynamicUIData;
 
 
 /// <summary>

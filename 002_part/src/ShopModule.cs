@@ -1,6 +1,4 @@
 using UnityEngine;
-using Stein;
-using Stein.Utils;
 
 /// <summary>
 /// Shop kind IDs, matched against ShopGoodsData.shopType.

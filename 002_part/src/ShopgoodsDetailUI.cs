@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Text;
-using StatementDomain;
-using DynamicUIData;
-using AdvancedEditorSupport;
+using static DynamicUIData;
 
 
 /// <summary>

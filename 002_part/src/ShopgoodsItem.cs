@@ -1,6 +1,4 @@
-using AdvancedEditorSupport;
-using DynamicUIData;
-using Stein.Utils;
+using static DynamicUIData;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using SDataDispatcher;
 using UnityEngine;
 /// <summary>
 /// A compact hero card showing level, portrait, quality frame and a row of small stars. It accepts

@@ -1,4 +1,3 @@
-using com.stein;
 
 /// <summary>
 /// Visual and sound ids for one skill. Fields set to -1 keep -1 when the table leaves them unset.

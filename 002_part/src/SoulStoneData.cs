@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ClientServerCommon;
 
 /// <summary>
 /// Soul stones have no combine recipe, so the assemble info is always null.

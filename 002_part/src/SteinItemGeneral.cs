@@ -1,4 +1,3 @@
-using AppClient.GameData;
 using System.Collections.Generic;
 
 /// <summary>

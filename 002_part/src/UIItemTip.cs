@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using IL2;
-using IL2DynamicTypes;
 
 
 /// <summary>

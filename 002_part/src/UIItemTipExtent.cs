@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using IL2;
-using IL2DynamicTypes;
 
 /// <summary>
 /// Item tooltip with the same name-bound widgets as UIItemTip. The tip is sized from the info

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using IL2;
-using IL2DynamicTypes;
 /// <summary>
 /// Plain text tooltip that sizes its background to the printed text plus fixed padding.
 /// </summary>

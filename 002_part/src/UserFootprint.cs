@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameMessage;
 
 /// <summary>
 /// Holds the ids of first-time steps a player has finished; a step counts as done when its id is in
