@@ -3,7 +3,7 @@ using UnityEngine;
 public abstract class ADoodadResData
 {
     public SteinDoodadType doodadType;
-    public SteinGameObjectData gameObjectData;
+    public AlbenorGameObjectData gameObjectData;
 
     /// <summary>
     /// Only Normal builds data. Control and any other type return null, so callers must check the

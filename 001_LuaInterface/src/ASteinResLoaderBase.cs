@@ -63,7 +63,7 @@ public abstract class ASteinResLoaderBase
     {
         OnLoaderEvent -= eventListener;
     }
-    internal virtual void InvokeOnLoaderEvent(SteinLoaderEventType eventType, object param)
+    internal virtual void InvokeOnLoaderEvent(AlbenorLoaderEventType eventType, object param)
     {
         if (OnLoaderEvent != null)
         {
@@ -91,7 +91,7 @@ public abstract class ASteinResLoaderBase
     {
         if (StartLoadImpl())
         {
-            InvokeOnLoaderEvent(SteinLoaderEventType.Start, this);
+            InvokeOnLoaderEvent(AlbenorLoaderEventType.Start, this);
         }
     }
 

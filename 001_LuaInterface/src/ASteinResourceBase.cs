@@ -316,14 +316,14 @@ public abstract class ASteinResourceBase : AbstractPoolObject, IResourceHolder {
         }
     }
 
-    protected void OnResLoaderEvent(SteinLoaderEventType eventType, object param)
+    protected void OnResLoaderEvent(AlbenorLoaderEventType eventType, object param)
     {
         switch (eventType)
         {
-            case SteinLoaderEventType.Complete:
+            case AlbenorLoaderEventType.Complete:
                 OnResLoaderComplete(param);
                 break;
-            case SteinLoaderEventType.Error:
+            case AlbenorLoaderEventType.Error:
                 OnResLoaderError(param);
                 break;
 

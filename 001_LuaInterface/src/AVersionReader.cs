@@ -8,7 +8,7 @@ public abstract class AVersionReader : IEnumerable
 {
     protected const byte VERSION_NUM_LENGTH = 5;
     protected string _versionNumStr;
-    protected Dictionary<AlbenorResType, Dictionary<int, ResVersion>> versionMap = new Dictionary<AlbenorResType, Dictionary<int, ResVersion>>();
+    protected Dictionary<SteinResType, Dictionary<int, ResVersion>> versionMap = new Dictionary<SteinResType, Dictionary<int, ResVersion>>();
 
     /// <summary>
     /// 版本号数据访问
@@ -21,7 +21,7 @@ public abstract class AVersionReader : IEnumerable
 
     #region member access
 
-    public Dictionary<AlbenorResType, Dictionary<int, ResVersion>> VersionMap
+    public Dictionary<SteinResType, Dictionary<int, ResVersion>> VersionMap
     {
         get { return versionMap; }
     }
@@ -70,7 +70,7 @@ public abstract class AVersionReader : IEnumerable
         return versionMap.GetEnumerator();
     }
 
-    public Dictionary<int, ResVersion> this[AlbenorResType type]
+    public Dictionary<int, ResVersion> this[SteinResType type]
     {
         set
         {
@@ -82,7 +82,7 @@ public abstract class AVersionReader : IEnumerable
         }
     }
 
-    public bool ContainsKey(AlbenorResType type)
+    public bool ContainsKey(SteinResType type)
     {
         return versionMap.ContainsKey(type);
     }

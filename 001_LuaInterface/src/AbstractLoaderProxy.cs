@@ -49,7 +49,7 @@ public abstract class AbstractLoaderProxy : ASteinResLoaderBase
         _internalResLoader.RemoveOnLoaderEvent(eventListener);
     }
 
-    internal override void InvokeOnLoaderEvent(SteinLoaderEventType eventType, object param)
+    internal override void InvokeOnLoaderEvent(AlbenorLoaderEventType eventType, object param)
     {
         _internalResLoader.InvokeOnLoaderEvent(eventType, param);
     }

@@ -2,27 +2,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 /// <summary>
-/// 数据源
-/// </summary>
-public enum AlbenorClientDataSource
-{
-	AutoSelect,		//默认选择使用的数据类型
-    XML,
-    SQLite,
-}
-
-public enum DataFormCacheType
-{
-	LoadOnStartUp,
-	LoadOnDemand,
-}
-
-/// <summary>
 /// Wraps one client data table. With LoadOnStartUp the holder is released and set to null right
 /// after InitAllData, so GetClientData, LoadAll and the Read helpers work only inside InitAllData
 /// or with LoadOnDemand.
 /// </summary>
-public abstract class AAlbenorDataForm
+public abstract class ASteinDataForm
 {
 	protected AAlbenorGameDataHolder _internalDataForm;
 
@@ -58,7 +42,7 @@ public abstract class AAlbenorDataForm
 	/// <summary>
 	/// 获取数据类型
 	/// </summary>
-	public abstract AlbenorClientDataSource DataSource
+	public abstract SteinClientDataSource DataSource
 	{
 		get;
 	}
@@ -71,28 +55,28 @@ public abstract class AAlbenorDataForm
 		get;
 	}
 
-	public event AlbenorSimpleDele OnDataReady;
+	public event SteinSimpleDele OnDataReady;
 
 	/// <summary>
 	/// Loads the XML synchronously from DataListPath. AutoSelect falls back to the subclass's
 	/// DataSource.
 	/// </summary>
-	public virtual void Init(AlbenorClientDataSource dataSource, string dataFileName)
+	public virtual void Init(SteinClientDataSource dataSource, string dataFileName)
 	{
-		AlbenorClientDataSource source = dataSource;
-		if(source == AlbenorClientDataSource.AutoSelect)
+		SteinClientDataSource source = dataSource;
+		if(source == SteinClientDataSource.Any)
 		{
 			source = DataSource;
 		}
 
-		if(source == AlbenorClientDataSource.XML)
+		if(source == SteinClientDataSource.XML)
 		{
             AlbenorXMLDoc doc = AlbenorXMLDoc.LoadXML(DataListPath, dataFileName);
             XMLDataHolder holder = new XMLDataHolder();
 			holder.SetXMLData(doc);
 			SetDataForm(holder);
 		}
-		else if(source == AlbenorClientDataSource.SQLite)
+		else if(source == SteinClientDataSource.SQLite)
 		{
 		}
 		//  只会被调用一次，调用此方法可以预加载数据
@@ -107,21 +91,21 @@ public abstract class AAlbenorDataForm
 	/// <summary>
 	/// Asynchronous variant: the table is read in ApplyDataRes once the resource is applied.
 	/// </summary>
-	public virtual void Init(AlbenorClientDataSource dataSource, ClientDataType type)
+	public virtual void Init(SteinClientDataSource dataSource, ClientDataType type)
 	{
 		_type = type;
-		AlbenorClientDataSource source = dataSource;
-		if (source == AlbenorClientDataSource.AutoSelect)
+		SteinClientDataSource source = dataSource;
+		if (source == SteinClientDataSource.Any)
 		{
 			source = DataSource;
 		}
 
-		if (source == AlbenorClientDataSource.XML)
+		if (source == SteinClientDataSource.XML)
 		{
-			dataRes = AlbenorResourceManager.GetInstance().GetResource(AlbenorResType.ClientData, GetDataResId(type)) as ClientDataResource;
+			dataRes = SteinResourceManager.GetInstance().GetResource(SteinResType.ClientData, GetDataResId(type)) as ClientDataResource;
 			dataRes.ApplyResource(ApplyDataRes);
 		}
-		else if (source == AlbenorClientDataSource.SQLite)
+		else if (source == SteinClientDataSource.SQLite)
 		{
 		}		
 	}
@@ -138,7 +122,7 @@ public abstract class AAlbenorDataForm
     /// A parse failure is only logged, and the cache, release and ready steps still run.
     /// OnDataReady fires once and then drops all subscribers.
     /// </summary>
-    protected virtual void ApplyDataRes(AlbenorResType resType, int resId)
+    protected virtual void ApplyDataRes(SteinResType resType, int resId)
 	{
 		//  下面装载数据
 		try

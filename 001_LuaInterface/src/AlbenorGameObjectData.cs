@@ -15,7 +15,7 @@ public class AlbenorGameObjectData
 	public bool isStatic;
 	public string tag;
 	public int layer;
-	public AlbenorTransformData transform;
+	public SteinTransformData transform;
 	public AlbenorRendererData renderer;
 	[SerializeField]
 	public AlbenorGameObjectData[] childrenGameObjects;
@@ -33,7 +33,7 @@ public class AlbenorGameObjectData
 			retValue.isStatic = original.isStatic;
 			retValue.tag = original.tag;
 			retValue.layer = original.layer;
-			retValue.transform = AlbenorTransformData.GetTransformData(original.transform);
+			retValue.transform = SteinTransformData.GetTransformData(original.transform);
 			retValue.renderer = AlbenorRendererData.GetRendererData(original.renderer);
 			List<AlbenorGameObjectData> childList = new List<AlbenorGameObjectData>();
 			foreach(Transform childT in original.transform)

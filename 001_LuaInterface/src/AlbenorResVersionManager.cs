@@ -5,15 +5,15 @@ using System.IO;
 
 using UnityEngine;
 
-public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpdateListener
+public class SteinResVersionManager : IProgressObject, IUpdateListener, IHFUpdateListener
 {
-    public event AlbenorSimpleDele OnUpdateComplete;
-    public event AlbenorSimpleDele OnLocalVersionReady;
+    public event SteinSimpleDele OnUpdateComplete;
+    public event SteinSimpleDele OnLocalVersionReady;
     public event ProgressChangeDele OnProgressChange;
 
     private const string VERSION_FILE = "version.txt";
 
-    private static AlbenorResVersionManager _instance;
+    private static SteinResVersionManager _instance;
 
     protected AVersionReader _packageResVersion; // res in package res...
     protected AVersionReader _localResVersion; // local res in sdcard..
@@ -21,7 +21,7 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
 
     //update versions
     protected string[] _needUpdateVersions;
-    protected static Dictionary<AlbenorResType, Dictionary<int, byte>> _rawResMap;
+    protected static Dictionary<SteinResType, Dictionary<int, byte>> _rawResMap;
 
     protected enum UpdatePhase
     {
@@ -33,11 +33,11 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
         Complete,
     }
 
-    public static AlbenorResVersionManager GetInstance()
+    public static SteinResVersionManager GetInstance()
     {
         if (_instance == null)
         {
-            _instance = new AlbenorResVersionManager();
+            _instance = new SteinResVersionManager();
         }
 
         return _instance;
@@ -86,7 +86,7 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
         UpdateProgress();
     }
 
-    public void BeginResUpdate(string[] needUpdateVersions, AlbenorSimpleDele onComplete)
+    public void BeginResUpdate(string[] needUpdateVersions, SteinSimpleDele onComplete)
     {
         if (needUpdateVersions.Length <= 0)
         {
@@ -113,7 +113,7 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
                 LoadLocalVersion();
                 break;
             case UpdatePhase.WaitUpdateAction:
-                AlbenorGameConfiger.GetInstance().UpdateVersion(_localResVersion.VersionNumArray);
+                SteinGameConfiger.GetInstance().UpdateVersion(_localResVersion.VersionNumArray);
                 InitRawResMap();
                 if (OnLocalVersionReady != null)
                 {
@@ -130,7 +130,7 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
                 ChangeUpdatePhase(UpdatePhase.Complete);
                 break;
             case UpdatePhase.Complete:
-                AlbenorGameConfiger.GetInstance().UpdateVersion(_localResVersion.VersionNumArray);
+                SteinGameConfiger.GetInstance().UpdateVersion(_localResVersion.VersionNumArray);
                 if (OnUpdateComplete != null)
                 {
                     OnUpdateComplete();
@@ -144,9 +144,9 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
     public void InitRawResMap()
     {
         Debug.LogWarning("InitRawResMap");
-        _rawResMap = new Dictionary<AlbenorResType, Dictionary<int, byte>>();
+        _rawResMap = new Dictionary<SteinResType, Dictionary<int, byte>>();
 
-        foreach (KeyValuePair<AlbenorResType, Dictionary<int, ResVersion>> item in _localResVersion)
+        foreach (KeyValuePair<SteinResType, Dictionary<int, ResVersion>> item in _localResVersion)
         {
             if (!_rawResMap.ContainsKey(item.Key))
             {
@@ -167,7 +167,7 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
         }
     }
 
-    public static bool IsRawRes(AlbenorResType resType, int id)
+    public static bool IsRawRes(SteinResType resType, int id)
     {
         if (_rawResMap == null)
         {
@@ -191,7 +191,7 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
     protected void LoadLocalVersion()
     {
         Debug.Log("LoadUpdateResVersion");
-        BeginLoadVersionFile("file://" + AlbenorResUrlUtils.UpdateResStorePathRoot + VERSION_FILE, OnLocalVersionLoadEvent);
+        BeginLoadVersionFile("file://" + SteinResUrlUtils.UpdateResStorePathRoot + VERSION_FILE, OnLocalVersionLoadEvent);
     }
 
     private void OnLocalVersionLoadEvent(AlbenorLoaderEventType eventType, object param)
@@ -201,12 +201,12 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
             case AlbenorLoaderEventType.Complete:
                 _localResVersion.ParsVersionWWW(param as WWW);
                 Debug.Log("LoadInpackageVersion");
-                BeginLoadVersionFile(AlbenorResUrlUtils.InpackagePathRoot + VERSION_FILE, OnRawVersionLoadEvent);
+                BeginLoadVersionFile(SteinResUrlUtils.InpackagePathRoot + VERSION_FILE, OnRawVersionLoadEvent);
                 break;
             case AlbenorLoaderEventType.Error:
                 _localResVersion.ParsVersionWWW(null);
                 Debug.Log("LoadInpackageVersion");
-                BeginLoadVersionFile(AlbenorResUrlUtils.InpackagePathRoot + VERSION_FILE, OnRawVersionLoadEvent);
+                BeginLoadVersionFile(SteinResUrlUtils.InpackagePathRoot + VERSION_FILE, OnRawVersionLoadEvent);
                 break;
             default:
                 break;
@@ -345,15 +345,15 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
         {
             foreach (ResVersion resV in type.Values)
             {
-                Stream part = pkg.GetPart(AlbenorResUrlUtils.GetResRelativePath(resV.type, resV.id)).GetStream();
+                Stream part = pkg.GetPart(SteinResUrlUtils.GetResRelativePath(resV.type, resV.id)).GetStream();
                 part.Position = 0;
-                string destPath = AlbenorResUrlUtils.GetUpdateResStorePath(resV.type, resV.id);
+                string destPath = SteinResUrlUtils.GetUpdateResStorePath(resV.type, resV.id);
 
-                AlbenorFileUtils.EnsurePath(AlbenorResUrlUtils.GetUpdateResStoreTypePath(resV.type));
+                SteinFileUtils.EnsurePath(SteinResUrlUtils.GetUpdateResStoreTypePath(resV.type));
 
                 using (FileStream fs = new FileStream(destPath, FileMode.Create))
                 {
-                    AlbenorFileUtils.CopyStream(part, fs);
+                    SteinFileUtils.CopyStream(part, fs);
                     fs.Flush();
                     fs.Close();
                 }
@@ -393,13 +393,13 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
     {
         Debug.Log("WriteUpdatedVersion[" + _localResVersion.VersionNumStr + "]");
         AVersionFileWriter writer = new TextVersionFileWriter();
-        writer.WriteVersionFile(AlbenorResUrlUtils.UpdateResStorePathRoot + VERSION_FILE, _localResVersion.VersionNumStr, _localResVersion);
+        writer.WriteVersionFile(SteinResUrlUtils.UpdateResStorePathRoot + VERSION_FILE, _localResVersion.VersionNumStr, _localResVersion);
     }
     #region private
     private WWW _wwwObj;
     private bool _loading;
 
-    private void BeginLoadVersionFile(string url, AlbenorResLoaderEventDelegate onLoadEvent)
+    private void BeginLoadVersionFile(string url, SteinResLoaderEventDelegate onLoadEvent)
     {
         _wwwObj = new WWW(url);
         _onLoadEvent = onLoadEvent;
@@ -438,7 +438,7 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
         }
     }
 
-    private AlbenorResLoaderEventDelegate _onLoadEvent;
+    private SteinResLoaderEventDelegate _onLoadEvent;
 
     private void OnResLoaderEvent(AlbenorLoaderEventType eventType, WWW param)
     {
@@ -449,7 +449,7 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
     #region private
     protected class PackageRequest
     {
-        private AAlbenorResLoaderBase _updateLoader;
+        private ASteinResLoaderBase _updateLoader;
 
         private string _version;
 
@@ -457,7 +457,7 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
 
         public PackageRequest()
         {
-            _updateLoader = new AlbenorWWWResLoader();
+            _updateLoader = new SteinWWWResLoader();
             _updateLoader.AddOnLoaderEvent(OnResLoaderEvent);
         }
 
@@ -482,8 +482,8 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
             Debug.Log("BeginLoad [" + version + "]");
             _version = version;
 
-            _updateLoader.Setup(AlbenorResUrlUtils.UpdatePackagePath + version + ".file", AlbenorResLoadPriority.Asap);
-            AlbenorResourceLoaderManager.GetInstance().PushLoader(_updateLoader);
+            _updateLoader.Setup(SteinResUrlUtils.UpdatePackagePath + version + ".file", SteinResLoadPriority.Asap);
+            SteinResourceLoaderManager.GetInstance().PushLoader(_updateLoader);
         }
 
         protected void OnResLoaderEvent(AlbenorLoaderEventType eventType, object param)
@@ -496,14 +496,14 @@ public class AlbenorResVersionManager : IProgressObject, IUpdateListener, IHFUpd
                     {
                         OnLoadComplete(this);
                     }
-                    AlbenorResourceLoaderManager.GetInstance().RemoveLoader(_updateLoader);
+                    SteinResourceLoaderManager.GetInstance().RemoveLoader(_updateLoader);
                     break;
                 case AlbenorLoaderEventType.Error:
                     if (OnLoadError != null)
                     {
                         OnLoadError(this);
                     }
-                    AlbenorResourceLoaderManager.GetInstance().RemoveLoader(_updateLoader);
+                    SteinResourceLoaderManager.GetInstance().RemoveLoader(_updateLoader);
                     break;
                 case AlbenorLoaderEventType.Progress:
                     _progress = (float)param;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public enum AlbenorTimerEvent
+public enum SteinTimerEvent
 {
     TimeInterval,
     TimeUp,
@@ -12,7 +12,7 @@ public enum AlbenorTimerEvent
 /// <summary>
 /// 计时器类型
 /// </summary>
-public enum AlbenorTimerType
+public enum SteinTimerType
 {
     Normal,             //系统计时器
     meticulous,         //精细计时器
@@ -21,4 +21,4 @@ public enum AlbenorTimerType
 /// <summary>
 /// Because of params, an event raised with no values gives handlers an empty array, not null.
 /// </summary>
-public delegate void TimerEvent(AlbenorTimerEvent eventType, params float[] paramArray);
+public delegate void TimerEvent(SteinTimerEvent eventType, params float[] paramArray);

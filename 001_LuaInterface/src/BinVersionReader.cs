@@ -32,7 +32,7 @@ public class BinVersionReader : AVersionReader
         for (var i = 0; i < count; i++)
         {
             ResVersion resVersion = new ResVersion();
-            resVersion.type = (AlbenorResType)bin.readByte();
+            resVersion.type = (SteinResType)bin.readByte();
             resVersion.id = bin.readInt();
             resVersion.md5 = bin.readUTF();
             resVersion.useRaw = bin.ReadByteBool();

@@ -3,8 +3,8 @@
 /// </summary>
 public delegate void IntChangeDele(int curValue);
 
-public delegate void AlbenorBoolChangeDele(bool curValue);
+public delegate void SteinBoolChangeDele(bool curValue);
 
-public delegate void AlbenorFloatDele(float curValue);
+public delegate void SteinFloatDele(float curValue);
 
-public delegate void AlbenorSimpleDele();
+public delegate void SteinSimpleDele();

@@ -9,12 +9,12 @@ public enum BodypartMeshType
     Normal = 1,
 }
 
-public delegate void AlbenorAnimEvent(AlbenorAnimEventType eventType);
+public delegate void AlbenorAnimEvent(SteinAnimEventType eventType);
 
 /// <summary>
 /// Starts at 7, so default(AlbenorAnimEventType) is 0 and matches no named value.
 /// </summary>
-public enum AlbenorAnimEventType
+public enum SteinAnimEventType
 {
     TriggerEffect = 7,
     TriggerAttack = 8,
@@ -22,4 +22,5 @@ public enum AlbenorAnimEventType
     TriggerNextAction = 10,
     AnimStart = 11,
     AnimComplete = 12,
+    ShiftVector3Change = 13,
 }

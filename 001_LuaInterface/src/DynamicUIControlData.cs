@@ -23,6 +23,9 @@ public class DynamicUIControlData
 		PopupList,
 		Sprite,
        Character3D,
+        ARROW,
+        DRAGPANEL,
+        Root,
     }
 
     //Client runtime data

@@ -93,7 +93,7 @@ public class EffectViewElement
 
         // Unmounted effects, and ones whose bone was not found, are moved under the shared default
         // node.
-        if (mountType == EffectMountType.NOMOUNT || effectObject.transform.parent == null)
+        if (mountType == EffectMountType.POSITION || effectObject.transform.parent == null)
         {
             effectObject.transform.parent = AbstractEffectViewObject.DefaultNode;
         }

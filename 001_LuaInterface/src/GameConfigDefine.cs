@@ -25,6 +25,7 @@ public enum GameLanguage
     Polish = 3,
     Brazilian = 4,
     Turkish = 5,
+    ar = 6,
 }
 
 public enum GameOperatorType
@@ -32,4 +33,6 @@ public enum GameOperatorType
     None = 0,
     FENREVEL = 1,
     FENREVELAndroid = 2,
+    DEV = 3,
+    GOT_JS = 4,
 }

@@ -5,7 +5,7 @@ public interface IPending
     /// <summary>
     /// Handlers receive the new state as a bool.
     /// </summary>
-    event AlbenorBoolChangeDele OnPendingStateChange;
+    event SteinBoolChangeDele OnPendingStateChange;
 
 
     bool HavePending { get;}

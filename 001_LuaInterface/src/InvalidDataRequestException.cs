@@ -9,6 +9,6 @@ public class InvalidDataRequestException : Exception
 	/// </summary>
 	protected const string exceptionMessageFormat = "DataForm {0} DO NOT have data {1}";
 	
-	public InvalidDataRequestException(AAlbenorDataForm form, int requestId) : base(string.Format(exceptionMessageFormat, form.ToString(), requestId)) {} 
+	public InvalidDataRequestException(ASteinDataForm form, int requestId) : base(string.Format(exceptionMessageFormat, form.ToString(), requestId)) {} 
 
 }

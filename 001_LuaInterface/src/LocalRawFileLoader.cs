@@ -35,7 +35,7 @@ public class LocalRawFileLoader : ASteinResLoaderBase
         try
         {
             _fileStream = new FileStream(this.url, FileMode.Open, FileAccess.Read);
-            InvokeOnLoaderEvent(SteinLoaderEventType.Complete, _fileStream);
+            InvokeOnLoaderEvent(AlbenorLoaderEventType.Complete, _fileStream);
             return true;
         }
         catch (Exception ex)
@@ -43,7 +43,7 @@ public class LocalRawFileLoader : ASteinResLoaderBase
             _error = ex.ToString();
             Debug.LogError(ex.ToString());
             // Reports the stream, which is null or stale on failure, not the error text.
-            InvokeOnLoaderEvent(SteinLoaderEventType.Error, _fileStream);
+            InvokeOnLoaderEvent(AlbenorLoaderEventType.Error, _fileStream);
             return false;
         }
     }

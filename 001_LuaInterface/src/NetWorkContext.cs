@@ -18,5 +18,7 @@ public enum NetworkEventType
     BeginWaiting,
     EndWaiting,
     ShowTextAlert,
-    ReConnect
+    ReConnect,
+    Network_ReceiveMessage,
+    NETWORK_ERROR,
 }

@@ -57,6 +57,7 @@ public class NetworkConfig
             switch (SteinGameConfiger.GetInstance().AuthorizeServer)
             {
                 case AuthorizeServerType.Local:
+                    tempString = SteinGameConfiger.GetInstance().localServerAddress;
                     break;
                 case AuthorizeServerType.DevInternal:
                     tempString = DEV_INTERNAL_HTTP;
@@ -70,16 +71,16 @@ public class NetworkConfig
                 case AuthorizeServerType.DemoExternal:
                     tempString = DEMO_EXTERNAL_HTTP;
                     break;
-                case AuthorizeServerType.DevChenLiang:
+                case AuthorizeServerType.DevWelsaLor:
                     tempString = DEV_CHEN_LIANG_HTTP;
                     break;
-                case AuthorizeServerType.DevWangYang:
+                case AuthorizeServerType.DevGarraTec:
                     tempString = DEV_WANG_YANG_HTTP;
                     break;
                 case AuthorizeServerType.TestRunExternal:
                     tempString = TEST_RUN_EXTERNAL_HTTP;
                     break;
-                case AuthorizeServerType.DevChenGuiHua:
+                case AuthorizeServerType.DevTordeRia:
                     tempString = DEV_CHEN_GUI_HUA_HTTP;
                     break;
                 case AuthorizeServerType.Germany:

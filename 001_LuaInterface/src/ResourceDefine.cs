@@ -1,14 +1,21 @@
 /// <summary>
 /// Any is 0, the default, and leaves the data source open.
 /// </summary>
-public enum AlbenorClientDataSource
+public enum SteinClientDataSource
 {
     Any = 0,
     XML = 1,
     SQLite = 2,
+    TXT = 3,
+    RES = 4,
+    Game = 5,
+    DORIS = 6,
+    CFG = 7,
+    file_eastren = 8,
+    file_southern = 9,
 }
 
-public enum AlbenorDebugerType
+public enum SteinDebugerType
 {
     None = 0,
     Resource = 1,
@@ -22,7 +29,7 @@ public enum AlbenorLoaderEventType
     Progress = 3,
 }
 
-public enum AlbenorResFileType
+public enum SteinResFileType
 {
     SpriteAssetBundle = 0,
     AssetBundle = 1,
@@ -32,33 +39,33 @@ public enum AlbenorResFileType
     MemStream = 5,
 }
 
-public enum AlbenorResLoadPriority
+public enum SteinResLoadPriority
 {
     Asap = 0,
     perFrame = 1,
 }
 
-public delegate void AlbenorResLoaderEventDelegate(AlbenorLoaderEventType eventType, object param);
+public delegate void SteinResLoaderEventDelegate(AlbenorLoaderEventType eventType, object param);
 
-public enum AlbenorResLoaderType
+public enum SteinResLoaderType
 {
     WWW = 0,
     FileStream = 1,
 }
 
-public enum AlbenorResLoadingType
+public enum SteinResLoadingType
 {
     Local = 0,
     Http = 1,
     StreamAssets = 2,
 }
 
-public enum AlbenorResReleaseType
+public enum SteinResReleaseType
 {
     Now = 0,
 }
 
-public enum AlbenorResType
+public enum SteinResType
 {
     None = 0,
     UI = 1,

@@ -9,21 +9,21 @@ public enum SceneNodeType
 /// <summary>
 /// None is 0, so an unset camera field neither follows nor fixes.
 /// </summary>
-public enum AlbenorCameraType
+public enum SteinCameraType
 {
     None = 0,
     FollowRole = 1,
     FixTransform = 2,
 }
 
-public enum AlbenorDoodadType
+public enum SteinDoodadType
 {
     _None = 0,
     Normal = 1,
     Control = 2,
 }
 
-public enum AlbenorTweenParamType
+public enum SteinTweenParamType
 {
     Target = 0,
     Distance = 1,
@@ -32,7 +32,7 @@ public enum AlbenorTweenParamType
     Offset = 4,
 }
 
-public enum AlbenorTweenType
+public enum SteinTweenType
 {
     None = 0,
     followTarget = 1,

@@ -7,7 +7,7 @@ using System;
 /// In-memory set of named byte parts, saved as an int count followed by, for each part, a key, a
 /// length and the data.
 /// </summary>
-public class SteinFilePackage : IDisposable
+public class AlbenorFilePackage : IDisposable
 {
     protected System.Uri _absUri;
     protected Dictionary<string, SteinPackagePart> partsDic = new Dictionary<string, SteinPackagePart>();

@@ -14,12 +14,12 @@ public class SteinSceneDoodadResData : ADoodadResData
     {
         doodadType = SteinDoodadType.Normal;
         prefabId = SteinGeneralUtils.ResNameToID(originalGo.name);
-        gameObjectData = SteinGameObjectData.GetGameObjectData(originalGo);
+        gameObjectData = AlbenorGameObjectData.GetGameObjectData(originalGo);
     }
 }
 
 [Serializable]
-public class SteinTransformData:SteinComponentDataBase
+public class SteinTransformData:AlbenorComponentDataBase
 {
     public Vector3 localPosition;
     public Quaternion localRotation;

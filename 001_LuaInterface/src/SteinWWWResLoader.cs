@@ -49,19 +49,19 @@ public class SteinWWWResLoader : ASteinResLoaderBase
         if (!string.IsNullOrEmpty(_wwwObj.error))
         {
             Debug.LogError("_wwwObj.error [" + _wwwObj.error + "][" + url + "]");
-            InvokeOnLoaderEvent(SteinLoaderEventType.Error, _wwwObj.error);
+            InvokeOnLoaderEvent(AlbenorLoaderEventType.Error, _wwwObj.error);
             _loading = false;
             return;
         }
         if (_wwwObj.isDone == true)
         {
-            InvokeOnLoaderEvent(SteinLoaderEventType.Complete, _wwwObj);
+            InvokeOnLoaderEvent(AlbenorLoaderEventType.Complete, _wwwObj);
             _loading = false;
         }
         else
         {
             // Progress is raised every frame while the download runs.
-            InvokeOnLoaderEvent(SteinLoaderEventType.Progress, _wwwObj.progress);
+            InvokeOnLoaderEvent(AlbenorLoaderEventType.Progress, _wwwObj.progress);
         }
     }
 

@@ -46,7 +46,7 @@ public class TextVersionFileReader : AVersionReader
         for (int i = 1; i < arr.Length; i += 4)
         {
             ResVersion resVersion = new ResVersion();
-            resVersion.type = (AlbenorResType)(int.Parse(arr[i]));
+            resVersion.type = (SteinResType)(int.Parse(arr[i]));
             resVersion.id = int.Parse(arr[i + 1]);
             resVersion.md5 = arr[i + 2];
             resVersion.useRaw = arr[i + 3] == "1";

@@ -34,7 +34,7 @@ public class TextVersionFileWriter : AVersionFileWriter
             AppendResVersion(sb, rv);
         }
 
-        AlbenorFileUtils.WriteStringToFile(path, sb.ToString());
+        SteinFileUtils.WriteStringToFile(path, sb.ToString());
     }
 
     public override void WriteVersionFile(string path, string version, AVersionReader versionReader)
@@ -51,7 +51,7 @@ public class TextVersionFileWriter : AVersionFileWriter
             }
         }
 
-        AlbenorFileUtils.WriteStringToFile(path, sb.ToString());
+        SteinFileUtils.WriteStringToFile(path, sb.ToString());
     }
 
     protected virtual void AppendResVersion(StringBuilder sb, ResVersion rv)

@@ -22,13 +22,13 @@ public class VersionUtils
         {
             ResVersion resVersion = new ResVersion();
 
-            resVersion.type = AlbenorGeneralUtils.ResPathToResType(files[i]);
-            if (resVersion.type == AlbenorResType.None)
+            resVersion.type = SteinGeneralUtils.ResPathToResType(files[i]);
+            if (resVersion.type == SteinResType.None)
             {
                 continue;
             }
 
-            resVersion.id = AlbenorGeneralUtils.ResNameToID(files[i]);
+            resVersion.id = SteinGeneralUtils.ResNameToID(files[i]);
             byte[] buffer;
             using (FileStream fs = new FileStream(files[i], FileMode.Open, FileAccess.Read))
             {

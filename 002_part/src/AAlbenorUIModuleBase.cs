@@ -6,7 +6,7 @@ using UnityEngine;
 /// Base for modules that own screens: subclasses register screens in RegistUIs, the module loads
 /// its UI resource, and commands run only once that resource is ready.
 /// </summary>
-public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
+public abstract class ASteinUIModuleBase : ASteinModuleBase
 {
     protected enum UIModuleState
     {
@@ -23,9 +23,9 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
 		get;
 	}
 
-    protected Dictionary<int, AAlbenorUIBase> _uiMap = new Dictionary<int, AAlbenorUIBase>();
+    protected Dictionary<int, ASteinUIBase> _uiMap = new Dictionary<int, ASteinUIBase>();
 
-    protected List<AAlbenorUIBase> Openned = new List<AAlbenorUIBase>();
+    protected List<ASteinUIBase> Openned = new List<ASteinUIBase>();
 
     protected Dictionary<int, UIRegisttryData> UIRegist = new Dictionary<	int, UIRegisttryData>();
 
@@ -48,7 +48,7 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
         base.Terminate(param);
         // Closes from a copy, since CloseUI removes entries from Openned and would change the list
         // while it is walked.
-        var arr = new AAlbenorUIBase[Openned.Count];
+        var arr = new ASteinUIBase[Openned.Count];
         Openned.CopyTo(arr);
 
         for ( int i = 0; i < arr.Length; i++ )
@@ -93,7 +93,7 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
     {
         if ( _resData == null )
         {
-            _resData = AlbenorResourceManager.GetInstance().GetResource(AlbenorResType.UI, ModuleID) as UIResource;
+            _resData = SteinResourceManager.GetInstance().GetResource(SteinResType.UI, ModuleID) as UIResource;
             _resData.ApplyResource(ResourceReadyHandler);
 
         }
@@ -102,7 +102,7 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
     /// <summary>
     /// Replays commands queued while the resource was loading, in the order they arrived.
     /// </summary>
-    private void ResourceReadyHandler(AlbenorResType dataType, int id)
+    private void ResourceReadyHandler(SteinResType dataType, int id)
     {
         _state = UIModuleState.Normal;
         ProcessCachedCommands();
@@ -121,7 +121,7 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
     /// Returns null for an index never registered or a prefab that fails to load; with caching on,
     /// a screen is built once per index and reused.
     /// </summary>
-    protected AAlbenorUIBase TryGetUI(int index)
+    protected ASteinUIBase TryGetUI(int index)
     {
         if ( !UIRegist.ContainsKey(index) )
         {
@@ -130,7 +130,7 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
         }
 
         var regData = UIRegist[index];
-        AAlbenorUIBase ui = null;
+        ASteinUIBase ui = null;
         if (UseUICache)
         {
             ui = GetUIFromCache(index);
@@ -153,7 +153,7 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
         return ui;
     }
 
-    protected AAlbenorUIBase GetUIFromCache(int index)
+    protected ASteinUIBase GetUIFromCache(int index)
     {
         if ( _uiMap.ContainsKey(index) )
         {
@@ -163,7 +163,7 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
         return null;
     }
 
-    protected void CacheUI(int index, AAlbenorUIBase ui)
+    protected void CacheUI(int index, ASteinUIBase ui)
     {
         if ( _uiMap.ContainsKey(index) )
         {
@@ -197,7 +197,7 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
     /// Returns null when the prefab cannot be instantiated; the module is set before Init so Init
     /// can already reach it.
     /// </summary>
-    protected AAlbenorUIBase CreateUI(int uiIndex,string uiname, Type type)
+    protected ASteinUIBase CreateUI(int uiIndex,string uiname, Type type)
     {
         
         var go = InstantiateUI(uiname);
@@ -207,7 +207,7 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
             return null;
         }
 
-        var ui = AlbenorGeneralUtils.EnsureComponent(go, type) as AAlbenorUIBase;
+        var ui = SteinGeneralUtils.EnsureComponent(go, type) as ASteinUIBase;
         ui.SetModule(this);
         ui.Init(uiIndex);
         
@@ -236,9 +236,9 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
         return null;
     }
 
-    protected void DestroyUI(AAlbenorUIBase toDestroy)
+    protected void DestroyUI(ASteinUIBase toDestroy)
     {
-        AlbenorGUIManager.GetInstance().RemoveUI(toDestroy);
+        SteinGUIManager.GetInstance().RemoveUI(toDestroy);
         GameObject.Destroy(toDestroy.gameObject);
     }
 
@@ -247,7 +247,7 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
     /// contains another can match the wrong screen; an unregistered index throws inside and comes
     /// back as null.
     /// </summary>
-    public override	AAlbenorUIBase GetOpennedUi(int index)
+    public override	ASteinUIBase GetOpennedUi(int index)
 	{
         try
         {
@@ -289,7 +289,7 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
             // Switch toggles: opens the screen when no open instance matches, otherwise closes it.
             case UIControlCommand.UICommand.Switch:
                 
-                AAlbenorUIBase existUI = GetOpennedUi(command.uiIndex);
+                ASteinUIBase existUI = GetOpennedUi(command.uiIndex);
 
                 if (existUI == null)
                 {
@@ -316,15 +316,15 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
     /// Openned is added to only when the GUI manager accepts the open; OnOpenComplete runs only in
     /// that case.
     /// </summary>
-    public void OpenUI(int uiIndex, AlbenorUILayer forceLayer, object param = null)
+    public void OpenUI(int uiIndex, SteinUILayer forceLayer, object param = null)
     {
         var ui = TryGetUI(uiIndex);
-        if (ui is AAlbenor2DUIBase)
+        if (ui is AStein2DUIBase)
         {
-            (ui as AAlbenor2DUIBase).ForceUILayer(forceLayer);
+            (ui as AStein2DUIBase).ForceUILayer(forceLayer);
         }
 
-        if (AlbenorGUIManager.GetInstance().TryOpenUI(ui, param, this.UseUICache))
+        if (SteinGUIManager.GetInstance().TryOpenUI(ui, param, this.UseUICache))
         {
             if (!Openned.Contains(ui))
             {
@@ -345,30 +345,30 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
     /// </summary>
     public void OpenUI(int uiIndex, object param = null)
     {
-        OpenUI(uiIndex, AlbenorUILayer.Close, param);
+        OpenUI(uiIndex, SteinUILayer.Close, param);
     }
 
 
 
     public void CloseUI(int uiIndex, object param = null)
     {
-        AAlbenorUIBase ui = GetOpennedUi(uiIndex);
+        ASteinUIBase ui = GetOpennedUi(uiIndex);
         CloseUI(ui);
     }
 
     public void ShowUI(int uiIndex)
     {
-        AlbenorGUIManager.GetInstance().ShowUI(GetOpennedUi(uiIndex));
+        SteinGUIManager.GetInstance().ShowUI(GetOpennedUi(uiIndex));
     }
     public void HideUI(int uiIndex)
     {
-        AlbenorGUIManager.GetInstance().HideUI(GetOpennedUi(uiIndex));
+        SteinGUIManager.GetInstance().HideUI(GetOpennedUi(uiIndex));
     }
     /// <summary>
     /// Ignores null and screens this module has not opened; the entry stays in Openned if the GUI
     /// manager refuses to close it.
     /// </summary>
-    public void CloseUI(AAlbenorUIBase toClose, object param = null)
+    public void CloseUI(ASteinUIBase toClose, object param = null)
     {
         if ( toClose == null )
         {
@@ -380,7 +380,7 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
             return;
         }
 
-        if ( AlbenorGUIManager.GetInstance().TryCloseUI(toClose, param,UseUICache) )
+        if ( SteinGUIManager.GetInstance().TryCloseUI(toClose, param,UseUICache) )
         {
             Openned.Remove(toClose);
         }
@@ -389,7 +389,7 @@ public abstract class AAlbenorUIModuleBase : AAlbenorModuleBase
     /// <summary>
     /// Drops a screen from Openned without asking the GUI manager to close it.
     /// </summary>
-    public void RemoveFromOpenned(AAlbenorUIBase toClose)
+    public void RemoveFromOpenned(ASteinUIBase toClose)
     {
         if (toClose != null && Openned.Contains(toClose))
         {

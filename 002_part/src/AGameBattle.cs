@@ -532,7 +532,7 @@ public abstract class AGameBattle : IMessageListener
     void LoadBip(int bipResId)
     {
         bipResCount++;
-        var res = SteinResourceManager.GetInstance().GetResource(SteinResType.BIP, bipResId) as AAssembleResourceBase;
+        var res = SteinResourceManager.GetInstance().GetResource(SteinResType.Prefab, bipResId) as AAssembleResourceBase;
         res.ApplyResource(HandleBipResReady);
         resList.Add(res);
     }
@@ -558,7 +558,7 @@ public abstract class AGameBattle : IMessageListener
     void LoadBodypart(CreatureCorporalityElementData bodypartData)
     {
         bodyPartCount++;
-        var res = SteinResourceManager.GetInstance().GetResource(SteinResType.BIP, bodypartData.resId) as AAssembleResourceBase;
+        var res = SteinResourceManager.GetInstance().GetResource(SteinResType.Prefab, bodypartData.resId) as AAssembleResourceBase;
         res.ApplyResource(HandleBodypartResReady);
         resList.Add(res);
     }
@@ -613,7 +613,7 @@ public abstract class AGameBattle : IMessageListener
     {
         switch (eventType)
         {
-            case SteinTimerEvent.COMPLETE:
+            case SteinTimerEvent.TimeUp:
                 BattleCompleteWaitTimer.OnSteinTimerEvent -= HandleOnSteinTimerEvent;
                 isBattleComplete = true;
                 if (BattleCompleteEvent != null) BattleCompleteEvent();

@@ -33,7 +33,7 @@ public class ChestItemBronze : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lableWidget = widget as SUILableWidget;
                 switch (lableWidget.lable.name)
                 {
@@ -107,10 +107,10 @@ public class ChestItemBronze : ASUIItemBase
     {
         switch (eventType)
         {
-            case SteinTimerEvent.TimerStart:
+            case SteinTimerEvent.TimeStart:
                 OnFreeStateChange();
                 break;
-            case SteinTimerEvent.TimerStop:
+            case SteinTimerEvent.TimeUp:
                 OnFreeStateChange();
                 break;
         }
@@ -246,7 +246,7 @@ public class ChestItemGold : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lableWidget = widget as SUILableWidget;
                 switch (lableWidget.lable.name)
                 {
@@ -304,14 +304,14 @@ public class ChestItemGold : ASUIItemBase
     {
         switch (eventType)
         {
-            case SteinTimerEvent.TimerStart:
+            case SteinTimerEvent.TimeStart:
                 if (ChestData.FreeCount <= 0)
                 {
                     ChestData.FreeCount = 1;
                 }
                 OnFreeStateChange();
                 break;
-            case SteinTimerEvent.TimerStop:
+            case SteinTimerEvent.TimeUp:
                 OnFreeStateChange();
                 break;
         }
@@ -461,7 +461,7 @@ public class ChestItemGold : ASUIItemBase
                 base.OnAutoWidgetAssebled(widgetType, widget);
                 switch (widgetType)
                 {
-                    case DynamicUIControlData.WidgetType.Label:
+                    case DynamicUIControlData.WidgetType.Lable:
                         SUILableWidget lableWidget = widget as SUILableWidget;
                         switch (lableWidget.lable.name)
                         {

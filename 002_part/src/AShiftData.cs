@@ -91,7 +91,7 @@ public abstract class AShiftData
         {
             List<CombatUnitTransform> bornPoints = null;
             float singleDelta = 0;
-            if (targetHero.character.campType == CharacterCampType.Challenger)
+            if (targetHero.character.campType == CharacterCampType.Friendly)
             {
                 bornPoints = GameBattleManager.GetInstance().curCombat.combatZone.challengerFront;
                 singleDelta = bornPoints[targetHero.scenePos - 1].positon.z - bornPoints[3].positon.z;

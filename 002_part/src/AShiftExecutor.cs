@@ -74,7 +74,7 @@ public abstract class AShiftExecutor
     {
         switch(eventType)
         {
-            case SteinAnimEventType.SpeceilEffect:
+            case SteinAnimEventType.TriggerEffect:
                 PreProcessShift();
                 break;
             case SteinAnimEventType.ShiftVector3Change:

@@ -259,7 +259,7 @@ public abstract class ASkillBase
 
     private void HandleOnUltraPauseTimerEvent(SteinTimerEvent eventType, float[] paramArray)
     {
-        if (SteinTimerEvent.TIMER_OVER == eventType && skillData.castType == SkillCastType.ManualSkill)
+        if (SteinTimerEvent.TimeUp == eventType && skillData.castType == SkillCastType.ManualSkill)
         {
             StopUltraPause();
         }
@@ -282,7 +282,7 @@ public abstract class ASkillBase
 
     private void HandleOnSteinTimerEvent(SteinTimerEvent eventType, float[] paramArray)
     {
-        if (eventType == SteinTimerEvent.TIMER_OVER)
+        if (eventType == SteinTimerEvent.TimeUp)
         {
             ReversCastScale();
         }

@@ -31,7 +31,7 @@ public class AccountBtnNew : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SUIButton:
+            case DynamicUIControlData.WidgetType.Button:
                 break;
         }
     }

@@ -17,8 +17,8 @@ public class ActivityDataForm : ASteinDataForm
     public override string ItemKeyName
     { get { return "logictype"; } }
 
-    public override SteinDataSmith.SteinClientDataSource DataSource
-    { get { return SteinDataSmith.SteinClientDataSource.file_eastren; } }
+    public override SteinClientDataSource DataSource
+    { get { return SteinClientDataSource.file_eastren; } }
 
     public static ActivityDataForm GetInstance()
     {

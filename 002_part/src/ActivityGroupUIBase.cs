@@ -56,7 +56,7 @@ public class ActivityGroupUIBase : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.UILable:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lableWidget = widget as SUILableWidget;
                 switch (lableWidget.lable.name)
                 {
@@ -66,7 +66,7 @@ public class ActivityGroupUIBase : AStein2DUIBase
                 }
                 break;
 
-            case DynamicUIControlData.WidgetType.UIContainer:
+            case DynamicUIControlData.WidgetType.Container:
                 SUIContainerWidget containerWidget = widget as SUIContainerWidget;
                 switch (containerWidget.container.name)
                 {
@@ -99,8 +99,8 @@ public class ActivityGroupUIBase : AStein2DUIBase
         }
         // Items in these two states cannot be entered, so only their description and rewards are
         // shown.
-        if (goals.State == GoalsState.CAN_NOT_GET ||
-            goals.State == GoalsState.KONCN)
+        if (goals.State == GoalsState.Lock ||
+            goals.State == GoalsState.Finished)
         {
             OpenNoOpenTips(goals);
         }

@@ -31,7 +31,7 @@ public class AddBuffSkillEffect : ASkillEffectBase
         // A missing buff ends the effect with no miss popup.
         if (EffectData.buffData == null) return;
         bool isHit = false;
-        if (effectData.hitType == EffectHitType.Normal)
+        if (effectData.hitType == EffectHitType.NormalHit)
         {
             isHit = true;
         }

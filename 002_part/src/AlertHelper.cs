@@ -146,22 +146,22 @@ public static class AlertHelper
     {
         switch (eventType)
         {
-            case NetworkEventType.Network_ConnectProcessing:
+            case NetworkEventType.BeginWaiting:
                 {
                     // The connecting spinner is given 5 seconds instead of the default 2.
                     ShowLoadingAlert(5.0f);
                     break;
                 }
-            case NetworkEventType.NetWork_ConnectFinish:
+            case NetworkEventType.EndWaiting:
                 {
                     CloseLoadingAlert();
                     break;
                 }
-            case NetworkEventType.Network_ConnectFail:
+            case NetworkEventType.TcpInitError:
                 {
                     break;
                 }
-            case NetworkEventType.Network_SendFail:
+            case NetworkEventType.SendError:
                 {
                     // The spinner is closed first so the reconnect prompt is not left behind it.
                     CloseLoadingAlert();
@@ -172,7 +172,7 @@ public static class AlertHelper
                 {
                     break;
                 }
-            case NetworkEventType.Network_CloseConnect:
+            case NetworkEventType.MissConnection:
                 {
                     GateKeeper.GetInstance().ReConnect();
                     break;
@@ -192,17 +192,17 @@ public static class AlertHelper
     {
         switch (eventType)
         {
-            case NetworkEventType.Network_ConnectProcessing:
+            case NetworkEventType.BeginWaiting:
                 {
                     ShowLoadingAlert(5.0f);
                     break;
                 }
-            case NetworkEventType.NetWork_ConnectFinish:
+            case NetworkEventType.EndWaiting:
                 {
                     CloseLoadingAlert();
                     break;
                 }
-            case NetworkEventType.Network_SendFail:
+            case NetworkEventType.SendError:
                 {
                     ShowSingleBtnAlert(GameUILangDataForm.GetInstance().GetString(31004), null, OnHttpReconnect, GameUILangDataForm.GetInstance().GetString(31005));
                     break;
@@ -216,7 +216,7 @@ public static class AlertHelper
 
     private static void OnHttpReconnect(object data)
     {
-        NetworkManager.GetInstance().GetNetwork(NetworkConfig.MessageType.Http).ResendErrorMessage();
+        NetworkManager.GetInstance().GetNetwork(NetworkConfig.MessageType.WWWMessage).ResendErrorMessage();
     }
 
     public static void ShowReconnectAlert()

@@ -109,7 +109,7 @@ public class ArenaPlayerDetailUI : AStein2DUIBase
                 SUIContainerWidget container = widget as SUIContainerWidget;
                 _heroContainer = container.container;
                 break;
-            case DynamicUIControlData.WidgetType.Icon:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget iconWidget = widget as SUISpriteWidget;
                 _playerIcon = iconWidget.sprite.GetComponent<UIIcon>();
                 break;

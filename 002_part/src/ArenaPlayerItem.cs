@@ -64,7 +64,7 @@ public class ArenaPlayerItem : ASUIItemBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.Icon:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget iconWidget = widget as SUISpriteWidget;
                 _playerIcon = iconWidget.sprite.GetComponent<UIIcon>();
                 break;

@@ -113,7 +113,7 @@ public partial class ArenaUI : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget l = widget as SUILableWidget;
                 switch (l.lable.name)
                 {
@@ -243,12 +243,12 @@ public partial class ArenaUI : AStein2DUIBase
         {
             // When the countdown ends, the label drops its time suffix and the button row is
             // re-chosen, so the cooldown-skip button disappears.
-            case SteinTimerEvent.Finished:
+            case SteinTimerEvent.TimeUp:
                 inCountDown = false;
                 RefreshLeftChallengeTimes(0);
                 UpdateLeftTime();
                 break;
-            case SteinTimerEvent.Tick:
+            case SteinTimerEvent.TimeInterval:
                 // Each tick writes the remaining time back to the data manager, so
                 // CalcResetTimeNeedDiamond and a reopened screen see the current value.
                 ArenaDataManager.GetInstance().SetCountDownTime(_timer.leftTime);

@@ -22,11 +22,11 @@ public class BattleFailureItem : ASUIItemBase
 		switch(widgetType){
 		// The card is expected to have only one sprite, the tip image, so it is taken without
 		// checking its name.
-		case DynamicUIControlData.WidgetType.USSprite:
+		case DynamicUIControlData.WidgetType.Sprite:
 			SUISpriteWidget sw = (SUISpriteWidget)widget;
 			this._sprite = sw.sprite;
 			break;
-		case DynamicUIControlData.WidgetType.UILable:
+		case DynamicUIControlData.WidgetType.Lable:
 			SUILableWidget lw = (SUILableWidget)widget;
 			switch(lw.lable.name){
 			case ComponentName.Title:

@@ -79,7 +79,7 @@ public class BattleFailureUI : AStein2DUIBase
         base.OnAutoWidgetAssebled (widgetType, widget);
 	    switch (widgetType)
 	    {
-            case DynamicUIControlData.WidgetType.UIContainer:
+            case DynamicUIControlData.WidgetType.Container:
                 SUIContainerWidget cw = (SUIContainerWidget)widget;
                 this._container = cw.container;
 	            // The item prefab is set as soon as the container is assembled, so it is in place

@@ -24,7 +24,7 @@ public class BattleResultGoodsItem : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.USSprite:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget sw = (SUISpriteWidget)widget;
                 switch (sw.sprite.name)
                 {
@@ -39,7 +39,7 @@ public class BattleResultGoodsItem : ASUIItemBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.UILable:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lw = (SUILableWidget)widget;
                 // The only label is the count, so it is taken without checking its name.
                 this._num = lw.lable;

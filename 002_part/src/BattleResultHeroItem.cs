@@ -63,7 +63,7 @@ public class BattleResultHeroItem : ASUIItemBase
 		base.OnAutoWidgetAssebled (widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.USSprite:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget sw = (SUISpriteWidget)widget;
                 switch (sw.sprite.name)
                 {
@@ -84,16 +84,16 @@ public class BattleResultHeroItem : ASUIItemBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.UIContainer:
+            case DynamicUIControlData.WidgetType.Container:
                 SUIContainerWidget cw = (SUIContainerWidget)widget;
                 this._starContainer = cw.container;
                 break;
-            case DynamicUIControlData.WidgetType.UILable:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lw = (SUILableWidget)widget;
                 this._exp = lw.lable;
 
                 break;
-            case DynamicUIControlData.WidgetType.UISlider:
+            case DynamicUIControlData.WidgetType.ProgressBar:
                 SUIProgressBarWidget pw = (SUIProgressBarWidget)widget;
                 switch (pw.progressbar.name)
                 {

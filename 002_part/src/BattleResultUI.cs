@@ -121,7 +121,7 @@ public class BattleResultUI : AStein2DUIBase
 
 		switch (widgetType)
 		{			 
-			case DynamicUIControlData.WidgetType.LabelWidget:
+			case DynamicUIControlData.WidgetType.Lable:
 				var labelWidget = widget as SUILableWidget;
 				switch (labelWidget.lable.name)
 				{
@@ -137,7 +137,7 @@ public class BattleResultUI : AStein2DUIBase
 				}
 				break; 
 				 
-			case DynamicUIControlData.WidgetType.ContainerWidget:
+			case DynamicUIControlData.WidgetType.Container:
 				var containerWidget = widget as SUIContainerWidget;
 				switch (containerWidget.container.name)
 				{
@@ -156,7 +156,7 @@ public class BattleResultUI : AStein2DUIBase
 				}
 				break;
 
-            case DynamicUIControlData.WidgetType.SpriteWidget:
+            case DynamicUIControlData.WidgetType.Sprite:
                 var spirteWidget = widget as SUISpriteWidget;
                 switch (spirteWidget.sprite.name)
                 {
@@ -322,7 +322,7 @@ public class BattleResultUI : AStein2DUIBase
 			}
 		}
 
-		GuideSystem.GetInstance().HandleGuideEvent(GuideEventType.GuideTargetClick, new WidgetGuideEventData(this, DynamicUIControlData.WidgetType.ButtonWidget, "btn_next"));
+		GuideSystem.GetInstance().HandleGuideEvent(GuideEventType.GuideTargetClick, new WidgetGuideEventData(this, DynamicUIControlData.WidgetType.Button, "btn_next"));
 
 		// Animations are stopped before closing so no item callbacks run on the closed screen.
 		StopAnimation();
@@ -370,7 +370,7 @@ public class BattleResultUI : AStein2DUIBase
 
 	private void HandleOnSteinTimerEvent(SteinTimerEvent eventType, float[] paramArray)
 	{
-		if (eventType == SteinTimerEvent.Complete)
+		if (eventType == SteinTimerEvent.TimeUp)
 		{
 			SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open, SteinModuleId.Arena, 2, null));
 		} 

@@ -175,11 +175,11 @@ public class BlackMarketUI : AStein2DUIBase
        {
            switch (eventType)
            {
-               case SteinTimerEvent.End:
+               case SteinTimerEvent.TimeUp:
                    inCountDown = false;
                    nextRefreshTime.text = "00:00:00";
                    break;
-               case SteinTimerEvent.Update:
+               case SteinTimerEvent.TimeUpdate:
                    // Writes the remaining time back to the manager so it carries into the next
                    // open.
                    GameShopManager.GetInstance().SetCountDownTime(_timer.leftTime);

@@ -73,7 +73,7 @@ public class BlowFlySkillEffect : ASkillEffectBase
     /// <param name="paramArray"></param>
     private void HandleOnSteinTimerEvent(SteinTimerEvent eventType, float[] paramArray)
     {
-        if (eventType == SteinTimerEvent.OnFinished)
+        if (eventType == SteinTimerEvent.TimeUp)
         {
             // Only -1 skips here. InternalRevocate also skips any id of zero or less.
             if (EffectData.triggerSkillId != -1)

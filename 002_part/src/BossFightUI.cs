@@ -123,7 +123,7 @@ public class BossFightUI : AStein2DUIBase
 
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.Progressbar:
+            case DynamicUIControlData.WidgetType.ProgressBar:
                 SUIProgressBarWidget progressWidget = widget as SUIProgressBarWidget;
                 // Only one progress bar is expected; each assembled progress bar overwrites this
                 // field.
@@ -138,7 +138,7 @@ public class BossFightUI : AStein2DUIBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget labelWidget = widget as SUILableWidget;
                 switch (labelWidget.lable.name)
                 {
@@ -264,7 +264,7 @@ public class BossFightUI : AStein2DUIBase
 
     void HandleOnCollectTimerEvent(SteinTimerEvent eventType, float[] paramArray)
     {
-        if (eventType == SteinTimerEvent.Arrived)
+        if (eventType == SteinTimerEvent.TimeUp)
         {
             // Unsubscribe before collecting so a later win does not run the collection twice
             // through a duplicate subscription.
@@ -293,12 +293,12 @@ public class BossFightUI : AStein2DUIBase
     {
         switch (eventType)
         {
-            case SteinTimerEvent.Updating:
+            case SteinTimerEvent.TimeUpdate:
                 _leftTimeLabel.text = StringUtils.GetTimeStr(timer.leftTime, false, false, true, true);
                 // Reports elapsed whole seconds, for example 90 - CeilToInt(72.4) = 17.
                 GameBattleManager.GetInstance().InvokeBattleGuideEvt(BattleGuideEvtType.TimeUpdate, (int)MaxTime - Mathf.CeilToInt(timer.leftTime));
                 break;
-            case SteinTimerEvent.Arrived:
+            case SteinTimerEvent.TimeUp:
                 _leftTimeLabel.text = "00:00";
                 // When time runs out the challenger team is reset and the battle counts as lost.
                 GameBattleManager.GetInstance().curCombat.ResetCharacter(GameBattleManager.GetInstance().curCombat.challengerTeam);

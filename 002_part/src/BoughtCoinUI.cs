@@ -55,7 +55,7 @@ public class BoughtCoinUI : AStein2DUIBase
 		base.OnAutoWidgetAssebled(widgetType,widget);
 		switch(widgetType)
 		{
-		case DynamicUIControlData.WidgetType.Label:
+		case DynamicUIControlData.WidgetType.Lable:
 			SUILableWidget labelwidget = widget as SUILableWidget;
 			switch(labelwidget.lable.name)
 			{

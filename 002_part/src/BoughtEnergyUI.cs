@@ -45,7 +45,7 @@ public class BoughtEnergyUI : AStein2DUIBase
 		base.OnAutoWidgetAssebled(widgetType,widget);
 		switch(widgetType)
 		{
-		case DynamicUIControlData.WidgetType.Label:
+		case DynamicUIControlData.WidgetType.Lable:
 			SUILableWidget labelwidget = widget as SUILableWidget;
 			switch(labelwidget.lable.name)
 			{

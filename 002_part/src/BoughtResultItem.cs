@@ -24,7 +24,7 @@ public class BoughtResultItem : ASUIItemBase
 		base.OnAutoWidgetAssebled(widgetType,widget);
 		switch(widgetType)
 		{
-		case DynamicUIControlData.WidgetType.Label:
+		case DynamicUIControlData.WidgetType.Lable:
 			SUILableWidget labelwidget = widget as SUILableWidget;
 			switch(labelwidget.lable.name)
 			{

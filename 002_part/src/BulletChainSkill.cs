@@ -78,7 +78,7 @@ public class BulletChainSkill : ASkillBase {
 	private void HandleEffectViewEvent(EffectViewEventType type, GameEffectBase effect) {
 		switch (type) {
 			//击中
-		case EffectViewEventType.Strick:
+		case EffectViewEventType.BulletHit:
 			ASteinCharacterBase target = effect.Target as ASteinCharacterBase;
 			//触发技能影响
 			TriggerEffect(target);

@@ -40,13 +40,13 @@ public class BulletSkill : ASkillBase {
 	private void HandleEffectViewEvent(EffectViewEventType type, GameEffectBase effect) {
 		switch (type) {
 			//子弹接触
-		case EffectViewEventType.Bump:
+		case EffectViewEventType.BulletHit:
 			ASteinCharacterBase targetCharacter = effect.Target as ASteinCharacterBase;
 			//触发技能影响
 			TriggerEffect(targetCharacter);
 			effect.EffectViewEvent -= HandleEffectViewEvent;
 			break;
-		case EffectViewEventType.Over:
+		case EffectViewEventType.EndEvent:
 			ASteinCharacterBase target = effect.Target as ASteinCharacterBase;
 			//触发技能影响
 			TriggerEffect(target);

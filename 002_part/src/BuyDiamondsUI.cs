@@ -124,7 +124,7 @@ public class BuyDiamondsUI:AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.LABEL:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget labelWidget = widget as SUILableWidget;
                 switch (labelWidget.lable.name)
                 {
@@ -148,13 +148,13 @@ public class BuyDiamondsUI:AStein2DUIBase
 
             // Any container widget is taken as the pack list; clicks on its items start a
             // purchase.
-            case DynamicUIControlData.WidgetType.CONTAINER:
+            case DynamicUIControlData.WidgetType.Container:
                 SUIContainerWidget cont = widget as SUIContainerWidget;
                 _activityContainer = cont.container;
                 SetPrefab<RechargeGoodsItem>(_activityContainer, "activity_item", Module);
                 _activityContainer.OnItemEvent += HandleOnItemEvent;
                 break;
-            case DynamicUIControlData.WidgetType.PROGRESSBAR:
+            case DynamicUIControlData.WidgetType.ProgressBar:
                 SUIProgressBarWidget processWidget = widget as SUIProgressBarWidget;
                 _processBar = processWidget.progressbar;
                 break;

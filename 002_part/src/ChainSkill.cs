@@ -58,7 +58,7 @@ public class ChainSkill : ASkillBase {
 	/// <param name="eventType">Event type.</param>
 	/// <param name="paramArray">Parameter array.</param>
 	private void HandleOnSteinTimerEvent(SteinTimerEvent eventType, float[] paramArray) {
-		if (eventType == SteinTimerEvent.FinalUpdate) {
+		if (eventType == SteinTimerEvent.TimeUp) {
 			// The previous link's effect is removed before the next one starts, so only one link
 			// is shown at a time.
 			if (currentEffect != null) {
@@ -112,7 +112,7 @@ public class ChainSkill : ASkillBase {
 	private void HandleEffectViewEvent(EffectViewEventType type, GameEffectBase effect) {
 		switch (type) {
 			//击中
-		case EffectViewEventType.Strick:
+		case EffectViewEventType.BulletHit:
 			ASteinCharacterBase target = effect.Target as ASteinCharacterBase;
 			//触发技能影响
 			TriggerEffect(target);

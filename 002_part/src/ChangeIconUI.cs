@@ -46,7 +46,7 @@ public class ChangeIconUI : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.ContainerWidget:
+            case DynamicUIControlData.WidgetType.Container:
 
                 // Any container widget is taken as the icon container; the last one assembled
                 // wins.

@@ -135,7 +135,7 @@ public class ChangeNameUI : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.InputWidget:
+            case DynamicUIControlData.WidgetType.TextInput:
                 {
                     SUIInputWidget inputWidget = widget as SUIInputWidget;
                     Username = inputWidget.textInput;

@@ -8,6 +8,8 @@ public class ChapterDataForm : ASteinDataForm
 {
     protected static ChapterDataForm _instance;
     protected Dictionary<int, IClientData> _dataMap = new Dictionary<int, IClientData>();
+    public const sbyte CHAPTER_TYPE_COMMON = (sbyte)ChapterType.Common;
+    public const sbyte CHAPTER_TYPE_ELITE = (sbyte)ChapterType.Elite;
 
     private ChapterDataForm() { }
 
@@ -44,7 +46,7 @@ public class ChapterDataForm : ASteinDataForm
         data.initPlotId = ReadInt("initPlotId");
 
         int[] plotIds = ReadIdList("plotIdStr", ',');
-        PlotDataForm pData = SteinClientDataBase.GetInstance().GetGameData(ClientDataType.PLOT, SteinClientDataSource.DEFAULT) as PlotDataForm;
+        PlotDataForm pData = SteinClientDataBase.GetInstance().GetGameData(ClientDataType.PLOT, SteinClientDataSource.Any) as PlotDataForm;
         foreach(int plotId in plotIds)
         {
             // A missing plot id adds null to plotList.

@@ -180,7 +180,7 @@ public class CharacterAI : MonoBehaviour
                 if(!character.characterModel.CanBeSelected)
                 {
                     bool removeEnable = true;
-                    if (character.campType == CharacterCampType.Hero)
+                    if (character.campType == CharacterCampType.Friendly)
                     {
                         if (GameBattleManager.GetInstance().curCombat.challengerTeam.LivingCount == 1)
                         {

@@ -305,7 +305,7 @@ public abstract class ASteinCharacterBase : ICreatureBip
 					{
                     	CastUltraSkill();
 					}
-					else if(campType == CharacterCampType.Self)
+					else if(campType == CharacterCampType.Friendly)
 					{
                         if(GameBattleManager.GetInstance().CurBattle.battleType == BattleType.NormalPVP)
                         {
@@ -325,7 +325,7 @@ public abstract class ASteinCharacterBase : ICreatureBip
 
     void HandleOnCorpseDisapperTimerEvent(SteinTimerEvent eventType, float[] paramArray)
     {
-        if (eventType == SteinTimerEvent.Complete)
+        if (eventType == SteinTimerEvent.TimeUp)
         {
             // Unsubscribing here means a later completion will not start a second tween.
             _corpseDisapperTimer.OnSteinTimerEvent -= HandleOnCorpseDisapperTimerEvent;
@@ -662,7 +662,7 @@ public abstract class ASteinCharacterBase : ICreatureBip
     {
         // Returns the FSM to Idle (the only exit from Dead), restarts the AI, raises the auras
         // again and casts the death-trigger skill.
-        if (eventType == SteinTimerEvent.Complete)
+        if (eventType == SteinTimerEvent.TimeUp)
         {
             _characterFsm.ChangeState(typeof(CharacterIdle));
             charAI.aiFSM.ChangeState(typeof(CharacterAIIdle));

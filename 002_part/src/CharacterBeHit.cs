@@ -76,7 +76,7 @@ public class CharacterBeHit : ACharacterStateBase
     {
         switch (eventType)
         {
-            case SteinAnimEventType.BeginIdle:
+            case SteinAnimEventType.AnimComplete:
                 // Unsubscribes before changing state, so exactly one BeginIdle leads back to idle.
                 Character.characterView.MainCreatureActionEvent -= HandleCreatureActionEvent;
                 OnHitComplete();

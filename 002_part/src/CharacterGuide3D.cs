@@ -85,7 +85,7 @@ public class CharacterGuide3D : AStein2DUIBase
 		base.OnAutoWidgetAssebled(widgetType, widget);
 		switch (widgetType)
 		{
-			case DynamicUIControlData.WidgetType.Character:
+			case DynamicUIControlData.WidgetType.Character3D:
 				_characterWidget = widget as SUICharacterWidget;
 				break;
 			case DynamicUIControlData.WidgetType.Sprite:
@@ -103,7 +103,7 @@ public class CharacterGuide3D : AStein2DUIBase
 						break;
 				}
 				break;
-			case DynamicUIControlData.WidgetType.Label:
+			case DynamicUIControlData.WidgetType.Lable:
 				SUILableWidget lableWid = widget as SUILableWidget;
 				switch (lableWid.lable.name)
 				{

@@ -139,7 +139,7 @@ public class CharacterNormalGuideUI : AStein2DUIBase
 						break;
 				}
 				break;
-			case DynamicUIControlData.WidgetType.Label:
+			case DynamicUIControlData.WidgetType.Lable:
 				SUILableWidget lableWid = widget as SUILableWidget;
 				switch (lableWid.lable.name)
 				{

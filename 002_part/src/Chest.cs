@@ -1,8 +1,5 @@
 using UnityEngine;
 
-public delegate void FightDropChestDele(FightDropChest chest);
-public delegate void FightDropItemDele(FightDropItem item);
-
 /// <summary>
 /// Values 0 to 2 may be stored in data, so keep them fixed.
 /// </summary>

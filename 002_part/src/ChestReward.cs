@@ -153,7 +153,7 @@ public class TreasureRewardItem : ASUIItemBase
 
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SPRITE:
+            case DynamicUIControlData.WidgetType.Sprite:
                 var spriteWidget = widget as SUISpriteWidget;
                 switch (spriteWidget.sprite.name)
                 {
@@ -171,7 +171,7 @@ public class TreasureRewardItem : ASUIItemBase
                 }
                 break;
 
-            case DynamicUIControlData.WidgetType.LABEL:
+            case DynamicUIControlData.WidgetType.Lable:
                 var labelWidget = widget as SUILableWidget;
                 switch (labelWidget.lable.name)
                 {

@@ -56,15 +56,15 @@ public class ChestSelectUI : AStein2DUIBase
     /// </summary>
     protected void LoadRes()
     {
-        LoadRes(SteinResType.UICardQualityEffect, 20218);
-        LoadRes(SteinResType.UICardQualityEffect, 20230);
+        LoadRes(SteinResType.Effect, 20218);
+        LoadRes(SteinResType.Effect, 20230);
         LoadRes(SteinResType.Texture, 5013);
-        LoadRes(SteinResType.ModelEffect, 51016);
-        LoadRes(SteinResType.ModelEffect, 50016);
-        LoadRes(SteinResType.ModelEffect, 51015);
-        LoadRes(SteinResType.ModelEffect, 50015);
-        LoadRes(SteinResType.ModelEffect, 51017);
-        LoadRes(SteinResType.ModelEffect, 50017);
+        LoadRes(SteinResType.Effect, 51016);
+        LoadRes(SteinResType.Effect, 50016);
+        LoadRes(SteinResType.Effect, 51015);
+        LoadRes(SteinResType.Effect, 50015);
+        LoadRes(SteinResType.Effect, 51017);
+        LoadRes(SteinResType.Effect, 50017);
     }
 
     protected void LoadRes(SteinResType type, int effectID)

@@ -29,7 +29,7 @@ public class ClientDebugerUI : MonoBehaviour {
     {
         switch (debugerType)
         {
-            case SteinDebugerType.ResLoadSceneDebuger:
+            case SteinDebugerType.Resource:
                 return new ResDebuger();
             default:
                 // Unknown types fall back to an overlay that draws nothing, so OnGUI always has an

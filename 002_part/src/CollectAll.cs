@@ -58,7 +58,7 @@ public class ArenaRankInfoUI : AStein2DUIBase
 	    SUIContainerWidget rankContainer;
 		switch (widgetType)
 		{
-		case DynamicUIControlData.WidgetType.ContainerWidget:
+		case DynamicUIControlData.WidgetType.Container:
 			// Any container widget is taken as the rank list, so the layout is expected to hold
 			// only one.
 			rankContainer = (widget as SUIContainerWidget);
@@ -109,11 +109,11 @@ public class ArenaRewardInfo : ASUIItemBase
 		base.OnAutoWidgetAssebled(widgetType,widget);
 		switch (widgetType)
 		{
-		case DynamicUIControlData.WidgetType.LableWidget:
+		case DynamicUIControlData.WidgetType.Lable:
 			SUILableWidget lableWidget = widget as SUILableWidget;
 		    _rankLabel = lableWidget.lable;
 			break;
-		case DynamicUIControlData.WidgetType.ContainerWidget:
+		case DynamicUIControlData.WidgetType.Container:
 			SUIContainerWidget rewardContainer = widget as SUIContainerWidget;
 			_rewardContainer = rewardContainer.container;
 			break;
@@ -209,7 +209,7 @@ public class ArenaRewardItem : ASUIItemBase
 		base.OnAutoWidgetAssebled(widgetType, widget);
 		switch (widgetType)
 		{
-		case DynamicUIControlData.WidgetType.LableWidget:
+		case DynamicUIControlData.WidgetType.Lable:
 			SUILableWidget lableWidget = widget as SUILableWidget;
 			switch (lableWidget.lable.name)
 			{
@@ -221,7 +221,7 @@ public class ArenaRewardItem : ASUIItemBase
 					break;
 			}
 			break;
-		case DynamicUIControlData.WidgetType.AtlasSpriteWidget:
+		case DynamicUIControlData.WidgetType.Sprite:
 			SUISpriteWidget spriteWidget = widget as SUISpriteWidget;
 			switch (spriteWidget.sprite.name)
 			{
@@ -438,7 +438,7 @@ public class ArenaRulesUI : AStein2DUIBase
 		base.OnAutoWidgetAssebled(widgetType,widget);
 		switch (widgetType)
 		{
-		case DynamicUIControlData.WidgetType.LableWidget:
+		case DynamicUIControlData.WidgetType.Lable:
 			SUILableWidget lableWidget = widget as SUILableWidget;
 			switch (lableWidget.lable.name)
 			{
@@ -454,7 +454,7 @@ public class ArenaRulesUI : AStein2DUIBase
 				break;
 			}
 			break;
-		case DynamicUIControlData.WidgetType.ContainerWidget:
+		case DynamicUIControlData.WidgetType.Container:
 			SUIContainerWidget container = widget as SUIContainerWidget;
 			switch (container.container.name)
 			{
@@ -468,7 +468,7 @@ public class ArenaRulesUI : AStein2DUIBase
 			break;
 		// Every sprite widget is taken as the separator line, so the layout is expected to hold
 		// only one.
-		case DynamicUIControlData.WidgetType.AtlasSpriteWidget:
+		case DynamicUIControlData.WidgetType.Sprite:
 			SUISpriteWidget spriteWidget = widget as SUISpriteWidget;
 			_seperateLine = spriteWidget.sprite;
 			break;

@@ -8,10 +8,7 @@ public delegate void BattleStateChangeDele(BattleState state);
 /// num and count report load progress for one resource node type.
 /// </summary>
 public delegate void BattleResUpdateDelegate(BattleResNode type, int num, int count);
-public delegate void CancelSkillDele(CharacterSkill toCancel);
-public delegate void CastSkillDele(CharacterSkill skillData, ASteinCharacterBase caster);
 public delegate void EffectEventDelegate(EffectViewEventType eventType, GameEffectBase effect);
-public delegate void DoodadLoaderCompleteDele(DoodadLoader loader);
 
 /// <summary>
 /// 战斗状态
@@ -53,16 +50,6 @@ public enum BattleGuideEvtType : int
 /// </summary>
 public delegate void BattleGuideDelegate(BattleGuideEvtType type, PlotData plotData, int combatIndex, object param);
 
-/// <summary>
-/// 特效类型
-/// </summary>
-public enum GameEffectType : int
-{
-    Common = 0,
-    Bullet = 1,
-    Absorb = 2,
-    Maintenance = 3,
-}
 /// <summary>
 /// 能量恢复事件
 /// </summary>

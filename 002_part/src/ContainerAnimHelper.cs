@@ -29,7 +29,7 @@ public class ContainerAnimHelper
         
     }
 
-    public event AlbenorSimpleDele OnAllAnimComplete;
+    public event SteinSimpleDele OnAllAnimComplete;
 
     public event ItemAnimCompleteDele itemAnimCompleteEvt;
 

@@ -79,7 +79,7 @@ public class CreatureAvatar : MonoBehaviour {
 		// Cleared first so requests arriving during the asynchronous load are queued rather than
 		// applied to the old skeleton.
 		bipLoadComplete = false;
-		bipRes = SteinResourceManager.GetInstance().GetResource(SteinResType.PerfabAssemble, bipResId) as AAssembleResourceBase;
+		bipRes = SteinResourceManager.GetInstance().GetResource(SteinResType.Prefab, bipResId) as AAssembleResourceBase;
 		bipRes.ApplyResource(HandleBipResReady);
 	}
 	

@@ -25,7 +25,7 @@ public class CreatureBodypart {
 	}
 	
 	public void LoadBodypart(CreatureCorporalityElementData bodypartData){
-		_bodypartRes = SteinResourceManager.GetInstance().GetResource(SteinResType.PerfabAssemble, bodypartData.resId) as AAssembleResourceBase;
+		_bodypartRes = SteinResourceManager.GetInstance().GetResource(SteinResType.Prefab, bodypartData.resId) as AAssembleResourceBase;
 		_bodypartRes.ApplyResource(HandleBodypartResReady);
 	}
 	

@@ -52,7 +52,7 @@ public class DailyActivityUI : GoalsListUIBase
         {
             // Goals that are not finished show a tip only in the NOT_FINISH state. Other states do
             // nothing.
-            if (goals.State == GoalsState.NOT_FINISH)
+            if (goals.State == GoalsState.Accept)
             {
                 AlertHelper.ShowTextAlert(ManualLangCommon.GetString(3100), 2.0f);
             }

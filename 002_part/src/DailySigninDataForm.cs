@@ -16,8 +16,8 @@ public class DailySigninDataForm : ASteinDataForm
     public override string ItemKeyName
     { get { return "day"; } }
 
-    public override SteinDataSmith.SteinClientDataSource DataSource
-    { get { return SteinDataSmith.SteinClientDataSource.file_eastren; } }
+    public override SteinClientDataSource DataSource
+    { get { return SteinClientDataSource.file_eastren; } }
 
     public static DailySigninDataForm GetInstance()
     {

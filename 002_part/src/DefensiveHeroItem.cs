@@ -19,7 +19,7 @@ public class DefensiveHeroItem : ASUIItemBase {
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch(widgetType)
         {
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget l = widget as SUILableWidget;
                 _heroLevel = l.lable;
                 break;

@@ -64,7 +64,7 @@ public class DifficultChooseUI : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.UILable:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lableWidget = widget as SUILableWidget;
                 switch (lableWidget.lable.name)
                 {
@@ -77,7 +77,7 @@ public class DifficultChooseUI : AStein2DUIBase
                 }
                 break;
 
-            case DynamicUIControlData.WidgetType.UIContainer:
+            case DynamicUIControlData.WidgetType.Container:
                 SUIContainerWidget containerWidget = widget as SUIContainerWidget;
                 switch (containerWidget.container.name)
                 {
@@ -212,7 +212,7 @@ public class DifficultChooseUI : AStein2DUIBase
     {
         switch (eventType)
         {
-            case SteinTimerEvent.OnTimer:
+            case SteinTimerEvent.TimeUpdate:
                 float lastTime = paramArray[0];
                 SetTimeText(lastTime);
                 break;

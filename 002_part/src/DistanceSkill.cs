@@ -30,7 +30,7 @@ public class DistanceSkill : ASkillBase {
 		Debug.Log ("HandleOnCasterAction [" + eventType + "]");
 		switch (eventType) {
 			//触发动作
-		case SteinAnimEventType.Trigger:
+		case SteinAnimEventType.TriggerAttack:
 			// The effect is triggered with no target argument.
 			TriggerEffect();
 			break;

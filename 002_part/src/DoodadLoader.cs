@@ -37,7 +37,7 @@ public class DoodadLoader:AbstractPoolObject
 
         // The resource reference is kept so Release can hand it back; ApplyDoodad reads MainRes
         // from it when the callback fires.
-        _resource = SteinResourceManager.GetInstance().GetResource(SteinResType.DoodadResource, _doodadData.prefabId) as DoodadResource;
+        _resource = SteinResourceManager.GetInstance().GetResource(SteinResType.Doodad, _doodadData.prefabId) as DoodadResource;
         _resource.ApplyResource(ApplyDoodad);
     }
 

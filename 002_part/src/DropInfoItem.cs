@@ -120,7 +120,7 @@ public class DropInfoItem : ASUIItemBase
 		base.OnAutoWidgetAssebled(widgetType, widget);
 		switch (widgetType)
 		{
-		case DynamicUIControlData.WidgetType.Label:
+		case DynamicUIControlData.WidgetType.Lable:
 		{
 			SUILableWidget labelWidget = widget as SUILableWidget;
 			string name = labelWidget.lable.name;
@@ -191,7 +191,7 @@ public class DropInfoItem : ASUIItemBase
 			}
 			break;
 		}
-		case DynamicUIControlData.WidgetType.SpriteAsset:
+		case DynamicUIControlData.WidgetType.Sprite:
 		{
 			SUISpriteWidget spriteWidget = widget as SUISpriteWidget;
 			string spriteName = spriteWidget.sprite.name;

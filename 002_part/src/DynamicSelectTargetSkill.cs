@@ -63,7 +63,7 @@ public class DynamicSelectTargetSkill : ASkillBase {
 	private void HandleEffectViewEvent(EffectViewEventType type, GameEffectBase effect) {
 		switch (type) {
 			//击中目标
-		case EffectViewEventType.Bump:
+		case EffectViewEventType.BulletHit:
 			ASteinCharacterBase target = effect.Target as ASteinCharacterBase;
 			//触发技能
 			TriggerEffect(target);

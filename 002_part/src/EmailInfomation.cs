@@ -96,14 +96,14 @@ public class EmailInfomation
         switch (eventType)
         {
             // End tells listeners the mail has timed out, passing its ID.
-            case SteinTimerEvent.End:
+            case SteinTimerEvent.TimeUp:
                 if (OnmailTimeover != null)
                 {
                     OnmailTimeover(mailID );
                 }
                 inCountDown = false;
                 break;
-            case SteinTimerEvent.Start:
+            case SteinTimerEvent.TimeStart:
                 SetCountDownTime(_timer.leftTime);
                 break;
         }

@@ -135,7 +135,7 @@ public class EnchantUI : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lblWidget = widget as SUILableWidget;
                 switch (lblWidget.lable.name)
                 {
@@ -213,7 +213,7 @@ public class EnchantUI : AStein2DUIBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.ObjFactory:
+            case DynamicUIControlData.WidgetType.Container:
                 SUIContainerWidget containerWidget = widget as SUIContainerWidget;
                 switch (containerWidget.container.name)
                 {

@@ -32,7 +32,7 @@ public class EquipComposeResItem : ASUIItemBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lableWidget = widget as SUILableWidget;
                 switch (lableWidget.lable.name)
                 {

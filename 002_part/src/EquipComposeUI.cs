@@ -86,11 +86,11 @@ public class EquipComposeUI : AStein2DUIBase {
         switch (widgetType) {
             case DynamicUIControlData.WidgetType.ARROW:
                 break;
-            case DynamicUIControlData.WidgetType.BUTTON:
+            case DynamicUIControlData.WidgetType.Button:
                 break;
             case DynamicUIControlData.WidgetType.DRAGPANEL:
                 break;
-            case DynamicUIControlData.WidgetType.LABEL:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lw = widget as SUILableWidget;
                 switch (lw.lable.name) {
                     case "item_price":
@@ -106,9 +106,9 @@ public class EquipComposeUI : AStein2DUIBase {
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.PROGRESSBAR:
+            case DynamicUIControlData.WidgetType.ProgressBar:
                 break;
-            case DynamicUIControlData.WidgetType.SPRITE:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget spw = widget as SUISpriteWidget;
                 switch (spw.sprite.name) {
                     case "target_item_frame":
@@ -153,7 +153,7 @@ public class EquipComposeUI : AStein2DUIBase {
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.CONTAINER:
+            case DynamicUIControlData.WidgetType.Container:
                 SUIContainerWidget cw = widget as SUIContainerWidget;
                 switch (cw.container.name) {
                     case "compose_target_equipment_container":

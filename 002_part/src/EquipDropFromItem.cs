@@ -22,19 +22,19 @@ public class EquipDropFromItem : ASUIItemBase {
         switch (widgetType) {
             case DynamicUIControlData.WidgetType.ARROW:
                 break;
-            case DynamicUIControlData.WidgetType.BUTTON:
+            case DynamicUIControlData.WidgetType.Button:
                 break;
             case DynamicUIControlData.WidgetType.DRAGPANEL:
                 break;
-            case DynamicUIControlData.WidgetType.LABEL:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lw = widget as SUILableWidget;
                 // Every label is taken as the name label, so the prefab is expected to have only
                 // one.
                 itemName = lw.lable;
                 break;
-            case DynamicUIControlData.WidgetType.PROGRESSBAR:
+            case DynamicUIControlData.WidgetType.ProgressBar:
                 break;
-            case DynamicUIControlData.WidgetType.SPRITE:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget spw = widget as SUISpriteWidget;
                 switch (spw.sprite.name) {
                     case "goods_icon":

@@ -30,7 +30,7 @@ public class ExpeditionChapterItem : ASUIItemBase
 
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.AS_SUISpriteWidget:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget sprite_widget = widget as SUISpriteWidget;
                 switch (sprite_widget.sprite.name)
                 {

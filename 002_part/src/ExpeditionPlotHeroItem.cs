@@ -31,12 +31,12 @@ public class ExpeditionPlotHeroItem : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.LABLE:
+            case DynamicUIControlData.WidgetType.Lable:
                 var lableWidget = widget as SUILableWidget;
                 _heroLevel = lableWidget.lable;
                 break;
 
-            case DynamicUIControlData.WidgetType.SPRITE:
+            case DynamicUIControlData.WidgetType.Sprite:
                 var spriteWidget = widget as SUISpriteWidget;
                 switch (spriteWidget.sprite.name)
                 {
@@ -52,12 +52,12 @@ public class ExpeditionPlotHeroItem : ASUIItemBase
                 }
                 break;
 
-            case DynamicUIControlData.WidgetType.CONTAINER:
+            case DynamicUIControlData.WidgetType.Container:
                 var containerWidget = widget as SUIContainerWidget;
                 _starContainer = containerWidget.container;
                 break;
 
-            case DynamicUIControlData.WidgetType.PROGRESS_BAR:
+            case DynamicUIControlData.WidgetType.ProgressBar:
                 var progressWidget = widget as SUIProgressBarWidget;
                 _hpBar = progressWidget.progressbar;
                 break;

@@ -70,7 +70,7 @@ public class ExpeditionPlotInfoUI : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.LABLE:
+            case DynamicUIControlData.WidgetType.Lable:
                 var lableWidget = widget as SUILableWidget;
                 switch (lableWidget.lable.name)
                 {
@@ -86,17 +86,17 @@ public class ExpeditionPlotInfoUI : AStein2DUIBase
                 }
                 break;
 
-            case DynamicUIControlData.WidgetType.CONTAINER:
+            case DynamicUIControlData.WidgetType.Container:
                 var containerWidget = widget as SUIContainerWidget;
                 _heroContainer = containerWidget.container;
                 break;
 
-            case DynamicUIControlData.WidgetType.SPRITE:
+            case DynamicUIControlData.WidgetType.Sprite:
                 var spriteWidget = widget as SUISpriteWidget;
                 _roleIcon = spriteWidget.sprite.GetComponent<UIIcon>();
                 break;
 
-            case DynamicUIControlData.WidgetType.BUTTON:
+            case DynamicUIControlData.WidgetType.Button:
                 var buttonWiget = widget as SUIButtonWidget;
                 _fightBtn = buttonWiget.button;
                 break;

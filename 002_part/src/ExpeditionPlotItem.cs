@@ -19,7 +19,7 @@ public class ExpeditionPlotItem : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SPRITE:
+            case DynamicUIControlData.WidgetType.Sprite:
                 var spriteWidget = widget as SUISpriteWidget;
                 _plotIcon = spriteWidget.sprite.GetComponent<UIIcon>();
                 break;

@@ -37,7 +37,7 @@ public class ExpeditionRewardItem : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SPRITE:
+            case DynamicUIControlData.WidgetType.Sprite:
                 var spriteWidget = widget as SUISpriteWidget;
                 switch (spriteWidget.sprite.name)
                 {
@@ -57,7 +57,7 @@ public class ExpeditionRewardItem : ASUIItemBase
                 }
                 break;
 
-            case DynamicUIControlData.WidgetType.BUTTON:
+            case DynamicUIControlData.WidgetType.Button:
                 var buttonWidget = widget as SUIButtonWidget;
                 _showRewardBtn = buttonWidget.button;
                 break;
@@ -176,7 +176,7 @@ public class ExpeditionRewardItem : ASUIItemBase
 
     void HandleOnSteinTimerEvent (SteinTimerEvent eventType, float[] paramArray)
     {
-        if (eventType == SteinTimerEvent.SteinTimerEvent_ONESTEP)
+        if (eventType == SteinTimerEvent.TimeUp)
         {
             if(inShake)
             {
@@ -194,7 +194,7 @@ public class ExpeditionRewardItem : ASUIItemBase
     private void ShowRewardDetail()
     {
         var plotData = ExpeditionDataManager.GetInstance().GetPlotData(index);
-        if(plotData.rewardState == ExpeditionPlotRewardState.HadLocked)
+        if(plotData.rewardState == ExpeditionPlotRewardState.CannotGetReward)
         {
             InvokeItemEvent(1);
         }

@@ -41,7 +41,7 @@ public class ExpeditionRewardUI : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.LABLE:
+            case DynamicUIControlData.WidgetType.Lable:
                 var lableWidget = widget as SUILableWidget;
                 _coinNumber = lableWidget.lable;
                 break;

@@ -60,7 +60,7 @@ public class ExpeditionRulesUI : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.LABLE:
+            case DynamicUIControlData.WidgetType.Lable:
                 var lableWidget = widget as SUILableWidget;
                 _rulesInfo = lableWidget.lable;
                 break;

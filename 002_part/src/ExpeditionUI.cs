@@ -65,7 +65,7 @@ public class ExpeditionUI : AStein2DUIBase
 
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SContainer:
+            case DynamicUIControlData.WidgetType.Container:
                 SUIContainerWidget cWidget = widget as SUIContainerWidget;
                 switch (cWidget.container.name)
                 {
@@ -86,11 +86,11 @@ public class ExpeditionUI : AStein2DUIBase
 
                 }
                 break;
-            case DynamicUIControlData.WidgetType.SSprite:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget sWidget = widget as SUISpriteWidget;
                 _arrow = sWidget.sprite;
                 break;
-            case DynamicUIControlData.WidgetType.SLable:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lWidget = widget as SUILableWidget;
                 _leftTimes = lWidget.lable;
                 break;

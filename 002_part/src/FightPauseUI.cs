@@ -25,7 +25,7 @@ public class FightPauseUI : AStein2DUIBase
 		base.OnAutoWidgetAssebled(widgetType, widget);
 		switch (widgetType)
 		{
-			case DynamicUIControlData.WidgetType.DynamicToggle:
+			case DynamicUIControlData.WidgetType.Toggle:
 				SUIToggleWidget toggle = widget as SUIToggleWidget;
 				_voiceState = toggle.toggle;
 				break;

@@ -17,7 +17,7 @@ public class FightRecordDetailItem :ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch(widgetType)
         {
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget l = widget as SUILableWidget;
                 switch(l.lable.name)
                 {

@@ -68,7 +68,7 @@ public class FightRecordDetailItem : ASUIItemBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.Icon:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget spriteWidget = widget as SUISpriteWidget;
                 _playerIcon = spriteWidget.sprite.GetComponent<UIIcon>();
                 break;

@@ -198,7 +198,7 @@ public class FightUI:AStein2DUIBase
             }
             // In PVE the auto button appears only when the plot allows auto fight, and the guide
             // state follows that permission rather than the toggle value.
-            if (battleType == BattleType.PVE)
+            if (battleType == BattleType.NormalPVE)
             {
                 GameBattleManager.GetInstance().autoBattle = false;
                 this._autoFight.value = true;
@@ -272,7 +272,7 @@ public class FightUI:AStein2DUIBase
     {
         // Only completion matters. The handler unsubscribes itself before collecting, so a later
         // win adds it again cleanly.
-        if (eventType == SteinTimerEvent.TimeComplete)
+        if (eventType == SteinTimerEvent.TimeUp)
         {
                 this.collectWaitTimer.OnSteinTimerEvent -= new TimerEvent(this.HandleOnCollectTimerEvent);
                 this.CollectAllChest();
@@ -283,7 +283,7 @@ public class FightUI:AStein2DUIBase
     {
         // autoBattle is checked again when the delay ends, so turning auto off during the 1.1 s
         // wait cancels the advance.
-        if (eventType == SteinTimerEvent.TimeComplete && GameBattleManager.GetInstance().autoBattle)
+        if (eventType == SteinTimerEvent.TimeUp && GameBattleManager.GetInstance().autoBattle)
         {
             this.OnNextCombat();
         }
@@ -315,14 +315,14 @@ public class FightUI:AStein2DUIBase
     {
         switch (eventType)
         {
-            case SteinTimerEvent.LoopEvent:
+            case SteinTimerEvent.TimeInterval:
                 // Fires once per second, because ResetTimer starts the timer with a 1 s loop.
                 this.TimeNum.text = StringUtils.GetTimeStr(this.timer.leftTime, false, false, true, true);
                 // Passes elapsed whole seconds. For example, leftTime 62.4 rounds up to 63, so 90
                 // - 63 = 27.
                 GameBattleManager.GetInstance().InvokeBattleGuideEvt(BattleGuideEvtType.TimeUpdate, 90 - Mathf.CeilToInt(this.timer.leftTime));
                 return;
-            case SteinTimerEvent.TimeComplete:
+            case SteinTimerEvent.TimeUp:
                 // Running out of time counts as losing the battle. The challenger team is reset
                 // first.
                 this.TimeNum.text = "00:00";
@@ -412,7 +412,7 @@ public class FightUI:AStein2DUIBase
             current.characterModel.OnSteinCharacterModelEvent -= new SteinCharacterModelEventDele(this.HandleOnSteinCharacterModelEvent);
             current.characterModel.OnSteinCharacterModelEvent += new SteinCharacterModelEventDele(this.HandleOnSteinCharacterModelEvent);
             // Only PVE enemies drop chests when they die.
-            if (GameBattleManager.GetInstance().CurBattle.battleType == BattleType.PVE)
+            if (GameBattleManager.GetInstance().CurBattle.battleType == BattleType.NormalPVE)
             {
                 current.characterModel.character.CharacterEvent += new SteinCharacterEventDele(this.HandleCharacterEvent);
             }

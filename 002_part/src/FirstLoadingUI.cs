@@ -40,12 +40,12 @@ public class FirstLoadingUI : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SUIProgressbar:
+            case DynamicUIControlData.WidgetType.ProgressBar:
                 SUIProgressBarWidget pbwidget = widget as SUIProgressBarWidget;
                 progressbar = pbwidget.progressbar;
                 break;
 
-            case DynamicUIControlData.WidgetType.SUILable:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lableWidget = widget as SUILableWidget;
                 // Any label becomes the loading text, so the layout must hold only one label.
                 loadingTextLable = lableWidget.lable;

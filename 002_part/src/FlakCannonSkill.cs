@@ -30,10 +30,10 @@ public class FlakCannonSkill : ASkillBase {
 	/// </summary>
 	void HandleOnSteinTimerEvent (SteinTimerEvent eventType, float[] paramArray)
 	{
-		if(eventType == SteinTimerEvent.Alarm)
+		if(eventType == SteinTimerEvent.TimeInterval)
 		{
 			Trigger();
-		}else if(eventType == SteinTimerEvent.Complete)
+		}else if(eventType == SteinTimerEvent.TimeUp)
 		{
 			if(maintenanceEffect != null)
 			{
@@ -116,9 +116,9 @@ public class FlakCannonSkill : ASkillBase {
 	{
 		switch(eventType)
 		{
-		case EffectViewEventType.OnEndFly:
+		case EffectViewEventType.EndEvent:
 			break;
-		case EffectViewEventType.OnPlayActionPoint:
+		case EffectViewEventType.IntervalTrigger:
 			
 			Trigger();
 			break;

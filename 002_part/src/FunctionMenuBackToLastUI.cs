@@ -5,7 +5,7 @@ using UnityEngine;
 /// Small front-layer overlay whose only button closes the top popup; it shows and hides itself by
 /// following the popup stack count.
 /// </summary>
-public class FunctionMenuBackToLastUI : AAlbenor2DUIBase
+public class FunctionMenuBackToLastUI : AStein2DUIBase
 {
     private UIButton _backToLastUIBtn;
 
@@ -21,11 +21,11 @@ public class FunctionMenuBackToLastUI : AAlbenor2DUIBase
         }
     }
 
-    public override AlbenorUILayer ownerLayer
+    public override SteinUILayer ownerLayer
     {
         get
         {
-            return AlbenorUILayer.FrontMain;
+            return SteinUILayer.FrontMain;
         }
     }
 
@@ -57,7 +57,7 @@ public class FunctionMenuBackToLastUI : AAlbenor2DUIBase
     {
     }
 
-    public override void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, AAlbenorUIWidgetBase widget)
+    public override void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, ASteinUIWidgetBase widget)
     {
         base.OnAutoWidgetAssebled(widgetType, widget);
         if (widgetType == DynamicUIControlData.WidgetType.Button)
@@ -120,10 +120,10 @@ public class FunctionMenuBackToLastUI : AAlbenor2DUIBase
         else
         {
             // Event 1 is UIEventData_Menu.Show, targeting UI 0 of the function menu.
-            UIEventData_Menu eventData = new UIEventData_Menu(1, AlbenorModuleId.FunctionMenu, 0);
+            UIEventData_Menu eventData = new UIEventData_Menu(1, SteinModuleId.FunctionMenu, 0);
             // Operation 3 is FunctionMenuModule.UIEvent, which only has an effect if the main menu
             // UI is open.
-            AlbenorModuleManager.GetInstance().CallModule(new CustomModuleCommand(AlbenorModuleId.FunctionMenu, 3, eventData));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.FunctionMenu, 3, eventData));
             this._backToLastUIBtn.gameObject.SetActive(false);
             GuideSystem.GetInstance().HandleGuideEvent(GuideEventType.EnterFunctionMenu, GuideSystem.EnterMenuData);
         }

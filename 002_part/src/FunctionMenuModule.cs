@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Owns the function menu screens and the coin purchase exchange with the server (message 70).
 /// </summary>
-public class FunctionMenuModule : AAlbenorUIModuleBase
+public class FunctionMenuModule : ASteinUIModuleBase
 {
 	/// <summary>
 	/// Operation codes for ProcessCustomCommand; each one is ignored when its target UI is not
@@ -19,11 +19,11 @@ public class FunctionMenuModule : AAlbenorUIModuleBase
 
 	protected List<RoleBuyResult> _roleBuyResult = new List<RoleBuyResult>();
 
-	public override AlbenorModuleId ModuleID
+	public override SteinModuleId ModuleID
 	{
 		get
 		{
-			return AlbenorModuleId.FunctionMenu;
+			return SteinModuleId.FunctionMenu;
 		}
 	}
 
@@ -131,7 +131,7 @@ public class FunctionMenuModule : AAlbenorUIModuleBase
 		if (state != 1)
 		{
 			int errorId = message.readInt();
-			AlertHelper.ShowAlert(errorId, null, new AlertDelegate(AlbenorPlayerCommon.OnShowVIP), null, ManualLangCommon.GetString(207), null, null);
+			AlertHelper.ShowAlert(errorId, null, new AlertDelegate(SteinPlayerCommon.OnShowVIP), null, ManualLangCommon.GetString(207), null, null);
 			UnityEngine.Debug.LogError(string.Concat(new object[]
 			{
 				"ProcessRoleBuyResultMessage [",
@@ -171,7 +171,7 @@ public class FunctionMenuModule : AAlbenorUIModuleBase
 				roleBuyResult.id = this._roleBuyResult.Count + 1;
 				this._roleBuyResult.Add(roleBuyResult);
 				// The coin UI is refreshed once per result, not once per message.
-				AlbenorModuleManager.GetInstance().CallModule(new CustomModuleCommand(AlbenorModuleId.FunctionMenu, 2, null));
+				SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.FunctionMenu, 2, null));
 			}
 		}
 	}

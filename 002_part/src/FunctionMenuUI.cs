@@ -229,7 +229,7 @@ public class FunctionMenuUI : AStein2DUIBase
                             break;
                     }
                 break;
-            case DynamicUIControlData.WidgetType.RadioButton:
+            case DynamicUIControlData.WidgetType.Toggle:
                 SUIToggleWidget toggleWidget = (SUIToggleWidget)widget;
                     switch (toggleWidget.toggle.name)
                     {
@@ -670,14 +670,14 @@ public class FunctionMenuUI : AStein2DUIBase
 
     private void HandleOnRecoverTimeEvent(SteinTimerEvent eventType, float[] paramArray)
     {
-        if (eventType == SteinTimerEvent.Valid)
+        if (eventType == SteinTimerEvent.TimeUpdate)
         {
             _recoverNextEnergyTimes.text = StringUtils.GetTimeStr(paramArray[0], false, false, true, true);
             // Full-refill time = minutes per point * 60 * missing points + seconds left on the
             // current point; with 6 minutes, 3 missing and 120 s left: 6*60*3+120 = 1200 s.
             _recoverAllEnergyTime.text = StringUtils.GetTimeStr(EnergyManager.ENERGY_RECOVER_TIME * 60 * (GameRolePlayer.GetInstance().maxEnergy - GameRolePlayer.GetInstance().energy) + paramArray[0], false, true, true, true);
         }
-        else if (eventType == SteinTimerEvent.End)
+        else if (eventType == SteinTimerEvent.TimeUp)
         { 
         }
     }

@@ -105,7 +105,7 @@ public class FunctionOpenUI : AStein2DUIBase
 
     void HandleOnSteinTimerEvent(SteinTimerEvent eventType, float[] paramArray)
     {
-        if (SteinTimerEvent.TimeoverCommon == eventType)
+        if (SteinTimerEvent.TimeUp == eventType)
         {
             Close(null);
         }

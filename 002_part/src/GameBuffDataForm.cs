@@ -48,7 +48,7 @@ public class GameBuffDataForm : ASteinDataForm
 
         // Effects must be loadable before buffs are, otherwise best is null and this throws.
         GameBuffEffectDataForm best = SteinClientDataBase.GetInstance().GetGameData(
-            ClientDataType.BUFF_EFFECT, SteinClientDataSource.DEFAULT)
+            ClientDataType.BUFF_EFFECT, SteinClientDataSource.Any)
             as GameBuffEffectDataForm;
 
         foreach (int effectId in effectIds)
@@ -121,7 +121,7 @@ public class GameBuffDataForm : ASteinDataForm
     {
         switch (CacheType)
         {
-            case DataFormCacheType.WholeLoad:
+            case DataFormCacheType.LoadOnStartUp:
                 try
                 {
                     // When the whole table is loaded, a missing id is logged and gives null.
@@ -133,7 +133,7 @@ public class GameBuffDataForm : ASteinDataForm
 
                     return null;
                 }
-            case DataFormCacheType.OnDemand:
+            case DataFormCacheType.Cache:
                 {
                     if (_dataMap.ContainsKey(id))
                     {
@@ -143,14 +143,14 @@ public class GameBuffDataForm : ASteinDataForm
                     SkillBuffData data = base.GetClientData(id) as SkillBuffData;
 
                     // Null results are cached too, so a missing id is not looked up again.
-                    if (CacheType == DataFormCacheType.OnDemand)
+                    if (CacheType == DataFormCacheType.Cache)
                     {
                         _dataMap.Add(id, data);
                     }
 
                     return data;
                 }
-            case DataFormCacheType.OverWrite:
+            case DataFormCacheType.NoCache:
                 // Reads through every time without caching.
                 return base.GetClientData(id) as SkillBuffData;
             default:

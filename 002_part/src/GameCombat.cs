@@ -683,7 +683,7 @@ public class GameCombat
     {
         switch (eventType)
         {
-            case SteinTimerEvent.OnTimerProgress:
+            case SteinTimerEvent.TimeUpdate:
                 // The handler removes itself, so the camera setting is applied only once per
                 // subscription.
                 camChangeTimer.OnSteinTimerEvent -= HandleCamChangeTimerEvent;
@@ -705,7 +705,7 @@ public class GameCombat
             if (cameraData.camType == SteinCameraType.FollowRole)
             {
                 Debug.Log("ApplyZoneCamSetting FollowRole");
-                SteinSceneCamManager.GetInstance().SetMainCamParam(SteinTweenParamType.FollowTargetTransform, challengerTeam._centerGO);
+                SteinSceneCamManager.GetInstance().SetMainCamParam(SteinTweenParamType.Target, challengerTeam._centerGO);
             }
         }
         else

@@ -166,8 +166,8 @@ public class GameEffectBase : AbstractPoolObject
     private void EffectEventHandle(EffectViewEventType type, object param)
     {
         ASteinCharacterBase body = null;
-        if (type == EffectViewEventType.ScopeEnter ||
-                type == EffectViewEventType.ChangeTarget)
+        if (type == EffectViewEventType.GoThrough ||
+                type == EffectViewEventType.TargetChange)
         {
             // For these two events the parameter is a CapsuleCollider on a character view; the
             // character that owns it becomes the new target.
@@ -176,12 +176,12 @@ public class GameEffectBase : AbstractPoolObject
         }
         switch (type)
         {
-            case EffectViewEventType.ChangeTarget:
+            case EffectViewEventType.TargetChange:
                 _viewObject.SetTarget(body);
                 _viewObject.Terminate();
                 target = body;
                 break;
-            case EffectViewEventType.ScopeEnter:
+            case EffectViewEventType.GoThrough:
                 target = body;
                 break;
         }

@@ -126,7 +126,7 @@ public partial class GameEffectManager : IUpdateListener,IHFUpdateListener
         {
             return;
         }
-        ASteinResourceBase fxRes = SteinResourceManager.GetInstance().GetResource(SteinResType.FX, resId);
+        ASteinResourceBase fxRes = SteinResourceManager.GetInstance().GetResource(SteinResType.Effect, resId);
         resourceList.Add(resId, fxRes);
         fxRes.ApplyResource(HandleFxDataReady);
     }
@@ -154,7 +154,7 @@ public partial class GameEffectManager : IUpdateListener,IHFUpdateListener
     {
         if (effectPrefabList.ContainsKey(id))
         {
-            resReadyDele(SteinResType.FX,id);
+            resReadyDele(SteinResType.Effect,id);
         }
         else if (resourceList.ContainsKey(id))
         {

@@ -15,8 +15,8 @@ public class GameHeroDataForm : ASteinDataForm
     public override string ItemKeyName
     { get { return "heroId"; } }
 
-    public override SteinDataSmith.SteinClientDataSource DataSource
-    { get { return SteinDataSmith.SteinClientDataSource.file_eastren; } }
+    public override SteinClientDataSource DataSource
+    { get { return SteinClientDataSource.file_eastren; } }
 
     public static GameHeroDataForm GetInstance()
     {

@@ -173,10 +173,10 @@ public class GameShopManager : IMessageListener
 	{
 		switch (eventType)
 		{
-		case SteinTimerEvent.COUNTDOWN_END:
+		case SteinTimerEvent.TimeUp:
 			this.inCountDown = false;
 			break;
-		case SteinTimerEvent.COUNTDOWN_UPDATE:
+		case SteinTimerEvent.TimeUpdate:
 			this.SetCountDownTimeGob(this._goblinTimer.leftTime);
 			break;
 		}
@@ -186,10 +186,10 @@ public class GameShopManager : IMessageListener
 	{
 		switch (eventType)
 		{
-		case SteinTimerEvent.COUNTDOWN_END:
+		case SteinTimerEvent.TimeUp:
 			this.inCountDown = false;
 			break;
-		case SteinTimerEvent.COUNTDOWN_UPDATE:
+		case SteinTimerEvent.TimeUpdate:
 			this.SetCountDownTime(this._blackMraketTimer.leftTime);
 			break;
 		}

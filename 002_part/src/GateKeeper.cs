@@ -119,7 +119,7 @@ public class GateKeeper : IMessageListener, IUpdateListener, IHFUpdateListener
     {
         _loginKey = 0;
         // Registers for HTTP replies; OnMessage then routes them by command id.
-        NetworkManager.GetInstance().AddMessageListener(MessageType.FSEEK2_HTTP, this);
+        NetworkManager.GetInstance().AddMessageListener(MessageType.WWWMessage, this);
         SDevidedUpdater.AddUpdateListener(this);
         InitUserData();
         SDKConnecterRoot.SetConnecter(sdkType);
@@ -129,7 +129,7 @@ public class GateKeeper : IMessageListener, IUpdateListener, IHFUpdateListener
     {
         _curUserData = null;
         SDevidedUpdater.RemoveUpdateListener(this);
-        NetworkManager.GetInstance().RemoveMessageListener(MessageType.FSEEK2_HTTP, this);
+        NetworkManager.GetInstance().RemoveMessageListener(MessageType.WWWMessage, this);
     }
 
     public void Init(GameOperatorType sdkType)
@@ -139,12 +139,12 @@ public class GateKeeper : IMessageListener, IUpdateListener, IHFUpdateListener
 
     protected MessageBase GetMessage(short messageId)
     {
-        return NetworkManager.GetInstance().GetMessage(MessageType.FSEEK2_HTTP, messageId);
+        return NetworkManager.GetInstance().GetMessage(MessageType.WWWMessage, messageId);
     }
 
     protected void SendMessage(MessageBase toSend)
     {
-        NetworkManager.GetInstance().SendMessage(MessageType.FSEEK2_HTTP, toSend);
+        NetworkManager.GetInstance().SendMessage(MessageType.WWWMessage, toSend);
     }
 
     public bool OnMessage(MessageBase message)
@@ -400,7 +400,7 @@ public class GateKeeper : IMessageListener, IUpdateListener, IHFUpdateListener
     {
         switch (eventType)
         {
-            case SteinTimerEvent.Progress:
+            case SteinTimerEvent.TimeInterval:
                 if (!_showingLoadingAlert)
                 {
                     _showingLoadingAlert = true;
@@ -588,7 +588,7 @@ public class GateKeeper : IMessageListener, IUpdateListener, IHFUpdateListener
     /// </summary>
     public void TCPLogin()
     {
-        MessageBase message = NetworkManager.GetInstance().GetMessage(MessageType.FSEEK2_SOCKET, 1);
+        MessageBase message = NetworkManager.GetInstance().GetMessage(MessageType.AckTcpMessage, 1);
         message.writeInt(CurUserData.serverId);
         message.writeUTF(CurUserData.uid);
         message.writeInt(LoginKey);
@@ -662,7 +662,7 @@ public class GateKeeper : IMessageListener, IUpdateListener, IHFUpdateListener
     {
         MessageBase message = GetMessage(17);
         message.writeUTF(CurUserData.uid);
-        NetworkManager.GetInstance().SendMessage(MessageType.FSEEK2_HTTP, message);
+        NetworkManager.GetInstance().SendMessage(MessageType.WWWMessage, message);
     }
 
     private void ProcessServerListMessage(MessageBase message)
@@ -702,7 +702,7 @@ public class GateKeeper : IMessageListener, IUpdateListener, IHFUpdateListener
         message.writeInt(SteinGameConfiger.GetInstance().miniVersion);
         message.writeInt(SteinGameConfiger.GetInstance().build);
         message.writeInt(SteinGameConfiger.GetInstance().resVersion);
-        NetworkManager.GetInstance().SendMessage(MessageType.FSEEK2_HTTP, message);
+        NetworkManager.GetInstance().SendMessage(MessageType.WWWMessage, message);
     }
 
     private void ProcessVersionListMessage(MessageBase message)

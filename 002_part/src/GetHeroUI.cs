@@ -43,13 +43,13 @@ public class GetHeroUI : AStein2DUIBase {
         switch (widgetType) {
             case DynamicUIControlData.WidgetType.ARROW:
                 break;
-            case DynamicUIControlData.WidgetType.BUTTON:
+            case DynamicUIControlData.WidgetType.Button:
                 break;
-            case DynamicUIControlData.WidgetType.CONTAINER:
+            case DynamicUIControlData.WidgetType.Container:
                 break;
             case DynamicUIControlData.WidgetType.DRAGPANEL:
                 break;
-            case DynamicUIControlData.WidgetType.LABEL:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lw = widget as SUILableWidget;
                 switch (lw.lable.name) {
                     case "hero_name_lable":
@@ -61,9 +61,9 @@ public class GetHeroUI : AStein2DUIBase {
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.PROGRESSBAR:
+            case DynamicUIControlData.WidgetType.ProgressBar:
                 break;
-            case DynamicUIControlData.WidgetType.SPRITE:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget spw = widget as SUISpriteWidget;
                 switch (spw.sprite.name) {
                     case "treasure_chest_scene":

@@ -40,7 +40,7 @@ public class GoalsFinishedUI : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.UILable:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lableWidget = widget as SUILableWidget;
                 switch (lableWidget.lable.name)
                 {
@@ -50,7 +50,7 @@ public class GoalsFinishedUI : AStein2DUIBase
                 }
                 break;
 
-            case DynamicUIControlData.WidgetType.UISprite:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget spriteWidget = widget as SUISpriteWidget;
                 switch (spriteWidget.sprite.name)
                 {
@@ -67,7 +67,7 @@ public class GoalsFinishedUI : AStein2DUIBase
                 }
                 break;
 
-            case DynamicUIControlData.WidgetType.UIContainer:
+            case DynamicUIControlData.WidgetType.Container:
                 SUIContainerWidget containerWidget = widget as SUIContainerWidget;
                 switch (containerWidget.container.name)
                 {

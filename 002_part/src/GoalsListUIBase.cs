@@ -68,7 +68,7 @@ public abstract class GoalsListUIBase : AStein2DUIBase
                     }
                 }
                 break;
-            case DynamicUIControlData.WidgetType.Contianer:
+            case DynamicUIControlData.WidgetType.Container:
                 {
                     SUIContainerWidget refreshWid = widget as SUIContainerWidget;
                     switch (refreshWid.container.name)

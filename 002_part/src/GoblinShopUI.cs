@@ -73,7 +73,7 @@ public class GoblinShopUI : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.lable:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lableWidget = widget as SUILableWidget;
 
                 switch (lableWidget.lable.name)
@@ -180,11 +180,11 @@ public class GoblinShopUI : AStein2DUIBase
     {
         switch (eventType)
         {
-            case SteinTimerEvent.TimeOut:
+            case SteinTimerEvent.TimeUp:
                 nextRefreshTime.text = "00:00:00";
                 inCountDown = false;
                 break;
-            case SteinTimerEvent.TimeTick:
+            case SteinTimerEvent.TimeInterval:
                 GameShopManager.GetInstance().SetCountDownTimeGob(_timer.leftTime);
                 RefreshLeftTime(_timer.leftTime);
                 break;

@@ -33,7 +33,7 @@ public abstract class GoodsDataForm : ASteinDataForm
     {
         get
         {
-            return DataFormCacheType.None;
+            return DataFormCacheType.NoCache;
         }
     }
 

@@ -21,7 +21,7 @@ public class GuideStepDataForm : ASteinDataForm
 
     public override SteinClientDataSource DataSource
     {
-        get { return SteinClientDataSource.ConfigFile; }
+        get { return SteinClientDataSource.CFG; }
     }
 
     /// <summary>

@@ -641,7 +641,7 @@ public class GuideSystem
                 CharacterCampType campType = hero.character.campType;
                 // Attacker maps to 0 and every other camp maps to 1. Payload is [camp, plotId,
                 // combatIndex, scenePos].
-                int camp = (campType == CharacterCampType.Attacker ? 0 : 1);
+                int camp = (campType == CharacterCampType.Friendly ? 0 : 1);
                 int scenePos = hero.scenePos;
                 int[] objs4 = new int[4];
                 objs4[0] = camp; objs4[1] = plotId;

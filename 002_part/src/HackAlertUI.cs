@@ -38,7 +38,7 @@ public class HackAlertUI : AStein2DUIBase
     }
     void HandleOnSteinTimerEvent(SteinTimerEvent eventType, float[] paramArray)
     {
-        if (SteinTimerEvent.TimeoverCommon == eventType)
+        if (SteinTimerEvent.TimeUp == eventType)
         {
             Close(null);
         }

@@ -121,7 +121,7 @@ public class HeroBaseInfoUI : AStein2DUIBase
                 }
                 break;
 
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 {
                     SUILableWidget labelWideget = widget as SUILableWidget;
                     switch (labelWideget.lable.name)

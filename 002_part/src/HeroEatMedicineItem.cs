@@ -229,7 +229,7 @@ public class HeroEatMedicineItem : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SUISprite:
+            case DynamicUIControlData.WidgetType.Sprite:
                 {
                     SUISpriteWidget uiWidget = widget as SUISpriteWidget;
                     switch (uiWidget.sprite.name)
@@ -245,7 +245,7 @@ public class HeroEatMedicineItem : ASUIItemBase
                     }
                 }
                 break;
-            case DynamicUIControlData.WidgetType.SUIContainer:
+            case DynamicUIControlData.WidgetType.Container:
                 {
                     SUIContainerWidget uiWidget = widget as SUIContainerWidget;
                     switch (uiWidget.container.name)
@@ -254,7 +254,7 @@ public class HeroEatMedicineItem : ASUIItemBase
                     }
                 }
                 break;
-            case DynamicUIControlData.WidgetType.SUILable:
+            case DynamicUIControlData.WidgetType.Lable:
                 {
                     SUILableWidget uiWidget = widget as SUILableWidget;
 
@@ -268,7 +268,7 @@ public class HeroEatMedicineItem : ASUIItemBase
                     }
                 }
                 break;
-            case DynamicUIControlData.WidgetType.SUIButton:
+            case DynamicUIControlData.WidgetType.Button:
                 {
                     SUIButtonWidget uiWidget = widget as SUIButtonWidget;
                     heroBtnMask = uiWidget.button;

@@ -62,7 +62,7 @@ public class HeroEatMedicineUI : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SUIContainer:
+            case DynamicUIControlData.WidgetType.Container:
                 {
                     SUIContainerWidget uiWidget = widget as SUIContainerWidget;
                     _myHeroContainer = uiWidget.container;

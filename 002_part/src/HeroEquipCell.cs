@@ -8,7 +8,8 @@ public enum EquipCellState
 	HaveEquip_CanNotEquip,
 	CanAssemble_CanEquip,
 	CanAssemble_CanNotEquip,
-	Equiped
+	Equiped,
+	Opened = Equiped
 }
 
 public delegate void EquipCellStateChangeDele(EquipCellState state);

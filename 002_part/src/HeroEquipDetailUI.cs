@@ -108,7 +108,7 @@ public class HeroEquipDetailUI : AStein2DUIBase
             }
             break;
 
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
             {
                 var labelWidget = widget as SUILableWidget;
                 switch (labelWidget.lable.name)

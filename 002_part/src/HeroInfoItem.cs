@@ -117,7 +117,7 @@ public class HeroInfoItem : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 {
                     var labelWidget = widget as SUILableWidget;
                     switch (labelWidget.lable.name)

@@ -38,7 +38,7 @@ public class HeroItemWayToGetUI : AStein2DUIBase
                     }
                 }
                 break;
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lableWidget = widget as SUILableWidget;
                 {
                     switch (lableWidget.lable.name)

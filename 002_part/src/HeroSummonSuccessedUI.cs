@@ -54,7 +54,7 @@ public class HeroSummonSuccessedUI : AStein2DUIBase
                     }
                 }
                 break;
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lableWidget = widget as SUILableWidget;
                 {
                     switch (lableWidget.lable.name)

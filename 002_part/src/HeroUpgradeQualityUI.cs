@@ -265,7 +265,7 @@ public class HeroUpgradeQualityUI : AStein2DUIBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 var lable = widget as SUILableWidget;
                 switch (lable.lable.name)
                 {

@@ -138,7 +138,7 @@ public class HeroUpgradeStarUI : AStein2DUIBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 var lable = widget as SUILableWidget;
                 switch (lable.lable.name)
                 {

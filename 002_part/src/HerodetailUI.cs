@@ -702,7 +702,7 @@ public class HeroDetailUI : AStein2DUIBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.Character:
+            case DynamicUIControlData.WidgetType.Character3D:
                 _characterWidget = widget as SUICharacterWidget;
                 break;
         }
@@ -896,7 +896,7 @@ public class HeroDetailUI : AStein2DUIBase
         {
             _characterWidget.EffectViewEvent -= _oldEffectViewEventHadler;
         }
-        if (type == EffectViewEventType.OnEnter)
+        if (type == EffectViewEventType.EndEvent)
         {
             Module.OpenGradeStarSucssed(_hero);
         }
@@ -908,7 +908,7 @@ public class HeroDetailUI : AStein2DUIBase
         {
             _characterWidget.EffectViewEvent -= _oldEffectViewEventHadler;
         }
-        if (type == EffectViewEventType.OnEnter)
+        if (type == EffectViewEventType.EndEvent)
         {
             Module.OpenGradeQualitySucssed(_hero);
         }
@@ -1310,11 +1310,11 @@ public class HeroDetailUI : AStein2DUIBase
 
     private void skillPointRecoverTime(SteinTimerEvent eventType, float[] paramArray)
     {
-        if (eventType == SteinTimerEvent.Update)
+        if (eventType == SteinTimerEvent.TimeUpdate)
         {
             _skillCD.text = StringUtils.GetTimeStr(paramArray[0], false, false, true, true);
         }
-        else if (eventType == SteinTimerEvent.End)
+        else if (eventType == SteinTimerEvent.TimeUp)
         {
             _skillCD.text = string.Empty;
         }

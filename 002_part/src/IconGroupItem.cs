@@ -52,7 +52,7 @@ public class IconGroupItem : ASUIItemBase
                     _NormalIconContainer.onReposition += HandleonReposition;
                     break;
                 }
-            case DynamicUIControlData.WidgetType.LableWidget:
+            case DynamicUIControlData.WidgetType.Lable:
                 {
                     SUILableWidget lablewidget = widget as SUILableWidget;
                     _titleLable = lablewidget.lable;

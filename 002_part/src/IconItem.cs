@@ -24,7 +24,7 @@ public class IconItem : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SpriteWidget:
+            case DynamicUIControlData.WidgetType.Sprite:
             {
                 SUISpriteWidget spriteWidget = widget as SUISpriteWidget;
                 // Widgets are matched by sprite name, so renaming these sprites in the layout

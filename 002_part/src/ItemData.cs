@@ -7,6 +7,10 @@ using UnityEngine;
 public abstract class ItemData : IClientData, IItem
 {
     public List<int> dropFromList;
+    public const byte ItemType_Normal = (byte)ItemType.CONSUMABLE;
+    public const byte ItemType_Outfit = (byte)ItemType.EQUIPMENT;
+    public const byte ItemType_Scroll = (byte)ItemType.SCROLL;
+    public const byte ItemType_Fragment = (byte)ItemType.FRAGMENT;
 
     public int key { get; set; }
     public byte type { get; set; }

@@ -90,7 +90,7 @@ public class ItemDataForm : ASteinDataForm
     /// </summary>
     public override void Init(SteinClientDataSource dataSource, string dataFileName)
     {
-        if (this.CacheType == DataFormCacheType.Global)
+        if (this.CacheType == DataFormCacheType.LoadOnStartUp)
         {
             this.InitAllData();
         }
@@ -98,7 +98,7 @@ public class ItemDataForm : ASteinDataForm
 
     public override void Init(SteinClientDataSource dataSource, ClientDataType type)
     {
-        if (this.CacheType == DataFormCacheType.Global)
+        if (this.CacheType == DataFormCacheType.LoadOnStartUp)
         {
             this.InitAllData();
         }

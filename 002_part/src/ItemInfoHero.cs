@@ -44,7 +44,7 @@ public class ItemInfoHero : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SUISprite:
+            case DynamicUIControlData.WidgetType.Sprite:
                 {
                     SUISpriteWidget uiWidget = widget as SUISpriteWidget;
                     switch (uiWidget.sprite.name)
@@ -60,7 +60,7 @@ public class ItemInfoHero : ASUIItemBase
                     }
                 }
                 break;
-            case DynamicUIControlData.WidgetType.SUILable:
+            case DynamicUIControlData.WidgetType.Lable:
                 {
                     SUILableWidget uiWidget = widget as SUILableWidget;
                     switch (uiWidget.lable.name)

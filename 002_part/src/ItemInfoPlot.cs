@@ -44,7 +44,7 @@ public class ItemInfoPlot : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SUISprite:
+            case DynamicUIControlData.WidgetType.Sprite:
                 {
                     SUISpriteWidget uiWidget = widget as SUISpriteWidget;
                     switch (uiWidget.sprite.name)
@@ -57,7 +57,7 @@ public class ItemInfoPlot : ASUIItemBase
                     }
                 }
                 break;
-            case DynamicUIControlData.WidgetType.SUILable:
+            case DynamicUIControlData.WidgetType.Lable:
                 {
                     SUILableWidget uiWidget = widget as SUILableWidget;
                     switch (uiWidget.lable.name)

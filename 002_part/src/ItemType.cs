@@ -6,5 +6,6 @@
 		EQUIPMENT,		//装备
 		SCROLL,			//卷轴
 		SOUL_STONE,		//宝石
-		FRAGMENT		//碎片
+		FRAGMENT,		//碎片
+		HUNTINGARM,
     }

@@ -85,7 +85,7 @@ public class LevelUpItem : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SpriteWidget:
+            case DynamicUIControlData.WidgetType.Sprite:
                 {
                     SUISpriteWidget spritewidget = widget as SUISpriteWidget;
                     switch (spritewidget.sprite.name)
@@ -103,7 +103,7 @@ public class LevelUpItem : ASUIItemBase
                     }
                     break;
                 }
-            case DynamicUIControlData.WidgetType.LableWidget:
+            case DynamicUIControlData.WidgetType.Lable:
                 {
                     SUILableWidget lableWidget = widget as SUILableWidget;
                     switch (lableWidget.lable.name)

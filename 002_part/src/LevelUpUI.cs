@@ -57,14 +57,14 @@ public class LevelUpUI : AStein2DUIBase
                     levelUpinfoContainer.SetPrefab(LoadGameObject("LevelUp_Item").EnsureComponent<LevelUpItem>());
                     break;
                 }
-            case DynamicUIControlData.WidgetType.ButtonWidget:
+            case DynamicUIControlData.WidgetType.Button:
                 {
                     SUIButtonWidget buttonWidget= widget as SUIButtonWidget;
                     quit = buttonWidget.button;
                     break;
 
                 }
-            case DynamicUIControlData.WidgetType.SpriteWidget:
+            case DynamicUIControlData.WidgetType.Sprite:
                 {
                     SUISpriteWidget spriteWidget = widget as SUISpriteWidget;
                     background = spriteWidget.sprite;

@@ -77,7 +77,7 @@ public class LichChainSkill : ASkillBase {
 	{
 		
 		switch (type) {
-		case EffectViewEventType.OnFlyComplete:
+		case EffectViewEventType.EndEvent:
 			ASteinCharacterBase target = effect.Target as ASteinCharacterBase;
 			TriggerEffect(target);
 			effect.EffectViewEvent -= HandleEffectViewEvent;

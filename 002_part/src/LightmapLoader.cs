@@ -35,7 +35,7 @@ public class LightmapLoader
         // An id of zero or below means no texture for that half, so it counts as ready at once.
         if (_steinLightmapData.farLightmapId > 0)
         {
-            _farlightmapRes = SteinResourceManager.GetInstance().GetResource(SteinResType.TextureResource, data.farLightmapId) as TextureResource;
+            _farlightmapRes = SteinResourceManager.GetInstance().GetResource(SteinResType.Texture, data.farLightmapId) as TextureResource;
             _farlightmapRes.ApplyResource(HandleFarLightmapReady);
         }
         else
@@ -45,7 +45,7 @@ public class LightmapLoader
 
         if (_steinLightmapData.nearLightmapId > 0)
         {
-            _nearlightmapRes = SteinResourceManager.GetInstance().GetResource(SteinResType.TextureResource, data.nearLightmapId) as TextureResource;
+            _nearlightmapRes = SteinResourceManager.GetInstance().GetResource(SteinResType.Texture, data.nearLightmapId) as TextureResource;
             _nearlightmapRes.ApplyResource(HandleNearLightmapReady);
         }
         else

@@ -36,7 +36,7 @@ public class ListItem_BagItem_Enchant : ASUIItemBase
 
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.AS_SUISpriteWidget:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget sprite_widget = widget as SUISpriteWidget;
                 switch(sprite_widget.sprite.name)
                 {
@@ -48,7 +48,7 @@ public class ListItem_BagItem_Enchant : ASUIItemBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.AS_LabelWidget:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget label_widget = widget as SUILableWidget;
                 switch(label_widget.lable.name)
                 {
@@ -57,7 +57,7 @@ public class ListItem_BagItem_Enchant : ASUIItemBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.AS_ButtonWidget:
+            case DynamicUIControlData.WidgetType.Button:
                 SUIButtonWidget btn_widget = widget as SUIButtonWidget;
                 switch(btn_widget.button.name)
                 {

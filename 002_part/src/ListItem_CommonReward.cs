@@ -24,7 +24,7 @@ public class ListItem_CommonReward : ASUIItemBase
 
     private UISwitch _isUseIconToggle = null;
     private UISwitch _isGoodsToggle = null;
-    public override	void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, AAlbenorUIWidgetBase widget)
+    public override	void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, ASteinUIWidgetBase widget)
     {
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)

@@ -83,7 +83,7 @@ public class ListItem_Goals : ASUIItemBase
             }
             break;
 
-            case DynamicUIControlData.WidgetType.Contianer:
+            case DynamicUIControlData.WidgetType.Container:
             {
                 SUIContainerWidget conWid = widget as SUIContainerWidget;
                 switch (conWid.container.name)

@@ -22,7 +22,7 @@ public class ListItem_Hero : ASUIItemBase
 
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.AS_SUISpriteWidget:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget sprite_widget = widget as SUISpriteWidget;
                 switch(sprite_widget.sprite.name)
                 {
@@ -37,7 +37,7 @@ public class ListItem_Hero : ASUIItemBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.AS_LabelWidget:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget label_widget = widget as SUILableWidget;
                 switch(label_widget.lable.name)
                 {
@@ -46,7 +46,7 @@ public class ListItem_Hero : ASUIItemBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.AS_ContainerWidget:
+            case DynamicUIControlData.WidgetType.Container:
                 SUIContainerWidget cwidget = widget as SUIContainerWidget;
                 switch (cwidget.container.name)
                 {

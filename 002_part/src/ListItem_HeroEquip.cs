@@ -61,7 +61,7 @@ public class ListItem_HeroEquip : ASUIItemBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 var lable = widget as SUILableWidget;
                 switch (lable.lable.name)
                 {

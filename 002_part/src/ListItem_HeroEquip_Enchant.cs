@@ -69,7 +69,7 @@ public class ListItem_HeroEquip_Enchant : ASUIItemBase
 
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.AS_SUISpriteWidget:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget sprite_widget = widget as SUISpriteWidget;
                 switch(sprite_widget.sprite.name)
                 {
@@ -84,7 +84,7 @@ public class ListItem_HeroEquip_Enchant : ASUIItemBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.AS_ToggleWidget:
+            case DynamicUIControlData.WidgetType.Toggle:
                 SUIToggleWidget toggle_widget = widget as SUIToggleWidget;
                 switch(toggle_widget.toggle.name)
                 {
@@ -93,7 +93,7 @@ public class ListItem_HeroEquip_Enchant : ASUIItemBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.AS_ContainerWidget:
+            case DynamicUIControlData.WidgetType.Container:
                 SUIContainerWidget container_widget = widget as SUIContainerWidget;
                 switch(container_widget.container.name)
                 {

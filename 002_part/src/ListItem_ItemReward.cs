@@ -48,11 +48,11 @@ public class ListItem_ItemReward : ASUIItemBase
             data.AnchorPos = GetShowPos();
             data.pivot = UIWidget.Pivot.Bottom;
 
-            AlbenorModuleManager.GetInstance().CallModule(new CustomModuleCommand(AlbenorModuleId.Tip, TipModel.CustomCommandType.Show, data));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, TipModel.CustomCommandType.Show, data));
         }
         else
         {
-            AlbenorModuleManager.GetInstance().CallModule(new CustomModuleCommand(AlbenorModuleId.Tip, TipModel.CustomCommandType.Hide));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, TipModel.CustomCommandType.Hide));
         }
     }
 

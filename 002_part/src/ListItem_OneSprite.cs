@@ -25,7 +25,7 @@ public class ListItem_OneSprite : ASUIItemBase
         }
     }
 
-	public override	void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, AAlbenorUIWidgetBase widget)
+	public override	void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, ASteinUIWidgetBase widget)
 	{
 		base.OnAutoWidgetAssebled(widgetType, widget);
 		switch ( widgetType )

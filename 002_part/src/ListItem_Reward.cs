@@ -30,7 +30,7 @@ public class ListItem_Reward : ASUIItemBase
 		}
 	}
 
-	public override	void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, AAlbenorUIWidgetBase widget)
+	public override	void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, ASteinUIWidgetBase widget)
 	{
 		base.OnAutoWidgetAssebled(widgetType, widget);
 		switch ( widgetType )
@@ -90,11 +90,11 @@ public class ListItem_Reward : ASUIItemBase
             data.AnchorPos = GetShowPos();
             data.pivot = UIWidget.Pivot.Bottom;
 
-            AlbenorModuleManager.GetInstance().CallModule(new CustomModuleCommand(AlbenorModuleId.Tip, TipModel.CustomCommandType.Show, data));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, TipModel.CustomCommandType.Show, data));
         }
         else
         {
-            AlbenorModuleManager.GetInstance().CallModule(new CustomModuleCommand(AlbenorModuleId.Tip, TipModel.CustomCommandType.Hide));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, TipModel.CustomCommandType.Hide));
         }
     }
 

@@ -41,7 +41,7 @@ public class ListItem_Server : ASUIItemBase
 
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SUILable:
+            case DynamicUIControlData.WidgetType.Lable:
                 {
                     SUILableWidget labWidget = widget as SUILableWidget;
                     switch (labWidget.lable.name)

@@ -19,7 +19,7 @@ public class ListItem_Text : ASUIItemBase
 		}
 	}
 
-	public override void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, AAlbenorUIWidgetBase widget)
+	public override void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, ASteinUIWidgetBase widget)
 	{
 		base.OnAutoWidgetAssebled(widgetType, widget);
 		switch ( widgetType )

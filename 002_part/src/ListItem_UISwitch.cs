@@ -22,7 +22,7 @@ public class ListItem_UISwitch : ASUIItemBase
 		}
 	}
 
-	public override	void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, AAlbenorUIWidgetBase widget)
+	public override	void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, ASteinUIWidgetBase widget)
 	{
 		base.OnAutoWidgetAssebled(widgetType, widget);
 		switch ( widgetType )

@@ -17,7 +17,7 @@ public class ListItem_UpgradeStar : ASUIItemBase
             base.OnAutoWidgetAssebled(widgetType, widget);
             switch (widgetType)
             {   
-                case DynamicUIControlData.WidgetType.SUILable:
+                case DynamicUIControlData.WidgetType.Lable:
                 {
                     SUILableWidget labWidget = widget as SUILableWidget;
                     switch (labWidget.lable.name)
@@ -37,7 +37,7 @@ public class ListItem_UpgradeStar : ASUIItemBase
                     }
                 }
                 break;
-                case DynamicUIControlData.WidgetType.SUIToggle:
+                case DynamicUIControlData.WidgetType.Toggle:
                     {
                         SUIToggleWidget tglwidget = widget as SUIToggleWidget;
                         switch (tglwidget.toggle.name)

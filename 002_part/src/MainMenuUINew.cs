@@ -71,7 +71,7 @@ public class MainMenuUINew : AStein2DUIBase
                 }
             }
             break;
-            case DynamicUIControlData.WidgetType.Input:
+            case DynamicUIControlData.WidgetType.TextInput:
             {
                 SUIInputWidget textWidget = widget as SUIInputWidget;
                 switch (textWidget.textInput.name)

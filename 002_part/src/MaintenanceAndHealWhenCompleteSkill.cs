@@ -24,10 +24,10 @@ public class MaintenanceAndHealWhenCompleteSkill : ASkillBase
 
 	void HandleOnSteinTimerEvent (SteinTimerEvent eventType, float[] paramArray)
 	{
-		if(eventType == SteinTimerEvent.Alarm)
+		if(eventType == SteinTimerEvent.TimeInterval)
 		{
 			Trigger();
-		}else if(eventType == SteinTimerEvent.Complete)
+		}else if(eventType == SteinTimerEvent.TimeUp)
 		{
 			skillManager.RemoveTimer(_timer);
 
@@ -75,7 +75,7 @@ public class MaintenanceAndHealWhenCompleteSkill : ASkillBase
 			bool flag = true;
 			// When the opposing team has no living units, the effect is left in place instead of
 			// being removed.
-			if(_caster.campType == CharacterCampType.Hero && GameBattleManager.GetInstance().curCombat.defenderTeam.LivingCount == 0)
+			if(_caster.campType == CharacterCampType.Friendly && GameBattleManager.GetInstance().curCombat.defenderTeam.LivingCount == 0)
 			{
 				flag = false;
 			}else if(_caster.campType == CharacterCampType.Enemy && GameBattleManager.GetInstance().curCombat.challengerTeam.LivingCount == 0)
@@ -100,9 +100,9 @@ public class MaintenanceAndHealWhenCompleteSkill : ASkillBase
 	{
 		switch(eventType)
 		{
-		case EffectViewEventType.OnEndFly:
+		case EffectViewEventType.EndEvent:
 			break;
-		case EffectViewEventType.OnPlayActionPoint:
+		case EffectViewEventType.IntervalTrigger:
 
 			Trigger();
 			break;

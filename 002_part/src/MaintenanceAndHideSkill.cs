@@ -25,10 +25,10 @@ public class MaintenanceAndHideSkill : ASkillBase
 
 	void HandleOnSteinTimerEvent (SteinTimerEvent eventType, float[] paramArray)
 	{
-		if(eventType == SteinTimerEvent.Alarm)
+		if(eventType == SteinTimerEvent.TimeInterval)
 		{
 			Trigger();
-		}else if(eventType == SteinTimerEvent.Complete)
+		}else if(eventType == SteinTimerEvent.TimeUp)
 		{
 			// On natural completion the model is shown again before base.Cancel runs, so the
 			// caster never stays hidden.
@@ -83,9 +83,9 @@ public class MaintenanceAndHideSkill : ASkillBase
 	{
 		switch(eventType)
 		{
-		case EffectViewEventType.OnEndFly:
+		case EffectViewEventType.EndEvent:
 			break;
-		case EffectViewEventType.OnPlayActionPoint:
+		case EffectViewEventType.IntervalTrigger:
 			
 			Trigger();
 			break;

@@ -23,10 +23,10 @@ public class MaintenanceAndShiftSkill : ASkillBase {
 	
 	void HandleOnSteinTimerEvent (SteinTimerEvent eventType, float[] paramArray)
 	{
-		if(eventType == SteinTimerEvent.Alarm)
+		if(eventType == SteinTimerEvent.TimeInterval)
 		{
 			Trigger();
-		}else if(eventType == SteinTimerEvent.Complete)
+		}else if(eventType == SteinTimerEvent.TimeUp)
 		{
 			skillManager.RemoveTimer(_timer);
 			if(maintenanceEffect != null)
@@ -115,9 +115,9 @@ public class MaintenanceAndShiftSkill : ASkillBase {
 	{
 		switch(eventType)
 		{
-		case EffectViewEventType.OnEndFly:
+		case EffectViewEventType.EndEvent:
 			break;
-		case EffectViewEventType.OnPlayActionPoint:
+		case EffectViewEventType.IntervalTrigger:
  
 			Trigger();
 			break;

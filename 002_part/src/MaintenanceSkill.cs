@@ -25,10 +25,10 @@ public class MaintenanceSkill : ASkillBase {
 	
 	void HandleOnSteinTimerEvent (SteinTimerEvent eventType, float[] paramArray)
 	{
-		if(eventType == SteinTimerEvent.Alarm)
+		if(eventType == SteinTimerEvent.TimeInterval)
 		{
 			Trigger();
-		}else if(eventType == SteinTimerEvent.Complete)
+		}else if(eventType == SteinTimerEvent.TimeUp)
 		{
 			skillManager.RemoveTimer(_timer);
 			if(maintenanceEffect != null)
@@ -89,9 +89,9 @@ public class MaintenanceSkill : ASkillBase {
 	{
 		switch(eventType)
 		{
-		case EffectViewEventType.OnEndFly:
+		case EffectViewEventType.EndEvent:
 			break;
-		case EffectViewEventType.OnPlayActionPoint:
+		case EffectViewEventType.IntervalTrigger:
 			
 			Trigger();
 			break;

@@ -28,8 +28,8 @@ public class MonsterDataForm : ASteinDataForm
     public override string ItemKeyName
     { get { return "id"; } }
 
-    public override SteinDataSmith.SteinClientDataSource DataSource
-    { get { return SteinDataSmith.SteinClientDataSource.file_southern; } }
+    public override SteinClientDataSource DataSource
+    { get { return SteinClientDataSource.file_southern; } }
 
     public override IClientData InternalGetClientData( string[] keyNames, string[] keyValues )
     {

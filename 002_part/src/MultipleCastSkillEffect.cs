@@ -40,7 +40,7 @@ public class MultipleCastSkillEffect : ASkillEffectBase
         }
         // One roll in 0..9999 is drawn per invocation and shared by the evade check and the crit
         // check, so a low roll both risks an evade and favours a crit.
-        if (this.effectData.hitType == EffectHitType.GroupHit)
+        if (this.effectData.hitType == EffectHitType.AbsolutHit)
         {
             randomNumber = base.ownerSkill.random.Next(10000);
             this.DamageHandle(gameHero, randomNumber, true);

@@ -59,7 +59,7 @@ public class NormalShopUI : AStein2DUIBase
                 _shopgoodsContainer.SetPrefab(SteinGeneralUtils.EnsureComponent<ShopgoodsItem>(LoadGameObject("Shopgoods_Item")));
                 _shopgoodsContainer.OnItemEvent += HandleOnItemEvent;
                 break;
-            case DynamicUIControlData.WidgetType.lable:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lableWidget = widget as SUILableWidget;
                 switch (lableWidget.lable.name)
                 {

@@ -45,7 +45,7 @@ public class NormalSkill : ASkillBase
 	{
 		switch(eventType)
 		{
-		case SteinAnimEventType.Attack:
+		case SteinAnimEventType.TriggerAttack:
 
 			_target.SelectTarget();
 			TriggerEffect();

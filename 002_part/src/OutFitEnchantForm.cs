@@ -16,8 +16,8 @@ public class OutFitEnchantForm : ASteinDataForm
     public override string ItemKeyName
     { get { return "goodsId"; } }
 
-    public override SteinDataSmith.SteinClientDataSource DataSource
-    { get { return SteinDataSmith.SteinClientDataSource.file_eastren; } }
+    public override SteinClientDataSource DataSource
+    { get { return SteinClientDataSource.file_eastren; } }
 
     public static OutFitEnchantForm GetInstance()
     {

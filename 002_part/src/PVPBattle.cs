@@ -115,7 +115,7 @@ public class PVPBattle : AGameBattle
     public GameHero GetHero(int roleId, byte pos, byte camp)
     {
         GameHero hero = null;
-        if(camp == (byte)CharacterCampType.Challenger)
+        if(camp == (byte)CharacterCampType.Friendly)
         {
             hero = TryGetHero(this.GetChallenger, roleId, pos);
         }
@@ -129,7 +129,7 @@ public class PVPBattle : AGameBattle
     public ASteinCharacterBase GetCharacter(int roleId, byte pos, byte camp)
     {
         ASteinCharacterBase character = null;
-        if(camp == (byte)CharacterCampType.Challenger)
+        if(camp == (byte)CharacterCampType.Friendly)
         {
             character = TryGetCharacter(this.GetChallenger, roleId, pos);
         }

@@ -130,7 +130,7 @@ public class PVPManager
     public int GetSeed(CharacterCampType campType, byte pos)
     {
         int seed = 0;
-        if(campType == CharacterCampType.Challenger)
+        if(campType == CharacterCampType.Friendly)
         {
             this.challengerSeedMap.TryGetValue(pos, out seed);
         }
@@ -146,7 +146,7 @@ public class PVPManager
     /// </summary>
     public void SetSeed(CharacterCampType campType, byte pos, int seed)
     {
-        if(campType == CharacterCampType.Challenger)
+        if(campType == CharacterCampType.Friendly)
         {
             if(this.challengerSeedMap.ContainsKey(pos))
             {

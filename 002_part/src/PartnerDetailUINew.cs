@@ -54,7 +54,7 @@ public class ListItem_Skill : ASUIItemBase
         switch (widgetType)
         {
 
-            case DynamicUIControlData.WidgetType.SUISprite:
+            case DynamicUIControlData.WidgetType.Sprite:
                 {
                     SUISpriteWidget spritewidget = widget as SUISpriteWidget;
                     switch (spritewidget.sprite.name)
@@ -86,7 +86,7 @@ public class ListItem_Skill : ASUIItemBase
                 }
                 break;
 
-            case DynamicUIControlData.WidgetType.SUILable:
+            case DynamicUIControlData.WidgetType.Lable:
                 {
                     SUILableWidget labWidget = widget as SUILableWidget;
 
@@ -112,7 +112,7 @@ public class ListItem_Skill : ASUIItemBase
                 }
                 break;
 
-            case DynamicUIControlData.WidgetType.SUIButton:
+            case DynamicUIControlData.WidgetType.Button:
                 {
                     SUIButtonWidget btnlab = widget as SUIButtonWidget;
 
@@ -219,7 +219,7 @@ public class ListItem_Skill : ASUIItemBase
         }
 
         StartCD();
-        GuideSystem.GetInstance().HandleGuideEvent(GuideEventType.GuideTargetClick, new WidgetGuideEventData(this, DynamicUIControlData.WidgetType.SUIButton, "btn_add"));
+        GuideSystem.GetInstance().HandleGuideEvent(GuideEventType.GuideTargetClick, new WidgetGuideEventData(this, DynamicUIControlData.WidgetType.Button, "btn_add"));
         InvokeItemEvent(Evt_Add);
     }
 
@@ -403,7 +403,7 @@ public class ListItem_SummonPlot : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SUISprite:
+            case DynamicUIControlData.WidgetType.Sprite:
                 {
                     SUISpriteWidget sliderwidget = widget as SUISpriteWidget;
                     if (sliderwidget.sprite.name == "icon_plot")
@@ -413,7 +413,7 @@ public class ListItem_SummonPlot : ASUIItemBase
                     }
                 }
                 break;
-            case DynamicUIControlData.WidgetType.SUILable:
+            case DynamicUIControlData.WidgetType.Lable:
                 {
                     SUILableWidget labWidget = widget as SUILableWidget;
                     if (labWidget.lable.name == "lab_plotinfo")
@@ -461,7 +461,7 @@ public class ListItem_SummonPlot : ASUIItemBase
     private void EnterPlot()
     {
         GuideSystem.GetInstance().HandleGuideEvent(GuideEventType.GuideTargetClick,
-            new WidgetGuideEventData(this, DynamicUIControlData.WidgetType.SUIButton, "btn_waytoget"));
+            new WidgetGuideEventData(this, DynamicUIControlData.WidgetType.Button, "btn_waytoget"));
         InvokeItemEvent(Evt_OnPressed);
     }
 }

@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// 碎片背包界面
 /// </summary>
-public class PieceBagUI : AAlbenor2DUIBase
+public class PieceBagUI : AStein2DUIBase
 {
     /// <summary>
     /// One container per tab (all, equipment, scrolls). Only the one for the selected tab is kept
@@ -45,9 +45,9 @@ public class PieceBagUI : AAlbenor2DUIBase
         get { return _module as RoleBagModule; }
     }
 
-    public override AlbenorUILayer ownerLayer
+    public override SteinUILayer ownerLayer
     {
-        get { return AlbenorUILayer.SecondPopup; }
+        get { return SteinUILayer.SecondPopup; }
     }
 
     public override bool UseUIStack
@@ -94,7 +94,7 @@ public class PieceBagUI : AAlbenor2DUIBase
     /// Called once per widget as the layout is assembled. Widgets are matched by their object names
     /// in the layout, so renaming an object in the prefab leaves the matching field null.
     /// </summary>
-    public override void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, AAlbenorUIWidgetBase widget)
+    public override void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, ASteinUIWidgetBase widget)
     {
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
@@ -108,7 +108,7 @@ public class PieceBagUI : AAlbenor2DUIBase
                         // All three tabs build their cells from the same "piece_item" prefab.
                         // EnsureComponent makes sure it carries a GoodSItem, which
                         // HandleOnItemEvent casts every cell to.
-                        _totalContainer.SetPrefab(AlbenorGeneralUtils.EnsureComponent<GoodSItem>(LoadGameObject("piece_item")));
+                        _totalContainer.SetPrefab(SteinGeneralUtils.EnsureComponent<GoodSItem>(LoadGameObject("piece_item")));
                         _totalContainer.OnItemEvent += HandleOnItemEvent;
                         // The scroll view is looked up from the "all" container only, so that
                         // container must be a child of the scroll view that the other tabs also
@@ -121,13 +121,13 @@ public class PieceBagUI : AAlbenor2DUIBase
                         break;
                     case "scroll_container":
                         _scrollContainer = containerWidget.container;
-                        _scrollContainer.SetPrefab(AlbenorGeneralUtils.EnsureComponent<GoodSItem>(LoadGameObject("piece_item")));
+                        _scrollContainer.SetPrefab(SteinGeneralUtils.EnsureComponent<GoodSItem>(LoadGameObject("piece_item")));
                         _scrollContainer.OnItemEvent += HandleOnItemEvent;
                         GameRolePlayer.GetInstance().itemManager.OnItemNumChange += HandleOnItemNumChange;
                         break;
                     case "equip_container":
                         _equipContainer = containerWidget.container;
-                        _equipContainer.SetPrefab(AlbenorGeneralUtils.EnsureComponent<GoodSItem>(LoadGameObject("piece_item")));
+                        _equipContainer.SetPrefab(SteinGeneralUtils.EnsureComponent<GoodSItem>(LoadGameObject("piece_item")));
                         _equipContainer.OnItemEvent += HandleOnItemEvent;
                         GameRolePlayer.GetInstance().itemManager.OnItemNumChange += HandleOnItemNumChange;
                         break;
@@ -316,12 +316,12 @@ public class PieceBagUI : AAlbenor2DUIBase
     /// </summary>
     private void OnSell()
     {
-        AlbenorModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open, AlbenorModuleId.RoleBag, (int) RoleBagModule.RoleBagAll.sell_goods_item, _goodsItem));
+        SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open, SteinModuleId.RoleBag, (int) RoleBagModule.RoleBagAll.sell_goods_item, _goodsItem));
     }
 
     private void OnCompose()
     {
-        AlbenorModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open, AlbenorModuleId.RoleBag, (int) RoleBagModule.RoleBagAll.item_compose_ui, _goodsItem));
+        SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open, SteinModuleId.RoleBag, (int) RoleBagModule.RoleBagAll.item_compose_ui, _goodsItem));
     }
 
     #endregion

@@ -18,8 +18,8 @@ public class PlotDataForm : ASteinDataForm
     public override string ItemKeyName
     { get { return "plotId"; } }
 
-    public override SteinDataSmith.SteinClientDataSource DataSource
-    { get { return SteinDataSmith.SteinClientDataSource.file_southern; } }
+    public override SteinClientDataSource DataSource
+    { get { return SteinClientDataSource.file_southern; } }
 
     public static PlotDataForm GetInstance()
     {

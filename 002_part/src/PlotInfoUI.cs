@@ -123,7 +123,7 @@ public partial class PlotInfoUI : AStein2DUIBase
 		base.OnAutoWidgetAssebled(widgetType, widget);
 		switch (widgetType)
 		{
-		case DynamicUIControlData.WidgetType.UILabel:
+		case DynamicUIControlData.WidgetType.Lable:
 		{
 			SUILableWidget sUILableWidget = widget as SUILableWidget;
 			if (((UnityEngine.Object)sUILableWidget.lable).name == "label_plotName")
@@ -153,7 +153,7 @@ public partial class PlotInfoUI : AStein2DUIBase
 			}
 			break;
 		}
-		case DynamicUIControlData.WidgetType.UISpriteGroupStatic:
+		case DynamicUIControlData.WidgetType.Container:
 		{
 			SUIContainerWidget sUIContainerWidget = widget as SUIContainerWidget;
 			if (((UnityEngine.Object)sUIContainerWidget.container).name == "enemylist")
@@ -173,7 +173,7 @@ public partial class PlotInfoUI : AStein2DUIBase
 			}
 			break;
 		}
-		case DynamicUIControlData.WidgetType.UISpriteStatic:
+		case DynamicUIControlData.WidgetType.Sprite:
 		{
 			SUISpriteWidget sUISpriteWidget = widget as SUISpriteWidget;
 			if (((UnityEngine.Object)sUISpriteWidget.sprite).name == "sweep_root")
@@ -200,7 +200,7 @@ public partial class PlotInfoUI : AStein2DUIBase
 		{
 			UserFootprintHelper.SetFootprint(UserFootprintType.FirstPressPlot2Continue);
 		}
-		GuideSystem.GetInstance().HandleGuideEvent(GuideEventType.GuideTargetClick, new WidgetGuideEventData(this, DynamicUIControlData.WidgetType.UIButton, "btn_enterFight"));
+		GuideSystem.GetInstance().HandleGuideEvent(GuideEventType.GuideTargetClick, new WidgetGuideEventData(this, DynamicUIControlData.WidgetType.Button, "btn_enterFight"));
 		// plotType 1 stages with no attempts left cannot be entered; the alert points to
 		// membership.
 		if (viewData.source.plotType == 1 && viewData.LastJoinTimes <= 0)

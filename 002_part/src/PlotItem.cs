@@ -113,7 +113,7 @@ public class PlotItem : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.UIContainer:
+            case DynamicUIControlData.WidgetType.Container:
                 SUIContainerWidget containerWidget = widget as SUIContainerWidget;
                 switch (containerWidget.container.name)
                 {
@@ -125,7 +125,7 @@ public class PlotItem : ASUIItemBase
 
                 }
                 break;
-            case DynamicUIControlData.WidgetType.UIToggle:
+            case DynamicUIControlData.WidgetType.Toggle:
                 SUIToggleWidget toggleWidget = widget as SUIToggleWidget;
                 switch (toggleWidget.toggle.name)
                 {
@@ -134,7 +134,7 @@ public class PlotItem : ASUIItemBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.UISprite:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget spriteWidget = widget as SUISpriteWidget;
                 switch (spriteWidget.sprite.name)
                 {
@@ -462,7 +462,7 @@ public class PlotItem : ASUIItemBase
         }
         #endregion
         GuideSystem.GetInstance().HandleGuideEvent(GuideEventType.GuideTargetClick,
-            new WidgetGuideEventData(this, DynamicUIControlData.WidgetType.UIButton, "bottom"));
+            new WidgetGuideEventData(this, DynamicUIControlData.WidgetType.Button, "bottom"));
         //是普通关卡
         if (viewData.source.plotType == 1)
         {

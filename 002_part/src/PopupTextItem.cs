@@ -76,8 +76,8 @@ public class PopupTextItem : MonoBehaviour
 			lable.applyGradient = true;
 			lable.color = Color.white;
 			lable.fontSize = 30;
-			short tg1 = campType == CharacterCampType.CHARACTER_P1 ? (short)2003 : (short)2005; //根据阵营定义颜色
-			short bg1 = campType == CharacterCampType.CHARACTER_P1 ? (short)2004 : (short)2006; //根据阵营定义颜色
+			short tg1 = campType == CharacterCampType.Friendly ? (short)2003 : (short)2005; //根据阵营定义颜色
+			short bg1 = campType == CharacterCampType.Friendly ? (short)2004 : (short)2006; //根据阵营定义颜色
 			lable.gradientTop = ColorUtils.UIColor_MAP[tg1];
 			lable.gradientBottom = ColorUtils.UIColor_MAP[bg1];
 			break;
@@ -85,8 +85,8 @@ public class PopupTextItem : MonoBehaviour
 			lable.applyGradient = true;
 			lable.color = Color.white;
 			lable.fontSize = 24;
-			short tg2 = campType == CharacterCampType.CHARACTER_P1 ? (short)2003 : (short)2005; //根据阵营定义颜色
-			short bg2 = campType == CharacterCampType.CHARACTER_P1 ? (short)2004 : (short)2006; //根据阵营定义颜色
+			short tg2 = campType == CharacterCampType.Friendly ? (short)2003 : (short)2005; //根据阵营定义颜色
+			short bg2 = campType == CharacterCampType.Friendly ? (short)2004 : (short)2006; //根据阵营定义颜色
 			lable.gradientTop = ColorUtils.UIColor_MAP[tg2];
 			lable.gradientBottom = ColorUtils.UIColor_MAP[bg2];
 			// This tint replaces the white set a few lines above.
@@ -113,8 +113,8 @@ public class PopupTextItem : MonoBehaviour
 			lable.applyGradient = true;
 			lable.color = Color.white;
 			lable.fontSize = 24;
-			short tg3 = campType == CharacterCampType.CHARACTER_P1 ? (short)2011 : (short)2013; //根据阵营定义颜色
-			short bg3 = campType == CharacterCampType.CHARACTER_P1 ? (short)2012 : (short)2014; //根据阵营定义颜色
+			short tg3 = campType == CharacterCampType.Friendly ? (short)2011 : (short)2013; //根据阵营定义颜色
+			short bg3 = campType == CharacterCampType.Friendly ? (short)2012 : (short)2014; //根据阵营定义颜色
 			lable.gradientTop = ColorUtils.UIColor_MAP[tg3];
 			lable.gradientBottom = ColorUtils.UIColor_MAP[bg3];
 			break;
@@ -131,8 +131,8 @@ public class PopupTextItem : MonoBehaviour
 			lable.applyGradient = true;
 			lable.color = Color.white;
 			lable.fontSize = 24;
-			short tg4 = campType == CharacterCampType.CHARACTER_P1 ? (short)2013 : (short)2011; //根据阵营定义颜色
-			short bg4 = campType == CharacterCampType.CHARACTER_P1 ? (short)2014 : (short)2012; //根据阵营定义颜色
+			short tg4 = campType == CharacterCampType.Friendly ? (short)2013 : (short)2011; //根据阵营定义颜色
+			short bg4 = campType == CharacterCampType.Friendly ? (short)2014 : (short)2012; //根据阵营定义颜色
 			lable.gradientTop = ColorUtils.UIColor_MAP[tg4];
 			lable.gradientBottom = ColorUtils.UIColor_MAP[bg4];
 			break;

@@ -17,8 +17,8 @@ public class QuestDataForm : ASteinDataForm
     public override string ItemKeyName
     { get { return "id"; } }
 
-    public override SteinDataSmith.SteinClientDataSource DataSource
-    { get { return SteinDataSmith.SteinClientDataSource.file_eastren; } }
+    public override SteinClientDataSource DataSource
+    { get { return SteinClientDataSource.file_eastren; } }
 
     public static QuestDataForm GetInstance()
     {

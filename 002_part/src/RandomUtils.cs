@@ -28,7 +28,7 @@ public class RandomUtils
         int randomTmp = 0;
 
         BattleType battleType = GameBattleManager.GetInstance().CurBattle.battleType;
-        if (battleType == BattleType.PVE|| battleType == BattleType.Expedition)
+        if (battleType == BattleType.NormalPVE|| battleType == BattleType.Expedition)
         {
             randomTmp = UnityEngine.Random.Range(min, max);
         }
@@ -60,7 +60,7 @@ public class RandomUtils
         int randomValue = 0;
 
         BattleType battleType = GameBattleManager.GetInstance().CurBattle.battleType;
-        if (battleType == BattleType.PVE || battleType == BattleType.Expedition)
+        if (battleType == BattleType.NormalPVE || battleType == BattleType.Expedition)
         {
             randomValue = PVENext(maxValue);
         }

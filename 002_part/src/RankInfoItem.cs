@@ -93,7 +93,7 @@ public class RankInfoItem : ASUIItemBase
 	{
 		base.OnAutoWidgetAssebled (widgetType, widget);
 		switch(widgetType){
-		case DynamicUIControlData.WidgetType.UILable:
+		case DynamicUIControlData.WidgetType.Lable:
 			SUILableWidget lw = (SUILableWidget)widget;
 			switch(lw.lable.name){
 			case ComponentName.FirstThreeDesc:
@@ -113,7 +113,7 @@ public class RankInfoItem : ASUIItemBase
 				break;
 			}
 			break;
-		case DynamicUIControlData.WidgetType.USSprite:
+		case DynamicUIControlData.WidgetType.Sprite:
 			SUISpriteWidget sw = (SUISpriteWidget)widget;
 			switch(sw.sprite.name){
 			case ComponentName.Bg:

@@ -37,7 +37,7 @@ public class RechargeGoodsItem:ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.LABEL:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget labelWidget = widget as SUILableWidget;
                 switch (labelWidget.lable.name)
                 {
@@ -57,7 +57,7 @@ public class RechargeGoodsItem:ASUIItemBase
                 }
                 break;
 
-            case DynamicUIControlData.WidgetType.SPRITE:
+            case DynamicUIControlData.WidgetType.Sprite:
                 SUISpriteWidget spriteItem = widget as SUISpriteWidget;
                 switch (spriteItem.sprite.name)
                 {

@@ -16,7 +16,7 @@ public class RegistUINew : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.Input:
+            case DynamicUIControlData.WidgetType.TextInput:
                 {
                     SUIInputWidget textWidget = widget as SUIInputWidget;
                     switch (textWidget.textInput.name)

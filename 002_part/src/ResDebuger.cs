@@ -8,7 +8,7 @@ public class ResDebuger : ASteinDebugerBase
 {
     public override SteinDebugerType DebugerType
     {
-        get { return SteinDebugerType.ResLoadSceneDebuger; }
+        get { return SteinDebugerType.Resource; }
     }
 
    

@@ -36,7 +36,7 @@ public class ResurrectionSkill : ASkillBase
 	{
 		switch(eventType)
 		{
-		case SteinAnimEventType.Attack:
+		case SteinAnimEventType.TriggerAttack:
 			TriggerEffect(_caster);
 			break;
 		}

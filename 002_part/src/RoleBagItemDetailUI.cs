@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// 道具详细信息界面
 /// </summary>
-public class RoleBagItemDetailUI : AAlbenor2DUIBase
+public class RoleBagItemDetailUI : AStein2DUIBase
 {
     /// <summary>
     /// Event ops raised by cells. Selecting a combinable result pushes it onto the trail, and
@@ -55,9 +55,9 @@ public class RoleBagItemDetailUI : AAlbenor2DUIBase
         get { return 10f; }
     }
 
-    public override AlbenorUILayer ownerLayer
+    public override SteinUILayer ownerLayer
     {
-        get { return AlbenorUILayer.ThirdPopup; }
+        get { return SteinUILayer.ThirdPopup; }
     }
 
     protected override void ManualAssembleUI()
@@ -69,7 +69,7 @@ public class RoleBagItemDetailUI : AAlbenor2DUIBase
         itemRoot = GetGameObjectInChildren("goods_item", null);
     }
 
-    public override void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, AAlbenorUIWidgetBase widget)
+    public override void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, ASteinUIWidgetBase widget)
     {
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
@@ -98,23 +98,23 @@ public class RoleBagItemDetailUI : AAlbenor2DUIBase
                 {
                     case "equip_container":
                         _equitContainer = containerWidget.container;
-                        _equitContainer.SetPrefab(AlbenorGeneralUtils.EnsureComponent<ItemInfoHero>(LoadGameObject("info_item_hero_equip")));
+                        _equitContainer.SetPrefab(SteinGeneralUtils.EnsureComponent<ItemInfoHero>(LoadGameObject("info_item_hero_equip")));
                         break;
                     case "synthesis_container":
                         _synthesisContainer = containerWidget.container;
                         _synthesisContainer.OnItemEvent += HandleCanComposeItemEvent;
-                        _synthesisContainer.SetPrefab(AlbenorGeneralUtils.EnsureComponent<SynthesisItem>(LoadGameObject("synthesis_item")));
+                        _synthesisContainer.SetPrefab(SteinGeneralUtils.EnsureComponent<SynthesisItem>(LoadGameObject("synthesis_item")));
                         break;
                     case "dropfrom_container":
                         _dropfromContainer = containerWidget.container;
-                        _dropfromContainer.SetPrefab(AlbenorGeneralUtils.EnsureComponent<ItemInfoPlot>(LoadGameObject("info_item_get_chapter")));
+                        _dropfromContainer.SetPrefab(SteinGeneralUtils.EnsureComponent<ItemInfoPlot>(LoadGameObject("info_item_get_chapter")));
                         _dropfromContainer.OnItemEvent += HandleOnItemEvent;
                         break;
                     case "compose_target_equipment_container":
                         _targetContainer = containerWidget.container;
                         _targetContainer.defaultComparer = new ComposeTargetItemComparer();
                         _targetContainer.OnItemEvent += HandleCanComposeTargetItemEvent;
-                        _targetContainer.SetPrefab(AlbenorGeneralUtils.EnsureComponent<EquipComposeTargetItem>(LoadGameObject("equip_compose_target_item")));
+                        _targetContainer.SetPrefab(SteinGeneralUtils.EnsureComponent<EquipComposeTargetItem>(LoadGameObject("equip_compose_target_item")));
                         break;
                 }
                 // This runs for every container widget, including ones assembled before the
@@ -163,8 +163,8 @@ public class RoleBagItemDetailUI : AAlbenor2DUIBase
             }
             Close();
             int plotId = cell.PlotData.plotId;
-            AlbenorModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open,
-                                                                             AlbenorModuleId.Chapter,
+            SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open,
+                                                                             SteinModuleId.Chapter,
                                                                              0, plotId));
         }
     }

@@ -3,13 +3,13 @@ using UnityEngine;
 /// <summary>
 /// 背包
 /// </summary>
-public class RoleBagModule : AAlbenorUIModuleBase
+public class RoleBagModule : ASteinUIModuleBase
 {
     #region Override
 
-    public override AlbenorModuleId ModuleID
+    public override SteinModuleId ModuleID
     {
-        get { return AlbenorModuleId.RoleBag; }
+        get { return SteinModuleId.RoleBag; }
     }
 
     public override bool UseUICache
@@ -89,8 +89,8 @@ public class RoleBagModule : AAlbenorUIModuleBase
                 return;
             }
             int plotId = data.plotId;
-            AlbenorModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open,
-                                                                             AlbenorModuleId.Chapter,
+            SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open,
+                                                                             SteinModuleId.Chapter,
                                                                              0, plotId));
         }
     }

@@ -59,7 +59,7 @@ public class SClientStateStart:AClientMainStateBase
         // These handlers are removed again in the terminate state; both must be passed the same
         // handler methods.
         NetworkManager.GetInstance().AddNetworkEventDele(new NetworkEventDele(AlertHelper.HandleNetworkEvent));
-        NetworkManager.GetInstance().AddNetworkEventDele(NetworkConfig.MessageType.Chanel_3_Http, new NetworkEventDele(AlertHelper.HandleHttpNetworkEvent));
+        NetworkManager.GetInstance().AddNetworkEventDele(NetworkConfig.MessageType.WWWMessage, new NetworkEventDele(AlertHelper.HandleHttpNetworkEvent));
 
         // Startup order is kept as written; game logic starts last, after modules, resources and
         // the gate keeper.

@@ -48,7 +48,7 @@ public class SClientStateTerminate:AClientMainStateBase
         SteinResourceLoaderManager.GetInstance().Terminate();
         SteinModuleManager.GetInstance().Terminate();
         // Network handlers are removed before the network manager itself is terminated.
-        NetworkManager.GetInstance().RemoveNetworkEventDele(NetworkConfig.MessageType.Chanel_3_Http, new NetworkEventDele(AlertHelper.HandleHttpNetworkEvent));
+        NetworkManager.GetInstance().RemoveNetworkEventDele(NetworkConfig.MessageType.WWWMessage, new NetworkEventDele(AlertHelper.HandleHttpNetworkEvent));
         NetworkManager.GetInstance().RemoveNetworkEventDele(new NetworkEventDele(AlertHelper.HandleNetworkEvent));
         NetworkManager.GetInstance().Terminate();
         // terminate other

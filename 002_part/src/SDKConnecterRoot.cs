@@ -22,10 +22,10 @@ public class SDKConnecterRoot : MonoBehaviour
     {
         switch(sdkType)
         {
-            case GameOperatorType.FENREVEL_IOS:
+            case GameOperatorType.FENREVEL:
                 _connecter = SteinGeneralUtils.EnsureComponent<FenrevelSdkConnecter>(_instance);
                 break;
-            case GameOperatorType.FENREVEL_ANDROID:
+            case GameOperatorType.FENREVELAndroid:
                 _connecter = SteinGeneralUtils.EnsureComponent<FenrevelAndroidSdkConnecter>(_instance);
                 break;
             case GameOperatorType.DEV:

@@ -87,7 +87,7 @@ public class SGameStateBattle : AClientMainStateBase
             canShow = false;
         }
         // not pve
-       if( GameBattleManager.GetInstance().CurBattle.battleType != BattleType.PVE)
+       if( GameBattleManager.GetInstance().CurBattle.battleType != BattleType.NormalPVE)
         {
             canShow = false;
         }

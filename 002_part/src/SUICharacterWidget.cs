@@ -168,7 +168,7 @@ public class SUICharacterWidget : ASteinUIWidgetBase
         {
             // Once the effect is ready, this handler detaches itself, so later events from that
             // effect are not forwarded.
-            case EffectViewEventType.Ready:
+            case EffectViewEventType.EndEvent:
                 if (_effect != null)
                 {
                     _effect.ViewObject.effectViewEvent -= InvokePendingStateChangeEvent;

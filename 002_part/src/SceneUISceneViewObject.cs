@@ -254,7 +254,7 @@ public class SceneUISceneViewObject : SceneViewObjectBase {
 					continue;
 				}
 				switch (data.type) {
-					case DynamicUIControlData.WidgetType.BUTTON_WIDGET:
+					case DynamicUIControlData.WidgetType.Button:
 					{
 						widget = new SUIButtonWidget(data, this._sceneOwner);
 						// Buttons get a floating title only if they have a "building_title_anchor"
@@ -279,28 +279,28 @@ public class SceneUISceneViewObject : SceneViewObjectBase {
 						}
 					}
 					break;
-					case DynamicUIControlData.WidgetType.CONTAINER_WIDGET:
+					case DynamicUIControlData.WidgetType.Container:
 					widget = new SUIContainerWidget(data, this._sceneOwner);
 					break;
-					case DynamicUIControlData.WidgetType.LABLE_WIDGET:
+					case DynamicUIControlData.WidgetType.Lable:
 					widget = new SUILableWidget(data, this._sceneOwner);
 					break;
-					case DynamicUIControlData.WidgetType.PROGRESSBAR_WIDGET:
+					case DynamicUIControlData.WidgetType.ProgressBar:
 					widget = new SUIProgressBarWidget(data, this._sceneOwner);
 					break;
-					case DynamicUIControlData.WidgetType.FILLED_SPRITE_WIDGET:
+					case DynamicUIControlData.WidgetType.FilledSprite:
 					widget = new SUIFilledSpriteWidget(data, this._sceneOwner);
 					break;
-					case DynamicUIControlData.WidgetType.TOGGLE_WIDGET:
+					case DynamicUIControlData.WidgetType.Toggle:
 					widget = new SUIToggleWidget(data, this._sceneOwner);
 					break;
-					case DynamicUIControlData.WidgetType.POPUPLIST_WIDGET:
+					case DynamicUIControlData.WidgetType.PopupList:
 					widget = new SUIPopupListWidget(data, this._sceneOwner);
 					break;
-					case DynamicUIControlData.WidgetType.INPUT_WIDGET:
+					case DynamicUIControlData.WidgetType.TextInput:
 					widget = new SUIInputWidget(data, this._sceneOwner);
 					break;
-					case DynamicUIControlData.WidgetType.SPRITE_WIDGET:
+					case DynamicUIControlData.WidgetType.Sprite:
 					widget = new SUISpriteWidget(data, this._sceneOwner);
 					break;
 					default:

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public delegate void ProgressChangeDele(float progress);
 public delegate void SceneLoadEventDele(SceneEventType type, float progress);
 
 public abstract class SceneViewObjectBase : MonoBehaviour, IProgressObject
@@ -50,7 +49,7 @@ public abstract class SceneViewObjectBase : MonoBehaviour, IProgressObject
         InvokeSceneLoadEvent(SceneEventType.LoadBegin);
         SceneModule.GetInstance().InvokeSceneEvent(SceneEventType.LoadBegin);
 
-        _sceneResource = SteinResourceManager.GetInstance().GetResource(SteinResType.SceneResource, sceneResId) as SceneResource;
+        _sceneResource = SteinResourceManager.GetInstance().GetResource(SteinResType.Scene, sceneResId) as SceneResource;
         _sceneResource.ApplyResource(_sceneResData_dataReadyEvent);
     }
 

@@ -65,7 +65,7 @@ public class SelectedHeroUI : AStein2DUIBase
 
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.AS_ContainerWidget:
+            case DynamicUIControlData.WidgetType.Container:
                 SUIContainerWidget cwidget = widget as SUIContainerWidget;
                 switch (cwidget.container.name)
                 {

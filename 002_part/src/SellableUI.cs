@@ -59,7 +59,7 @@ public class SellableUI : AStein2DUIBase
                 if (scrollView == null)
                     scrollView = NGUITools.FindInParents<UIScrollView>(sellableContainer.gameObject);
                 break;
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lw = widget as SUILableWidget;
                 sellCoinCount = lw.lable;
                 break;

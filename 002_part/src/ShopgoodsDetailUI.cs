@@ -89,7 +89,7 @@ public class ShopgoodsDetailUI : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lw = widget as SUILableWidget;
                 // Widgets are told apart by their GameObject name, so renaming a widget in the
                 // layout leaves its field null.
@@ -294,12 +294,12 @@ public class ShopgoodsDetailUI : AStein2DUIBase
                 itemProp.text = sbd.ToString();
                 break;
 
-            case ItemType.SOUL:
+            case ItemType.SOUL_STONE:
                 RoleBagCommon.UpdateSoulStoneQuality(itemFrame, itemData.quality);
                 itemProp.text = itemData.desc;
                 break;
 
-            case ItemType.PIECE:
+            case ItemType.FRAGMENT:
                 RoleBagCommon.UpdatePieceQuality(itemFrame,itemData.quality);
                 itemProp.text = itemData.desc;
                 break;
@@ -354,10 +354,10 @@ public class ShopgoodsDetailUI : AStein2DUIBase
             case ItemType.HUNTINGARM:
                 SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open, SteinModuleId.RoleBag, 3, data, null));
                 break;
-            case ItemType.SOUL:
+            case ItemType.SOUL_STONE:
                 SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open, SteinModuleId.RoleBag, 6, data, null));
                 break;
-            case ItemType.PIECE:
+            case ItemType.FRAGMENT:
                 SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open, SteinModuleId.RoleBag, 3, data, null));
                 break;
         }

@@ -47,7 +47,7 @@ public class ShopgoodsItem : ASUIItemBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lw = widget as SUILableWidget;
                 switch (lw.lable.name)
                 {
@@ -116,10 +116,10 @@ public class ShopgoodsItem : ASUIItemBase
         ItemData data = ItemDataForm.GetInstance().GetData(shopData.goodsId);
         switch (data.type)
         {
-            case ItemType.PIECE:
+            case ItemType.FRAGMENT:
                 RoleBagCommon.UpdatePieceQuality(goodsFrame,data.quality);
                 break;
-            case ItemType.SOUL:
+            case ItemType.SOUL_STONE:
                 RoleBagCommon.UpdateSoulStoneQuality(goodsFrame,data.quality);
                 break;
             default:

@@ -13,17 +13,17 @@ public class SimpleHeroItem : ASUIItemBase
 	{
 		base.OnAutoWidgetAssebled (widgetType, widget);
 		switch(widgetType){
-		case DynamicUIControlData.WidgetType.UILable:
+		case DynamicUIControlData.WidgetType.Lable:
 			SUILableWidget lw = (SUILableWidget)widget;
 			// The card is expected to contain exactly one label, one sprite and one container.
 			// Each one is taken without checking its name.
 			this._heroLevel = lw.lable;
 			break;
-		case DynamicUIControlData.WidgetType.USSprite:
+		case DynamicUIControlData.WidgetType.Sprite:
 			SUISpriteWidget sw = (SUISpriteWidget)widget;
 			this._heroIcon = ((Component)sw.sprite).GetComponent<UIIcon>();
 			break;
-		case DynamicUIControlData.WidgetType.UIContainer:
+		case DynamicUIControlData.WidgetType.Container:
 			SUIContainerWidget cw = (SUIContainerWidget)widget;
 			this._starContainer = cw.container;
 			break;

@@ -70,7 +70,7 @@ public class SkillPhaseBegin : ASkillPhaseBase
 
     private void HandleOnSteinTimerEvent(SteinTimerEvent eventType, float[] paramArray)
     {
-        if (eventType == SteinTimerEvent.Over)
+        if (eventType == SteinTimerEvent.TimeUp)
         {
             this._fsm.ChangeState(typeof(SkillPhaseCast), this.Skill.skillData.castAction);
         }

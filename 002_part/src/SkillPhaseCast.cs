@@ -46,24 +46,24 @@ public class SkillPhaseCast : ASkillPhaseBase
         base.HandleCasterActionEvent(eventType);
         switch (eventType)
         {
-        case SteinAnimEventType.Cast:
+        case SteinAnimEventType.TriggerEffect:
             this.PlayCastSound();
             this.Skill.PlayCastGameEffect();
             break;
-        case SteinAnimEventType.Damage:
+        case SteinAnimEventType.TriggerAttackEffect:
             this.Skill.PlayAttackGameEffect();
             break;
-        case SteinAnimEventType.Shoot:
+        case SteinAnimEventType.TriggerAttack:
             // Energy is gained at the Shoot event, not at cast start, so a cast interrupted before
             // shooting gains nothing.
             this.RecoveryEnergy();
             this.Skill.PlayBulletEffect();
             this.Skill.StopUltraPause();
             break;
-        case SteinAnimEventType.Complete:
+        case SteinAnimEventType.AnimComplete:
             this.Skill.OnSkillAnimComplete();
             break;
-        case SteinAnimEventType.Secondary:
+        case SteinAnimEventType.TriggerNextAction:
             this.Skill.OnTriggerNextAction();
             break;
         }

@@ -445,7 +445,7 @@ public class SkillUtils {
 		isCrit = false;
 		realDamage = 0;
 
-		if (effectData.targetType == EffectTargetType.Enemy) {
+		if (effectData.targetType == EffectTargetType.Target) {
 			targetHero = target;
 		} else if (effectData.targetType == EffectTargetType.Self) {
 			targetHero = source;
@@ -483,7 +483,7 @@ public class SkillUtils {
 			}
 			return isHit;
 		}
-		else if (effectData.hitType == EffectHitType.AlwaysHit)
+		else if (effectData.hitType == EffectHitType.AbsolutHit)
 		{
 			//走这个逻辑表明要无条件攻击，不判断是否命中
 			randomNumber = ownerSkill.random.Next(10000);
@@ -599,12 +599,12 @@ public class SkillUtils {
 	/// <param name="damageType">Damage type.</param>
 	public static bool CanDamage(GameHero hero, SkillDamageType damageType) {
 		if (damageType == SkillDamageType.Magical) {
-			if (hero.ImmuneType == (int)CharacterSpecialStateType.ImmuneMagic) {
+			if (hero.ImmuneType == (int)CharacterSpecialStateType.MagicImmunity) {
 				hero.ShowPopupItem(SteinCharacterModelEventType.MagicImmune);
 				return false;
 			}
 		} else if (damageType == SkillDamageType.Physical) {
-			if (hero.ImmuneType == (int)CharacterSpecialStateType.ImmunePhysical) {
+			if (hero.ImmuneType == (int)CharacterSpecialStateType.PhysicalImmunity) {
 				hero.ShowPopupItem(SteinCharacterModelEventType.PhysicalImmune);
 				return false;
 			}

@@ -62,12 +62,12 @@ public class SteinCamera : MonoBehaviour
             cameraType = camType;
             switch (camType)
             {
-                case SteinCameraType.FollowTarget:
-                    camTween = SteinTween.GetSteinTween(SteinTweenType.FollowTarget, this.gameObject, ht);
+                case SteinCameraType.FollowRole:
+                    camTween = SteinTween.GetSteinTween(SteinTweenType.followTarget, this.gameObject, ht);
                     break;
 
                 case SteinCameraType.FixTransform:
-                    camTween = SteinTween.GetSteinTween(SteinTweenType.FixTransform, this.gameObject, ht);
+                    camTween = SteinTween.GetSteinTween(SteinTweenType.fixPosition, this.gameObject, ht);
                     break;
 
                 default:

@@ -1,10 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// Returns whether the unit may move now.
-/// </summary>
-public delegate bool CanMoveDelegate();
-/// <summary>
 /// 战斗行为类型
 /// </summary>
 public enum CharacterAIType : int

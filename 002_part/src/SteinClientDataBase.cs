@@ -229,13 +229,13 @@ public class SteinClientDataBase : IUpdateListener,IHFUpdateListener
 		GameUILangDataForm.GetInstance().OnDataReady += HandleOnDataReady;
         GameUIClientLangDataForm.GetInstance().OnDataReady += HandleOnDataReady;
 
-        GameHeroLangDataForm.GetInstance().Init(SteinClientDataSource.CIENT_DATA_XML, ClientDataType.CIENT_DATA_LANG_HERO);
-        GamePlotLangDataForm.GetInstance().Init(SteinClientDataSource.CIENT_DATA_XML, ClientDataType.CIENT_DATA_LANG_PLOT);
-        GameChapterLangDataForm.GetInstance().Init(SteinClientDataSource.CIENT_DATA_XML, ClientDataType.CIENT_DATA_LANG_CHAPTER);
-       GameItemLangDataForm.GetInstance().Init(SteinClientDataSource.CIENT_DATA_XML, ClientDataType.CIENT_DATA_LANG_ITEM);
-        GameSkillLangDataForm.GetInstance().Init(SteinClientDataSource.CIENT_DATA_XML, ClientDataType.CIENT_DATA_LANG_SKILL);
-        GameUILangDataForm.GetInstance().Init(SteinClientDataSource.CIENT_DATA_XML, ClientDataType.CIENT_DATA_LANG_UI);
-        GameUIClientLangDataForm.GetInstance().Init(SteinClientDataSource.CIENT_DATA_XML, ClientDataType.CIENT_DATA_LANG_UI_CLIENT);
+        GameHeroLangDataForm.GetInstance().Init(SteinClientDataSource.XML, ClientDataType.CIENT_DATA_LANG_HERO);
+        GamePlotLangDataForm.GetInstance().Init(SteinClientDataSource.XML, ClientDataType.CIENT_DATA_LANG_PLOT);
+        GameChapterLangDataForm.GetInstance().Init(SteinClientDataSource.XML, ClientDataType.CIENT_DATA_LANG_CHAPTER);
+       GameItemLangDataForm.GetInstance().Init(SteinClientDataSource.XML, ClientDataType.CIENT_DATA_LANG_ITEM);
+        GameSkillLangDataForm.GetInstance().Init(SteinClientDataSource.XML, ClientDataType.CIENT_DATA_LANG_SKILL);
+        GameUILangDataForm.GetInstance().Init(SteinClientDataSource.XML, ClientDataType.CIENT_DATA_LANG_UI);
+        GameUIClientLangDataForm.GetInstance().Init(SteinClientDataSource.XML, ClientDataType.CIENT_DATA_LANG_UI_CLIENT);
 		InitRequestList();
 		// Remaining tables load through FrameUpdate, one INIT_STEP batch per divided update.
 		SDevidedUpdater.AddUpdateListener(this);
@@ -276,7 +276,7 @@ public class SteinClientDataBase : IUpdateListener,IHFUpdateListener
                     ASteinDataForm form = GetForm(deqType);
 					// A null form from GetForm throws here and leaves _initing set with the
 					// listener still registered.
-					form.Init(SteinClientDataSource.CIENT_DATA_XML, deqType);
+					form.Init(SteinClientDataSource.XML, deqType);
 
 					if (_requestList.Count <= 0)
 					{
@@ -351,7 +351,7 @@ public class SteinClientDataBase : IUpdateListener,IHFUpdateListener
 	/// Maps a table type to its form singleton and file name; when source is DEFAULT the form's own
 	/// DataSource decides, and data is loaded only for the XML source.
 	/// </summary>
-	protected ASteinDataForm CreateGameData(ClientDataType dataType, SteinClientDataSource source = SteinClientDataSource.CIENT_DATA_DEFAULT)
+	protected ASteinDataForm CreateGameData(ClientDataType dataType, SteinClientDataSource source = SteinClientDataSource.Any)
 	{
 		ASteinDataForm dataForm = null;
 		string fileName = string.Empty;
@@ -487,14 +487,14 @@ public class SteinClientDataBase : IUpdateListener,IHFUpdateListener
 		if (dataForm != null)
 		{
 			SteinClientDataSource sourceToUse = source;
-			if (sourceToUse == SteinClientDataSource.CIENT_DATA_DEFAULT)
+			if (sourceToUse == SteinClientDataSource.Any)
 			{
 				sourceToUse = dataForm.DataSource;
 			}
 			
-			if (sourceToUse == SteinClientDataSource.CIENT_DATA_XML)
+			if (sourceToUse == SteinClientDataSource.XML)
 			{
-				SteinXMLDoc doc = SteinXMLDoc.LoadXML(DataListPath, fileName);
+				AlbenorXMLDoc doc = AlbenorXMLDoc.LoadXML(DataListPath, fileName);
 				XMLDataHolder data = new XMLDataHolder();
 				data.SetXMLData(doc);
 				dataForm.SetDataForm(data);
@@ -511,7 +511,7 @@ public class SteinClientDataBase : IUpdateListener,IHFUpdateListener
     /// Builds a new GameLangDataForm on every call rather than reusing the per-table singletons
     /// that Init loads.
     /// </summary>
-    private ASteinDataForm CreateGameLangData(ClientDataType dataType, string lang, SteinClientDataSource source = SteinClientDataSource.CIENT_DATA_DEFAULT)
+    private ASteinDataForm CreateGameLangData(ClientDataType dataType, string lang, SteinClientDataSource source = SteinClientDataSource.Any)
     {
         // dataForm is never null here, so the error branch below cannot run; an unknown type loads
         // a file named by the language prefix alone.
@@ -549,16 +549,16 @@ public class SteinClientDataBase : IUpdateListener,IHFUpdateListener
             SteinClientDataSource sourceToUse = source;
             // This test is the inverse of the one in CreateGameData: an explicit source is
             // replaced by the form's DataSource, while DEFAULT is passed through unchanged.
-            if (sourceToUse != SteinClientDataSource.CIENT_DATA_DEFAULT)
+            if (sourceToUse != SteinClientDataSource.Any)
             {
                 sourceToUse = dataForm.DataSource;
             }
 
-            if (sourceToUse == SteinClientDataSource.CIENT_DATA_XML)
+            if (sourceToUse == SteinClientDataSource.XML)
             {
                 // The file name is the language prefix followed by the table name, for example
                 // "LangEnglish" + "UI.xml" gives "LangEnglishUI.xml".
-                SteinXMLDoc doc = SteinXMLDoc.LoadXML(DataListPath, lang + fileName);
+                AlbenorXMLDoc doc = AlbenorXMLDoc.LoadXML(DataListPath, lang + fileName);
                 XMLDataHolder data = new XMLDataHolder();
                 data.SetXMLData(doc);
                 dataForm.SetDataForm(data);
@@ -574,7 +574,7 @@ public class SteinClientDataBase : IUpdateListener,IHFUpdateListener
 	/// <summary>
 	/// The dataSource argument is ignored; every miss on the cache reloads the file from XML.
 	/// </summary>
-	public ASteinDataForm GetGameData(ClientDataType dataType, SteinClientDataSource dataSource = SteinClientDataSource.CIENT_DATA_DEFAULT)
+	public ASteinDataForm GetGameData(ClientDataType dataType, SteinClientDataSource dataSource = SteinClientDataSource.Any)
 	{
 		ASteinDataForm form = null;
 		if (dataMap.TryGetValue((byte)dataType,out form))
@@ -582,11 +582,11 @@ public class SteinClientDataBase : IUpdateListener,IHFUpdateListener
 			return form;
 		}
 		
-		form = CreateGameData(dataType, SteinClientDataSource.CIENT_DATA_XML);
+		form = CreateGameData(dataType, SteinClientDataSource.XML);
 		return form;
 	}
 
-    public ASteinDataForm GetGameLangData(ClientDataType dataType,string lang,SteinClientDataSource dataSource = SteinClientDataSource.CIENT_DATA_XML)
+    public ASteinDataForm GetGameLangData(ClientDataType dataType,string lang,SteinClientDataSource dataSource = SteinClientDataSource.XML)
     {
         ASteinDataForm form = null;
         if (dataMap.TryGetValue((byte)dataType, out form))
@@ -607,20 +607,20 @@ public class SteinClientDataBase : IUpdateListener,IHFUpdateListener
         ASteinDataForm dataForm = null;
         switch (lang)
         {
-            case GameLanguage.LANG_CN:
-                dataForm=GetGameLangData(type, "LangChinese", SteinClientDataSource.CIENT_DATA_XML);
+            case GameLanguage.Chinese:
+                dataForm=GetGameLangData(type, "LangChinese", SteinClientDataSource.XML);
                 break;
-            case GameLanguage.LANG_EN:
-                dataForm = GetGameLangData(type, "LangEnglish", SteinClientDataSource.CIENT_DATA_XML);
+            case GameLanguage.English:
+                dataForm = GetGameLangData(type, "LangEnglish", SteinClientDataSource.XML);
                 break;
-            case GameLanguage.LANG_BRAZILIAN:
-                dataForm = GetGameLangData(type, "LangBrazilian", SteinClientDataSource.CIENT_DATA_XML);
+            case GameLanguage.Brazilian:
+                dataForm = GetGameLangData(type, "LangBrazilian", SteinClientDataSource.XML);
                 break;
-            case GameLanguage.LANG_POLISH:
-                dataForm = GetGameLangData(type, "LangPolish", SteinClientDataSource.CIENT_DATA_XML);
+            case GameLanguage.Polish:
+                dataForm = GetGameLangData(type, "LangPolish", SteinClientDataSource.XML);
                 break;
-            case GameLanguage.LANG_TURKISH:
-                dataForm = GetGameLangData(type, "LangTurlish", SteinClientDataSource.CIENT_DATA_XML);
+            case GameLanguage.Turkish:
+                dataForm = GetGameLangData(type, "LangTurlish", SteinClientDataSource.XML);
                 break;
             default:
                 break;

@@ -179,9 +179,9 @@ public class SkillBuff
     {
         switch (eventType)
         {
-            case SteinTimerEvent.Start:
+            case SteinTimerEvent.TimeStart:
                 break;
-            case SteinTimerEvent.Stop:
+            case SteinTimerEvent.TimeInterval:
                 OnBuffInterval();
                 break;
             case SteinTimerEvent.TimeUp:

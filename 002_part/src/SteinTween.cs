@@ -13,11 +13,11 @@ public class SteinTween
 
         switch (type)
         {
-            case SteinTweenType.FollowTarget:
+            case SteinTweenType.followTarget:
                 tweener = new SteinTweenFollowTarget(target.transform);
                 break;
 
-            case SteinTweenType.FixTransform:
+            case SteinTweenType.fixPosition:
                 tweener = new SteinTweenFixTransform(target.transform);
                 break;
 
@@ -116,7 +116,7 @@ public class SteinTweenFollowTarget : ASteinCamPattenBase
     {
         switch (type)
         {
-            case SteinTweenParamType.FollowTarget:
+            case SteinTweenParamType.Target:
                 if (param is Transform)
                     followTarget = param as Transform;
                 else if (param is GameObject)

@@ -32,13 +32,13 @@ public class SteinUIWidgetContainer : MonoBehaviour
                     case DynamicUIControlData.WidgetType.Container:
                         widgetCreated = new SUIContainerWidget(widgetData, callTarget);
                         break;
-                    case DynamicUIControlData.WidgetType.Label:
+                    case DynamicUIControlData.WidgetType.Lable:
                         widgetCreated = new SUILableWidget(widgetData, callTarget);
                         break;
-                    case DynamicUIControlData.WidgetType.Progressbar:
+                    case DynamicUIControlData.WidgetType.ProgressBar:
                         widgetCreated = new SUIProgressBarWidget(widgetData, callTarget);
                         break;
-                    case DynamicUIControlData.WidgetType.Filled_Sprite:
+                    case DynamicUIControlData.WidgetType.FilledSprite:
                         widgetCreated = new SUIFilledSpriteWidget(widgetData, callTarget);
                         break;
                     case DynamicUIControlData.WidgetType.Toggle:
@@ -47,13 +47,13 @@ public class SteinUIWidgetContainer : MonoBehaviour
                     case DynamicUIControlData.WidgetType.PopupList:
                         widgetCreated = new SUIPopupListWidget(widgetData, callTarget);
                         break;
-                    case DynamicUIControlData.WidgetType.Input:
+                    case DynamicUIControlData.WidgetType.TextInput:
                         widgetCreated = new SUIInputWidget(widgetData, callTarget);
                         break;
                     case DynamicUIControlData.WidgetType.Sprite:
                         widgetCreated = new SUISpriteWidget(widgetData, callTarget);
                         break;
-                    case DynamicUIControlData.WidgetType.Character:
+                    case DynamicUIControlData.WidgetType.Character3D:
                         widgetCreated = new SUICharacterWidget(widgetData, callTarget);
                         break;
                     default:

@@ -76,7 +76,7 @@ public class SummonSkillEffect : ASkillEffectBase
 
     private void HandleOnSteinTimerEvent(SteinTimerEvent eventType, float[] paramArray)
     {
-        if (eventType == SteinTimerEvent.Over && this.summonSprite != null)
+        if (eventType == SteinTimerEvent.TimeUp && this.summonSprite != null)
         {
             this.summonSprite.CancelCast();
             SteinCharacterManager.GetInstance().Remove(this.summonSprite);

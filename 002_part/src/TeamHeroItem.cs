@@ -90,7 +90,7 @@ public class TeamHeroItem : ASUIItemBase
 		base.OnAutoWidgetAssebled(widgetType, widget);
 		switch (widgetType)
 		{
-		case DynamicUIControlData.WidgetType.Label:
+		case DynamicUIControlData.WidgetType.Lable:
 		{
 			SUILableWidget labelWidget = widget as SUILableWidget;
 			this._level = labelWidget.lable;
@@ -102,7 +102,7 @@ public class TeamHeroItem : ASUIItemBase
 			this._starContainer = containerWidget.container;
 			break;
 		}
-		case DynamicUIControlData.WidgetType.SpriteAsset:
+		case DynamicUIControlData.WidgetType.Sprite:
 		{
 			SUISpriteWidget spriteWidget = widget as SUISpriteWidget;
 			string name = spriteWidget.sprite.name;

@@ -124,7 +124,7 @@ public class TeamInfoUI : AStein2DUIBase
 
         switch( widgetType )
         {
-            case DynamicUIControlData.WidgetType.LableWidget:
+            case DynamicUIControlData.WidgetType.Lable:
                 {
                     SUILableWidget lableWidget = widget as SUILableWidget;
                     switch( lableWidget.lable.name )
@@ -157,7 +157,7 @@ public class TeamInfoUI : AStein2DUIBase
                     }
                     break;
                 }
-            case DynamicUIControlData.WidgetType.SpriteWidget:
+            case DynamicUIControlData.WidgetType.Sprite:
                 {
                     SUISpriteWidget spriteWidget = widget as SUISpriteWidget;
                     // Every sprite widget assigned here overwrites playerIcon, so the last one
@@ -165,7 +165,7 @@ public class TeamInfoUI : AStein2DUIBase
                     playerIcon = spriteWidget.sprite.GetComponent<UIIcon>();
                     break;
                 }
-            case DynamicUIControlData.WidgetType.ProgressBarWidget:
+            case DynamicUIControlData.WidgetType.ProgressBar:
                 {
                    SUIProgressBarWidget barWidget = widget as SUIProgressBarWidget;
                    progressBar = barWidget.progressbar;

@@ -208,7 +208,7 @@ public class TeamUI : AStein2DUIBase
 
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.SpriteWidget:
+            case DynamicUIControlData.WidgetType.Sprite:
                 {
                     SUISpriteWidget spriteWidget = widget as SUISpriteWidget;
                     switch (spriteWidget.sprite.name)
@@ -219,7 +219,7 @@ public class TeamUI : AStein2DUIBase
                     }
                 }
                 break;
-            case DynamicUIControlData.WidgetType.LabelWidget:
+            case DynamicUIControlData.WidgetType.Lable:
                 {
                     SUILableWidget labelWidget = widget as SUILableWidget;
                     switch (labelWidget.lable.name)
@@ -230,7 +230,7 @@ public class TeamUI : AStein2DUIBase
                     }
                 }
                 break;
-            case DynamicUIControlData.WidgetType.ContainerWidget:
+            case DynamicUIControlData.WidgetType.Container:
                 {
 
                     SUIContainerWidget containerWidget = widget as SUIContainerWidget;
@@ -247,7 +247,7 @@ public class TeamUI : AStein2DUIBase
                     }
                 }
                 break;
-            case DynamicUIControlData.WidgetType.ButtonWidget:
+            case DynamicUIControlData.WidgetType.Button:
                 {
                     SUIButtonWidget buttonWidget = widget as SUIButtonWidget;
                     switch (buttonWidget.button.name)
@@ -497,7 +497,7 @@ public class TeamUI : AStein2DUIBase
             if (item != null)
             {
                 GuideSystem.GetInstance().HandleGuideEvent(GuideEventType.GuideTargetClick,
-                  new WidgetGuideEventData(item, DynamicUIControlData.WidgetType.ButtonWidget, "bg_box"));
+                  new WidgetGuideEventData(item, DynamicUIControlData.WidgetType.Button, "bg_box"));
             }
 
             GuideSystem.GetInstance().IsTeamInitOk = true;
@@ -707,7 +707,7 @@ public class TeamUI : AStein2DUIBase
         if (fightHeroList.Count >= 1)
         {
             GuideSystem.GetInstance().HandleGuideEvent(GuideEventType.GuideTargetClick,
-              new WidgetGuideEventData(this, DynamicUIControlData.WidgetType.ButtonWidget, ComponentName.FightBtn));
+              new WidgetGuideEventData(this, DynamicUIControlData.WidgetType.Button, ComponentName.FightBtn));
         }
 
         // The "should be full" count is the number of eligible heroes clamped to five; e.g. three

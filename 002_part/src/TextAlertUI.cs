@@ -50,7 +50,7 @@ public class TextAlertUI : AStein2DUIBase
     }
     void HandleOnSteinTimerEvent(SteinTimerEvent eventType, float[] paramArray)
     {
-        if (SteinTimerEvent.TimeoverCommon == eventType)
+        if (SteinTimerEvent.TimeUp == eventType)
         {
             Close(null);
         }

@@ -392,10 +392,10 @@ public class TreasureChestDataManager : IMessageListener, IUpdateListener,IPendi
     {
         switch (eventType)
         {
-            case SteinTimerEvent.Start:
+            case SteinTimerEvent.TimeStart:
                 SetPendingState(HavePending);
                 break;
-            case SteinTimerEvent.Complete:
+            case SteinTimerEvent.TimeUp:
                 SetPendingState(HavePending);
                 break;
             default:

@@ -87,7 +87,7 @@ public class TreasureChestUI : AStein2DUIBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.Label:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget lui = widget as SUILableWidget;
                 switch ( lui.lable.name )
                 {

@@ -14,16 +14,3 @@ public enum AnimEvent : sbyte
     Complete_ToNormal = 3,
 }
 public delegate void CanSetContainerAnimDele(AnimEvent evt, ASUIItemBase item);
-/// <summary>
-/// 装备格子状态
-/// </summary>
-public enum EquipCellState : int
-{
-    Equiped = 0,
-    HaveEquip_CanEquip = 1,
-    CanAssemble_CanEquip = 2,
-    HaveEquip_CanNotEquip = 3,
-    CanAssemble_CanNotEquip = 4,
-    NoEquip = 5,
-}
-public delegate void EquipCellStateChangeDele(EquipCellState state);

@@ -4,7 +4,7 @@
 /// </summary>
 public class UIEventData_Menu
 {
-	public UIEventData_Menu(sbyte evtId, AlbenorModuleId moduleId, int uiid)
+	public UIEventData_Menu(sbyte evtId, SteinModuleId moduleId, int uiid)
 	{
 		this.EventID = evtId;
 		this.ModuleId = moduleId;
@@ -19,7 +19,7 @@ public class UIEventData_Menu
 
 	public sbyte EventID;
 
-	public AlbenorModuleId ModuleId;
+	public SteinModuleId ModuleId;
 
 	public int UIID;
 }

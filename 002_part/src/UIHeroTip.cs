@@ -44,7 +44,7 @@ public class UIHeroTip : UITipBase
 		base.OnAutoWidgetAssebled(widgetType, widget);
 		switch (widgetType)
 		{
-			case DynamicUIControlData.WidgetType.SpriteWidget:
+			case DynamicUIControlData.WidgetType.Sprite:
 
 				SUISpriteWidget sprite = widget as SUISpriteWidget;
 				switch (sprite.sprite.name)
@@ -66,7 +66,7 @@ public class UIHeroTip : UITipBase
 				}
 
 				break;
-			case DynamicUIControlData.WidgetType.ContainerWidget:
+			case DynamicUIControlData.WidgetType.Container:
 
 				SUIContainerWidget container = widget as SUIContainerWidget;
 				if (container.container.name == "star_container")
@@ -78,7 +78,7 @@ public class UIHeroTip : UITipBase
 				break;
 
 
-			case DynamicUIControlData.WidgetType.LabelWidget:
+			case DynamicUIControlData.WidgetType.Lable:
 
 				SUILableWidget label = widget as SUILableWidget;
 				switch (label.lable.name)

@@ -38,7 +38,7 @@ public class UIItemTip : UITipBase
 		base.OnAutoWidgetAssebled(widgetType, widget);
 		switch (widgetType)
 		{
-			case DynamicUIControlData.WidgetType.SpriteWidget:
+			case DynamicUIControlData.WidgetType.Sprite:
 
 				SUISpriteWidget sprite = widget as SUISpriteWidget;
 				switch (sprite.sprite.name)
@@ -61,7 +61,7 @@ public class UIItemTip : UITipBase
 				break;
 
 
-			case DynamicUIControlData.WidgetType.LabelWidget:
+			case DynamicUIControlData.WidgetType.Lable:
 
 				SUILableWidget label = widget as SUILableWidget;
 				switch (label.lable.name)

@@ -36,7 +36,7 @@ public class UIItemTipExtent : UITipBase
 		base.OnAutoWidgetAssebled(widgetType, widget);
 		switch (widgetType)
 		{
-			case DynamicUIControlData.WidgetType.SpriteWidget:
+			case DynamicUIControlData.WidgetType.Sprite:
 
 				SUISpriteWidget sprite = widget as SUISpriteWidget;
 				switch (sprite.sprite.name)
@@ -59,7 +59,7 @@ public class UIItemTipExtent : UITipBase
 				break;
 
 
-			case DynamicUIControlData.WidgetType.LabelWidget:
+			case DynamicUIControlData.WidgetType.Lable:
 
 				SUILableWidget label = widget as SUILableWidget;
 				switch (label.lable.name)

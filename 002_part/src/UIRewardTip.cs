@@ -42,7 +42,7 @@ public class UIRewardTip : UITipBase
 		base.OnAutoWidgetAssebled(widgetType, widget);
 		switch (widgetType)
 		{
-			case DynamicUIControlData.WidgetType.SpriteWidget:
+			case DynamicUIControlData.WidgetType.Sprite:
 
 				SUISpriteWidget sprite = widget as SUISpriteWidget;
 				switch (sprite.sprite.name)
@@ -55,7 +55,7 @@ public class UIRewardTip : UITipBase
 				}
 
 				break;
-			case DynamicUIControlData.WidgetType.ContainerWidget:
+			case DynamicUIControlData.WidgetType.Container:
 				SUIContainerWidget container = widget as SUIContainerWidget;
 				if (container.container.name == "rewardlist")
 				{
@@ -64,7 +64,7 @@ public class UIRewardTip : UITipBase
 				}
 				break;
 
-			case DynamicUIControlData.WidgetType.LabelWidget:
+			case DynamicUIControlData.WidgetType.Lable:
 
 				SUILableWidget label = widget as SUILableWidget;
 				switch (label.lable.name)
@@ -82,7 +82,7 @@ public class UIRewardTip : UITipBase
 					default: break;
 				}
 				break;
-			case DynamicUIControlData.WidgetType.ButtonWidget:
+			case DynamicUIControlData.WidgetType.Button:
 				SUIButtonWidget button = widget as SUIButtonWidget;
 				switch (button.button.name)
 				{

@@ -39,7 +39,7 @@ public class VIPLevelUpUI: AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.LABEL:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget labelWidget = widget as SUILableWidget;
                 switch (labelWidget.lable.name)
                 {

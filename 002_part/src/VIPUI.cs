@@ -62,7 +62,7 @@ public class VIPUI : AStein2DUIBase
         base.OnAutoWidgetAssebled(widgetType, widget);
         switch (widgetType)
         {
-            case DynamicUIControlData.WidgetType.LABEL:
+            case DynamicUIControlData.WidgetType.Lable:
                 SUILableWidget labelWidget = widget as SUILableWidget;
                 switch (labelWidget.lable.name)
                 {
@@ -99,7 +99,7 @@ public class VIPUI : AStein2DUIBase
 
                 break;
 
-            case DynamicUIControlData.WidgetType.BUTTON:
+            case DynamicUIControlData.WidgetType.Button:
                 SUIButtonWidget buttonWidget = widget as SUIButtonWidget;
                 switch (buttonWidget.button.name)
                 {
@@ -111,7 +111,7 @@ public class VIPUI : AStein2DUIBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.TOGGLE:
+            case DynamicUIControlData.WidgetType.Toggle:
                 SUIToggleWidget toggleWidget = widget as SUIToggleWidget;
                 switch (toggleWidget.toggle.name)
                 {
@@ -120,7 +120,7 @@ public class VIPUI : AStein2DUIBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.PROGRESSBAR:
+            case DynamicUIControlData.WidgetType.ProgressBar:
                 SUIProgressBarWidget processWidget = widget as SUIProgressBarWidget;
                 switch (processWidget.progressbar.name)
                 {

@@ -47,7 +47,7 @@ public class WaveSkill : ASkillBase {
 
 		switch(eventType)
 		{
-		case EffectViewEventType.OnEndFly:
+		case EffectViewEventType.EndEvent:
 			ASteinCharacterBase target = effect.Target as ASteinCharacterBase;
 			// The bullet damages only units outside the caster's camp; a null Target would throw
 			// here.

@@ -1,0 +1,7 @@
+/// <summary>
+/// ConsumableData.subType values (RoleBagCommon.ExpMedicine is 1).
+/// </summary>
+public enum ConsumableSubType : byte
+{
+    GainExp = 1,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Slots of GameHeroProperty.
+/// </summary>
+public enum ECharactorProperty
+{
+    MaxHP = 3,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Index into a hero's heroSoundList.
+/// </summary>
+public enum GameCharacterSound
+{
+    Die,
+}

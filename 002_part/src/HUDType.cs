@@ -1,0 +1,8 @@
+/// <summary>
+/// Kinds of head-up display item over a character.
+/// </summary>
+public enum HUDType
+{
+    HPBar,
+    PopupText,
+}

@@ -1,0 +1,1 @@
+public delegate void HeroBasePropertyUpdateDele(HeroBasePropertyUpdateType type, int oldValue, int newValue);

@@ -1,0 +1,1 @@
+public delegate void HttpLoginResultDele(bool success, UserData userData, string message);

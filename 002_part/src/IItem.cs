@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks item data.
+/// </summary>
+public interface IItem
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks data that carries hero properties.
+/// </summary>
+public interface IProperty
+{
+}

@@ -1,0 +1,1 @@
+public delegate void OneGuideDele(int guideId, GuideObject guide);

@@ -1,0 +1,6 @@
+/// <summary>
+/// Kind of a recorded arena battle event (APVPLogBase.logType).
+/// </summary>
+public enum PVPLogType
+{
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// The server list arrived.
+/// </summary>
+public delegate void ServerListResultDele(ServerData[] servers);

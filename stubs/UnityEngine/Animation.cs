@@ -1,0 +1,170 @@
+// Part of the stand-in for the Unity engine: legacy animation player (state only: which clips play, at what speed; no pose is computed).
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animation : Behaviour, IEnumerable
+    {
+        public AnimationClip clip;
+        public bool playAutomatically = true;
+        public AnimationCullingType cullingType = AnimationCullingType.BasedOnRenderers;
+        // The clips given to this component in its view; they become the states on first use.
+        [SerializeField] AnimationClip[] m_Animations = new AnimationClip[0];
+        // Built on first use; Instantiate does not copy it, so a copy builds its own states.
+        LinkedList<AnimationState> m_States;
+
+        LinkedList<AnimationState> States
+        {
+            get
+            {
+                if (m_States == null)
+                {
+                    m_States = new LinkedList<AnimationState>();
+                    if (clip != null) m_States.AddLast(new AnimationState(clip, clip.name));
+                    foreach (AnimationClip c in m_Animations)
+                        if (c != null && GetState(c.name) == null) m_States.AddLast(new AnimationState(c, c.name));
+                }
+                return m_States;
+            }
+        }
+
+        AnimationState GetState(string name)
+        {
+            foreach (AnimationState s in States)
+                if (s.name == name) return s;
+            return null;
+        }
+
+        public AnimationState this[string name]
+        {
+            get { return GetState(name); }
+        }
+
+        public bool isPlaying
+        {
+            get
+            {
+                foreach (AnimationState s in States)
+                    if (s.enabled) return true;
+                return false;
+            }
+        }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            AnimationState old = GetState(newName);
+            if (old != null) m_States.Remove(old);
+            m_States.AddLast(new AnimationState(clip, newName));
+        }
+
+        public int GetClipCount()
+        {
+            return States.Count;
+        }
+
+        // Starts the named state from its beginning and stops all others; false if there is no such state.
+        public bool Play(string animation)
+        {
+            AnimationState state = GetState(animation);
+            if (state == null)
+            {
+                Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
+                return false;
+            }
+            foreach (AnimationState s in m_States)
+                if (s != state) s.enabled = false;
+            state.time = 0f;
+            state.enabled = true;
+            return true;
+        }
+
+        public bool Play()
+        {
+            return clip != null && Play(clip.name);
+        }
+
+        public void CrossFade(string animation)
+        {
+            Play(animation);
+        }
+
+        public bool IsPlaying(string name)
+        {
+            AnimationState state = GetState(name);
+            return state != null && state.enabled;
+        }
+
+        public void Stop()
+        {
+            foreach (AnimationState s in States)
+            {
+                s.enabled = false;
+                s.time = 0f;
+            }
+        }
+
+        public void Stop(string name)
+        {
+            AnimationState state = GetState(name);
+            if (state == null) return;
+            state.enabled = false;
+            state.time = 0f;
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return new List<AnimationState>(States).GetEnumerator();
+        }
+    }
+
+    public class AnimationState
+    {
+        public readonly AnimationClip clip;
+        public string name;
+        public bool enabled;
+        public float speed = 1f;
+        public float time;
+        public WrapMode wrapMode;
+
+        internal AnimationState(AnimationClip clip, string name)
+        {
+            this.clip = clip;
+            this.name = name;
+            wrapMode = clip == null ? WrapMode.Default : clip.wrapMode;
+        }
+
+        public float length
+        {
+            get { return clip == null ? 0f : clip.length; }
+        }
+
+        public float normalizedTime
+        {
+            get { return length == 0f ? 0f : time / length; }
+            set { time = value * length; }
+        }
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length;
+        public WrapMode wrapMode;
+    }
+
+    public enum AnimationCullingType
+    {
+        AlwaysAnimate = 0,
+        BasedOnRenderers = 1
+    }
+
+    public enum WrapMode
+    {
+        Default = 0,
+        Once = 1,
+        Clamp = 1,
+        Loop = 2,
+        PingPong = 4,
+        ClampForever = 8
+    }
+}

@@ -1,0 +1,11 @@
+// Part of the stand-in for the Unity engine: what a camera clears before drawing.
+namespace UnityEngine
+{
+    public enum CameraClearFlags
+    {
+        Skybox = 1,
+        SolidColor = 2,
+        Depth = 3,
+        Nothing = 4
+    }
+}

@@ -1,0 +1,31 @@
+// Part of the stand-in for the Unity engine: device input. There is no keyboard, mouse or touch screen, so nothing is ever pressed.
+namespace UnityEngine
+{
+    public static class Input
+    {
+        public static bool multiTouchEnabled = true;
+
+        public static Vector3 mousePosition
+        {
+            get { return Vector3.zero; }
+        }
+
+        public static int touchCount
+        {
+            get { return 0; }
+        }
+
+        public static bool GetKey(KeyCode key) { return false; }
+        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static bool GetMouseButton(int button) { return false; }
+        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return false; }
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Escape = 27
+    }
+}

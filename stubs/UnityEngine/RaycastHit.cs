@@ -1,0 +1,14 @@
+// Part of the stand-in for the Unity engine: result of a physics ray cast.
+namespace UnityEngine
+{
+    public struct RaycastHit
+    {
+        public Vector3 point;
+        public Collider collider;
+
+        public Transform transform
+        {
+            get { return collider == null ? null : collider.transform; }
+        }
+    }
+}
