@@ -22,6 +22,17 @@ public class NetworkConfig
         AckTcpMessage,//TCP消息（有ACK确认）
     }
 
+    /// <summary>
+    /// Messages sent without waiting for the server's echo (the same ids as set again on the way
+    /// back to the main menu).
+    /// </summary>
+    public enum TcpMsgId
+    {
+        BSPointPray = MessageCommands.PHONE_INFO,
+        ACardTakeOver = MessageCommands.GAME_PLAYER_PROCESS,
+        ACardPray = MessageCommands.CLIENT_EXCEPTION_MESSAGE,
+    }
+
     public const MessageType AutherMessageType = MessageType.WWWMessage;
     public const MessageType CommandMessageType = MessageType.AckTcpMessage;
 

@@ -7,7 +7,7 @@ using System.Text;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO.Compression;
 
-public class SteinGeneralUtils
+public static class SteinGeneralUtils
 {
     /// <summary>
     /// Depth-first search by exact name. It returns the first match in child order, checking a
@@ -55,7 +55,7 @@ public class SteinGeneralUtils
         return null;
     }
 
-    public static T EnsureComponent<T>(GameObject go) where T : UnityEngine.Component
+    public static T EnsureComponent<T>(this GameObject go) where T : UnityEngine.Component
     {
 
         Component component = go.GetComponent<T>() as Component;

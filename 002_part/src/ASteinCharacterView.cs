@@ -329,7 +329,7 @@ public class ASteinCharacterView : MonoBehaviour
 		{
 		// The HUD is created once the bip resources are assembled, which is when the model has a
 		// body to attach to.
-		case CreatureAvatar.CreatureAvatarEvent.BipResAssembled:
+		case CreatureAvatar.CreatureAvatarEvent.BipLoaded:
                 {  
 			        //new to this,show character hp ui 
 			        InitHUD();

@@ -185,7 +185,7 @@ public partial class ArenaUI : AStein2DUIBase
             ArenaPlayerData playerData = item.GetData() as ArenaPlayerData;
             if (playerData != null)
             {
-                ArenaModule.OpenUI(ArenaModule.UIType.PlayerDetail, playerData);
+                ArenaModule.OpenUI((int)ArenaModule.ArenaRegistUIIndex.PlayerDetailUI, playerData);
             }
         }
         else if (eventOp == ArenaPlayerItem.EventOp.challenge)
@@ -532,7 +532,7 @@ public partial class ArenaUI : AStein2DUIBase
 
     void RulesInfo()
     {
-        ArenaModule.OpenUI(ArenaModule.UIType.Rules);
+        ArenaModule.OpenUI((int)ArenaModule.ArenaRegistUIIndex.Rules);
     }
 
     void AdjustTeam()

@@ -14,6 +14,14 @@ public class ChapterModule : ASteinUIModuleBase
 		public const int PlotInfoUI = 1;
 	}
 
+	/// <summary>
+	/// Screens opened from other modules; SummonPlot opens the chapter map at the plot id given.
+	/// </summary>
+	public enum ChapterUICommand
+	{
+		SummonPlot = UIID_Chapter.ChapterUI,
+	}
+
 	public override SteinModuleId ModuleID
 	{
 		get

@@ -321,7 +321,7 @@ public class ChapterUI : AStein2DUIBase
     {
         // Only effect-state changes for function 1002 matter. The toggle is only ever turned on
         // here, never hidden again.
-        if (evt != FunctionStateEvt.EFFECT_STATE_CHANGE)
+        if (evt != FunctionStateEvt.UpdateState)
             return;
         if (fun == null)
             return;
@@ -649,7 +649,7 @@ public class ChapterUI : AStein2DUIBase
         if (page == null) return;
         switch (evt)
         {
-            case (int)UIPage.SyncMessage.PageChange:
+            case (int)UIPage.Evt_Change:
                 // The title is shown as the story index, then " -", then the chapter name.
                 PageData pData = page.GetData(page.CurPageId);
                 if (chapterName != null && pData != null)
@@ -661,7 +661,7 @@ public class ChapterUI : AStein2DUIBase
                 break;
             // Paging past the range shows the joinLevel of the next chapter. When there is none,
             // the current chapter's level is shown instead.
-            case (int)UIPage.SyncMessage.ScopeOut:
+            case (int)UIPage.Evt_MaxDragLimit:
                 ChapterData[] cdatas = GameChapterManager.GetInstance().GetChapters(chapterType);
                 int nextPageId = page.CurPageId + 1;
                 int leval = 0;

@@ -221,10 +221,10 @@ public class TreasureRewardItem : ASUIItemBase
                 data = itemTipData;
             }
 
-            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, (int)TipModel.TipCmd.Show, data));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, (int)TipModule.TipCmd.Open, data));
         }
         else
-            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, (int)TipModel.TipCmd.Hide, null));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, (int)TipModule.TipCmd.CloseCurTip, null));
     }
 
     /// <summary>

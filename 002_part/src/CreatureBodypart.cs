@@ -3,9 +3,12 @@ using System.Collections.Generic;
 
 [System.Serializable]
 public class CreatureBodypart {
+	// Body part indexes: the main body is part 0 and a hero is built from Count parts.
+	public const int MainBody = 0;
+	public const int Count = 1;
 	public int bodypartIndex;
 	public string name = string.Empty;
-	public BodypartMeshType meshType = BodypartMeshType.Index;
+	public BodypartMeshType meshType = BodypartMeshType.Normal;
 	public string boneName = string.Empty;
 	
 	private GameObject _creatureBip;

@@ -337,7 +337,7 @@ public class EnchantUI : AStein2DUIBase
     public void RequestChangeHero()
     {
         SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open,
-            SteinModuleId.Enchant, (int) EnchantModule.EnchantUI.EnchantSelectHero));
+            SteinModuleId.Enchant, (int) EnchantModule.UIID_ENCHANT.SelectedHeroUI));
     }
 
     //设置Hero View

@@ -84,11 +84,11 @@ public class EquipComposeResItem : ASUIItemBase
         // equal counts as enough.
         if (itemNum < ComposeResData.needNum)
         {
-            haveNumLable.color = ColorUtils.UIColor_MAP[(short)ColorUtils.UIColorType.Ipyellow];
+            haveNumLable.color = ColorUtils.UIColor_MAP[(short)ColorUtils.ColorID_Yellow_Desc];
         }
         else
         {
-            haveNumLable.color = ColorUtils.UIColor_MAP[(short)ColorUtils.UIColorType.MainLabelColor];
+            haveNumLable.color = ColorUtils.UIColor_MAP[(short)ColorUtils.ColorID_White];
         }
 
         //预览时，只可合成一次

@@ -379,7 +379,7 @@ public class EquipComposeUI : AStein2DUIBase {
         }
         int targetId = _composeTargetData.goodsId;
         LODItemManager.ItemAssembleResult ret = GameRolePlayer.GetInstance().itemManager.AssembleItem(targetId);
-        if (LODItemManager.ItemAssembleResult.OK != ret) {
+        if (LODItemManager.ItemAssembleResult.Scuess != ret) {
             string res = GameRolePlayer.GetInstance().itemManager.GetAssembleItemAlert(ret);
             if (!string.IsNullOrEmpty(res)) {
                 AlertHelper.ShowTextAlert(res, 2f);

@@ -375,7 +375,7 @@ public class FightUI:AStein2DUIBase
     public void HandleCombatResultEvent(CombatResult result)
     {
         this.timer.Pause();
-        if (result == CombatResult.Win)
+        if (result == CombatResult.ChallengerWin)
         {
             NGUITools.SetActive(this.nextCombatBtn.gameObject, true);
             this.SetNextFightState(true, true, false);

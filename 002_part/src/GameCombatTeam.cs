@@ -22,6 +22,16 @@ public class GameCombatTeam
         _heroList.Add(hero);
     }
 
+    public virtual void Remove(GameHero hero)
+    {
+        _heroList.Remove(hero);
+    }
+
+    public IEnumerator<GameHero> GetEnumerator()
+    {
+        return _heroList.GetEnumerator();
+    }
+
     public GameHero[] ToArray()
     {
         return _heroList.ToArray();

@@ -472,8 +472,8 @@ public class GameHeroManager : IPending, IEnumerable<RoleHero>
     {
         switch (evt)
         {
-            case PointManager.PointEvent.ChangeUp:
-            case PointManager.PointEvent.ChangeDown:
+            case PointManager.Evt_UpdatePoint:
+            case PointManager.Evt_Full:
                 RefreshHeroListFlagData();
                 break;
             default:

@@ -12,6 +12,12 @@ public class GameRoleTeam : GameCombatTeam
         InvokeRoleTeamChangeEvent();
     }
 
+    public override void Remove(GameHero hero)
+    {
+        base.Remove(hero);
+        InvokeRoleTeamChangeEvent();
+    }
+
     public void Clear()
     {
         _heroList.Clear();

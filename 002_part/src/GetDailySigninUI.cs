@@ -97,11 +97,11 @@ public class GetDailySigninUI : AStein2DUIBase
         // view before this popup closes.
         if (_curRoleHero != null)
         {
-            Module.OpenUI((int)DailySigninModule.ViewMode.GetHeroMode, _curRoleHero);
+            Module.OpenUI((int)DailySigninModule.DailysigninMenu.GetHeroReward, _curRoleHero);
         }
         // CloseUI triggers OnClose, which clears _curRoleHero, so the OpenUI call must come before
         // it.
-        Module.CloseUI();
+        Module.CloseUI(this);
     }
 
     public override void OnClose (object param)
@@ -112,7 +112,7 @@ public class GetDailySigninUI : AStein2DUIBase
 
     private void OnMaskQuit()
     {
-        Module.CloseUI();
+        Module.CloseUI(this);
     }
 
 	public override void OnOpen (object param)

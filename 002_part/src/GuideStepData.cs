@@ -369,7 +369,7 @@ public class UIGuideEventData : AGuideEventData
 
 	public int targetId;
 
-	public UIGuideEventData(WidgetOwner eventSource, SteinModuleId uiModule, int uiIndex)
+	public UIGuideEventData(WidgetOwner eventSource, SteinModuleId uiModule, int uiIndex = 0)
 		: base(eventSource)
 	{
 		this.uiModule = uiModule;

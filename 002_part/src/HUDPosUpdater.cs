@@ -17,7 +17,7 @@ public class HUDPosUpdater : MonoBehaviour
 	/// Falls back to the character's root transform when the head mount bone is missing.
 	/// </summary>
 	public void SetOwner(ASteinCharacterBase character){
-		CharacterHeadPoint = character.FindBone (GameEffectProtocol.GetEffectMountNode(GameEffectProtocol.EffectMountPos.TopIcon)); //寻找头部挂点
+		CharacterHeadPoint = character.FindBone (GameEffectProtocol.GetEffectMountNode(GameEffectProtocol.EffectMountPos.UponHeadPoint)); //寻找头部挂点
 		if (CharacterHeadPoint == null) {
 			Debug.LogWarning("SetOwner CharacterHeadPoint is NULL");
 			CharacterHeadPoint = character.GetTransform;

@@ -1552,6 +1552,6 @@ public class HeroDetailUI : AStein2DUIBase
 
     private void SendBoughtSkillPoint(object obj)
     {
-        GameRolePlayer.GetInstance().RoleBuy(Stein.Protocol.RolePropertyType.SkillPoint);
+        GameRolePlayer.GetInstance().RoleBuy(RolePropertyType.SkillPoint);
     }
 }

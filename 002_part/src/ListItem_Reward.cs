@@ -90,11 +90,11 @@ public class ListItem_Reward : ASUIItemBase
             data.AnchorPos = GetShowPos();
             data.pivot = UIWidget.Pivot.Bottom;
 
-            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, TipModel.CustomCommandType.Show, data));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, TipModule.TipCmd.Open, data));
         }
         else
         {
-            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, TipModel.CustomCommandType.Hide));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, TipModule.TipCmd.CloseCurTip));
         }
     }
 

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using static UserData;
 
 /// <summary>
 /// Login screen flow: loading, auto sign-in, server list, optional expansion-file or resource

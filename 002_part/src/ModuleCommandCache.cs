@@ -33,7 +33,7 @@ public abstract class AModuleCommandBase
 public class CustomModuleCommand : AModuleCommandBase
 {
     public int operation;
-    public CustomModuleCommand(SteinModuleId targetModule, int operation, object param = null)
+    public CustomModuleCommand(SteinModuleId targetModule, int operation = 0, object param = null)
     : base(AModuleCommandBase.CommandType.Custom, targetModule)
     {
         this.operation = operation;
@@ -67,7 +67,7 @@ public class UIControlCommand : AModuleCommandBase
     public int uiIndex;
     public SteinUILayer targetLayer;
     public SteinSimpleDele callback;
-    public UIControlCommand(UICommand command, SteinModuleId targetModule, int index, object param = null, SteinSimpleDele callback = null)
+    public UIControlCommand(UICommand command, SteinModuleId targetModule, int index = 0, object param = null, SteinSimpleDele callback = null)
     : base(AModuleCommandBase.CommandType.UI, targetModule)
     {
         this.uiCommand = command;

@@ -225,7 +225,7 @@ public class BuildingNavigation : INavigation
         SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Close, SteinModuleId.DailyGoals, 1));
         // Popup panels are cleared before the scene command so they do not stay over the building.
         PopupUIStack.GetInstance().Clear();
-        SteinModuleManager.GetInstance().CallModule(new SceneUICommand(SceneUICommand.CommandType.InputCode, buildingType));
+        SteinModuleManager.GetInstance().CallModule(new SceneUICommand(SceneUIModule.OP_MoveCarmer, buildingType));
     }
 }
 

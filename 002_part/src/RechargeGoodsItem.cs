@@ -81,7 +81,7 @@ public class RechargeGoodsItem:ASUIItemBase
     private void UpdateItemInfo(RechargeData data)
     {
         // The title is the diamond count followed by the localized word for diamond.
-        activityName.text = data.diamondCount + " " + ManualLangCommon.GetString((int)ManualLangCommon.ManualLangId.zuanshi);
+        activityName.text = data.diamondCount + " " + ManualLangCommon.GetString((int)ManualLangCommon.DIAMOND_NAME);
         if (data.isHot == 0)
         {
             hotSprite.gameObject.SetActive(false);
@@ -98,7 +98,7 @@ public class RechargeGoodsItem:ASUIItemBase
         else
         {
             isLimited.gameObject.SetActive(true);
-            isLimited.text = string.Format(ManualLangCommon.GetString((int)ManualLangCommon.ManualLangId.limitBuyCountText), data.limitedCount);
+            isLimited.text = string.Format(ManualLangCommon.GetString((int)ManualLangCommon.BUY_DIAMOND_LIMIT_COUNT), data.limitedCount);
         }
         goodsIcon.IconID = data.iconID;
         needMoney.text = data.payMoney;
@@ -110,7 +110,7 @@ public class RechargeGoodsItem:ASUIItemBase
         else
         {
             extraActivityName.gameObject.SetActive(true);
-            extraActivityName.text = string.Format(ManualLangCommon.GetString((int)ManualLangCommon.ManualLangId.extraDiamond), data.goodsCount);
+            extraActivityName.text = string.Format(ManualLangCommon.GetString((int)ManualLangCommon.EXTRA_PRESENT_DIAMOND), data.goodsCount);
         }
     }
     

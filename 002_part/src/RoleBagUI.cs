@@ -288,7 +288,7 @@ public class RoleBagUI : AStein2DUIBase
         _goodsItem = goodsItem;
         if ((goodsItem != null) && (item != null))
         {
-            if (eventOp == (int)ASUIItemBase.ItemOp.ClickItem)
+            if (eventOp == (int)GoodSItem.GoodsItemClick.clickItem)
             {
                 // 弹出提示框
                 GameObject go = GetGameObjectInChildren("offerset");

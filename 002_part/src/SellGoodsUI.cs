@@ -128,11 +128,11 @@ public class SellGoodsUI : AStein2DUIBase
         {
             case (byte)SteinItemType.SoulStone:
                 SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.RoleBag,
-                    (int)RoleBagModule.RoleBagCommand.RoleBagScroll, null));
+                    (int)RoleBagModule.RoleBagCmd.OnshowFragment, null));
                 break;
             default:
                 SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.RoleBag,
-                    (int)RoleBagModule.RoleBagCommand.RoleBagAll, null));
+                    (int)RoleBagModule.RoleBagCmd.OnshowAll, null));
                 break;
         }
         Close();

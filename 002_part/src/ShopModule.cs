@@ -43,6 +43,24 @@ public class ShopModule : ASteinUIModuleBase
         public const int Expedition_UI = 5;
         public const int Sellabel_UI = 6;
     }
+
+    /// <summary>
+    /// Shop types handed to the refresh and unlock requests.
+    /// </summary>
+    public enum ShopType : byte
+    {
+        ShopType_PVPShop = global::ShopType.PVPShop,
+        ShopType_ExpeditionShop = global::ShopType.ExpeditionShop,
+        ShopType_GoblinShop = global::ShopType.GoblinShop,
+    }
+
+    /// <summary>
+    /// The black market screen hands Bought to the unlock and refresh requests as its shop type.
+    /// </summary>
+    public enum ShopCmd : byte
+    {
+        Bought = global::ShopType.BlackMraket,
+    }
     
     public override SteinModuleId ModuleID
     {

@@ -73,11 +73,11 @@ public class SkillDescItem : ASUIItemBase
             textTipData.Text = GetSkillDes();
             textTipData.AnchorPos = GetShowPos();
             textTipData.IsArrowBg = true;
-            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, (int)TipModule.TipCommand.NormalTipOpen, textTipData));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, (int)TipModule.TipCmd.Open, textTipData));
         }
         else
         {
-            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, (int)TipModule.TipCommand.NormalTipClose, null));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, (int)TipModule.TipCmd.CloseCurTip, null));
         }
 
     }

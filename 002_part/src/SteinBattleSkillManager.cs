@@ -147,6 +147,45 @@ public class SteinBattleSkillManager {
         CastSkill(skill);
     }
 
+    /// <summary>
+    /// Cancels every running skill that was cast from this skill data.
+    /// </summary>
+    public void CancelSkillEventHandler(CharacterSkill toCancel)
+    {
+        foreach (ASkillBase skill in skillList)
+        {
+            if (skill.skillData == toCancel)
+            {
+                CancelSkill(skill);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Updates the running skills, then applies the adds and removes queued meanwhile.
+    /// </summary>
+    public void Update(float deltaTime)
+    {
+        foreach (ASkillBase skill in skillList)
+        {
+            skill.Update(deltaTime);
+        }
+        skillList.CacheApply();
+    }
+
+    /// <summary>
+    /// Stops the registered timers and forgets all skills and timers.
+    /// </summary>
+    public void Release()
+    {
+        foreach (SteinTimer timer in skillTimerList.ToArray())
+        {
+            timer.StopTimer();
+        }
+        skillTimerList.Clear();
+        skillList.Clear();
+    }
+
     public void AddTimer(SteinTimer timer)
     {
         skillTimerList.Add(timer);

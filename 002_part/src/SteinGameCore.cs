@@ -137,7 +137,7 @@ public sealed class SteinGameCore
       (_gameStateMachine.currentState as AClientMainStateBase).OnResUpdateComplete();
     }
 
-    public void RestartGame(string uid, byte userType, string token, string username)
+    public void RestartGame(string uid = null, byte userType = 0, string token = null, string username = null)
     {
       (_gameStateMachine.currentState as AClientMainStateBase).OnGameReset(uid, userType, token, username);
     }

@@ -16,7 +16,7 @@ public class SteinGameEntry : MonoBehaviour {
 		if(_gameStarter!=null)
 			_gameStarter.Setup();
 		else
-        	Log.PrintError("Get Game starter FAILED!", Log.LogSource.DEFAULT);
+        	Log.PrintError("Get Game starter FAILED!", Log.LogSource.None);
 
 	}
 	void Start () {

@@ -4,7 +4,7 @@
 /// </summary>
 public class UIEventData_Menu
 {
-	public UIEventData_Menu(sbyte evtId, SteinModuleId moduleId, int uiid)
+	public UIEventData_Menu(sbyte evtId, SteinModuleId moduleId, int uiid = 0)
 	{
 		this.EventID = evtId;
 		this.ModuleId = moduleId;

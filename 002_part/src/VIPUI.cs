@@ -204,7 +204,7 @@ public class VIPUI : AStein2DUIBase
             int needUpLvGold = GetNeedUPLvGold(curVipLev) - value;
             needUpLvGold = needUpLvGold > 0 ? needUpLvGold : 0;
             _lab_gemNum.text = needUpLvGold.ToString();
-            _lab_recharge_info.text = string.Format(ManualLangCommon.GetString((int)ManualLangCommon.ManualLangId.rechargeForVipLevel), needUpLvGold, GetNextLevel(curVipLev));
+            _lab_recharge_info.text = string.Format(ManualLangCommon.GetString((int)ManualLangCommon.VIP_LEVEL_INFO), needUpLvGold, GetNextLevel(curVipLev));
         }
         
     }

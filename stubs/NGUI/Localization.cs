@@ -46,7 +46,7 @@ public static class Localization
         return null;
     }
 
-    /// <summary>The chosen language, kept in PlayerPrefs under "Language".</summary>
+    /// <summary>The chosen language; until one is chosen, the first known language.</summary>
     public static string language
     {
         get
@@ -54,15 +54,10 @@ public static class Localization
             if (mLanguage == null)
             {
                 string[] known = knownLanguages;
-                mLanguage = PlayerPrefs.GetString("Language", known != null && known.Length > 0 ? known[0] : "English");
+                if (known != null && known.Length > 0) mLanguage = known[0];
             }
             return mLanguage;
         }
-        set
-        {
-            if (mLanguage == value) return;
-            mLanguage = value;
-            PlayerPrefs.SetString("Language", value);
-        }
+        set { mLanguage = value; }
     }
 }

@@ -22,6 +22,10 @@ namespace UnityEngine
         // Names compare without case; for a component type a prefab yields its root's component.
         public Object Load(string name, Type type)
         {
+            if (m_Destroyed)
+            {
+                return null;
+            }
             foreach (Object asset in m_Assets)
             {
                 if (string.Equals(asset.name, name, StringComparison.OrdinalIgnoreCase))
@@ -43,6 +47,10 @@ namespace UnityEngine
 
         public Object[] LoadAll(Type type)
         {
+            if (m_Destroyed)
+            {
+                return null;
+            }
             List<Object> result = new List<Object>();
             foreach (Object asset in m_Assets)
             {

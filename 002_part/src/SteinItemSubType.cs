@@ -1,0 +1,7 @@
+/// <summary>
+/// ConsumableData.subType values (RoleBagCommon): Recover items are fed to heroes.
+/// </summary>
+public enum SteinItemSubType : byte
+{
+    Recover = RoleBagCommon.ExpMedicine,
+}

@@ -1,0 +1,228 @@
+// Stand-in game server: the accounts and the one role the stand-in keeps, as JSON files in its data folder
+// (accounts.json, role.json). role.json is written from the defaults below on first start; both are saved on each change.
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+public class Account
+{
+    public string uid;
+    public string name;
+    public string password;
+    public byte loginType;
+    public string deviceUID;
+    // Set once the account has entered the game (server list flag "haveRole").
+    public bool haveRole;
+}
+
+public class Role
+{
+    public int roleId;
+    public string name;
+    public int iconId;
+    public short level;
+    public int exp;
+    public int coins;
+    public int diamonds;
+    public int energy;
+    public int skillPoints;
+    public short vipLevel;
+    public int vipExp;
+    public int arenaMoney;
+    public int expeditionMoney;
+    public int changeNameCount;
+    public int payEnergyTimes;
+    public int paySkillPointTimes;
+    public int payCoinTimes;
+    public byte signInTimes;
+    public byte signInState;
+    public int expeditionResetTimes;
+    // Chapter progress: the last open chapter and plot of each kind (elite chapters start at 1001, 0 = none open).
+    public int commonChapterId;
+    public int commonPlotId;
+    public int eliteChapterId;
+    public int elitePlotId;
+    // Unlock prices sent with the function states.
+    public int goblinShopUnlockMoney;
+    public int blackMarketUnlockMoney;
+    public List<Hero> heroes = new List<Hero>();
+    public List<Item> items = new List<Item>();
+    public List<Plot> plots = new List<Plot>();
+    public List<Function> functions = new List<Function>();
+}
+
+public class Hero
+{
+    public int id;
+    public sbyte quality;
+    public sbyte star;
+    public short level;
+    public int exp;
+    // -1 = full health outside an expedition.
+    public int expeditionHp = -1;
+    public int expeditionMp;
+    public bool deathSkillUsed;
+    public List<Equip> equips = new List<Equip>();
+    public List<Skill> skills = new List<Skill>();
+}
+
+public class Equip
+{
+    public sbyte pos;
+    public short enchantPoint;
+}
+
+public class Skill
+{
+    public int id;
+    public short level;
+}
+
+public class Item
+{
+    public int id;
+    public short count;
+}
+
+public class Plot
+{
+    public int chapterId;
+    public int plotId;
+    public sbyte plotType;
+    public sbyte stars;
+    public int joinTimes;
+    public byte boughtJoinTimes;
+}
+
+public class Function
+{
+    public int id;
+    // 0 locked, 1 visible, 2 usable.
+    public sbyte state;
+}
+
+public class RoleStore
+{
+    private static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
+
+    private readonly string _rolePath;
+    private readonly string _accountsPath;
+
+    public Role role;
+    public List<Account> accounts;
+
+    private RoleStore(string dataDir)
+    {
+        _rolePath = Path.Combine(dataDir, "role.json");
+        _accountsPath = Path.Combine(dataDir, "accounts.json");
+    }
+
+    public static RoleStore Load(string dataDir)
+    {
+        Directory.CreateDirectory(dataDir);
+        RoleStore store = new RoleStore(dataDir);
+        store.role = File.Exists(store._rolePath)
+            ? JsonSerializer.Deserialize<Role>(File.ReadAllText(store._rolePath), Json)
+            : DefaultRole();
+        store.accounts = File.Exists(store._accountsPath)
+            ? JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(store._accountsPath), Json)
+            : new List<Account>();
+        store.Save();
+        return store;
+    }
+
+    public string RolePath
+    {
+        get { return _rolePath; }
+    }
+
+    public Account FindAccount(string uid)
+    {
+        return accounts.Find(a => a.uid == uid);
+    }
+
+    public void Save()
+    {
+        File.WriteAllText(_rolePath, JsonSerializer.Serialize(role, Json));
+        File.WriteAllText(_accountsPath, JsonSerializer.Serialize(accounts, Json));
+    }
+
+    // The role a first start writes to role.json. Its ids are rows of the client's data files
+    // (Assets/StreamingAssets/ClientData): heroes of hero.xml with their skills (skillIdStr), qualities of
+    // heroquality.xml and stars of herostar.xml; goods of item.xml; chapter (story.xml) 1 with plots 1-3 of
+    // plot.xml; level 10 of level.xml; functions of levelfunction.xml; VIP level 0 of vip.xml.
+    private static Role DefaultRole()
+    {
+        Role role = new Role();
+        role.roleId = 1;
+        role.name = "Wanderer";
+        role.iconId = 1000191;
+        role.level = 10;
+        role.exp = 350;
+        role.coins = 12000;
+        role.diamonds = 300;
+        role.energy = 60;
+        role.skillPoints = 10;
+        role.commonChapterId = 1;
+        role.commonPlotId = 3;
+        role.goblinShopUnlockMoney = 500;
+        role.blackMarketUnlockMoney = 1000;
+        role.heroes.Add(NewHero(191, 1911, 1912, 1913));
+        role.heroes.Add(NewHero(101, 1011, 1012, 1013));
+        role.heroes.Add(NewHero(110, 1101, 1102, 1103));
+        role.items.Add(NewItem(1001, 5));
+        role.items.Add(NewItem(1003, 2));
+        role.items.Add(NewItem(2001, 1));
+        role.items.Add(NewItem(4191, 3));
+        role.items.Add(NewItem(5001, 4));
+        role.plots.Add(NewPlot(1, 1, 3));
+        role.plots.Add(NewPlot(1, 2, 2));
+        role.functions.Add(NewFunction(1001, 2));
+        role.functions.Add(NewFunction(1002, 2));
+        return role;
+    }
+
+    private static Hero NewHero(int id, params int[] skillIds)
+    {
+        Hero hero = new Hero();
+        hero.id = id;
+        hero.quality = 1;
+        hero.star = 1;
+        hero.level = 10;
+        short skillLevel = 5;
+        foreach (int skillId in skillIds)
+        {
+            Skill skill = new Skill();
+            skill.id = skillId;
+            skill.level = skillLevel;
+            skillLevel -= 2;
+            hero.skills.Add(skill);
+        }
+        return hero;
+    }
+
+    private static Item NewItem(int id, short count)
+    {
+        Item item = new Item();
+        item.id = id;
+        item.count = count;
+        return item;
+    }
+
+    private static Plot NewPlot(int chapterId, int plotId, sbyte stars)
+    {
+        Plot plot = new Plot();
+        plot.chapterId = chapterId;
+        plot.plotId = plotId;
+        plot.stars = stars;
+        return plot;
+    }
+
+    private static Function NewFunction(int id, sbyte state)
+    {
+        Function function = new Function();
+        function.id = id;
+        function.state = state;
+        return function;
+    }
+}
