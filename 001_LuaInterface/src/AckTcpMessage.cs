@@ -10,6 +10,11 @@ public class AckTcpMessage : TcpMessage
 {
 #region Const
     protected const short SESSION_ID_LENGTH = 2;
+    protected const int SHIFT_8BIT = 8;
+    protected const int SHIFT_16BIT_L = 16;
+    protected const int SHIFT_24BIT_L = 24;
+    protected const int MASK_HIGH8Bit = 0xFF00;
+    protected const int MASK_LOW8Bit = 0x00FF;
 #endregion
 
 #region Private Members

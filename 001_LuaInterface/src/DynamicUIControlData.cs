@@ -26,6 +26,7 @@ public class DynamicUIControlData
         ARROW,
         DRAGPANEL,
         Root,
+        Anchor,
     }
 
     //Client runtime data

@@ -93,7 +93,7 @@ public abstract class ASteinUIModuleBase : ASteinModuleBase
     {
         if ( _resData == null )
         {
-            _resData = SteinResourceManager.GetInstance().GetResource(SteinResType.UI, ModuleID) as UIResource;
+            _resData = SteinResourceManager.GetInstance().GetResource(SteinResType.UI, (int)ModuleID) as UIResource;
             _resData.ApplyResource(ResourceReadyHandler);
 
         }

@@ -24,7 +24,7 @@ public class ChestItemBronze : ASUIItemBase
     /// </summary>
     private NormalChestData ChestData
     {
-        get { return refData as NormalChestData; }
+        get { return _content as NormalChestData; }
     }
 
 
@@ -238,7 +238,7 @@ public class ChestItemGold : ASUIItemBase
 
     private NormalChestData ChestData
     {
-        get { return refData as NormalChestData; }
+        get { return _content as NormalChestData; }
     }
 
     public override void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, ASteinUIWidgetBase widget)
@@ -452,7 +452,7 @@ public class ChestItemGold : ASUIItemBase
 
             private SoulChestData ChestData
             {
-                get { return refData as SoulChestData; }
+                get { return _content as SoulChestData; }
             }
 
 

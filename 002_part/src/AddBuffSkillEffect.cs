@@ -56,7 +56,7 @@ public class AddBuffSkillEffect : ASkillEffectBase
         }
         else
         {
-            heroTarget.ShowPopupItem(com.stein.SteinCharacterModelEventType.Miss, 0);
+            heroTarget.ShowPopupItem(SteinCharacterModelEventType.Miss, 0);
         }
     }
 }

@@ -65,7 +65,7 @@ public class ArenaModule : ASteinUIModuleBase
     public override bool OnMessage(MessageBase message)
     {
         bool result = true;
-        ushort messageId = message.commandId;
+        ushort messageId = (ushort)message.commandId;
         switch (messageId)
         {
             // 45, 50, 51, 52 and 63 share their ids with the matching requests sent below.

@@ -393,6 +393,15 @@ public partial class ArenaUI : AStein2DUIBase
     }
 
     /// <summary>
+    /// Shows the heroes of the arena defence team.
+    /// </summary>
+    void RefreshTeam()
+    {
+        defensiveTeam = pvpTeam.ToArray();
+        _heroContainer.SetContents(defensiveTeam);
+    }
+
+    /// <summary>
     /// Sums fightPower over the arena team; an empty team gives 0.
     /// </summary>
     int CalcFightPower()

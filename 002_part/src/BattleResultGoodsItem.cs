@@ -65,7 +65,7 @@ public class BattleResultGoodsItem : ASUIItemBase
 
 	    // Content holds the item data rather than the cell, so GetData in ShowTips returns
 	    // something that can be cast to ItemData.
-	    Content = cellData.Data;
+	    _content = cellData.Data;
 
         /**道具数量是否显示*/
         NGUITools.SetActive(_num.gameObject, cellData.ItemNum > 1);

@@ -312,13 +312,13 @@ public class BlackMarketUI : AStein2DUIBase
                 {
                     CommonPriceData data = CommonPriceDataForm.GetInstance().GetData(30);
                     string str = GameShopManager.GetInstance().GetRefreshMoneyString(data, info);
-                    AlertHelper.ShowAlert(str, (Byte)ShopModule.ShopCmd.Bought, GameShopManager.GetInstance().RefreshShopInfo, ManualLangCommon.GetString(208));
+                    AlertHelper.ShowAlert(str, (Byte)ShopModule.ShopCmd.Bought, GameShopManager.GetInstance().RefreshShopInfo, null, ManualLangCommon.GetString(208));
                 }
                 else
                 {
                     CommonPriceData data = CommonPriceDataForm.GetInstance().GetData(info.refreshCount + 1);
                     string str = GameShopManager.GetInstance().GetRefreshMoneyString(data, info);
-                    AlertHelper.ShowAlert(str, (Byte)ShopModule.ShopCmd.Bought, GameShopManager.GetInstance().RefreshShopInfo, ManualLangCommon.GetString(208));
+                    AlertHelper.ShowAlert(str, (Byte)ShopModule.ShopCmd.Bought, GameShopManager.GetInstance().RefreshShopInfo, null, ManualLangCommon.GetString(208));
                 }
             }
         }

@@ -46,7 +46,7 @@ public class ChapterDataForm : ASteinDataForm
         data.initPlotId = ReadInt("initPlotId");
 
         int[] plotIds = ReadIdList("plotIdStr", ',');
-        PlotDataForm pData = SteinClientDataBase.GetInstance().GetGameData(ClientDataType.PLOT, SteinClientDataSource.Any) as PlotDataForm;
+        PlotDataForm pData = SteinClientDataBase.GetInstance().GetGameData(ClientDataType.CIENT_DATA_PLOT, SteinClientDataSource.Any) as PlotDataForm;
         foreach(int plotId in plotIds)
         {
             // A missing plot id adds null to plotList.

@@ -1,5 +1,5 @@
 /// <summary>
-/// Has no state hooks of its own, so entry, exit and update come from the base class.
+/// Walks to the point given on entry; update comes from the base class.
 /// </summary>
 public class CharacterAIMoveTo : ACharacterAIState
 {
@@ -7,7 +7,27 @@ public class CharacterAIMoveTo : ACharacterAIState
     {
     }
 
+    public override bool PreEnterCheck(object param)
+    {
+        return true;
+    }
+
+    public override void OnEnter(object param)
+    {
+        if (param != null)
+            Character.MoveTo((UnityEngine.Vector3)param);
+    }
+
+    public override void OnExit(object param)
+    {
+    }
+
     #region implemented abstract members of ICharacterAIState
+    public override void AttackTo(UnityEngine.Vector3 dest)
+    {
+        _fsm.ChangeState(typeof(CharacterAIAttackTo), dest);
+    }
+
     public override void Attack(ASteinCharacterBase target)
     {
         _fsm.ChangeState(typeof(CharacterAIAttackTarget), target);

@@ -73,7 +73,7 @@ public class TreasureRewardItem : ASUIItemBase
 
     public ChestRewardItem RewardItemData
     {
-        get { return content as ChestRewardItem; }
+        get { return _content as ChestRewardItem; }
     }
 
     /// <summary>

@@ -139,7 +139,7 @@ public class ArenaRewardInfo : ASUIItemBase
         var rewardData = content as ArenaRewardData;
         // itemContent is assigned before the type check, so content of another type leaves it null
         // and the row is not redrawn.
-        itemContent = rewardData;
+        _content = rewardData;
 
         if (rewardData == null)
         {
@@ -247,7 +247,7 @@ public class ArenaRewardItem : ASUIItemBase
         }
 
         var rewardItem = content as ArenaRewardItemData;
-        itemContent = rewardItem;
+        _content = rewardItem;
 
         if (rewardItem == null)
         {

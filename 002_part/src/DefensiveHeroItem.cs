@@ -48,7 +48,7 @@ public class DefensiveHeroItem : ASUIItemBase {
         {
             return;
         }
-        data = content;
+        _content = content;
 
         if(content is GameHero)
         {

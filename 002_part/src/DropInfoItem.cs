@@ -48,7 +48,7 @@ public class DropInfoItem : ASUIItemBase
 	{
 		get
 		{
-			return ka as SweepMessageInfo;
+			return _content as SweepMessageInfo;
 		}
 	}
 

@@ -51,7 +51,7 @@ public class EquipComposeResItem : ASUIItemBase
     {
         get
         {
-            return _iItemData as EquipComposeUI.ComposeResData;
+            return _content as EquipComposeUI.ComposeResData;
         }
     }
 

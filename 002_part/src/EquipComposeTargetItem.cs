@@ -43,7 +43,7 @@ public class EquipComposeTargetItem : ASUIItemBase
     {
         get
         {
-            return _iItemData as ComposeTargetData;
+            return _content as ComposeTargetData;
         }
     }
 

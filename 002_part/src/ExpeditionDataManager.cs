@@ -211,6 +211,19 @@ public partial class ExpeditionDataManager
         return x.index.CompareTo(y.index);
     }
 
+    /// <summary>
+    /// A reset expedition starts every hero at full health, with no energy and its revival unused.
+    /// </summary>
+    private void ResetHeroState()
+    {
+        foreach (RoleHero hero in GameRolePlayer.GetInstance().heroManager)
+        {
+            hero.expeditionHp = -1;
+            hero.expeditionMp = 0;
+            hero.havaTriggerDeathSkill = false;
+        }
+    }
+
     #region 协议请求相关
     //协议初始化
     private void InitExpedition(MessageBase message)

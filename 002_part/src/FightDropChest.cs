@@ -22,7 +22,7 @@ public class FightDropChest : ASUIItemBase
     {
         get
         {
-            return content as ItemCell;
+            return _content as ItemCell;
         }
     }
 

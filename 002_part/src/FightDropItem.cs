@@ -35,7 +35,7 @@ public class FightDropItem : ASUIItemBase
     {
         get
         {
-            return content as ItemCell;
+            return _content as ItemCell;
         }
     }
 

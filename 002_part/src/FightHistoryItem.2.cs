@@ -64,7 +64,7 @@ public class FightHistoryItem : ASUIItemBase
         {
             return;
         }
-        data = content;
+        _content = content;
         ArenaFightHistoryItemData fightHistoryData = content as ArenaFightHistoryItemData;
         if (fightHistoryData == null)
         {

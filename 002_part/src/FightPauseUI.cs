@@ -111,8 +111,8 @@ public class FightPauseUI : AStein2DUIBase
 		// Restore time before tearing down the fight, or the next scene would start frozen.
 		Time.timeScale = 1;
 		Close(null);
-		Module.CloseUI(SteinUIType.Fight, null);
-		Module.CloseUI(SteinUIType.SkillFocus, null);
+		Module.CloseUI(0, null);	// FightUI
+		Module.CloseUI(2, null);	// BossFightUI
 		battleTempData = new BattleTempData();
 		battleTempData.battleType = GameBattleManager.GetInstance().CurBattle.battleType;
 		PVEBattle pve = GameBattleManager.GetInstance().CurBattle as PVEBattle;

@@ -68,7 +68,7 @@ public class FightRecordDetailItem :ASUIItemBase
         {
             return;
         }
-        data = content;
+        _content = content;
 
         ArenaFightHistoryData fightHistoryData = content as ArenaFightHistoryData;
         if (fightHistoryData == null)

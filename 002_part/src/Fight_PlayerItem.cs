@@ -255,7 +255,7 @@ public class Fight_PlayerItem : ASUIItemBase
 			// after rebinding.
 			characterModel.OnSteinCharacterModelEvent -= HandleOnSteinCharacterModelEvent;
 		}
-		data = hero;
+		_content = hero;
 
 		characterModel = hero;
 		UISprite sprite = heroIcon.GetComponent<UISprite>();

@@ -48,7 +48,7 @@ public class GameBuffDataForm : ASteinDataForm
 
         // Effects must be loadable before buffs are, otherwise best is null and this throws.
         GameBuffEffectDataForm best = SteinClientDataBase.GetInstance().GetGameData(
-            ClientDataType.BUFF_EFFECT, SteinClientDataSource.Any)
+            ClientDataType.CIENT_DATA_BUFF_EFFECT, SteinClientDataSource.Any)
             as GameBuffEffectDataForm;
 
         foreach (int effectId in effectIds)
@@ -57,7 +57,7 @@ public class GameBuffDataForm : ASteinDataForm
         }
 
         data.viewData = SteinClientDataBase.GetInstance().GetClientData(
-            ClientDataType.BUFF_VIEW, ReadInt("clientViewID")) 
+            ClientDataType.CIENT_DATA_BUFF_VIEW, ReadInt("clientViewID")) 
             as BuffViewData;
 
         return data;

@@ -184,6 +184,35 @@ public partial class GameEffectManager : IUpdateListener,IHFUpdateListener
         dele.Add(resReadyDele);
     }
 
+    /// <summary>
+    /// Calls and forgets the callbacks waiting for this prefab.
+    /// </summary>
+    protected void InvokeFXResReadyDele(int id)
+    {
+        BetterList<ASteinResourceBase.SteinResReadyDelegate> deles = null;
+        if (fxReadyDeleMap.TryGetValue(id, out deles))
+        {
+            fxReadyDeleMap.Remove(id);
+            for (int i = 0; i < deles.size; i++)
+            {
+                deles[i](SteinResType.Effect, id);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Takes an active effect out of the list and back to its pool; false when it is not active.
+    /// </summary>
+    public bool RemoveEffect(GameEffectBase effect)
+    {
+        if (effect == null || !activeList.Remove(effect))
+        {
+            return false;
+        }
+        SteinObjectPoolManager.PutToPool(effect);
+        return true;
+    }
+
     public void RemoveAllEffect()
     {
         int index = 0;

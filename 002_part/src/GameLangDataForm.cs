@@ -32,9 +32,9 @@ public class GameLangDataForm : ASteinDataForm
 
     protected override void InitAllData()
     {
-        foreach (IClientData data in LoadAll())
+        foreach (GameLangData data in LoadAll())
         {
-            _textMap[data.key] = (data as GameLangData).nameStr;
+            _textMap[data.key] = data.nameStr;
         }
     }
 

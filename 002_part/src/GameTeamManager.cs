@@ -90,6 +90,28 @@ public partial class GameTeamManager
         PlayerPrefsHelper.SaveRaw(TeamDataKey, GetTeamData());
     }
 
+    /// <summary>
+    /// Writes the teams in the form ParseTeamData reads: "0." then type;count;id,id,... joined by
+    /// '&amp;'; empty when there is no team.
+    /// </summary>
+    private string GetTeamData()
+    {
+        List<string> teams = new List<string>();
+        foreach (KeyValuePair<byte, GameRoleTeam> pair in _TeamMap)
+        {
+            List<string> ids = new List<string>();
+            foreach (GameHero hero in pair.Value.ToArray())
+            {
+                if (hero != null)
+                {
+                    ids.Add(hero.heroId.ToString());
+                }
+            }
+            teams.Add(pair.Key + ";" + ids.Count + ";" + string.Join(",", ids.ToArray()));
+        }
+        return teams.Count == 0 ? string.Empty : "0." + string.Join("&", teams.ToArray());
+    }
+
     public void Clear()
     {
         _TeamMap.Clear();

@@ -21,7 +21,7 @@ public class GoodSItem : ASUIItemBase
     {
         clickItem = 0,
     }
-    public ItemCell ItemCellInfo { get { return _contentData as ItemCell; } }
+    public ItemCell ItemCellInfo { get { return _content as ItemCell; } }
     /// <summary>
     /// Null or non-ItemCell content is ignored, and the cell keeps its earlier display.
     /// </summary>

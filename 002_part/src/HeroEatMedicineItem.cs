@@ -368,7 +368,7 @@ public class HeroEatMedicineItem : ASUIItemBase
     {
         if (isPressed)
         {
-            InvokeItemEvent((uint)ItemClick.press);
+            InvokeItemEvent((int)ItemClick.press);
          }
         else
         {
@@ -380,7 +380,7 @@ public class HeroEatMedicineItem : ASUIItemBase
             {
                 return;
             }
-            InvokeItemEvent((uint)ItemClick.click);
+            InvokeItemEvent((int)ItemClick.click);
         }
     }
 

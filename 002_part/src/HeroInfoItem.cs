@@ -65,7 +65,7 @@ public class HeroInfoItem : ASUIItemBase
         {
             if (_hero == null)
             {
-                _hero = content as RoleHero;
+                _hero = _content as RoleHero;
             }
             return _hero;
         }
@@ -77,7 +77,7 @@ public class HeroInfoItem : ASUIItemBase
         // still showing the last one.
         _hero = null;
         if (content == null) { return; }
-        _hero = this.content as RoleHero;
+        _hero = _content as RoleHero;
         if (heroBaseData != null)
         {
             // Removing before adding keeps exactly one subscription when the same hero is set

@@ -1034,22 +1034,22 @@ public class HeroDetailUI : AStein2DUIBase
                 str = GetProStr(name, Math.Round(_hero.IntelligenceGrowthRate, 2).ToString());
                 break;
 
-            case HeroPropertyCommon.k_Type_HPMax_15:
-            case HeroPropertyCommon.k_Type_DamageLow_0:
-            case HeroPropertyCommon.k_Type_DamageHigh_1:
-            case HeroPropertyCommon.k_Type_ArmorPhysical_2:
-            case HeroPropertyCommon.k_Type_ArmorMagic_3:
-            case HeroPropertyCommon.k_Type_DodgeNormal_4:
-            case HeroPropertyCommon.k_Type_DodgeSkill_5:
-            case HeroPropertyCommon.k_Type_HighHitNormal_6:
-            case HeroPropertyCommon.k_Type_HighHitSkill_7:
-            case HeroPropertyCommon.k_Type_CriticalHurtPercent_8:
-            case HeroPropertyCommon.k_Type_CriticalMultiNormal_9:
-            case HeroPropertyCommon.k_Type_CriticalMultiSkill_10:
-            case HeroPropertyCommon.k_Type_CriticalHitShild_11:
-            case HeroPropertyCommon.k_Type_ResistConfused_12:
-            case HeroPropertyCommon.k_Type_ResistLock_13:
-            case HeroPropertyCommon.k_Type_ResistBind_14:
+            case HeroPropertyType.MagicResistance:
+            case HeroPropertyType.Power:
+            case HeroPropertyType.Agility:
+            case HeroPropertyType.Intelligence:
+            case HeroPropertyType.MaxHp:
+            case HeroPropertyType.PhysicialAtt:
+            case HeroPropertyType.MagicAtt:
+            case HeroPropertyType.PhysicialDef:
+            case HeroPropertyType.MagicDef:
+            case HeroPropertyType.HpRecover:
+            case HeroPropertyType.MpRecover:
+            case HeroPropertyType.Evade:
+            case HeroPropertyType.PhysicalCrit:
+            case HeroPropertyType.MagicCrit:
+            case HeroPropertyType.Vampire:
+            case HeroPropertyType.PhysicalArmor:
                 // Base and total values are rounded up before taking the difference, so a base of
                 // 10.2 and total of 14.1 show as 11 with a green +4.
                 int basePropertyValue = Mathf.CeilToInt(_hero.heroProperty.GetBaseProperty(properTy));
@@ -1060,8 +1060,8 @@ public class HeroDetailUI : AStein2DUIBase
 
             // These two stats are stored in hundredths and shown as percents: a rounded value of
             // 250 shows as 2.5%.
-            case HeroPropertyCommon.k_Type_CriticalDamageSkill_16:
-            case HeroPropertyCommon.k_Type_CriticalHurtThick_17:
+            case HeroPropertyType.Heal:
+            case HeroPropertyType.MpDecrease:
                 float baseDamageValue = Mathf.CeilToInt(_hero.heroProperty.GetBaseProperty(properTy));
                 float damageValue = Mathf.CeilToInt(_hero.heroProperty.GetPropertyValue(properTy));
                 float damageDifValue = damageValue - baseDamageValue;

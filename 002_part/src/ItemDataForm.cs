@@ -59,6 +59,14 @@ public class ItemDataForm : ASteinDataForm
 
     }
 
+    /// <summary>
+    /// Reads the current row, as InternalGetClientData does.
+    /// </summary>
+    public override IClientData InternalProcessData()
+    {
+        return InternalGetClientData(null, null);
+    }
+
     private ItemData CreateData(SteinItemType type)
     {
         ItemData data = null;

@@ -33,7 +33,7 @@ public class ItemInfoHero : ASUIItemBase
     }
     HeroSimpleData heroData
     {
-        get { return Content as HeroSimpleData; }
+        get { return _content as HeroSimpleData; }
 
     }
 

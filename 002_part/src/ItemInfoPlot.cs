@@ -135,7 +135,7 @@ public class ItemInfoPlot : ASUIItemBase
 
     void OnSelected()
     {
-        InvokeItemEvent((uint)GoodsItemClick.clickItem);
+        InvokeItemEvent((int)GoodsItemClick.clickItem);
     }
     #endregion
 }

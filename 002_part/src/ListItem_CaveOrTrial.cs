@@ -100,7 +100,7 @@ public class ListItem_CaveOrTrial : ASUIItemBase
         }
 
         // State -1 grays the tile background; any other state shows it in color.
-        ColorUtils.GraySprite(BgSprite, goal.State == -1);
+        ColorUtils.GraySprite(BgSprite, goal.State == GoalsState.Lock);
     }
 
     /// <summary>

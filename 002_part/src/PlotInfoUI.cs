@@ -652,6 +652,39 @@ public partial class PlotInfoUI : AStein2DUIBase
 	}
 
 	/// <summary>
+	/// The stage's enemies in fight order, one per hero template and at most MaxNum_Monstor: each
+	/// has its monster group's level, quality and stars with its template's name, head and type.
+	/// </summary>
+	private object[] GetEnemyList()
+	{
+		System.Collections.Generic.List<object> list = new System.Collections.Generic.List<object>();
+		System.Collections.Generic.HashSet<int> listed = new System.Collections.Generic.HashSet<int>();
+		foreach (int monsterId in viewData.source.monsterIdArray)
+		{
+			foreach (HeroSimpleData simple in MonsterDataForm.GetInstance().GetData(monsterId).heroList)
+			{
+				if (list.Count >= MaxNum_Monstor || !listed.Add(simple.heroId))
+				{
+					continue;
+				}
+				HeroData template = GameHeroDataForm.GetInstance().GetData(simple.heroId);
+				PlotEnemyData enemy = new PlotEnemyData();
+				enemy.heroData = new PlotEnemyHeroData(simple.heroId);
+				enemy.heroData.level = simple.level;
+				enemy.heroData.quality = simple.quality;
+				enemy.heroData.starLevel = simple.starLevel;
+				enemy.heroData.heroName = template.heroName;
+				enemy.heroData.heroType = template.heroType;
+				enemy.heroData.heroHeadId = template.heroHeadId;
+				enemy.heroData.desc = template.desc;
+				enemy.isBoss = template.heroType == 4;
+				list.Add(enemy);
+			}
+		}
+		return list.ToArray();
+	}
+
+	/// <summary>
 	/// Builds totleNum flags for the star row, with the first num set; for example, 3 and 2 give
 	/// true, true, false.
 	/// </summary>

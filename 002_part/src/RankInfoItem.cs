@@ -137,7 +137,7 @@ public class RankInfoItem : ASUIItemBase
 		// Content is stored only when it is non-null. Content of another type is stored but not
 		// shown.
 		if(content == null) {return;}
-		this.Content = content;
+		_content = content;
 		ArenaPlayerData playerData = content as ArenaPlayerData;
 		if(playerData == null) {return;}
 		this.ShowPlayerData (playerData);
@@ -209,7 +209,7 @@ public class RankInfoItem : ASUIItemBase
 	}
 
 	private void ShowPlayerDetail(){
-		SteinModuleManager.GetInstance ().CallModule (new UIControlCommand(UIControlCommand.UICommand.Open,SteinModuleId.Arena,1,Content));
+		SteinModuleManager.GetInstance ().CallModule (new UIControlCommand(UIControlCommand.UICommand.Open,SteinModuleId.Arena,1,_content));
 	}
 
 }

@@ -51,7 +51,7 @@ public class SDKConnecterRoot : MonoBehaviour
 
         _connecter.CallSDKClearLocalNoti();
 
-        LocalNotificationData[] notiDataArr = LocalNotificationDataForm.GetInstance().GetAll();
+        System.Collections.Generic.ICollection<LocalNotificationData> notiDataArr = LocalNotificationDataForm.GetInstance().GetAll();
 
         foreach (LocalNotificationData notiData in notiDataArr)
         {

@@ -264,7 +264,7 @@ public class ShopgoodsDetailUI : AStein2DUIBase
 
         // Only nonzero equipment stats get a line, in the form "<name>+<value>".
         StringBuilder sbd = new StringBuilder(string.Empty);
-        switch (itemData.type)
+        switch ((ItemType)itemData.type)
         {
             case ItemType.EQUIPMENT:
                 OutfitData data = itemData as OutfitData;
@@ -333,7 +333,7 @@ public class ShopgoodsDetailUI : AStein2DUIBase
     private void OnShowDetail()
     {
         ItemData data = ItemDataForm.GetInstance().GetData(_itemData._shopData.goodsId);
-        switch (data.type)
+        switch ((ItemType)data.type)
         {
             case ItemType.CONSUMABLE:
                 ConsumableData consumableData = data as ConsumableData;

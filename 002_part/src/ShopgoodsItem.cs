@@ -114,7 +114,7 @@ public class ShopgoodsItem : ASUIItemBase
 
         goodsPrice.text = shopData.SellPrice.ToString();
         ItemData data = ItemDataForm.GetInstance().GetData(shopData.goodsId);
-        switch (data.type)
+        switch ((ItemType)data.type)
         {
             case ItemType.FRAGMENT:
                 RoleBagCommon.UpdatePieceQuality(goodsFrame,data.quality);

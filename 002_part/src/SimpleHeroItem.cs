@@ -44,7 +44,7 @@ public class SimpleHeroItem : ASUIItemBase
 	public override void SetContentImpl (object content)
 	{
 		if(content == null) {return;}
-		this.Content = content;
+		_content = content;
 		if(content is GameHero){
 			GameHero hero = content as GameHero;
 			if(hero==null) {return;}

@@ -3,6 +3,8 @@ using UnityEngine;
 
 public partial class SkillBuffSystem : MonoBehaviour
 {
+    private SkillBuffChecker buffChecher = new SkillBuffChecker();
+
     /// <summary>
     /// 施放技能（单体或者多体）如果有buff这将会执行
     /// </summary>

@@ -34,8 +34,8 @@ public class SkillUtils {
 	/// <param name="target">Target.</param>
 	public static int CalcPhiEvade(GameHero source, GameHero target) {
 		float ret = 0f;
-		float dodge = target.heroProperty.GetPropertyValue (HeroPropertyCommon.HERO_PROPERTY_DODGE);
-		float accurate = source.heroProperty.GetPropertyValue (HeroPropertyCommon.HERO_PROPERTY_ACCURACY);
+		float dodge = target.heroProperty.GetPropertyValue (HeroPropertyType.Evade);
+		float accurate = source.heroProperty.GetPropertyValue (HeroPropertyType.Hit);
 		// Evade in basis points: dodge²/(100·(dodge+3·level+accuracy)), then ×10000. Example:
 		// dodge 100, level 10, accuracy 70 gives 10000/20000 = 0.5, so 5000; compared against a
 		// roll in 0..9999.
@@ -54,7 +54,7 @@ public class SkillUtils {
 		//暴击属性、副本（关底）防御
 		//养成属性/（1000* （养成属性+（乘以等级）））
 		float ret = 0f;
-		float crit = source.heroProperty.GetPropertyValue (HeroPropertyCommon.HERO_PROPERTY_CRIT);
+		float crit = source.heroProperty.GetPropertyValue (HeroPropertyType.PhysicalCrit);
 		// Physical crit chance in basis points against the target's level. Example: crit 240,
 		// target level 10 gives 57600/(1000·360) = 0.16, so 1600.
 		ret = Mathf.Pow (crit, 2) / (1000f * (crit + target.Level * 12));
@@ -71,7 +71,7 @@ public class SkillUtils {
 		//暴击属性、副本（关底）防御
 		//养成属性/（1000* （养成属性+（乘以等级）））
 		float ret = 0f;
-		float crit = source.heroProperty.GetPropertyValue (HeroPropertyCommon.HERO_PROPERTY_MAGIC_CRIT);
+		float crit = source.heroProperty.GetPropertyValue (HeroPropertyType.MagicCrit);
 		// Same shape as physical crit but with a divisor of 250 instead of 1000, so the same crit
 		// value yields four times the chance.
 		ret = Mathf.Pow (crit, 2) / (250f * (crit + target.Level * 12f));
@@ -107,9 +107,9 @@ public class SkillUtils {
 	/// <param name="source">Source.</param>
 	/// <param name="target">Target.</param>
 	public static int CalcPhiDamage(GameHero source, GameHero target) {
-		float attack = source.heroProperty.GetPropertyValue (HeroPropertyCommon.HERO_PROPERTY_P_ATK);
-		float def = target.heroProperty.GetPropertyValue (HeroPropertyCommon.HERO_PROPERTY_P_DEF);
-		float break_def = source.heroProperty.GetPropertyValue (HeroPropertyCommon.HERO_PROPERTY_DEFBREAK);
+		float attack = source.heroProperty.GetPropertyValue (HeroPropertyType.PhysicialAtt);
+		float def = target.heroProperty.GetPropertyValue (HeroPropertyType.PhysicialDef);
+		float break_def = source.heroProperty.GetPropertyValue (HeroPropertyType.PhysicalArmor);
 		Log.BattleLog ("CalcPhiDamage[" + attack + "][" + def + "][" + break_def + "]");
 		// If def - break_def drops to about -attack/8 the divisor nears zero or goes negative, and
 		// the result can blow up or turn negative. Example: atk 100, def 50, break 10 gives
@@ -127,9 +127,9 @@ public class SkillUtils {
 	/// <param name="source">Source.</param>
 	/// <param name="target">Target.</param>
 	public static int CalcMagicDamage(GameHero source, GameHero target) {
-		float attack = source.heroProperty.GetPropertyValue (HeroPropertyCommon.HERO_PROPERTY_M_ATK);
-		float def = target.heroProperty.GetPropertyValue (HeroPropertyCommon.HERO_PROPERTY_M_DEF);
-		float break_def = source.heroProperty.GetPropertyValue (HeroPropertyCommon.HERO_PROPERTY_DEMFBREAK);
+		float attack = source.heroProperty.GetPropertyValue (HeroPropertyType.MagicAtt);
+		float def = target.heroProperty.GetPropertyValue (HeroPropertyType.MagicDef);
+		float break_def = source.heroProperty.GetPropertyValue (HeroPropertyType.MagicResistance);
 		Log.BattleLog ("CalcMagicDamage[" + attack + "][" + def + "][" + break_def + "]");
 		// Same formula as physical damage, using magic attack and magic defence break. The same
 		// floor of 1 applies.
@@ -144,7 +144,7 @@ public class SkillUtils {
 	/// <returns>The holy damage.</returns>
 	/// <param name="source">Source.</param>
 	public static int CalcHolyDamage(GameHero source) {
-		float attack = source.heroProperty.GetPropertyValue (HeroPropertyCommon.HERO_PROPERTY_M_ATK);
+		float attack = source.heroProperty.GetPropertyValue (HeroPropertyType.MagicAtt);
 		// Holy damage ignores the target's defence: it is half of magic attack, truncated.
 		return (int)(attack / 2f);
 	}
@@ -223,8 +223,8 @@ public class SkillUtils {
 	/// <param name="addValue">Add value.</param>
 	public static int CalcFinalHeal(GameHero source, GameHero target, DamageCalcuType mathType, int skillLevel, float basicValue, float addValue)
 	{
-		float magicDamage = source.heroProperty.GetPropertyValue(HeroPropertyCommon.HERO_PROPERTY_M_ATK);
-		float damageUp = source.heroProperty.GetPropertyValue(HeroPropertyCommon.HERO_PROPERTY_DAMAGE_UP) / 10000f;
+		float magicDamage = source.heroProperty.GetPropertyValue(HeroPropertyType.MagicAtt);
+		float damageUp = source.heroProperty.GetPropertyValue(HeroPropertyType.Heal) / 10000f;
 
 		float realHealing = 0;
 
@@ -259,7 +259,7 @@ public class SkillUtils {
 		if (skill.damageType != SkillDamageType.Physical) {
 			return 0;
 		}
-		float suckRate = source.heroProperty.GetPropertyValue (HeroPropertyCommon.HERO_PROPERTY_SUCK_RATE);
+		float suckRate = source.heroProperty.GetPropertyValue (HeroPropertyType.Vampire);
 		// The share follows suck/(suck+100), so a rate of 100 heals half the damage. Non-normal
 		// attacks get half of that again.
 		float ret = (int)(damage * (suckRate / (suckRate + 100)));
@@ -405,7 +405,7 @@ public class SkillUtils {
 	/// <param name="target">Target.</param>
 	/// <param name="damage">Damage.</param>
 	public static int CalcEnergyByDamage(GameHero target, int damage) {
-		float hpMax = target.heroProperty.GetPropertyValue (HeroPropertyCommon.HERO_PROPERTY_HP);
+		float hpMax = target.heroProperty.GetPropertyValue (HeroPropertyType.MaxHp);
 		// Rage is gained in proportion to the share of max HP lost, scaled by the hero's
 		// damageToEnergyRate.
 		float energyPercentIncreaseRatioAbsorb = damage / hpMax;
@@ -630,21 +630,21 @@ public class SkillUtils {
 		}
 
 		switch (propertyId) {
-		case HeroPropertyCommon.HERO_PROPERTY_SPEED:
+		case HeroPropertyType.Speed:
 			if (changeValue > 0) {
 				target.ShowPopupItem(SteinCharacterModelEventType.SpeedUp);
 			} else {
 				target.ShowPopupItem(SteinCharacterModelEventType.SlowDown);
 			}
 			break;
-		case HeroPropertyCommon.HERO_PROPERTY_P_DEF:
+		case HeroPropertyType.PhysicialDef:
 			if (changeValue > 0) {
 				target.ShowPopupItem(SteinCharacterModelEventType.ArmorUpgrade);
 			} else {
 				target.ShowPopupItem(SteinCharacterModelEventType.ArmorReduced);
 			}
 			break;
-		case HeroPropertyCommon.HERO_PROPERTY_P_ATK:
+		case HeroPropertyType.PhysicialAtt:
 			if (changeValue > 0) {
 				target.ShowPopupItem(SteinCharacterModelEventType.AttackUpgrade);
 			} else {

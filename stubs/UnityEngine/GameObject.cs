@@ -25,6 +25,14 @@ namespace UnityEngine
         {
         }
 
+        public GameObject(string name, params Type[] components) : this(name, true)
+        {
+            foreach (Type type in components)
+            {
+                AddComponent(type);
+            }
+        }
+
         internal GameObject(string name, bool inWorld)
         {
             this.name = name;
