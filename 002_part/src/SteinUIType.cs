@@ -6,6 +6,4 @@ public enum SteinUIType
 {
     Normal2D = 0,
     Guide = 1,
-    Fight = 2,
-    SkillFocus = 3,
 }
