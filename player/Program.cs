@@ -1,6 +1,7 @@
 // The host example: plays the Unity engine's part for the game (PLAN.md "The host example"). It builds the objects of
 // the first scene, runs frames at the game's frame rate, and takes one command a line from standard input:
-//   click NAME        the NGUI click (press, release, click) on the active object NAME (or a path ending in NAME)
+//   click NAME        the NGUI click (press, release, click) on the active object NAME (or a path ending in NAME;
+//                     of several, the one made last, e.g. the popup over a screen)
 //   type NAME TEXT    sets the value of the UIInput on NAME to TEXT and submits it
 //   show              prints the active user-interface roots: visible labels, inputs with their values, buttons
 //   wait SECONDS      runs frames for that long before the next command
@@ -224,7 +225,7 @@ public static class Program
         input.Submit();
     }
 
-    // The active object of that name, or whose path ends with it; the first found when there are several.
+    // The active object of that name, or whose path ends with it; of several, the one made last.
     private static GameObject FindActive(string name)
     {
         List<GameObject> found = new List<GameObject>();
@@ -240,11 +241,12 @@ public static class Program
             Console.WriteLine("> no active object " + name);
             return null;
         }
+        GameObject last = found[found.Count - 1];
         if (found.Count > 1)
         {
-            Console.WriteLine("> " + found.Count + " active objects " + name + ", using " + PathOf(found[0].transform));
+            Console.WriteLine("> " + found.Count + " active objects " + name + ", using " + PathOf(last.transform));
         }
-        return found[0];
+        return last;
     }
 
     private static string PathOf(Transform t)
