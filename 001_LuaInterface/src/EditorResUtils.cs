@@ -14,7 +14,7 @@ public class EditorResUtils :ResUrlUtilBase
     {
         get
         {
-            return SteinResourceCommon.UrlFileHead+SteinResourceConfiger.GetInstance().localResPath + SteinResourceCommon.SERVER_RES_PLATFORM_IOS;
+            return SteinResourceConfiger.GetInstance().localResPath + SteinResourceCommon.SERVER_RES_PLATFORM_IOS;
         }
     }
 
