@@ -118,8 +118,8 @@ public class TcpNetwork : AbstractNetwork
 		_receiveThread = new Thread(ReceiveThread);
 		_receiveThread.Name = "TCP Receive Thread";
 		_receiveThread.IsBackground = true;
-		_receiveThread.Start();
 		_receiveThreadRunning = true;
+		_receiveThread.Start();
 		
 		_connected = true;
 		

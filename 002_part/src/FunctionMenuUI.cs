@@ -594,6 +594,7 @@ public class FunctionMenuUI : AStein2DUIBase
 
         _headIcon.IconID = GameRolePlayer.GetInstance().RoleIconId;
         
+		_name.text = GameRolePlayer.GetInstance().roleName;
 		_level.text = GameRolePlayer.GetInstance().level.ToString();
        
 

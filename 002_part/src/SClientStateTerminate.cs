@@ -44,9 +44,9 @@ public class SClientStateTerminate:AClientMainStateBase
     {
         // Battle is stopped before resources and modules are torn down.
         GameBattleManager.GetInstance().Terminate();
+        SteinModuleManager.GetInstance().Terminate();
         SteinResourceManager.GetInstance().Terminate();
         SteinResourceLoaderManager.GetInstance().Terminate();
-        SteinModuleManager.GetInstance().Terminate();
         // Network handlers are removed before the network manager itself is terminated.
         NetworkManager.GetInstance().RemoveNetworkEventDele(NetworkConfig.MessageType.WWWMessage, new NetworkEventDele(AlertHelper.HandleHttpNetworkEvent));
         NetworkManager.GetInstance().RemoveNetworkEventDele(new NetworkEventDele(AlertHelper.HandleNetworkEvent));

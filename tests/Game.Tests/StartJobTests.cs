@@ -29,10 +29,11 @@ public class StartJobTests : IDisposable
     }
 
     [Fact]
-    public void LogsInUnderANewNameAndLogsInAgainWithTheSavedAccount()
+    public void LogsInUnderANewNameEntersTheGameAndLogsInAgainWithTheSavedAccount()
     {
         string first = Play("wait 4", "show", "click btn_confirm", "wait 1",
-            "type inputfield_username bob", "type inputfield_password pw", "click btn_confirm", "wait 3", "show");
+            "type inputfield_username bob", "type inputfield_password pw", "click btn_confirm", "wait 3", "show",
+            "click btn_enter_game", "wait 10", "show");
 
         Assert.Contains("input  inputfield_username", first);
         Assert.Contains("lable_server: \"Local\"", first);
@@ -40,6 +41,10 @@ public class StartJobTests : IDisposable
         Assert.Single(Lines(log, "[http] login ["));
         Assert.Contains("[http] new account [bob]", log);
         Assert.Contains("[http] server list for [bob]", log);
+        Assert.Contains("label  name: \"Wanderer\"", first);
+        Assert.Contains("label  level: \"10\"", first);
+        Assert.Contains("label  coin_value: \"12,000\"", first);
+        Assert.Contains("label  gold_value: \"300\"", first);
 
         string second = Play("wait 4", "show");
         Assert.Contains("lable_server: \"Local\"", second);
