@@ -15,7 +15,7 @@ public class Account
     public bool haveRole;
 }
 
-public class Role
+public partial class Role
 {
     public int roleId;
     public string name;

@@ -9,7 +9,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 
-public class TcpServer
+public partial class TcpServer
 {
     // Message numbers: MessageCommands.cs / MessageId.cs of the client. ECHO is the stand-in's empty reply that only
     // releases a request's session: no client listener handles 0 (answering 78 with 78 would make the client send it again).

@@ -1,0 +1,113 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+// Runs the jobs as a person runs them: the stand-in game server and the host example as processes,
+// commands typed on the host's standard input (README "Start").
+public sealed class GameHost : IDisposable
+{
+    // The commands that log in under a new name and enter the game to the function menu.
+    public static readonly string[] EnterGame =
+    {
+        "wait 4", "type inputfield_username bob", "type inputfield_password pw", "click btn_confirm", "wait 3",
+        "click btn_enter_game", "wait 10"
+    };
+
+    private static readonly string Root = FindRoot();
+    private readonly string _dir = Directory.CreateTempSubdirectory("gamehost").FullName;
+    private readonly Process _server;
+    private readonly StringWriter _serverLog = new StringWriter();
+    private readonly int _httpPort = FreePort();
+
+    public GameHost()
+    {
+        _server = Start("stubs/GameServer/bin/{0}/net10.0/GameServer.dll",
+            "--http " + _httpPort + " --tcp " + FreePort() + " --data " + Path.Combine(_dir, "server"));
+        _server.OutputDataReceived += (s, e) => { lock (_serverLog) _serverLog.WriteLine(e.Data); };
+        _server.BeginOutputReadLine();
+        Thread.Sleep(1500);
+    }
+
+    public void Dispose()
+    {
+        _server.Kill();
+        _server.WaitForExit();
+    }
+
+    // Starts the host, types the commands, then quit; returns what it printed.
+    public string Play(params string[] commands)
+    {
+        Process player = Start("player/bin/{0}/net10.0/player.dll", "127.0.0.1:" + _httpPort);
+        foreach (string command in commands)
+        {
+            player.StandardInput.WriteLine(command);
+        }
+        player.StandardInput.WriteLine("quit");
+        string output = player.StandardOutput.ReadToEnd();
+        player.WaitForExit(60000);
+        return output;
+    }
+
+    public string ServerLog()
+    {
+        Thread.Sleep(200);
+        lock (_serverLog) return _serverLog.ToString();
+    }
+
+    public static string[] Lines(string text, string part)
+    {
+        return Array.FindAll(text.Split('\n'), l => l.Contains(part));
+    }
+
+    public static string[] Concat(string[] first, params string[] then)
+    {
+        string[] all = new string[first.Length + then.Length];
+        first.CopyTo(all, 0);
+        then.CopyTo(all, first.Length);
+        return all;
+    }
+
+    private Process Start(string dll, string args)
+    {
+        string config = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd('/')));
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(Root, string.Format(dll, config)) + "\" " + args);
+        info.WorkingDirectory = Root;
+        info.RedirectStandardInput = true;
+        info.RedirectStandardOutput = true;
+        info.Environment["PERSISTENT_DATA_PATH"] = Path.Combine(_dir, "player");
+        return Process.Start(info);
+    }
+
+    // The client reads the game port as a short: a free one below 32768.
+    private static int FreePort()
+    {
+        Random random = new Random();
+        while (true)
+        {
+            int port = random.Next(20000, 32000);
+            try
+            {
+                TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+                listener.Start();
+                listener.Stop();
+                return port;
+            }
+            catch (SocketException)
+            {
+            }
+        }
+    }
+
+    private static string FindRoot()
+    {
+        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "Game.sln")))
+        {
+            dir = dir.Parent;
+        }
+        return dir.FullName;
+    }
+}
