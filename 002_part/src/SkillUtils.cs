@@ -568,16 +568,16 @@ public class SkillUtils {
 		}
 		// "9700,9950,9995";
 		string[] probabilityStrArray = probabilityStr.Split(',');
-		// Fewer than four comma-separated entries falls back to a single bullet. Only the first
-		// three entries are read, and int.Parse throws on a value that is not a number.
-		if (probabilityStrArray == null || probabilityStrArray.Length < 4) {
+		// Fewer than three comma-separated entries falls back to a single bullet. int.Parse throws
+		// on a value that is not a number.
+		if (probabilityStrArray == null || probabilityStrArray.Length < 3) {
 			return 1;
 		}
 		
 		int seed = RandomUtils.Range (0, 10000, caster);
 		RandomUtils random = new RandomUtils (seed, caster);
 		int rand = random.Next(10000);
-		// The thresholds are expected to rise. Example: with "9700,9950,9995,..." a roll of 9960
+		// The thresholds are expected to rise. Example: with "9700,9950,9995" a roll of 9960
 		// gives 3 bullets, and a roll of 9995 or more gives 4.
 		if (rand < int.Parse(probabilityStrArray[0])) {
 			bulletCount = 1;

@@ -77,4 +77,53 @@ public class CombatFormulaTests
         Assert.Equal(20, SkillUtils.CalcFinalAbsorbHp(source, 80, Skill(source, SkillDamageType.Physical, SkillCastType.ManualSkill)));
         Assert.Equal(0, SkillUtils.CalcFinalAbsorbHp(source, 80, Skill(source, SkillDamageType.Magical)));
     }
+
+    // A skill's hit roll in a PVE battle: the roll (0..9999) below the evade chance misses, a hit
+    // within the crit chance above it crits; level hits never deal damage.
+    [Fact]
+    public void HitRollMissesBelowEvadeAndCritsAboveIt()
+    {
+        GameBattleManager.GetInstance().RefreshBattle(BattleType.NormalPVE);
+        GameHero source = TestSetup.Hero(10, (P.PhysicialAtt, 100f), (P.PhysicalCrit, 100000f));
+        GameHero dodger = TestSetup.Hero(10, (P.MaxHp, 1000f), (P.Evade, 1000000f));
+        GameHero target = TestSetup.Hero(10, (P.MaxHp, 1000f));
+        TestSetup.Fighter(source, CharacterCampType.Friendly);
+        TestSetup.Fighter(dodger, CharacterCampType.Enemy);
+        TestSetup.Fighter(target, CharacterCampType.Enemy);
+        TestSetup.LoadSkillTables();
+        CharacterSkill skill = new CharacterSkill(source, GameSkillDataForm.GetInstance().GetData(1011), 3);   // physical normal attack
+        skill.random = new RandomUtils(7, source.character);
+        DamageSkillEffectData hit = new DamageSkillEffectData { hitType = EffectHitType.NormalHit };
+
+        Assert.False(SkillUtils.CheckHit(source, dodger, SkillDamageType.Physical, skill, hit, 10000f, 0f, DamageCalcuType.BaseRatioStepAbsolut,
+            out int damage, out _, out _, out bool crit, out _));
+        Assert.Equal(0, damage);
+
+        Assert.True(SkillUtils.CheckHit(source, target, SkillDamageType.Physical, skill, hit, 10000f, 0f, DamageCalcuType.BaseRatioStepAbsolut,
+            out damage, out _, out _, out crit, out _));
+        Assert.True(crit);
+        Assert.Equal(200, damage);
+
+        hit.hitType = EffectHitType.LevelHit;
+        Assert.False(SkillUtils.CheckHit(source, target, SkillDamageType.Physical, skill, hit, 10000f, 0f, DamageCalcuType.BaseRatioStepAbsolut,
+            out damage, out _, out _, out _, out _));
+        Assert.Equal(0, damage);
+    }
+
+    // Bullet counts from the skill's thresholds "t1,t2,t3": a roll below t1 gives 1, below t2 2,
+    // below t3 3, else 4.
+    [Theory]
+    [InlineData("10000,10000,10000", 1)]
+    [InlineData("0,10000,10000", 2)]
+    [InlineData("0,0,10000", 3)]
+    [InlineData("0,0,0", 4)]
+    [InlineData("", 1)]
+    public void BulletCountFollowsTheThreeThresholds(string thresholds, int expected)
+    {
+        GameBattleManager.GetInstance().RefreshBattle(BattleType.NormalPVE);
+        GameHero caster = TestSetup.Hero(10);
+        TestSetup.Fighter(caster, CharacterCampType.Friendly);
+
+        Assert.Equal(expected, SkillUtils.CalcTimesByProbability(thresholds, caster.character));
+    }
 }

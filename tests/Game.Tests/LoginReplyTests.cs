@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 // GateKeeper's reading of the login server's HTTP replies: login, server list.
@@ -98,5 +99,28 @@ public class LoginReplyTests
         Assert.Equal((ServerData.ServerStatus.HOT, true, false), (alpha.status, alpha.isRecommand, alpha.haveRole));
         Assert.Equal(("10.0.0.2", (short)9002, (short)2, false, "Beta"), (beta.ip, beta.port, beta.id, beta.isNew, beta.name));
         Assert.Equal((ServerData.ServerStatus.MAINTAIN, false, true), (beta.status, beta.isRecommand, beta.haveRole));
+    }
+
+    [Fact]
+    public void VersionListReplyGivesTheUpdatesOrThePackageVersionOncePerRequest()
+    {
+        GateKeeper keeper = Keeper();
+        if (Object.FindObjectOfType<SteinGameConfiger>() == null)
+        {
+            // The scene's settings object; the request goes to a local port nobody answers.
+            SteinGameConfiger settings = new UnityEngine.GameObject("Configer").AddComponent<SteinGameConfiger>();
+            settings.AuthorizeServer = AuthorizeServerType.Local;
+            settings.localServerAddress = "127.0.0.1:9";
+        }
+        var calls = new List<(string versions, bool package, string current)>();
+        GateKeeper.VersionListDele record = (versions, package, current) => calls.Add((string.Join(" ", versions), package, current));
+
+        keeper.RequestVersionUpdateList(record);
+        keeper.OnMessage(TestSetup.Reply(19, m => { m.writeInt(2); m.writeUTF("1.0.0.0.1"); m.writeUTF("1.0.0.0.2"); }));
+        keeper.RequestVersionUpdateList(record);
+        keeper.OnMessage(TestSetup.Reply(19, m => { m.writeInt(0); m.writeBoolean(true); m.writeUTF("1.1.0"); }));
+        keeper.OnMessage(TestSetup.Reply(19, m => { m.writeInt(0); m.writeBoolean(false); }));
+
+        Assert.Equal(new[] { ("1.0.0.0.1 1.0.0.0.2", false, ""), ("", true, "1.1.0") }, calls);
     }
 }

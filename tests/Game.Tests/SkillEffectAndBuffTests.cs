@@ -51,7 +51,10 @@ public class SkillEffectAndBuffTests
 
     static GameHero Target(float maxHp, params (int, float)[] stats)
     {
-        return Unit(CharacterCampType.Enemy, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(stats, (P.MaxHp, maxHp))));
+        (int, float)[] all = new (int, float)[stats.Length + 1];
+        stats.CopyTo(all, 0);
+        all[stats.Length] = (P.MaxHp, maxHp);
+        return Unit(CharacterCampType.Enemy, all);
     }
 
     [Fact]

@@ -49,6 +49,24 @@ static class TestSetup
         _heroTablesLoaded = true;
     }
 
+    static bool _skillTablesLoaded;
+
+    // The skill tables in the game's load order: each resolves rows of the ones before it.
+    public static void LoadSkillTables()
+    {
+        if (_skillTablesLoaded)
+        {
+            return;
+        }
+        _skillTablesLoaded = true;
+        Load(GameSkillViewDataForm.GetInstance(), ClientDataType.CIENT_DATA_SKILL_VIEW);
+        Load(GameBuffViewDataForm.GetInstance(), ClientDataType.CIENT_DATA_BUFF_VIEW);
+        Load(GameBuffEffectDataForm.GetInstance(), ClientDataType.CIENT_DATA_BUFF_EFFECT);
+        Load(GameBuffDataForm.GetInstance(), ClientDataType.CIENT_DATA_BUFF);
+        Load(GameSkillEffectDataForm.GetInstance(), ClientDataType.CIENT_DATA_SKILL_EFFECT);
+        Load(GameSkillDataForm.GetInstance(), ClientDataType.CIENT_DATA_SKILL);
+    }
+
     public static void Load(ASteinDataForm form, ClientDataType type)
     {
         form.Init(SteinClientDataSource.XML, (int)type + ".xml");

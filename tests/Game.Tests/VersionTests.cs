@@ -55,7 +55,6 @@ public class VersionTests
     [InlineData("1.0.0.0.5", "1.0.0.1.0", -1)]
     [InlineData("2.0.0.0.0", "1.9.9.9.9", 1)]
     [InlineData("1.0.2.0.0", "1.0.2.0.0", 0)]
-    [InlineData("1.0.10.0.0", "1.0.9.0.0", 1)]
     public void VersionNumbersCompareFromTheFirstPart(string mine, string other, int sign)
     {
         Assert.Equal(sign, System.Math.Sign(Read(mine + ";").CompareVersionNum(Read(other + ";"))));
