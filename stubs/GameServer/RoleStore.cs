@@ -150,14 +150,14 @@ public class RoleStore
     // The role a first start writes to role.json. Its ids are rows of the client's data files
     // (Assets/StreamingAssets/ClientData): heroes of hero.xml with their skills (skillIdStr), qualities of
     // heroquality.xml and stars of herostar.xml; goods of item.xml; chapter (story.xml) 1 with plots 1-3 of
-    // plot.xml; level 10 of level.xml; functions of levelfunction.xml; VIP level 0 of vip.xml.
+    // plot.xml; level 12 of level.xml; functions of levelfunction.xml; VIP level 0 of vip.xml.
     private static Role DefaultRole()
     {
         Role role = new Role();
         role.roleId = 1;
         role.name = "Wanderer";
         role.iconId = 1000191;
-        role.level = 10;
+        role.level = 12;
         role.exp = 350;
         role.coins = 12000;
         role.diamonds = 300;
@@ -177,8 +177,26 @@ public class RoleStore
         role.items.Add(NewItem(5001, 4));
         role.plots.Add(NewPlot(1, 1, 3));
         role.plots.Add(NewPlot(1, 2, 2));
+        role.functions.Add(NewFunction(1000, 2));
         role.functions.Add(NewFunction(1001, 2));
         role.functions.Add(NewFunction(1002, 2));
+        // A mail with coins and goods of item.xml; quests of quest.xml and daily quests of dailyQuest.xml with their progress.
+        role.mails.Add(Role.NewMail("1", "Welcome", "A gift for the road ahead.", "The Keep", Role.NewMailGoods(7, 0, 1000), Role.NewMailGoods(1, 1001, 2)));
+        role.quests.Add(Role.NewQuest(1, 1, 0));
+        role.quests.Add(Role.NewQuest(3, 1, 0));
+        role.dailyQuests.Add(Role.NewQuest(1, 1, 1));
+        role.dailyQuests.Add(Role.NewQuest(2, 2, 2));
+        // Summon chests (bronze, gold, soul) with prizes of item.xml and hero.xml; the arena: defending heroes, opponents.
+        role.chests.Add(NewChest(100, 0, 1, 600, NewPrize(1, 1001, 2, 5, 0, 0), NewPrize(1, 1003, 1, 3, 0, 0), NewPrize(5, 5001, 3, 2, 0, 0)));
+        role.chests.Add(NewChest(280, 1, 1, 86400, NewPrize(2, 2002, 1, 4, 0, 0), NewPrize(3, 3001, 1, 3, 0, 0), NewPrize(6, 101, 0, 1, 4101, 10)));
+        role.chests.Add(NewChest(400, 0, 0, 0, NewPrize(6, 110, 0, 1, 4110, 10), NewPrize(6, 191, 0, 1, 4191, 10), NewPrize(4, 4101, 5, 2, 0, 0)));
+        role.arenaRank = 120;
+        role.arenaBestRank = 96;
+        role.arenaFightPower = 300;
+        role.arenaTeam.AddRange(new int[] { 191, 101, 110 });
+        role.arenaOpponents.Add(NewOpponent(2, "Brannoc", 1000101, 12, 340, 110, "101,2,1,12;110,1,1,11"));
+        role.arenaOpponents.Add(NewOpponent(3, "Selwyn", 1000110, 11, 320, 115, "110,1,2,11;191,1,1,10"));
+        role.arenaOpponents.Add(NewOpponent(4, "Odrin", 1000191, 10, 290, 125, "191,1,1,10"));
         return role;
     }
 
@@ -216,6 +234,42 @@ public class RoleStore
         plot.plotId = plotId;
         plot.stars = stars;
         return plot;
+    }
+
+    private static ChestState NewChest(int cost, int freeCount, int maxFreeCount, int freeCooldown, params ChestPrize[] prizes)
+    {
+        ChestState chest = new ChestState();
+        chest.cost = cost;
+        chest.freeCount = freeCount;
+        chest.maxFreeCount = maxFreeCount;
+        chest.freeCooldown = freeCooldown;
+        chest.prizes.AddRange(prizes);
+        return chest;
+    }
+
+    private static ChestPrize NewPrize(sbyte rewardType, int id, short count, int weight, int soulStoneId, short soulStones)
+    {
+        ChestPrize prize = new ChestPrize();
+        prize.rewardType = rewardType;
+        prize.id = id;
+        prize.count = count;
+        prize.weight = weight;
+        prize.soulStoneId = soulStoneId;
+        prize.soulStones = soulStones;
+        return prize;
+    }
+
+    private static ArenaOpponent NewOpponent(int roleId, string name, int iconId, short level, int fightPower, int rank, string heroes)
+    {
+        ArenaOpponent opponent = new ArenaOpponent();
+        opponent.roleId = roleId;
+        opponent.name = name;
+        opponent.iconId = iconId;
+        opponent.level = level;
+        opponent.fightPower = fightPower;
+        opponent.rank = rank;
+        opponent.heroes = heroes;
+        return opponent;
     }
 
     private static Function NewFunction(int id, sbyte state)

@@ -129,6 +129,48 @@ public partial class TcpServer
             case JOIN_GAME:
                 JoinGame(connection, session);
                 break;
+            case DRAW:
+                DrawChest(connection, session, request);
+                break;
+            case ARENA_DATA:
+                ArenaData(connection, session);
+                break;
+            case ROLE_BUY_COIN:
+                BuyCoin(connection, session, request);
+                break;
+            case ROLE_BUY:
+                RoleBuy(connection, session, request);
+                break;
+            case ITEM_SELL:
+                SellItems(connection, session, request);
+                break;
+            case DAILY_SIGNIN:
+                DailySignin(connection, session);
+                break;
+            case MAIL_READ:
+                DailyMailRead(connection, session, request);
+                break;
+            case MAIL_RECEIVE_ATTACH:
+                DailyMailClaim(connection, session, request);
+                break;
+            case DAILY_QUEST_DELIVER:
+                DailyQuestDeliver(connection, session, request);
+                break;
+            case QUEST_DELIVER:
+                DailyQuestDeliverGroup(connection, session, request);
+                break;
+            case HERO_UPGRADE_SKILL:
+                UpgradeHeroSkill(connection, session, request);
+                break;
+            case HERO_OUTFIT_EQUIP:
+                EquipHeroOutfit(connection, session, request);
+                break;
+            case CHAPTER_BATTLE_START:
+                ChapterBattleStart(connection, session, request);
+                break;
+            case CHAPTER_BATTLE_RESULT:
+                ChapterBattleResult(connection, session, request);
+                break;
             case CLIENT_EXCEPTION:
                 Program.Log("tcp", "client exception [" + connection.uid + "]: " + request.ReadUTF());
                 Send(connection, ECHO, session, new MessageWriter());
@@ -191,6 +233,7 @@ public partial class TcpServer
             return;
         }
         Role role = _store.role;
+        DailyJoinGame(connection, role);
         Send(connection, TIMING, PUSH_SESSION, Timing());
         Send(connection, ROLE_DATA, PUSH_SESSION, RoleData(role, account));
         Send(connection, VIP_DEGREE, PUSH_SESSION, VipDegree(role));
@@ -198,6 +241,8 @@ public partial class TcpServer
         Send(connection, HERO_PROPERTY, PUSH_SESSION, HeroProperty(role));
         Send(connection, ITEM_LIST, PUSH_SESSION, ItemList(role));
         Send(connection, PLOT_LIST, PUSH_SESSION, PlotList(role));
+        Send(connection, RECHARGE_LIST, PUSH_SESSION, RechargeList());
+        Send(connection, DRAW_INIT, PUSH_SESSION, DrawInit(role));
         back.WriteByte(1);
         Send(connection, JOIN_GAME_BACK, session, back);
         if (!account.haveRole)
@@ -249,8 +294,8 @@ public partial class TcpServer
         w.WriteByte(role.signInTimes);
         w.WriteByte(role.signInState);
         w.WriteInt(role.expeditionResetTimes);
-        // Milliseconds into the arena's 600 s countdown: none running.
-        w.WriteLong(0);
+        // Milliseconds already passed of the arena's 600 s countdown: all of it, so none is running.
+        w.WriteLong(600000);
         return w;
     }
 

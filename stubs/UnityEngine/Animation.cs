@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: legacy animation player (state only: which clips play, at what speed; no pose is computed).
+// Part of the stand-in for the Unity engine: legacy animation player (which clips play, their time and their events; no pose is computed).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -13,6 +13,8 @@ namespace UnityEngine
         [SerializeField] AnimationClip[] m_Animations = new AnimationClip[0];
         // Built on first use; Instantiate does not copy it, so a copy builds its own states.
         LinkedList<AnimationState> m_States;
+        // The animations with a playing state; the frame loop advances them.
+        static readonly List<Animation> s_Playing = new List<Animation>();
 
         LinkedList<AnimationState> States
         {
@@ -76,7 +78,34 @@ namespace UnityEngine
                 if (s != state) s.enabled = false;
             state.time = 0f;
             state.enabled = true;
+            if (!s_Playing.Contains(this)) s_Playing.Add(this);
             return true;
+        }
+
+        // Advances the playing states of active animations and sends the events their time passes
+        // to the object, by name; a state that does not loop stops at its end.
+        internal static void Advance(float deltaTime)
+        {
+            foreach (Animation animation in s_Playing.ToArray())
+            {
+                if (animation == null || !animation.enabled || !animation.gameObject.activeInHierarchy) continue;
+                foreach (AnimationState state in animation.States)
+                {
+                    if (!state.enabled) continue;
+                    float from = state.time;
+                    state.time += deltaTime * state.speed;
+                    if (state.clip != null && state.clip.events != null)
+                        foreach (AnimationEvent e in state.clip.events)
+                            if (e.time > from && e.time <= state.time)
+                                animation.gameObject.SendMessage(e.functionName, e.intParameter, SendMessageOptions.DontRequireReceiver);
+                    if (state.time >= state.length)
+                    {
+                        if (state.wrapMode == WrapMode.Loop) state.time = state.length > 0f ? state.time % state.length : 0f;
+                        else if (state.wrapMode != WrapMode.ClampForever) state.enabled = false;
+                    }
+                }
+            }
+            s_Playing.RemoveAll(a => a == null || !a.isPlaying);
         }
 
         public bool Play()
@@ -150,6 +179,15 @@ namespace UnityEngine
     {
         public float length;
         public WrapMode wrapMode;
+        public AnimationEvent[] events = new AnimationEvent[0];
+    }
+
+    [System.Serializable]
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+        public int intParameter;
     }
 
     public enum AnimationCullingType

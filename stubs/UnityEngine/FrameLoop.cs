@@ -85,6 +85,7 @@ namespace UnityEngine
                 ScriptMethods.Call(mb, ScriptMethods.Get(mb.GetType()).Update);
             }
 
+            Animation.Advance(Time.deltaTime);
             RunInvokes();
             ResumeCoroutines(false);
 

@@ -18,7 +18,7 @@ public class StartJobTests
             Assert.Contains("[http] new account [bob]", log);
             Assert.Contains("[http] server list for [bob]", log);
             Assert.Contains("label  name: \"Wanderer\"", first);
-            Assert.Contains("label  level: \"10\"", first);
+            Assert.Contains("label  level: \"12\"", first);
             Assert.Contains("label  coin_value: \"12,000\"", first);
             Assert.Contains("label  gold_value: \"300\"", first);
 

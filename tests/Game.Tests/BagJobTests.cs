@@ -1,0 +1,39 @@
+using Xunit;
+
+public class BagJobTests
+{
+    // The first role's bag: Small Exp Potion (item.xml 1001, sellPrice 10) x5 is the second cell; 12,000 coins.
+    [Fact]
+    public void OpensTheBagSellsTwoPotionsAndTheCoinsRise()
+    {
+        using (GameHost host = new GameHost())
+        {
+            string shown = host.Play(GameHost.Concat(GameHost.EnterGame,
+                "click menu_btn", "wait 1", "click 1_bag", "wait 2", "show",
+                "click total_container/goods_item001", "wait 1", "click btn_sell", "wait 1", "click btn_add", "show",
+                "click btn_sell_confirm", "wait 2", "show"));
+
+            string[] shows = shown.Split("[UIRoot]");
+            string bag = shows[shows.Length - 3];
+            string sell = shows[shows.Length - 2];
+            string after = shows[shows.Length - 1];
+            Assert.Contains("label  coin_value: \"12,000\"", bag);
+            Assert.Contains("label  goods_count: \"5\"  (Close/role_bag_ui(Clone)/scroll/total_container/goods_item001)", bag);
+            Assert.Contains("label  item_name: \"Small Exp Potion\"  (Close/role_bag_ui(Clone)/offerset)", sell);
+            Assert.Contains("label  sellcount: \"2/5\"  (Close/sell_goods_item(Clone))", sell);
+            Assert.Contains("label  item_price: \"20\"  (Close/sell_goods_item(Clone))", sell);
+            Assert.Contains("label  coin_value: \"12,020\"", after);
+            Assert.Contains("label  item_count: \"3\"  (Close/role_bag_ui(Clone)/offerset)", after);
+            Assert.Contains("label  goods_count: \"3\"  (Close/role_bag_ui(Clone)/scroll/total_container/goods_item001)", after);
+            Assert.DoesNotContain("sell_goods_item", after);
+
+            string log = host.ServerLog();
+            Assert.Contains("[tcp] sell 1001 x2: 3 left", log);
+            Assert.Contains("[tcp] sell: +20 coins; coins 12020", log);
+
+            // The server kept the sale: entering again shows the coins it recorded.
+            string again = host.Play("wait 4", "click btn_enter_game", "wait 6", "show");
+            Assert.Contains("label  coin_value: \"12,020\"", again);
+        }
+    }
+}
