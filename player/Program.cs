@@ -2,6 +2,7 @@
 // the first scene, runs frames at the game's frame rate, and takes one command a line from standard input:
 //   click NAME        the NGUI click (press, release, click) on the active object NAME (or a path ending in NAME;
 //                     of several, the one made last, e.g. the popup over a screen)
+//   click NAME N      the same on the N-th of the objects of that name, in the order they were made
 //   type NAME TEXT    sets the value of the UIInput on NAME to TEXT and submits it
 //   show              prints the active user-interface roots: visible labels, inputs with their values, buttons
 //   wait SECONDS      runs frames for that long before the next command
@@ -118,6 +119,16 @@ public static class Program
         sceneUIView.UICamera = sceneView.UICamera;
         sceneUIView.SceneUIRoot = sceneUIRoot.GetComponent<UIRoot>();
 
+        // The battle camera, the manual-skill effect and the HUD camera that the scene's managers find.
+        GameObject sceneCamera = Child(scene, "SceneCamera", 0);
+        SteinSceneCamManager camManager = sceneCamera.AddComponent<SteinSceneCamManager>();
+        GameObject mainCam = Child(sceneCamera, "MainCamera", 0);
+        camManager.mainCamera = mainCam.AddComponent<SteinCamera>();
+        camManager.mainCamera._camera = mainCam.AddComponent<Camera>();
+        Child(scene, "SteinManualSkillEffect", 0).AddComponent<SteinManualSkillEffect>();
+        GameObject hud = UIRootWithCamera(scene, "HUDObject", LayerConfig.UI, 0.5f);
+        hud.AddComponent<CharacterHUDManager>().hudCamera = hud.transform.Find("Camera").GetComponent<Camera>();
+
         Child(scene, "SteinGameEntry", 0).AddComponent<SteinGameEntry>().frameRate = 30;
 
         scene.SetActive(true);
@@ -228,6 +239,12 @@ public static class Program
     // The active object of that name, or whose path ends with it; of several, the one made last.
     private static GameObject FindActive(string name)
     {
+        int nth = 0;
+        int space = name.LastIndexOf(' ');
+        if (space > 0 && int.TryParse(name.Substring(space + 1), out nth))
+        {
+            name = name.Substring(0, space);
+        }
         List<GameObject> found = new List<GameObject>();
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
         {
@@ -241,7 +258,7 @@ public static class Program
             Console.WriteLine("> no active object " + name);
             return null;
         }
-        GameObject last = found[found.Count - 1];
+        GameObject last = nth > 0 && nth <= found.Count ? found[nth - 1] : found[found.Count - 1];
         if (found.Count > 1)
         {
             Console.WriteLine("> " + found.Count + " active objects " + name + ", using " + PathOf(last.transform));

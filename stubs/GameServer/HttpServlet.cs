@@ -124,7 +124,7 @@ public class HttpServlet
         Program.Log("http", "login [" + uid + "] name [" + userName + "] client version [" + clientVersion + "]");
         reply.WriteSbyte(1);
         reply.WriteByte(ServerInfo.UserTypeNormal);
-        reply.WriteUTF(_server.ip + "," + _server.port + "," + _server.id + "," + (_server.isNew ? 1 : 0) + "," + _server.name + "," + _server.state);
+        reply.WriteUTF(ServerEntry());
     }
 
     // In: UTF name, UTF password, byte type. Out: byte 1; or byte 0, UTF error when the name is taken.
@@ -159,8 +159,13 @@ public class HttpServlet
         bool haveRole = account != null && account.haveRole;
         Program.Log("http", "server list for [" + uid + "]");
         reply.WriteShort(1);
-        reply.WriteUTF(_server.ip + "," + _server.port + "," + _server.id + "," + (_server.isNew ? 1 : 0) + "," + _server.name + ","
-            + _server.state + "," + (_server.isRecommend ? 1 : 0) + "," + (haveRole ? 1 : 0));
+        reply.WriteUTF(ServerEntry() + "," + (_server.isRecommend ? 1 : 0) + "," + (haveRole ? 1 : 0));
+    }
+
+    // "ip,port,id,isNew,name,state" of the one server, as the login reply and the server list carry it.
+    private string ServerEntry()
+    {
+        return _server.ip + "," + _server.port + "," + _server.id + "," + (_server.isNew ? 1 : 0) + "," + _server.name + "," + _server.state;
     }
 
     // In: int main, sub, mini, build, resVersion. Out: int 0 (no resource updates are served), bool

@@ -1,6 +1,5 @@
 // Stand-in game server: the bag (RoleBag module): selling goods (SellGoodsUI, LODItemManager.SendSellItemMessage).
 // Sell prices are the client's item.xml column sellPrice.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
@@ -8,13 +7,6 @@ using System.Xml;
 public partial class TcpServer
 {
     public const short ITEM_SELL = 28;
-    public const short BAG_ROLE_PROPERTY = 22;
-    public const short BAG_ITEM_UPDATE = 18;
-
-    // RolePropertyType.Coins of the client.
-    private const byte BAG_PROPERTY_COINS = 2;
-
-    private static readonly string BagItemTable = FindBagItemTable();
 
     // In: byte count, count x (int goods id, short number). All or none: each number must be at least 1 and at most
     // what the role holds. Out (ITEM_SELL): byte 0, int coins gained (sellPrice x number, summed); or byte 1, int the
@@ -49,8 +41,7 @@ public partial class TcpServer
             }
             gained += BagSellPrice(pair.Key) * pair.Value;
         }
-        MessageWriter update = new MessageWriter();
-        update.WriteByte((byte)sold.Count);
+        List<Item> update = new List<Item>();
         foreach (KeyValuePair<int, int> pair in sold)
         {
             Item item = role.items.Find(x => x.id == pair.Key);
@@ -59,17 +50,12 @@ public partial class TcpServer
             {
                 role.items.Remove(item);
             }
-            update.WriteInt(pair.Key);
-            update.WriteShort(item.count);
+            update.Add(item);
         }
         role.coins += gained;
         _store.Save();
-        MessageWriter property = new MessageWriter();
-        property.WriteByte(1);
-        property.WriteByte(BAG_PROPERTY_COINS);
-        property.WriteInt(role.coins);
-        Send(connection, BAG_ITEM_UPDATE, PUSH_SESSION, update);
-        Send(connection, BAG_ROLE_PROPERTY, PUSH_SESSION, property);
+        PushItems(connection, update);
+        PushProperties(connection, PROPERTY_COINS, role.coins);
         reply.WriteByte(0);
         reply.WriteInt(gained);
         Send(connection, ITEM_SELL, session, reply);
@@ -84,27 +70,13 @@ public partial class TcpServer
     // The sellPrice of the goods' item.xml row.
     private static int BagSellPrice(int goodsId)
     {
-        XmlDocument document = new XmlDocument();
-        document.Load(BagItemTable);
-        foreach (XmlNode node in document.DocumentElement.ChildNodes)
+        foreach (XmlElement row in ClientRows("item.xml"))
         {
-            XmlElement row = node as XmlElement;
-            if (row != null && row.GetAttribute("goodsId") == goodsId.ToString())
+            if (row.GetAttribute("goodsId") == goodsId.ToString())
             {
                 return int.Parse(row.GetAttribute("sellPrice"));
             }
         }
         throw new InvalidDataException("item.xml has no goods " + goodsId);
-    }
-
-    // item.xml in Assets/StreamingAssets/ClientData of the repository the server runs from.
-    private static string FindBagItemTable()
-    {
-        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Assets/StreamingAssets/ClientData/item.xml")))
-        {
-            dir = dir.Parent;
-        }
-        return dir == null ? null : Path.Combine(dir.FullName, "Assets/StreamingAssets/ClientData/item.xml");
     }
 }

@@ -2,21 +2,14 @@
 // Prices are the client's commonprice.xml rows (coinsPrice, powerPrice of row "times bought + 1", at most row 30),
 // daily limits the client's vip.xml functions (502 coins, 501 energy: "id,state,count").
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 
 public partial class TcpServer
 {
-    public const short BUY_ROLE_PROPERTY = 22;
     public const short ROLE_BUY = 29;
     public const short ROLE_BUY_COIN = 70;
     public const short RECHARGE_LIST = 72;
-
-    // RolePropertyType of the client.
-    public const byte BUY_PROPERTY_COINS = 2;
-    public const byte BUY_PROPERTY_GOLD = 3;
-    public const byte BUY_PROPERTY_ENERGY = 4;
 
     // Alert text ids (ManualLangCommon).
     public const int BUY_ERROR_ENERGY_TIMES_VIP = 53;
@@ -29,11 +22,9 @@ public partial class TcpServer
     // BoughtEnergyUI: each purchase gives 120 energy.
     public const int BOUGHT_ENERGY = 120;
 
-    private static readonly string BuyClientData = FindBuyClientData();
-
     // In: short times. Out (ROLE_BUY_COIN): byte 1, short times bought today, short times, times x (int coins,
     // short crit); or byte 0, int alert id. Coins as BoughtCoinUI shows them: 20000 + level * 100
-    // + (800 + 4 * level) * times bought before; no crit (1). Pushes BUY_ROLE_PROPERTY with the new coins and diamonds.
+    // + (800 + 4 * level) * times bought before; no crit (1). Pushes ROLE_PROPERTY with the new coins and diamonds.
     private void BuyCoin(Connection connection, short session, MessageReader request)
     {
         short times = request.ReadShort();
@@ -79,18 +70,18 @@ public partial class TcpServer
         role.diamonds -= cost;
         role.coins += gained;
         _store.Save();
-        Send(connection, BUY_ROLE_PROPERTY, PUSH_SESSION, BuyPropertyUpdate(BUY_PROPERTY_COINS, role.coins, BUY_PROPERTY_GOLD, role.diamonds));
+        PushProperties(connection, PROPERTY_COINS, role.coins, PROPERTY_GOLD, role.diamonds);
         Send(connection, ROLE_BUY_COIN, session, reply);
         Program.Log("tcp", "buy coin x" + times + ": -" + cost + " diamonds, +" + gained + " coins; diamonds " + role.diamonds
             + ", coins " + role.coins + ", bought " + role.payCoinTimes + " times");
     }
 
     // In: byte RolePropertyType (BoughtEnergyUI sends energy). Out (ROLE_BUY): byte 1, byte type, short times bought
-    // today; or byte 0, int alert id. Pushes BUY_ROLE_PROPERTY with the new diamonds and energy.
+    // today; or byte 0, int alert id. Pushes ROLE_PROPERTY with the new diamonds and energy.
     private void RoleBuy(Connection connection, short session, MessageReader request)
     {
         byte type = request.ReadByte();
-        if (type != BUY_PROPERTY_ENERGY)
+        if (type != PROPERTY_ENERGY)
         {
             Program.Log("tcp", "role buy " + type + " not served, session " + session + " echoed");
             Send(connection, ECHO, session, new MessageWriter());
@@ -124,7 +115,7 @@ public partial class TcpServer
         role.energy += BOUGHT_ENERGY;
         role.payEnergyTimes++;
         _store.Save();
-        Send(connection, BUY_ROLE_PROPERTY, PUSH_SESSION, BuyPropertyUpdate(BUY_PROPERTY_GOLD, role.diamonds, BUY_PROPERTY_ENERGY, role.energy));
+        PushProperties(connection, PROPERTY_GOLD, role.diamonds, PROPERTY_ENERGY, role.energy);
         reply.WriteByte(1);
         reply.WriteByte(type);
         reply.WriteShort((short)role.payEnergyTimes);
@@ -165,23 +156,11 @@ public partial class TcpServer
         return w;
     }
 
-    // GameRolePlayer.ProcessRolePropertyUpdateMessage: byte count, count x (byte type, int value).
-    private static MessageWriter BuyPropertyUpdate(byte type1, int value1, byte type2, int value2)
-    {
-        MessageWriter w = new MessageWriter();
-        w.WriteByte(2);
-        w.WriteByte(type1);
-        w.WriteInt(value1);
-        w.WriteByte(type2);
-        w.WriteInt(value2);
-        return w;
-    }
-
     // The price column of the commonprice.xml row for the given purchase (1 = first), at most row 30.
     private static int BuyPrice(string column, int purchase)
     {
         string count = Math.Min(purchase, BUY_MAX_PAY_TIMES).ToString();
-        foreach (XmlElement row in BuyRows("commonprice.xml"))
+        foreach (XmlElement row in ClientRows("commonprice.xml"))
         {
             if (row.GetAttribute("count") == count)
             {
@@ -194,7 +173,7 @@ public partial class TcpServer
     // The count of a VIP function at the given VIP level (vip.xml vipFunctionStr "id,state,count;..."), 0 if not listed.
     private static int BuyVipCount(short vipLevel, int function)
     {
-        foreach (XmlElement row in BuyRows("vip.xml"))
+        foreach (XmlElement row in ClientRows("vip.xml"))
         {
             if (row.GetAttribute("vipLevel") != vipLevel.ToString())
             {
@@ -210,29 +189,5 @@ public partial class TcpServer
             }
         }
         return 0;
-    }
-
-    private static IEnumerable<XmlElement> BuyRows(string file)
-    {
-        XmlDocument document = new XmlDocument();
-        document.Load(Path.Combine(BuyClientData, file));
-        foreach (XmlNode node in document.DocumentElement.ChildNodes)
-        {
-            if (node is XmlElement)
-            {
-                yield return (XmlElement)node;
-            }
-        }
-    }
-
-    // The client's data tables: Assets/StreamingAssets/ClientData of the repository the server runs from.
-    private static string FindBuyClientData()
-    {
-        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "Assets/StreamingAssets/ClientData")))
-        {
-            dir = dir.Parent;
-        }
-        return dir == null ? null : Path.Combine(dir.FullName, "Assets/StreamingAssets/ClientData");
     }
 }

@@ -12,14 +12,10 @@ using System.Xml;
 public partial class TcpServer
 {
     public const short CHAPTER_BATTLE_START = 14;
-    public const short CHAPTER_ITEM_UPDATE = 18;
-    public const short CHAPTER_ROLE_PROPERTY = 22;
     public const short CHAPTER_BATTLE_RESULT = 23;
     public const short CHAPTER_HERO_EXP = 32;
 
     // RolePropertyType of the client.
-    private const byte CHAPTER_PROPERTY_COINS = 2;
-    private const byte CHAPTER_PROPERTY_ENERGY = 4;
 
     // Codes: not enough energy (AGameBattle only logs it); MessageError.MESSAGE_ERROR_PROCESSED (a lost battle: the
     // client shows no alert).
@@ -27,7 +23,6 @@ public partial class TcpServer
     private const int CHAPTER_ERROR_PROCESSED = 0;
     private const sbyte CHAPTER_STARS = 3;
 
-    private static readonly string ChapterData = FindChapterData();
 
     // In: int plotId, byte plotType. Out (same session): byte 1, int plotId, byte plotType, UTF drop goods ids
     // ("id,id,..."); or byte 0, int plotId, byte plotType, int alert id. Pushes the role's energy after the join cost.
@@ -52,7 +47,7 @@ public partial class TcpServer
         }
         role.energy -= join;
         _store.Save();
-        Send(connection, CHAPTER_ROLE_PROPERTY, PUSH_SESSION, ChapterProperties(CHAPTER_PROPERTY_ENERGY, role.energy));
+        PushProperties(connection, PROPERTY_ENERGY, role.energy);
         string drops = plot.GetAttribute("dropInfo");
         Program.Log("tcp", "chapter battle " + plotId + " started: energy -" + join + " = " + role.energy + ", drops [" + drops + "]");
         reply.WriteByte(1);
@@ -87,34 +82,18 @@ public partial class TcpServer
         int coins = ChapterCoins(plot);
         role.energy -= ChapterInt(plot, "consumePower");
         role.coins += coins;
-        Send(connection, CHAPTER_ROLE_PROPERTY, PUSH_SESSION,
-            ChapterProperties(CHAPTER_PROPERTY_COINS, role.coins, CHAPTER_PROPERTY_ENERGY, role.energy));
+        PushProperties(connection, PROPERTY_COINS, role.coins, PROPERTY_ENERGY, role.energy);
 
         List<Item> dropped = new List<Item>();
         foreach (string id in plot.GetAttribute("dropInfo").Split(',', StringSplitOptions.RemoveEmptyEntries))
         {
-            int goodsId = int.Parse(id);
-            Item item = role.items.Find(i => i.id == goodsId);
-            if (item == null)
-            {
-                item = new Item();
-                item.id = goodsId;
-                role.items.Add(item);
-            }
-            item.count++;
+            Item item = AddGoods(role, int.Parse(id), 1);
             if (!dropped.Contains(item))
             {
                 dropped.Add(item);
             }
         }
-        MessageWriter items = new MessageWriter();
-        items.WriteByte((byte)dropped.Count);
-        foreach (Item item in dropped)
-        {
-            items.WriteInt(item.id);
-            items.WriteShort(item.count);
-        }
-        Send(connection, CHAPTER_ITEM_UPDATE, PUSH_SESSION, items);
+        PushItems(connection, dropped);
 
         int heroExp = role.heroes.Count == 0 ? 0 : ChapterInt(plot, "heroExp") / role.heroes.Count;
         foreach (Hero hero in role.heroes)
@@ -190,46 +169,13 @@ public partial class TcpServer
         return coins;
     }
 
-    // GameRolePlayer.ProcessRolePropertyUpdateMessage: byte count, count x (byte RolePropertyType, int value).
-    private static MessageWriter ChapterProperties(params int[] typeValues)
-    {
-        MessageWriter w = new MessageWriter();
-        w.WriteByte((byte)(typeValues.Length / 2));
-        for (int i = 0; i < typeValues.Length; i += 2)
-        {
-            w.WriteByte((byte)typeValues[i]);
-            w.WriteInt(typeValues[i + 1]);
-        }
-        return w;
-    }
-
     private static XmlElement ChapterRow(string file, string key, int value)
     {
-        XmlDocument document = new XmlDocument();
-        document.Load(Path.Combine(ChapterData, file));
-        foreach (XmlNode node in document.DocumentElement.ChildNodes)
-        {
-            XmlElement row = node as XmlElement;
-            if (row != null && row.GetAttribute(key) == value.ToString())
-            {
-                return row;
-            }
-        }
-        return null;
+        return ClientRows(file).Find(row => row.GetAttribute(key) == value.ToString());
     }
 
     private static int ChapterInt(XmlElement row, string name)
     {
         return row == null || row.GetAttribute(name).Length == 0 ? 0 : int.Parse(row.GetAttribute(name));
-    }
-
-    private static string FindChapterData()
-    {
-        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "Assets/StreamingAssets/ClientData")))
-        {
-            dir = dir.Parent;
-        }
-        return dir == null ? null : Path.Combine(dir.FullName, "Assets/StreamingAssets/ClientData");
     }
 }

@@ -12,19 +12,13 @@ public partial class TcpServer
     public const short QUEST_LIST = 2;
     public const short DAILY_QUEST_LIST = 15;
     public const short DAILY_QUEST_DELIVER = 16;
-    public const short DAILY_ITEM_UPDATE = 18;
     public const short DAILY_SIGNIN = 19;
     public const short QUEST_DELIVER = 21;
-    public const short DAILY_PROPERTY_UPDATE = 22;
     public const short MAIL_READ = 35;
     public const short MAIL_RECEIVE_ATTACH = 37;
     public const short MAIL_LIST = 38;
     public const short QUEST_RECEIVE = 55;
     public const short DAILY_SIGNIN_REWARDS = 81;
-
-    // RolePropertyType of the client.
-    public const byte DAILY_PROPERTY_COINS = 2;
-    public const byte DAILY_PROPERTY_GOLD = 3;
 
     // Alert text ids (UI language form).
     public const int ERROR_SIGNED_IN = 1405;
@@ -34,14 +28,12 @@ public partial class TcpServer
     // A claimed mail stays in the list this long (the client's countdown), then goes.
     public const long MAIL_KEEP_MILLIS = 24L * 3600 * 1000;
 
-    private static readonly string DailyClientData = DailyFindClientData();
-
     // At join game, before ROLE_DATA: a new day opens the sign-in again (and a new round after the last day),
     // mails claimed longer ago than MAIL_KEEP_MILLIS go; then the sign-in rewards, mail list and quest lists.
     private void DailyJoinGame(Connection connection, Role role)
     {
         string today = DateTime.UtcNow.ToString("yyyy-MM-dd");
-        List<XmlElement> days = DailyRows("34.xml");
+        List<XmlElement> days = ClientRows("34.xml");
         if (role.signInDate != today && role.signInState != 0)
         {
             role.signInState = 0;
@@ -125,7 +117,7 @@ public partial class TcpServer
     private void DailySignin(Connection connection, short session)
     {
         Role role = _store.role;
-        List<XmlElement> days = DailyRows("34.xml");
+        List<XmlElement> days = ClientRows("34.xml");
         MessageWriter reply = new MessageWriter();
         if (role.signInState != 0 || role.signInTimes >= days.Count)
         {
@@ -210,7 +202,7 @@ public partial class TcpServer
         Role role = _store.role;
         Role.QuestProgress quest = role.dailyQuests.Find(q => q.id == id);
         MessageWriter reply = new MessageWriter();
-        XmlElement row = quest == null ? null : DailyRows("dailyQuest.xml").Find(r => r.GetAttribute("id") == id.ToString());
+        XmlElement row = quest == null ? null : ClientRows("dailyQuest.xml").Find(r => r.GetAttribute("id") == id.ToString());
         if (row == null || quest.state != 2)
         {
             Program.Log("tcp", "daily quest " + id + " deliver refused");
@@ -235,7 +227,7 @@ public partial class TcpServer
     {
         int groupId = request.ReadInt();
         Role role = _store.role;
-        List<XmlElement> rows = DailyRows("quest.xml");
+        List<XmlElement> rows = ClientRows("quest.xml");
         Role.QuestProgress quest = role.quests.Find(q => rows.Exists(r => r.GetAttribute("id") == q.id.ToString()
             && r.GetAttribute("groupId") == groupId.ToString()));
         XmlElement row = quest == null ? null : rows.Find(r => r.GetAttribute("id") == quest.id.ToString());
@@ -285,12 +277,12 @@ public partial class TcpServer
             {
                 case 7:
                     role.coins += count;
-                    properties.Add(DAILY_PROPERTY_COINS);
+                    properties.Add(PROPERTY_COINS);
                     got.Add(count + " coins");
                     break;
                 case 8:
                     role.diamonds += count;
-                    properties.Add(DAILY_PROPERTY_GOLD);
+                    properties.Add(PROPERTY_GOLD);
                     got.Add(count + " diamonds");
                     break;
                 case 1:
@@ -298,14 +290,7 @@ public partial class TcpServer
                 case 3:
                 case 4:
                 case 5:
-                    Item item = role.items.Find(i => i.id == id);
-                    if (item == null)
-                    {
-                        item = new Item();
-                        item.id = id;
-                        role.items.Add(item);
-                    }
-                    item.count += (short)count;
+                    Item item = AddGoods(role, id, (short)count);
                     if (!items.Contains(item))
                     {
                         items.Add(item);
@@ -318,52 +303,18 @@ public partial class TcpServer
         }
         if (properties.Count > 0)
         {
-            MessageWriter w = new MessageWriter();
-            w.WriteByte((byte)properties.Count);
+            List<int> typeValues = new List<int>();
             foreach (byte property in properties)
             {
-                w.WriteByte(property);
-                w.WriteInt(property == DAILY_PROPERTY_COINS ? role.coins : role.diamonds);
+                typeValues.Add(property);
+                typeValues.Add(property == PROPERTY_COINS ? role.coins : role.diamonds);
             }
-            Send(connection, DAILY_PROPERTY_UPDATE, PUSH_SESSION, w);
+            PushProperties(connection, typeValues.ToArray());
         }
         if (items.Count > 0)
         {
-            MessageWriter w = new MessageWriter();
-            w.WriteByte((byte)items.Count);
-            foreach (Item item in items)
-            {
-                w.WriteInt(item.id);
-                w.WriteShort(item.count);
-            }
-            Send(connection, DAILY_ITEM_UPDATE, PUSH_SESSION, w);
+            PushItems(connection, items);
         }
         return string.Join(", ", got);
-    }
-
-    private static List<XmlElement> DailyRows(string file)
-    {
-        XmlDocument document = new XmlDocument();
-        document.Load(Path.Combine(DailyClientData, file));
-        List<XmlElement> rows = new List<XmlElement>();
-        foreach (XmlNode node in document.DocumentElement.ChildNodes)
-        {
-            if (node is XmlElement)
-            {
-                rows.Add((XmlElement)node);
-            }
-        }
-        return rows;
-    }
-
-    // The client's data tables: Assets/StreamingAssets/ClientData of the repository the server runs from.
-    private static string DailyFindClientData()
-    {
-        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "Assets/StreamingAssets/ClientData")))
-        {
-            dir = dir.Parent;
-        }
-        return dir == null ? null : Path.Combine(dir.FullName, "Assets/StreamingAssets/ClientData");
     }
 }

@@ -1,18 +1,12 @@
 // Stand-in game server: the hero detail's requests (HeroInfoModule): a hero's skill level raised for coins and a skill point;
 // an outfit of the role's bag put on a hero.
-using System;
-using System.IO;
+using System.Collections.Generic;
 using System.Xml;
 
 public partial class TcpServer
 {
     public const short HERO_OUTFIT_EQUIP = 11;
-    public const short HERO_ITEM_UPDATE = 18;
-    public const short HERO_ROLE_PROPERTY = 22;
     public const short HERO_UPGRADE_SKILL = 33;
-
-    // RolePropertyType.Coins of the client.
-    private const byte HERO_PROPERTY_COINS = 2;
 
     // Alert text ids (UI language form) sent with a refused skill upgrade (the client's own texts: HeroDetailUI.UpLevelSkill).
     public const int HERO_ERROR_NOT_ENOUGH_COINS = 8692;
@@ -21,7 +15,7 @@ public partial class TcpServer
     public const int HERO_ERROR_OUTFIT_LEVEL = 8679;
     public const int HERO_ERROR_OUTFIT_NOT_HELD = 5000;
 
-    // In: int hero id, int skill id. Out: HERO_ROLE_PROPERTY push (byte count 1, byte Coins, int coins), then
+    // In: int hero id, int skill id. Out: ROLE_PROPERTY push (byte count 1, byte Coins, int coins), then
     // HERO_UPGRADE_SKILL with the request's session: sbyte 1, int hero id, int skill id; or sbyte 0, int alert id.
     // The cost is CharacterSkill.UplevelMoneyCost and UplevelSkillPointCost (1); the level cap is the hero's level (MaxInternalLevel).
     private void UpgradeHeroSkill(Connection connection, short session, MessageReader request)
@@ -54,11 +48,7 @@ public partial class TcpServer
         role.skillPoints -= 1;
         skill.level += 1;
         _store.Save();
-        MessageWriter property = new MessageWriter();
-        property.WriteByte(1);
-        property.WriteByte(HERO_PROPERTY_COINS);
-        property.WriteInt(role.coins);
-        Send(connection, HERO_ROLE_PROPERTY, PUSH_SESSION, property);
+        PushProperties(connection, PROPERTY_COINS, role.coins);
         reply.WriteSbyte(1);
         reply.WriteInt(heroId);
         reply.WriteInt(skillId);
@@ -77,10 +67,10 @@ public partial class TcpServer
         Role role = _store.role;
         Hero hero = role.heroes.Find(h => h.id == heroId);
         XmlElement quality = hero == null ? null
-            : HeroTableRow("heroquality.xml", r => r.GetAttribute("heroId") == heroId.ToString() && r.GetAttribute("quality") == hero.quality.ToString());
+            : ClientRows("heroquality.xml").Find(r => r.GetAttribute("heroId") == heroId.ToString() && r.GetAttribute("quality") == hero.quality.ToString());
         string[] outfits = quality == null ? new string[0] : quality.GetAttribute("outfitIdStr").Split(',');
         int goodsId = pos >= 0 && pos < outfits.Length ? int.Parse(outfits[pos]) : 0;
-        XmlElement outfit = HeroTableRow("item.xml", r => r.GetAttribute("goodsId") == goodsId.ToString());
+        XmlElement outfit = ClientRows("item.xml").Find(r => r.GetAttribute("goodsId") == goodsId.ToString());
         Item item = role.items.Find(x => x.id == goodsId);
         MessageWriter reply = new MessageWriter();
         int alert = 0;
@@ -109,38 +99,12 @@ public partial class TcpServer
         equip.pos = pos;
         hero.equips.Add(equip);
         _store.Save();
-        MessageWriter update = new MessageWriter();
-        update.WriteByte(1);
-        update.WriteInt(goodsId);
-        update.WriteShort(item.count);
-        Send(connection, HERO_ITEM_UPDATE, PUSH_SESSION, update);
+        PushItems(connection, new List<Item> { item });
         reply.WriteSbyte(1);
         reply.WriteInt(heroId);
         reply.WriteSbyte(pos);
         Send(connection, HERO_OUTFIT_EQUIP, session, reply);
         Program.Log("tcp", "hero " + heroId + " outfit " + goodsId + " on slot " + pos + ": " + item.count + " left, "
             + hero.equips.Count + " outfits on");
-    }
-
-    // The first row of a data table in Assets/StreamingAssets/ClientData of the repository the server runs from.
-    private static XmlElement HeroTableRow(string table, Predicate<XmlElement> match)
-    {
-        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        string path = null;
-        while (dir != null && !File.Exists(path = Path.Combine(dir.FullName, "Assets/StreamingAssets/ClientData", table)))
-        {
-            dir = dir.Parent;
-        }
-        XmlDocument document = new XmlDocument();
-        document.Load(path);
-        foreach (XmlNode node in document.DocumentElement.ChildNodes)
-        {
-            XmlElement row = node as XmlElement;
-            if (row != null && match(row))
-            {
-                return row;
-            }
-        }
-        return null;
     }
 }

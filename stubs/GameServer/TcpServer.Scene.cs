@@ -4,19 +4,14 @@ using System.Collections.Generic;
 
 public partial class TcpServer
 {
-    public const short SCENE_ROLE_PROPERTY = 22;
-    public const short SCENE_ITEM_UPDATE = 18;
     public const short ARENA_DATA = 44;
     public const short DRAW = 56;
     public const short DRAW_INIT = 57;
-    public const short SCENE_ADD_HERO = 60;
 
-    // Client RewardID, ChestType and RolePropertyType values.
+    // Client RewardID and ChestType values.
     private const sbyte REWARD_HERO = 6;
     private const int CHEST_BRONZE = 0;
     private const int CHEST_SOUL = 2;
-    private const byte SCENE_PROPERTY_COINS = 2;
-    private const byte SCENE_PROPERTY_DIAMONDS = 3;
 
     // Sent with a refused draw: the client shows it as an alert.
     public const int ERROR_DRAW_REFUSED = 1000;
@@ -165,27 +160,16 @@ public partial class TcpServer
         }
         _store.Save();
 
-        MessageWriter property = new MessageWriter();
-        property.WriteByte(1);
-        property.WriteByte(coins ? SCENE_PROPERTY_COINS : SCENE_PROPERTY_DIAMONDS);
-        property.WriteInt(coins ? role.coins : role.diamonds);
-        Send(connection, SCENE_ROLE_PROPERTY, PUSH_SESSION, property);
+        PushProperties(connection, coins ? PROPERTY_COINS : PROPERTY_GOLD, coins ? role.coins : role.diamonds);
         if (changedItems.Count > 0)
         {
-            MessageWriter items = new MessageWriter();
-            items.WriteByte((byte)changedItems.Count);
-            foreach (Item item in changedItems)
-            {
-                items.WriteInt(item.id);
-                items.WriteShort(item.count);
-            }
-            Send(connection, SCENE_ITEM_UPDATE, PUSH_SESSION, items);
+            PushItems(connection, changedItems);
         }
         foreach (int heroId in newHeroes)
         {
             MessageWriter hero = new MessageWriter();
             hero.WriteInt(heroId);
-            Send(connection, SCENE_ADD_HERO, PUSH_SESSION, hero);
+            Send(connection, ADD_HERO, PUSH_SESSION, hero);
         }
         Send(connection, DRAW, session, reply);
         Program.Log("tcp", "draw chest " + type + " x" + draws + (freeUsed ? " free" : " for " + cost + (coins ? " coins" : " diamonds"))
@@ -209,20 +193,6 @@ public partial class TcpServer
             }
         }
         return chest.prizes[chest.prizes.Count - 1];
-    }
-
-    // Adds goods to the role; returns the item with its new total (the number SCENE_ITEM_UPDATE carries).
-    private static Item AddGoods(Role role, int id, short count)
-    {
-        Item item = role.items.Find(i => i.id == id);
-        if (item == null)
-        {
-            item = new Item();
-            item.id = id;
-            role.items.Add(item);
-        }
-        item.count += count;
-        return item;
     }
 
     // ARENA_DATA (empty body), ArenaDataManager.Init: bool true, int fight power, int rank, int best rank,

@@ -8,6 +8,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Xml;
 
 public partial class TcpServer
 {
@@ -19,18 +20,28 @@ public partial class TcpServer
     public const short HERO_PROPERTY = 5;
     public const short ITEM_LIST = 6;
     public const short PLOT_LIST = 13;
+    public const short ITEM_LIST_UPDATE = 18;
+    public const short ROLE_PROPERTY = 22;
     public const short EXTRA_FUNCTION = 26;
     public const short VIP_DEGREE = 43;
     public const short TIMING = 59;
+    public const short ADD_HERO = 60;
     public const short JOIN_GAME = 71;
     public const short CLIENT_EXCEPTION = 80;
     public const short JOIN_GAME_BACK = 82;
 
     public const short PUSH_SESSION = -1;
 
+    // RolePropertyType of the client.
+    public const byte PROPERTY_COINS = 2;
+    public const byte PROPERTY_GOLD = 3;
+    public const byte PROPERTY_ENERGY = 4;
+
     // Alert text ids (UI language form, LangEnglishUI.xml) sent with a refused login or join.
     public const int ERROR_NO_ACCOUNT = 1403;
     public const int ERROR_NOT_LOGGED_IN = 1404;
+
+    private static readonly string ClientData = FindClientData();
 
     private readonly TcpListener _listener;
     private readonly RoleStore _store;
@@ -386,6 +397,73 @@ public partial class TcpServer
             w.WriteByte(plot.boughtJoinTimes);
         }
         return w;
+    }
+
+    // ROLE_PROPERTY push, GameRolePlayer.ProcessRolePropertyUpdateMessage: byte count, count x (byte RolePropertyType, int value).
+    private static void PushProperties(Connection connection, params int[] typeValues)
+    {
+        MessageWriter w = new MessageWriter();
+        w.WriteByte((byte)(typeValues.Length / 2));
+        for (int i = 0; i < typeValues.Length; i += 2)
+        {
+            w.WriteByte((byte)typeValues[i]);
+            w.WriteInt(typeValues[i + 1]);
+        }
+        Send(connection, ROLE_PROPERTY, PUSH_SESSION, w);
+    }
+
+    // ITEM_LIST_UPDATE push, LODItemManager.ProcessItemUpdateMessage: byte count, count x (int goods id, short number held).
+    private static void PushItems(Connection connection, List<Item> items)
+    {
+        MessageWriter w = new MessageWriter();
+        w.WriteByte((byte)items.Count);
+        foreach (Item item in items)
+        {
+            w.WriteInt(item.id);
+            w.WriteShort(item.count);
+        }
+        Send(connection, ITEM_LIST_UPDATE, PUSH_SESSION, w);
+    }
+
+    // Adds goods to the role; returns the item with its new total (the number ITEM_LIST_UPDATE carries).
+    private static Item AddGoods(Role role, int id, short count)
+    {
+        Item item = role.items.Find(i => i.id == id);
+        if (item == null)
+        {
+            item = new Item();
+            item.id = id;
+            role.items.Add(item);
+        }
+        item.count += count;
+        return item;
+    }
+
+    // The rows of a data table of the client.
+    private static List<XmlElement> ClientRows(string file)
+    {
+        XmlDocument document = new XmlDocument();
+        document.Load(Path.Combine(ClientData, file));
+        List<XmlElement> rows = new List<XmlElement>();
+        foreach (XmlNode node in document.DocumentElement.ChildNodes)
+        {
+            if (node is XmlElement)
+            {
+                rows.Add((XmlElement)node);
+            }
+        }
+        return rows;
+    }
+
+    // The client's data tables: Assets/StreamingAssets/ClientData of the repository the server runs from.
+    private static string FindClientData()
+    {
+        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "Assets/StreamingAssets/ClientData")))
+        {
+            dir = dir.Parent;
+        }
+        return dir == null ? null : Path.Combine(dir.FullName, "Assets/StreamingAssets/ClientData");
     }
 
     private static void Send(Connection connection, short command, short session, MessageWriter body)

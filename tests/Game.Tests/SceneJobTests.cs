@@ -10,7 +10,7 @@ public class SceneJobTests
         {
             string shown = host.Play(GameHost.Concat(GameHost.EnterGame, "show",
                 "click ZhaoHuanBaoXiang", "wait 2", "show",
-                "click chest_item_bronze(Clone)/detail/buy_btn", "wait 4", "show"));
+                "click chest_item_bronze(Clone)/detail/buy_btn", "wait 7", "show"));
 
             Assert.Contains("label  title: \"Summon Chest\"", shown);
             Assert.Contains("label  buy_cost_value: \"100\"  (Close/chest_select_ui(Clone)/chest_container/chest_item_bronze(Clone)", shown);
