@@ -155,6 +155,9 @@ public partial class TcpServer
             case ITEM_SELL:
                 SellItems(connection, session, request);
                 break;
+            case ITEM_USE:
+                UseMedicine(connection, session, request);
+                break;
             case DAILY_SIGNIN:
                 DailySignin(connection, session);
                 break;
@@ -181,6 +184,12 @@ public partial class TcpServer
                 break;
             case CHAPTER_BATTLE_RESULT:
                 ChapterBattleResult(connection, session, request);
+                break;
+            case SHOP_BOUGHT:
+                ShopBuy(connection, session, request);
+                break;
+            case SHOP_REFRESH:
+                ShopRefresh(connection, session, request);
                 break;
             case CLIENT_EXCEPTION:
                 Program.Log("tcp", "client exception [" + connection.uid + "]: " + request.ReadUTF());
@@ -254,6 +263,7 @@ public partial class TcpServer
         Send(connection, PLOT_LIST, PUSH_SESSION, PlotList(role));
         Send(connection, RECHARGE_LIST, PUSH_SESSION, RechargeList());
         Send(connection, DRAW_INIT, PUSH_SESSION, DrawInit(role));
+        Send(connection, SHOP_UPDATE, PUSH_SESSION, ShopUpdate(role));
         back.WriteByte(1);
         Send(connection, JOIN_GAME_BACK, session, back);
         if (!account.haveRole)

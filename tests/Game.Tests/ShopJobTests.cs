@@ -66,6 +66,28 @@ public class ShopJobTests
         }
     }
 
+    [Fact]
+    public void BuysAShopGoodForCoinsFromTheShopBuilding()
+    {
+        using (GameHost host = new GameHost())
+        {
+            string shown = host.Play(GameHost.Concat(GameHost.EnterGame, "click ShangRen", "wait 3", "show",
+                "click Shopgoods_Item(Clone)", "wait 2", "click Buy_btn", "wait 3", "show"));
+
+            // The role's shop slot 2: Wooden Shield (item.xml 2002) for 2500 coins.
+            Assert.Contains("label  goods_name: \"Wooden Shield\"", shown);
+            Assert.Contains("label  goods_price: \"2500\"", shown);
+            Assert.Contains("label  coin_value: \"12,000\"", shown);
+            Assert.Contains("label  coin_value: \"9,500\"", shown);
+            string log = host.ServerLog();
+            Assert.Contains("[tcp] shop 1 buy slot 2: 2002 x1 for 2500 coins; coins 9500, diamonds 300, held 1", log);
+            string role = RoleFile(log);
+            Assert.Contains("\"coins\": 9500,", role);
+            Assert.Matches("\"items\": \\[[^\\]]*\"id\": 2002,\\s+\"count\": 1\\b", role);
+            Assert.Matches("\"id\": 2002,\\s+\"count\": 1,\\s+\"moneyType\": 2,\\s+\"price\": 2500,\\s+\"bought\": true", role);
+        }
+    }
+
     private static string RoleFile(string serverLog)
     {
         return File.ReadAllText(Regex.Match(serverLog, @"data  (\S+role\.json)").Groups[1].Value);
