@@ -23,9 +23,14 @@ public class SceneJobTests
             string[] draw = GameHost.Lines(log, "[tcp] draw chest 0 x1 for 100 coins: ");
             Assert.Single(draw);
             Assert.Contains("coins 11900, diamonds 300", log);
-            // The prize the server drew, e.g. "5:5001x3", shows once the chest's opening animation ends.
+            // The prize the server drew, e.g. "5:5001x3", shows once the chest's opening animation ends
+            // (a single piece shows no count).
+            Assert.Contains("button confirm_btn  (Close/treasure_chest_ui(Clone)/control_root)", afterDraw);
             string count = Regex.Match(draw[0], @"\d+:\d+x(\d+)").Groups[1].Value;
-            Assert.Contains("label  goods_count: \"" + count + "\"", afterDraw);
+            if (count != "1")
+            {
+                Assert.Contains("label  goods_count: \"" + count + "\"", afterDraw);
+            }
         }
     }
 
