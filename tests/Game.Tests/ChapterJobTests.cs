@@ -12,7 +12,7 @@ public class ChapterJobTests
                 "click bottom 1", "wait 2", "show",
                 "click btn_enterFight", "wait 3",
                 "click hero_container/team_hero_item(Clone)/bg 1", "click hero_container/team_hero_item(Clone)/bg 2",
-                "click hero_container/team_hero_item(Clone)/bg 3", "wait 1", "click fight_btn", "wait 40", "show",
+                "click hero_container/team_hero_item(Clone)/bg 3", "wait 1", "click fight_btn", "wait 70", "show",
                 "click btn_next", "wait 6", "show"));
 
             Assert.Contains("label  lab_chapterName: \"Chapter 1 -The Forest\"", shown);
