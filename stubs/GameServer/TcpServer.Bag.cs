@@ -14,7 +14,7 @@ public partial class TcpServer
     // Pushes UPDATE_ITEM with the new numbers (an emptied stack leaves the role) and ROLE_PROPERTY with the new coins.
     private void SellItems(Connection connection, short session, MessageReader request)
     {
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         int count = request.ReadByte();
         Dictionary<int, int> sold = new Dictionary<int, int>();
         for (int i = 0; i < count; i++)

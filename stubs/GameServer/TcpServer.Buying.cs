@@ -28,7 +28,7 @@ public partial class TcpServer
     private void BuyCoin(Connection connection, short session, MessageReader request)
     {
         short times = request.ReadShort();
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         MessageWriter reply = new MessageWriter();
         int cost = 0;
         int error = 0;
@@ -87,7 +87,7 @@ public partial class TcpServer
             Send(connection, ECHO, session, new MessageWriter());
             return;
         }
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         MessageWriter reply = new MessageWriter();
         int cost = 0;
         int error = 0;

@@ -30,7 +30,7 @@ public partial class TcpServer
     {
         int plotId = request.ReadInt();
         byte plotType = request.ReadByte();
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         XmlElement plot = ChapterRow("plot.xml", "plotId", plotId);
         MessageWriter reply = new MessageWriter();
         int join = plot == null ? 0 : ChapterInt(plot, "joinConsumePower");
@@ -66,7 +66,7 @@ public partial class TcpServer
         int plotId = request.ReadInt();
         byte plotType = request.ReadByte();
         byte win = request.ReadByte();
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         XmlElement plot = ChapterRow("plot.xml", "plotId", plotId);
         MessageWriter reply = new MessageWriter();
         reply.WriteInt(plotId);

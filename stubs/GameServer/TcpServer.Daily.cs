@@ -116,7 +116,7 @@ public partial class TcpServer
     // byte 1, byte sign-in times, byte state; or byte 0, int alert id.
     private void DailySignin(Connection connection, short session)
     {
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         List<XmlElement> days = ClientRows("34.xml");
         MessageWriter reply = new MessageWriter();
         if (role.signInState != 0 || role.signInTimes >= days.Count)
@@ -146,7 +146,7 @@ public partial class TcpServer
     private void DailyMailRead(Connection connection, short session, MessageReader request)
     {
         string id = request.ReadUTF();
-        Role.Mail mail = _store.role.mails.Find(m => m.id == id);
+        Role.Mail mail = RoleOf(connection).mails.Find(m => m.id == id);
         MessageWriter reply = new MessageWriter();
         if (mail == null)
         {
@@ -171,7 +171,7 @@ public partial class TcpServer
     private void DailyMailClaim(Connection connection, short session, MessageReader request)
     {
         string id = request.ReadUTF();
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         Role.Mail mail = role.mails.Find(m => m.id == id);
         MessageWriter reply = new MessageWriter();
         if (mail == null || mail.goods.Count == 0 || mail.state == 2)
@@ -199,7 +199,7 @@ public partial class TcpServer
     private void DailyQuestDeliver(Connection connection, short session, MessageReader request)
     {
         int id = request.ReadInt();
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         Role.QuestProgress quest = role.dailyQuests.Find(q => q.id == id);
         MessageWriter reply = new MessageWriter();
         XmlElement row = quest == null ? null : ClientRows("dailyQuest.xml").Find(r => r.GetAttribute("id") == id.ToString());
@@ -226,7 +226,7 @@ public partial class TcpServer
     private void DailyQuestDeliverGroup(Connection connection, short session, MessageReader request)
     {
         int groupId = request.ReadInt();
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         List<XmlElement> rows = ClientRows("quest.xml");
         Role.QuestProgress quest = role.quests.Find(q => rows.Exists(r => r.GetAttribute("id") == q.id.ToString()
             && r.GetAttribute("groupId") == groupId.ToString()));

@@ -22,7 +22,7 @@ public partial class TcpServer
     {
         int heroId = request.ReadInt();
         int skillId = request.ReadInt();
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         Hero hero = role.heroes.Find(h => h.id == heroId);
         Skill skill = hero == null ? null : hero.skills.Find(s => s.id == skillId);
         MessageWriter reply = new MessageWriter();
@@ -64,7 +64,7 @@ public partial class TcpServer
     {
         int heroId = request.ReadInt();
         sbyte pos = (sbyte)request.ReadByte();
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         Hero hero = role.heroes.Find(h => h.id == heroId);
         XmlElement quality = hero == null ? null
             : ClientRows("heroquality.xml").Find(r => r.GetAttribute("heroId") == heroId.ToString() && r.GetAttribute("quality") == hero.quality.ToString());

@@ -14,7 +14,7 @@ public partial class TcpServer
     // Pushes ITEM_LIST_UPDATE with the medicine's new number and, per hero fed, CHAPTER_HERO_EXP (int id, short level, int exp).
     private void UseMedicine(Connection connection, short session, MessageReader request)
     {
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         int goodsId = request.ReadInt();
         int count = request.ReadShort();
         List<KeyValuePair<Hero, int>> fed = new List<KeyValuePair<Hero, int>>();

@@ -71,7 +71,7 @@ public partial class TcpServer
         int type = request.ReadByte();
         int draws = request.ReadByte();
         bool free = request.ReadByte() == 1;
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         MessageWriter reply = new MessageWriter();
         if (type >= role.chests.Count || draws < 1)
         {
@@ -201,7 +201,7 @@ public partial class TcpServer
     // int count, count x (int role id, UTF name, int icon, short level, int fight power, int rank, UTF heroes).
     private void ArenaData(Connection connection, short session)
     {
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         List<string> team = new List<string>();
         foreach (int heroId in role.arenaTeam)
         {

@@ -61,7 +61,7 @@ public partial class TcpServer
         byte type = request.ReadByte();
         byte pos = request.ReadByte();
         int id = request.ReadInt();
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         ShopGood good = type == SHOP_NORMAL ? role.shopGoods.Find(g => g.pos == pos && g.id == id) : null;
         int error = 0;
         if (good == null || good.bought)
@@ -109,7 +109,7 @@ public partial class TcpServer
     private void ShopRefresh(Connection connection, short session, MessageReader request)
     {
         byte type = request.ReadByte();
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         MessageWriter reply = new MessageWriter();
         int cost = BuyPrice("shopPrice", role.shopRefreshCount + 1);
         if (type != SHOP_NORMAL || role.diamonds < cost)

@@ -252,7 +252,7 @@ public partial class TcpServer
             Send(connection, JOIN_GAME_BACK, session, back);
             return;
         }
-        Role role = _store.role;
+        Role role = RoleOf(connection);
         DailyJoinGame(connection, role);
         Send(connection, TIMING, PUSH_SESSION, Timing());
         Send(connection, ROLE_DATA, PUSH_SESSION, RoleData(role, account));
@@ -273,6 +273,12 @@ public partial class TcpServer
         }
         Program.Log("tcp", "join game [" + account.uid + "]: role \"" + role.name + "\" level " + role.level + ", "
             + role.heroes.Count + " heroes, " + role.items.Count + " items, " + role.plots.Count + " plots");
+    }
+
+    // The role the connection's account plays.
+    private Role RoleOf(Connection connection)
+    {
+        return _store.role;
     }
 
     // long: server time in milliseconds since 1970 (SteinTime.SetServerTime).
