@@ -156,7 +156,7 @@ public class HttpServlet
     {
         string uid = request.ReadUTF();
         Account account = _store.FindAccount(uid);
-        bool haveRole = account != null && account.haveRole;
+        bool haveRole = account != null && account.role != null;
         Program.Log("http", "server list for [" + uid + "]");
         reply.WriteShort(1);
         reply.WriteUTF(ServerEntry() + "," + (_server.isRecommend ? 1 : 0) + "," + (haveRole ? 1 : 0));

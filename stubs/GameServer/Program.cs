@@ -1,5 +1,5 @@
 // Stand-in game server: the program. Serves the client's HTTP servlet and TCP game protocol on 127.0.0.1 only,
-// answering from the role and accounts in its data folder.
+// answering from the accounts and their roles in its data folder.
 // Arguments: [--http PORT] [--tcp PORT] [--data DIR] [--version MAIN.SUB.MINI]; defaults 8080, 9090, data/ beside
 // the project file, 1.0.0. The TCP port must fit a short (the client reads it as one).
 using System;
@@ -47,7 +47,7 @@ public static class Program
         Console.WriteLine("GameServer (stand-in) listening on 127.0.0.1");
         Console.WriteLine("  HTTP  http://127.0.0.1:" + httpPort + "/clientServlet  (client setting localServerAddress = 127.0.0.1:" + httpPort + ")");
         Console.WriteLine("  TCP   127.0.0.1:" + tcpPort + "  (server " + server.id + " \"" + server.name + "\", version " + server.version + ")");
-        Console.WriteLine("  data  " + store.RolePath + ", role \"" + store.role.name + "\", " + store.accounts.Count + " account(s)");
+        Console.WriteLine("  data  " + store.AccountsPath + ", " + store.accounts.Count + " account(s)");
         Thread.Sleep(Timeout.Infinite);
         return 0;
     }

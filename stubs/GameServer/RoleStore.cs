@@ -1,5 +1,6 @@
-// Stand-in game server: the accounts and the one role the stand-in keeps, as JSON files in its data folder
-// (accounts.json, role.json). role.json is written from the defaults below on first start; both are saved on each change.
+// Stand-in game server: the accounts, each with its role, as a JSON file in its data folder (accounts.json), saved on
+// each change. An account's role is made on its first entry into the game from newrole.json in the data folder when
+// that file exists, else from the new player's role below.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -11,8 +12,8 @@ public class Account
     public string password;
     public byte loginType;
     public string deviceUID;
-    // Set once the account has entered the game (server list flag "haveRole").
-    public bool haveRole;
+    // Made on the first entry into the game (server list flag "haveRole").
+    public Role role;
 }
 
 public partial class Role
@@ -105,15 +106,14 @@ public class RoleStore
 {
     private static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 
-    private readonly string _rolePath;
+    private readonly string _newRolePath;
     private readonly string _accountsPath;
 
-    public Role role;
     public List<Account> accounts;
 
     private RoleStore(string dataDir)
     {
-        _rolePath = Path.Combine(dataDir, "role.json");
+        _newRolePath = Path.Combine(dataDir, "newrole.json");
         _accountsPath = Path.Combine(dataDir, "accounts.json");
     }
 
@@ -121,9 +121,6 @@ public class RoleStore
     {
         Directory.CreateDirectory(dataDir);
         RoleStore store = new RoleStore(dataDir);
-        store.role = File.Exists(store._rolePath)
-            ? JsonSerializer.Deserialize<Role>(File.ReadAllText(store._rolePath), Json)
-            : DefaultRole();
         store.accounts = File.Exists(store._accountsPath)
             ? JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(store._accountsPath), Json)
             : new List<Account>();
@@ -131,9 +128,19 @@ public class RoleStore
         return store;
     }
 
-    public string RolePath
+    public string AccountsPath
     {
-        get { return _rolePath; }
+        get { return _accountsPath; }
+    }
+
+    // The role an account gets on its first entry; role ids follow the accounts' order.
+    public Role NewRole(Account account)
+    {
+        Role role = File.Exists(_newRolePath)
+            ? JsonSerializer.Deserialize<Role>(File.ReadAllText(_newRolePath), Json)
+            : DefaultRole();
+        role.roleId = 10001 + accounts.IndexOf(account);
+        return role;
     }
 
     public Account FindAccount(string uid)
@@ -143,43 +150,28 @@ public class RoleStore
 
     public void Save()
     {
-        File.WriteAllText(_rolePath, JsonSerializer.Serialize(role, Json));
         File.WriteAllText(_accountsPath, JsonSerializer.Serialize(accounts, Json));
     }
 
-    // The role a first start writes to role.json. Its ids are rows of the client's data files
-    // (Assets/StreamingAssets/ClientData): heroes of hero.xml with their skills (skillIdStr), qualities of
-    // heroquality.xml and stars of herostar.xml; goods of item.xml; chapter (story.xml) 1 with plots 1-3 of
-    // plot.xml; level 12 of level.xml; functions of levelfunction.xml; VIP level 0 of vip.xml.
+    // A new player's role. Its ids are rows of the client's data files (Assets/StreamingAssets/ClientData): hero 101 of
+    // hero.xml with its skills (skillIdStr), quality 1 of heroquality.xml and star 1 of herostar.xml; goods of item.xml;
+    // chapter (story.xml) 1 with plot 1 of plot.xml open; level 1 of level.xml; functions of levelfunction.xml; VIP level
+    // 0 of vip.xml.
     private static Role DefaultRole()
     {
         Role role = new Role();
-        role.roleId = 1;
         role.name = "Wanderer";
         role.iconId = 1000191;
-        role.level = 12;
-        role.exp = 350;
-        role.coins = 12000;
-        role.diamonds = 300;
-        role.energy = 60;
-        role.skillPoints = 10;
+        role.level = 1;
+        role.coins = 1000;
+        role.diamonds = 100;
+        role.energy = 62;
+        role.skillPoints = 1;
         role.commonChapterId = 1;
-        role.commonPlotId = 3;
+        role.commonPlotId = 1;
         role.goblinShopUnlockMoney = 500;
         role.blackMarketUnlockMoney = 1000;
-        role.heroes.Add(NewHero(191, 1911, 1912, 1913));
         role.heroes.Add(NewHero(101, 1011, 1012, 1013));
-        role.heroes.Add(NewHero(110, 1101, 1102, 1103));
-        role.items.Add(NewItem(1001, 5));
-        role.items.Add(NewItem(1003, 2));
-        role.items.Add(NewItem(2001, 1));
-        role.items.Add(NewItem(4191, 3));
-        role.items.Add(NewItem(5001, 4));
-        role.plots.Add(NewPlot(1, 1, 3));
-        role.plots.Add(NewPlot(1, 2, 2));
-        role.functions.Add(NewFunction(1000, 2));
-        role.functions.Add(NewFunction(1001, 2));
-        role.functions.Add(NewFunction(1002, 2));
         role.functions.Add(NewFunction(2000, 2));
         // The normal shop's goods (item.xml), in coins or diamonds.
         role.shopGoods.Add(NewShopGood(0, 1001, 5, TcpServer.MONEY_COINS, 800));
@@ -198,7 +190,7 @@ public class RoleStore
         role.arenaRank = 120;
         role.arenaBestRank = 96;
         role.arenaFightPower = 300;
-        role.arenaTeam.AddRange(new int[] { 191, 101, 110 });
+        role.arenaTeam.Add(101);
         role.arenaOpponents.Add(NewOpponent(2, "Brannoc", 1000101, 12, 340, 110, "101,2,1,12;110,1,1,11"));
         role.arenaOpponents.Add(NewOpponent(3, "Selwyn", 1000110, 11, 320, 115, "110,1,2,11;191,1,1,10"));
         role.arenaOpponents.Add(NewOpponent(4, "Odrin", 1000191, 10, 290, 125, "191,1,1,10"));
@@ -211,34 +203,15 @@ public class RoleStore
         hero.id = id;
         hero.quality = 1;
         hero.star = 1;
-        hero.level = 10;
-        short skillLevel = 5;
+        hero.level = 1;
         foreach (int skillId in skillIds)
         {
             Skill skill = new Skill();
             skill.id = skillId;
-            skill.level = skillLevel;
-            skillLevel -= 2;
+            skill.level = 1;
             hero.skills.Add(skill);
         }
         return hero;
-    }
-
-    private static Item NewItem(int id, short count)
-    {
-        Item item = new Item();
-        item.id = id;
-        item.count = count;
-        return item;
-    }
-
-    private static Plot NewPlot(int chapterId, int plotId, sbyte stars)
-    {
-        Plot plot = new Plot();
-        plot.chapterId = chapterId;
-        plot.plotId = plotId;
-        plot.stars = stars;
-        return plot;
     }
 
     private static ChestState NewChest(int cost, int freeCount, int maxFreeCount, int freeCooldown, params ChestPrize[] prizes)

@@ -252,7 +252,12 @@ public partial class TcpServer
             Send(connection, JOIN_GAME_BACK, session, back);
             return;
         }
-        Role role = RoleOf(connection);
+        if (account.role == null)
+        {
+            account.role = _store.NewRole(account);
+            _store.Save();
+        }
+        Role role = account.role;
         DailyJoinGame(connection, role);
         Send(connection, TIMING, PUSH_SESSION, Timing());
         Send(connection, ROLE_DATA, PUSH_SESSION, RoleData(role, account));
@@ -266,11 +271,6 @@ public partial class TcpServer
         Send(connection, SHOP_UPDATE, PUSH_SESSION, ShopUpdate(role));
         back.WriteByte(1);
         Send(connection, JOIN_GAME_BACK, session, back);
-        if (!account.haveRole)
-        {
-            account.haveRole = true;
-            _store.Save();
-        }
         Program.Log("tcp", "join game [" + account.uid + "]: role \"" + role.name + "\" level " + role.level + ", "
             + role.heroes.Count + " heroes, " + role.items.Count + " items, " + role.plots.Count + " plots");
     }
@@ -278,7 +278,7 @@ public partial class TcpServer
     // The role the connection's account plays.
     private Role RoleOf(Connection connection)
     {
-        return _store.role;
+        return _store.FindAccount(connection.uid).role;
     }
 
     // long: server time in milliseconds since 1970 (SteinTime.SetServerTime).

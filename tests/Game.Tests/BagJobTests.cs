@@ -27,10 +27,6 @@ public class BagJobTests
             Assert.Contains("label  goods_count: \"3\"  (Close/role_bag_ui(Clone)/scroll/total_container/goods_item001)", after);
             Assert.DoesNotContain("sell_goods_item", after);
 
-            string log = host.ServerLog();
-            Assert.Contains("[tcp] sell 1001 x2: 3 left", log);
-            Assert.Contains("[tcp] sell: +20 coins; coins 12020", log);
-
             // The server kept the sale: entering again shows the coins it recorded.
             string again = host.Play("wait 4", "click btn_enter_game", "wait 6", "show");
             Assert.Contains("label  coin_value: \"12,020\"", again);

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json.Nodes;
 using System.Threading;
 
 // Runs the jobs as a person runs them: the stand-in game server and the host example as processes,
@@ -22,8 +23,17 @@ public sealed class GameHost : IDisposable
     private readonly StringWriter _serverLog = new StringWriter();
     private readonly int _httpPort = FreePort();
 
-    public GameHost()
+    // The server makes each new account's role from role.json beside this file (a role that has played a while),
+    // edited first by the test when it needs another.
+    public GameHost(Action<JsonObject> editRole = null)
     {
+        JsonObject role = JsonNode.Parse(File.ReadAllText(Path.Combine(Root, "tests/Game.Tests/role.json"))).AsObject();
+        if (editRole != null)
+        {
+            editRole(role);
+        }
+        Directory.CreateDirectory(Path.Combine(_dir, "server"));
+        File.WriteAllText(Path.Combine(_dir, "server", "newrole.json"), role.ToJsonString());
         _server = Start("stubs/GameServer/bin/{0}/net10.0/GameServer.dll",
             "--http " + _httpPort + " --tcp " + FreePort() + " --data " + Path.Combine(_dir, "server"));
         _server.OutputDataReceived += (s, e) => { lock (_serverLog) _serverLog.WriteLine(e.Data); };
@@ -51,6 +61,9 @@ public sealed class GameHost : IDisposable
         return output;
     }
 
+    // The client's persistent folder (its saved account) under the session's folder: another one plays another account.
+    public string PlayerFolder = "player";
+
     public string ServerLog()
     {
         Thread.Sleep(200);
@@ -77,7 +90,7 @@ public sealed class GameHost : IDisposable
         info.WorkingDirectory = Root;
         info.RedirectStandardInput = true;
         info.RedirectStandardOutput = true;
-        info.Environment["PERSISTENT_DATA_PATH"] = Path.Combine(_dir, "player");
+        info.Environment["PERSISTENT_DATA_PATH"] = Path.Combine(_dir, PlayerFolder);
         return Process.Start(info);
     }
 

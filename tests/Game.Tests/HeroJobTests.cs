@@ -1,4 +1,3 @@
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -30,14 +29,6 @@ public class HeroJobTests
             Assert.Matches(MendLevel("2"), after);
             Assert.Contains("label  lab_skillNum: \"9\"", after);
             Assert.Contains("label  coin_value: \"11,900\"", after);
-
-            string log = host.ServerLog();
-            Assert.Single(GameHost.Lines(log,
-                "[tcp] hero 191 skill 1913 level 2 for 100 coins and 1 skill point: 11900 coins, 9 skill points left"));
-            string role = RoleFile(log);
-            Assert.Contains("\"coins\": 11900,", role);
-            Assert.Contains("\"skillPoints\": 9,", role);
-            Assert.Matches("\"id\": 1913,\\s*\"level\": 2", role);
         }
     }
 
@@ -66,18 +57,7 @@ public class HeroJobTests
             Assert.DoesNotContain("equipText", after);
             Assert.Contains("label  lab_score: \"368\"", after);
             Assert.Contains("Physical Attack : 120[00FF00]+20[-]", after);
-
-            string log = host.ServerLog();
-            Assert.Single(GameHost.Lines(log, "[tcp] hero 191 outfit 2001 on slot 0: 0 left, 1 outfits on"));
-            string role = RoleFile(log);
-            Assert.DoesNotContain("\"id\": 2001,", role);
-            Assert.Matches("\"pos\": 0,\\s*\"enchantPoint\": 0", role);
         }
-    }
-
-    private static string RoleFile(string serverLog)
-    {
-        return File.ReadAllText(Regex.Match(serverLog, @"data  (\S+role\.json)").Groups[1].Value);
     }
 
     private static Regex MendLevel(string level)

@@ -27,4 +27,25 @@ public class StartJobTests
             Assert.Equal(2, GameHost.Lines(host.ServerLog(), "[http] login [bob]").Length);
         }
     }
+
+    [Fact]
+    public void TwoAccountsEachPlayTheirOwnRole()
+    {
+        using (GameHost host = new GameHost())
+        {
+            string bob = host.Play(GameHost.Concat(GameHost.EnterGame, "click btn_add_coin", "wait 1", "click btn_use", "wait 1",
+                "click btn_close", "wait 1", "show"));
+            host.PlayerFolder = "ann";
+            string ann = host.Play("wait 4", "type inputfield_username ann", "type inputfield_password pw", "click btn_confirm",
+                "wait 3", "click btn_enter_game", "wait 10", "show");
+            host.PlayerFolder = "player";
+            string bobAgain = host.Play("wait 4", "click btn_enter_game", "wait 10", "show");
+
+            Assert.Contains("label  coin_value: \"33,200\"", bob);
+            Assert.Contains("label  coin_value: \"12,000\"", ann);
+            Assert.Contains("label  gold_value: \"300\"", ann);
+            Assert.Contains("label  coin_value: \"33,200\"", bobAgain);
+            Assert.Contains("label  gold_value: \"290\"", bobAgain);
+        }
+    }
 }
