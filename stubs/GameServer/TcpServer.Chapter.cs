@@ -83,6 +83,8 @@ public partial class TcpServer
         role.energy -= ChapterInt(plot, "consumePower");
         role.coins += coins;
         PushProperties(connection, PROPERTY_COINS, role.coins, PROPERTY_ENERGY, role.energy);
+        // The role's exp: the energy the plot cost (PVEBattle.teamExp).
+        RoleGainExp(connection, role, ChapterInt(plot, "consumePower") + ChapterInt(plot, "joinConsumePower"));
 
         List<Item> dropped = new List<Item>();
         foreach (string id in plot.GetAttribute("dropInfo").Split(',', StringSplitOptions.RemoveEmptyEntries))

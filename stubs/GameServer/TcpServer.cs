@@ -23,6 +23,7 @@ public partial class TcpServer
     public const short ITEM_LIST_UPDATE = 18;
     public const short ROLE_PROPERTY = 22;
     public const short EXTRA_FUNCTION = 26;
+    public const short EXTRA_FUNCTION_UPDATE = 27;
     public const short VIP_DEGREE = 43;
     public const short TIMING = 59;
     public const short ADD_HERO = 60;
@@ -33,6 +34,8 @@ public partial class TcpServer
     public const short PUSH_SESSION = -1;
 
     // RolePropertyType of the client.
+    public const byte PROPERTY_LEVEL = 0;
+    public const byte PROPERTY_CUR_EXP = 1;
     public const byte PROPERTY_COINS = 2;
     public const byte PROPERTY_GOLD = 3;
     public const byte PROPERTY_ENERGY = 4;
@@ -191,6 +194,12 @@ public partial class TcpServer
             case SHOP_REFRESH:
                 ShopRefresh(connection, session, request);
                 break;
+            case CHANGE_ROLENAME:
+                ChangeRoleName(connection, session, request);
+                break;
+            case ICON_CHANGE:
+                ChangeRoleIcon(connection, session, request);
+                break;
             case CLIENT_EXCEPTION:
                 Program.Log("tcp", "client exception [" + connection.uid + "]: " + request.ReadUTF());
                 Send(connection, ECHO, session, new MessageWriter());
@@ -264,6 +273,7 @@ public partial class TcpServer
         Send(connection, VIP_DEGREE, PUSH_SESSION, VipDegree(role));
         Send(connection, EXTRA_FUNCTION, PUSH_SESSION, ExtraFunction(role));
         Send(connection, HERO_PROPERTY, PUSH_SESSION, HeroProperty(role));
+        Send(connection, ICON_LIST, PUSH_SESSION, IconList(role));
         Send(connection, ITEM_LIST, PUSH_SESSION, ItemList(role));
         Send(connection, PLOT_LIST, PUSH_SESSION, PlotList(role));
         Send(connection, RECHARGE_LIST, PUSH_SESSION, RechargeList());
@@ -426,6 +436,15 @@ public partial class TcpServer
             w.WriteInt(typeValues[i + 1]);
         }
         Send(connection, ROLE_PROPERTY, PUSH_SESSION, w);
+    }
+
+    // EXTRA_FUNCTION_UPDATE push, GameLogic.ProcessExtraFunctionUpdateMessage: int function id, sbyte state.
+    private static void PushFunctionUpdate(Connection connection, int id, sbyte state)
+    {
+        MessageWriter w = new MessageWriter();
+        w.WriteInt(id);
+        w.WriteSbyte(state);
+        Send(connection, EXTRA_FUNCTION_UPDATE, PUSH_SESSION, w);
     }
 
     // ITEM_LIST_UPDATE push, LODItemManager.ProcessItemUpdateMessage: byte count, count x (int goods id, short number held).
