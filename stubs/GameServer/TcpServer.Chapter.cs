@@ -142,6 +142,8 @@ public partial class TcpServer
                 role.eliteChapterId = nextChapter;
             }
         }
+        QuestsRecount(connection, role);
+        DailyQuestsCount(connection, role, COUNT_WIN_BATTLE, 1);
         _store.Save();
         Program.Log("tcp", "chapter battle " + plotId + " won: " + record.stars + " stars, join " + record.joinTimes
             + ", coins +" + coins + " = " + role.coins + ", energy " + role.energy + ", drops [" + plot.GetAttribute("dropInfo")

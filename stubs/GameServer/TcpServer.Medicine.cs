@@ -63,6 +63,7 @@ public partial class TcpServer
                 hero.exp = maxExp;
             }
         }
+        DailyQuestsCount(connection, role, COUNT_USE_MEDICINE, total);
         _store.Save();
         PushItems(connection, new List<Item> { item });
         foreach (KeyValuePair<Hero, int> pair in fed)

@@ -158,6 +158,7 @@ public partial class TcpServer
             reply.WriteShort(number);
             drawn.Add(prize.rewardType + ":" + prize.id + "x" + number);
         }
+        QuestsRecount(connection, role);
         _store.Save();
 
         PushProperties(connection, coins ? PROPERTY_COINS : PROPERTY_GOLD, coins ? role.coins : role.diamonds);

@@ -267,6 +267,7 @@ public partial class TcpServer
             _store.Save();
         }
         Role role = account.role;
+        QuestsRecount(null, role);
         DailyJoinGame(connection, role);
         Send(connection, TIMING, PUSH_SESSION, Timing());
         Send(connection, ROLE_DATA, PUSH_SESSION, RoleData(role, account));
@@ -336,12 +337,14 @@ public partial class TcpServer
         return w;
     }
 
-    // GameLogic.ProcessVIPMessage: sbyte level, UTF "id,state,count;..." (the VIP function states; none kept).
+    // GameLogic.ProcessVIPMessage: sbyte level, UTF "id,state,count;..." (the VIP function states: vipFunctionStr of the
+    // level's vip.xml row).
     private static MessageWriter VipDegree(Role role)
     {
+        XmlElement vip = ClientRows("vip.xml").Find(row => row.GetAttribute("vipLevel") == role.vipLevel.ToString());
         MessageWriter w = new MessageWriter();
         w.WriteSbyte((sbyte)role.vipLevel);
-        w.WriteUTF(string.Empty);
+        w.WriteUTF(vip == null ? string.Empty : vip.GetAttribute("vipFunctionStr"));
         return w;
     }
 

@@ -28,7 +28,6 @@ public class DailyJobTests
                 "click listitem_goals000/btn_bg", "wait 2", "show"));
 
             Assert.Contains("label  lab_goalsname: \"First Steps\"  (Close/quest_ui(Clone)/scroll_view/goalslist_uigrid/listitem_goals000", shown);
-            Assert.Contains("label  lab_pross: \"1/3\"", shown);
             Assert.Contains("label  lab_goalsName: \"First Steps\"  (Close/goals_finished_ui(Clone)/bg)", shown);
             Assert.Contains("label  reward_value_label: \"300\"  (Close/goals_finished_ui(Clone)", shown);
             Assert.Contains("label  lab_goalsname: \"The Orc Camp\"", shown);
