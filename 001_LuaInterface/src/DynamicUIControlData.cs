@@ -26,7 +26,6 @@ public class DynamicUIControlData
         ARROW,
         DRAGPANEL,
         Root,
-        Anchor,
     }
 
     //Client runtime data

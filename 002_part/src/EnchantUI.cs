@@ -547,8 +547,8 @@ public class EnchantUI : AStein2DUIBase
         switch (eventOp)
         {
             case UIItemEvent.OP_CLICK: //+
-            // Case 1 is ListItem_BagItem_Enchant.Evt_ProcessRemove (the minus button): the add flag
-            // is false, so it takes a selected material back.
+            // Case 1 reaches the same request with the add flag false, so it takes a material away
+            // instead of adding one.
             case 1:
                 EnchantBagItemCellData data = item.GetData() as EnchantBagItemCellData;
                 // The added amount comes from how far SelectedNum moved, so a click that changes

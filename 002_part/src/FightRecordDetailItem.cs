@@ -68,7 +68,7 @@ public class FightRecordDetailItem : ASUIItemBase
                         break;
                 }
                 break;
-            case DynamicUIControlData.WidgetType.Sprite:
+            case DynamicUIControlData.WidgetType.Icon:
                 SUISpriteWidget spriteWidget = widget as SUISpriteWidget;
                 _playerIcon = spriteWidget.sprite.GetComponent<UIIcon>();
                 break;

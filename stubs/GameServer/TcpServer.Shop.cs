@@ -13,7 +13,7 @@ public partial class TcpServer
     public const byte MONEY_DIAMONDS = 1;
     public const byte MONEY_COINS = 2;
 
-    // Alert text ids (LangEnglishUI.xml): not enough diamonds, not enough coins, sold out.
+    // Alert text ids (ClientData/25.xml): not enough diamonds, not enough coins, sold out.
     public const int SHOP_ERROR_DIAMONDS = 203;
     public const int SHOP_ERROR_COINS = 204;
     public const int SHOP_ERROR_SOLD_OUT = 8809;

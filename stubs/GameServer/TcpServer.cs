@@ -37,7 +37,7 @@ public partial class TcpServer
     public const byte PROPERTY_GOLD = 3;
     public const byte PROPERTY_ENERGY = 4;
 
-    // Alert text ids (UI language form, LangEnglishUI.xml) sent with a refused login or join.
+    // Alert text ids (UI language form, ClientData/25.xml) sent with a refused login or join.
     public const int ERROR_NO_ACCOUNT = 1403;
     public const int ERROR_NOT_LOGGED_IN = 1404;
 

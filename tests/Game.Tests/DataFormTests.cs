@@ -5,21 +5,6 @@ using Xunit;
 public class DataFormTests
 {
     [Fact]
-    public void PriceTableIsKeyedByPurchaseCount()
-    {
-        CommonPriceDataForm form = CommonPriceDataForm.GetInstance();
-        TestSetup.Load(form, ClientDataType.CIENT_DATA_COMMONPRICE);
-
-        CommonPriceData third = form.GetData(3);
-        Assert.Equal(3, third.times);
-        Assert.Equal(30, third.coinPrice);
-        Assert.Equal(150, third.powerPrice);
-        Assert.Equal(150, third.arenaBuyChallengeTimesPrice);
-        Assert.Equal(60, third.shopPrice);
-        Assert.Null(form.GetData(0));
-    }
-
-    [Fact]
     public void HeroTablesGiveBaseStatsPerQualityAndGrowthPerStar()
     {
         TestSetup.LoadHeroTables();

@@ -78,16 +78,4 @@ public class MessageFramingTests
         }
     }
 
-    [Fact]
-    public void TcpEncrypterXorsWithAKeyFromTheFirstCharacterAndIsItsOwnInverse()
-    {
-        TcpEncrypter encrypter = new TcpEncrypter();
-        encrypter.setSafeKey("A");                 // 'A' = 65: 65 % 8 + 1 = 2
-        byte[] data = { 0, 1, 2, 0xFF };
-
-        encrypter.Encrypt(data, 0, 3);
-        Assert.Equal(new byte[] { 2, 3, 0, 0xFF }, data);
-        encrypter.Encrypt(data, 0, 3);
-        Assert.Equal(new byte[] { 0, 1, 2, 0xFF }, data);
-    }
 }

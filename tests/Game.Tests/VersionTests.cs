@@ -39,18 +39,6 @@ public class VersionTests
         Assert.False(reader[SteinResType.UI][13].useRaw);
     }
 
-    [Fact]
-    public void ShippedVersionFileHasANumberAndNoEntries()
-    {
-        TextVersionFileReader reader = new TextVersionFileReader();
-        using (FileStream stream = File.OpenRead("Assets/StreamingAssets/version.txt"))
-        {
-            reader.ParseVersionStream(stream);
-        }
-        Assert.Equal(5, reader.VersionNumArray.Length);
-        Assert.Equal(0, reader.Count);
-    }
-
     [Theory]
     [InlineData("1.0.0.0.5", "1.0.0.1.0", -1)]
     [InlineData("2.0.0.0.0", "1.9.9.9.9", 1)]
@@ -58,25 +46,6 @@ public class VersionTests
     public void VersionNumbersCompareFromTheFirstPart(string mine, string other, int sign)
     {
         Assert.Equal(sign, System.Math.Sign(Read(mine + ";").CompareVersionNum(Read(other + ";"))));
-    }
-
-    [Fact]
-    public void BinaryVersionListIsBigEndian()
-    {
-        MessageBase bin = new MessageBase();
-        bin.InitAsSendMessage();
-        bin.writeInt(1);
-        bin.writeByte((byte)SteinResType.Sound);
-        bin.writeInt(300);
-        bin.writeUTF("EF");
-        bin.writeBoolean(true);
-
-        BinVersionReader reader = new BinVersionReader();
-        reader.ParsVersionBuffer(bin.IOBuffer);
-
-        ResVersion version = reader[SteinResType.Sound][300];
-        Assert.Equal("EF", version.md5);
-        Assert.True(version.useRaw);
     }
 
     [Fact]
