@@ -1,14 +1,17 @@
 // The host example: plays the Unity engine's part for the game (PLAN.md "The host example"). It builds the objects of
 // the first scene, runs frames at the game's frame rate, and takes one command a line from standard input:
 //   click NAME        the NGUI click (press, release, click) on the active object NAME (or a path ending in NAME;
-//                     of several, the one made last, e.g. the popup over a screen)
+//                     of several, the one made last, e.g. the popup over a screen); or, when the last OnGUI pass
+//                     drew a button with the text NAME, presses that button
 //   click NAME N      the same on the N-th of the objects of that name, in the order they were made
 //   type NAME TEXT    sets the value of the UIInput on NAME to TEXT and submits it
-//   show              prints the active user-interface roots: visible labels, inputs with their values, buttons
+//   show              prints the active user-interface roots: visible labels, inputs with their values, buttons;
+//                     then the buttons the last OnGUI pass drew
 //   wait SECONDS      runs frames for that long before the next command
 //   quit              Application.Quit (also at the end of the input)
 // Argument or environment variable LOCAL_SERVER_ADDRESS: host:port of the game server's HTTP servlet
 // (default 127.0.0.1:8080, the stand-in game server's default).
+// Environment variable CLIENT_DEBUGER: a SteinDebugerType (e.g. Resource); the first scene then holds the debug overlay.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -129,6 +132,13 @@ public static class Program
         GameObject hud = UIRootWithCamera(scene, "HUDObject", LayerConfig.UI, 0.5f);
         hud.AddComponent<CharacterHUDManager>().hudCamera = hud.transform.Find("Camera").GetComponent<Camera>();
 
+        string debuger = Environment.GetEnvironmentVariable("CLIENT_DEBUGER");
+        if (!string.IsNullOrEmpty(debuger))
+        {
+            Child(scene, "ClientDebugerUI", 0).AddComponent<ClientDebugerUI>().debugerType =
+                (SteinDebugerType)Enum.Parse(typeof(SteinDebugerType), debuger);
+        }
+
         Child(scene, "SteinGameEntry", 0).AddComponent<SteinGameEntry>().frameRate = 30;
 
         scene.SetActive(true);
@@ -209,6 +219,11 @@ public static class Program
 
     private static void Click(string name)
     {
+        if (Array.IndexOf(GUI.drawnButtons, name) >= 0)
+        {
+            GUI.Press(name);
+            return;
+        }
         GameObject go = FindActive(name);
         if (go == null)
         {
@@ -283,6 +298,14 @@ public static class Program
         {
             Console.WriteLine("[" + root.name + "]");
             ShowTree(root.transform, string.Empty);
+        }
+        if (GUI.drawnButtons.Length > 0)
+        {
+            Console.WriteLine("[OnGUI]");
+            foreach (string text in GUI.drawnButtons)
+            {
+                Console.WriteLine("  button " + text);
+            }
         }
     }
 

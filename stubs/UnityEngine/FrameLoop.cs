@@ -1,5 +1,5 @@
 // Part of the stand-in for the Unity engine: the scene's objects and the frame loop behind Application.RunFrame
-// (Start, FixedUpdate, Update, invokes, coroutines, LateUpdate, end-of-frame coroutines, deferred destroys).
+// (Start, FixedUpdate, Update, invokes, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, deferred destroys).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -96,6 +96,15 @@ namespace UnityEngine
                     ScriptMethods.Call(mb, ScriptMethods.Get(mb.GetType()).LateUpdate);
                 }
             }
+
+            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+            {
+                if (Runs(mb) && mb.m_Started)
+                {
+                    ScriptMethods.Call(mb, ScriptMethods.Get(mb.GetType()).OnGUI);
+                }
+            }
+            GUI.EndPass();
 
             ResumeCoroutines(true);
 

@@ -15,6 +15,7 @@ namespace UnityEngine
             public MethodInfo FixedUpdate;
             public MethodInfo Update;
             public MethodInfo LateUpdate;
+            public MethodInfo OnGUI;
             public MethodInfo OnDisable;
             public MethodInfo OnDestroy;
             public MethodInfo OnApplicationQuit;
@@ -37,6 +38,7 @@ namespace UnityEngine
                 l.FixedUpdate = NoArgs(type, "FixedUpdate");
                 l.Update = NoArgs(type, "Update");
                 l.LateUpdate = NoArgs(type, "LateUpdate");
+                l.OnGUI = NoArgs(type, "OnGUI");
                 l.OnDisable = NoArgs(type, "OnDisable");
                 l.OnDestroy = NoArgs(type, "OnDestroy");
                 l.OnApplicationQuit = NoArgs(type, "OnApplicationQuit");

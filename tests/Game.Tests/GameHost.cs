@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -64,6 +65,9 @@ public sealed class GameHost : IDisposable
     // The client's persistent folder (its saved account) under the session's folder: another one plays another account.
     public string PlayerFolder = "player";
 
+    // Environment settings of the host example (README "Settings"), e.g. CLIENT_DEBUGER.
+    public readonly Dictionary<string, string> PlayerSettings = new Dictionary<string, string>();
+
     public string ServerLog()
     {
         Thread.Sleep(200);
@@ -91,6 +95,10 @@ public sealed class GameHost : IDisposable
         info.RedirectStandardInput = true;
         info.RedirectStandardOutput = true;
         info.Environment["PERSISTENT_DATA_PATH"] = Path.Combine(_dir, PlayerFolder);
+        foreach (KeyValuePair<string, string> setting in PlayerSettings)
+        {
+            info.Environment[setting.Key] = setting.Value;
+        }
         return Process.Start(info);
     }
 
