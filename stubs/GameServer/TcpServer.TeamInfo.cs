@@ -14,7 +14,7 @@ public partial class TcpServer
     private const byte ICON_GROUP_EXTEND = 2;
     private const byte ICON_GROUP_HERO = 3;
 
-    // A rename after the first naming costs the diamonds ChangeNameUI's prompt (text 1099) names.
+    // The diamonds a rename costs after the first one (ChangeNameUI's prompt, text 1099).
     private const int RENAME_COST = 100;
 
     // Alert text ids (UI language form): not enough diamonds; the name is the role's name already.
@@ -22,14 +22,16 @@ public partial class TcpServer
     public const int ERROR_SAME_NAME = 1410;
 
     // In: UTF name. Out (CHANGE_ROLENAME, TeamInfoModule.ProcessChangeNameMessage): byte 1, int rename count; or
-    // byte 0, int alert id. The first naming (an empty name) is free, a rename costs RENAME_COST diamonds (pushed).
+    // byte 0, int alert id. The first naming (of an empty name) and the first rename are free, later ones cost
+    // RENAME_COST diamonds (pushed).
     private void ChangeRoleName(Connection connection, short session, MessageReader request)
     {
         string name = request.ReadUTF().Trim();
         Role role = RoleOf(connection);
         bool first = string.IsNullOrEmpty(role.name);
+        bool paid = !first && role.changeNameCount > 0;
         MessageWriter reply = new MessageWriter();
-        int error = name.Length == 0 || name == role.name ? ERROR_SAME_NAME : !first && role.diamonds < RENAME_COST ? ERROR_NO_DIAMONDS : 0;
+        int error = name.Length == 0 || name == role.name ? ERROR_SAME_NAME : paid && role.diamonds < RENAME_COST ? ERROR_NO_DIAMONDS : 0;
         if (error != 0)
         {
             Program.Log("tcp", "rename to \"" + name + "\" refused: " + error);
@@ -40,8 +42,11 @@ public partial class TcpServer
         }
         if (!first)
         {
-            role.diamonds -= RENAME_COST;
             role.changeNameCount++;
+        }
+        if (paid)
+        {
+            role.diamonds -= RENAME_COST;
             PushProperties(connection, PROPERTY_GOLD, role.diamonds);
         }
         role.name = name;
