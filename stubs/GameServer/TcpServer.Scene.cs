@@ -12,6 +12,8 @@ public partial class TcpServer
     private const sbyte REWARD_HERO = 6;
     private const int CHEST_BRONZE = 0;
     private const int CHEST_SOUL = 2;
+    // Prizes of one soul chest draw: TreasureChestUI puts the first among five cells (index 0-4).
+    private const int SOUL_DRAW_PRIZES = 5;
 
     // Sent with a refused draw: the client shows it as an alert.
     public const int ERROR_DRAW_REFUSED = 1000;
@@ -63,8 +65,8 @@ public partial class TcpServer
 
     // TreasureChestDataManager.BuyChest: byte chest type, byte draws, byte free (1 = use a free draw).
     // Out: the role's changed money (22), goods (18) and new heroes (60), then DRAW: byte 1, byte chest type,
-    // for bronze and gold byte free used (then byte free draws left, int seconds to the next), byte count,
-    // count x (byte reward type, int id, short number: for a hero, 0 when new, else its soul stones);
+    // for bronze and gold byte free used (then byte free draws left, int seconds to the next), byte count (a draw's
+    // prize, SOUL_DRAW_PRIZES for the soul chest), count x (byte reward type, int id, short number: for a hero, 0 when new, else its soul stones);
     // or byte 0, int alert id.
     private void DrawChest(Connection connection, short session, MessageReader request)
     {
@@ -122,11 +124,12 @@ public partial class TcpServer
                 reply.WriteInt(FreeCountDown(chest));
             }
         }
-        reply.WriteByte((byte)draws);
+        int prizes = type == CHEST_SOUL ? draws * SOUL_DRAW_PRIZES : draws;
+        reply.WriteByte((byte)prizes);
         List<Item> changedItems = new List<Item>();
         List<int> newHeroes = new List<int>();
         List<string> drawn = new List<string>();
-        for (int i = 0; i < draws; i++)
+        for (int i = 0; i < prizes; i++)
         {
             ChestPrize prize = PickPrize(chest);
             short number = prize.count;
@@ -171,6 +174,7 @@ public partial class TcpServer
             MessageWriter hero = new MessageWriter();
             hero.WriteInt(heroId);
             Send(connection, ADD_HERO, PUSH_SESSION, hero);
+            PushIconUpdate(connection, heroId);
         }
         Send(connection, DRAW, session, reply);
         Program.Log("tcp", "draw chest " + type + " x" + draws + (freeUsed ? " free" : " for " + cost + (coins ? " coins" : " diamonds"))

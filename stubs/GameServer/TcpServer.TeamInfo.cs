@@ -8,6 +8,7 @@ public partial class TcpServer
     public const short CHANGE_ROLENAME = 4;
     public const short ICON_CHANGE = 25;
     public const short ICON_LIST = 30;
+    public const short ICON_UPDATE = 31;
 
     // GameRolePlayer.IconGroupType.
     private const byte ICON_GROUP_BASIC = 1;
@@ -93,6 +94,15 @@ public partial class TcpServer
             w.WriteInt(icon);
         }
         return w;
+    }
+
+    // ICON_UPDATE push, GameRolePlayer.ProcessIconUpdateMessage: byte group type, int icon id: the head of a new hero.
+    private static void PushIconUpdate(Connection connection, int heroId)
+    {
+        MessageWriter w = new MessageWriter();
+        w.WriteByte(ICON_GROUP_HERO);
+        w.WriteInt(ChapterInt(ChapterRow("hero.xml", "heroId", heroId), "heroHeadId"));
+        Send(connection, ICON_UPDATE, PUSH_SESSION, w);
     }
 
     private static List<int> RoleIcons(Role role)

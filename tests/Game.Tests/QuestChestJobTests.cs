@@ -51,8 +51,8 @@ public class QuestChestJobTests
             // Ten draws for 9 x 280 diamonds: ten cells.
             Assert.Equal(10, GameHost.Lines(shows[3], "label  goods_count: \"2\"  (Close/treasure_chest_ui(Clone)").Length);
             Assert.Contains("label  gold_value: \"2,480\"", shows[3]);
-            // The soul chest for 400 diamonds: five soul stones.
-            Assert.Single(GameHost.Lines(shows[4], "label  goods_count: \"5\"  (Close/treasure_chest_ui(Clone)"));
+            // The soul chest for 400 diamonds: five prizes of five soul stones.
+            Assert.Equal(5, GameHost.Lines(shows[4], "label  goods_count: \"5\"  (Close/treasure_chest_ui(Clone)").Length);
             Assert.Contains("label  gold_value: \"2,080\"", shows[4]);
         }
     }
