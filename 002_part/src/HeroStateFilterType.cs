@@ -5,7 +5,11 @@ public enum HeroStateFilterType
 {
     Summoned = 1,
     CanSummon = 2,
-    CanNotSummon = 4,
+    /// <summary>
+    /// Heroes not owned: the hero list's second grid holds those that can be summoned and those that cannot yet
+    /// (HeroBaseInfoUI.HandleOnItemEvent starts a summon for a CanSummon hero there).
+    /// </summary>
+    CanNotSummon = CanSummon | 4,
     /// <summary>
     /// Heroes the player owns and can put in a team.
     /// </summary>

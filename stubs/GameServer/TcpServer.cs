@@ -179,6 +179,12 @@ public partial class TcpServer
             case HERO_OUTFIT_EQUIP:
                 EquipHeroOutfit(connection, session, request);
                 break;
+            case HERO_ASSEMBLE_OR_UPSTAR:
+                SummonOrUpStarHero(connection, session, request);
+                break;
+            case HERO_UPDATE_QULITY:
+                UpgradeHeroQuality(connection, session, request);
+                break;
             case CHAPTER_BATTLE_START:
                 ChapterBattleStart(connection, session, request);
                 break;
