@@ -185,6 +185,9 @@ public partial class TcpServer
             case HERO_UPDATE_QULITY:
                 UpgradeHeroQuality(connection, session, request);
                 break;
+            case ITEM_ASSEMBLE:
+                AssembleItem(connection, session, request);
+                break;
             case CHAPTER_BATTLE_START:
                 ChapterBattleStart(connection, session, request);
                 break;
