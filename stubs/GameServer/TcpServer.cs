@@ -188,6 +188,12 @@ public partial class TcpServer
             case ITEM_ASSEMBLE:
                 AssembleItem(connection, session, request);
                 break;
+            case HERO_OUTFIT_ENCHANT:
+                EnchantOutfit(connection, session, request);
+                break;
+            case HERO_OUTFIT_ENCHANT_ALL:
+                EnchantOutfitFull(connection, session, request);
+                break;
             case CHAPTER_BATTLE_START:
                 ChapterBattleStart(connection, session, request);
                 break;
