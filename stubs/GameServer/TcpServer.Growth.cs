@@ -43,15 +43,11 @@ public partial class TcpServer
         int stonesNeeded = hero == null ? SummonSoulStones[System.Math.Min(star, 5)] : StarSoulStones[System.Math.Min(star, 5)];
         int coins = hero == null ? SummonCoins[System.Math.Min(star, 5)] : StarCoins[System.Math.Min(star, 5)];
         int alert = 0;
-        if (data == null || stoneId == 0 || star < 1)
-        {
-            alert = HERO_ERROR_OUTFIT_NOT_HELD;
-        }
-        else if (hero != null && star >= maxStar)
+        if (hero != null && star >= maxStar)
         {
             alert = HERO_ERROR_FULL_STAR;
         }
-        else if (stones == null || stones.count < stonesNeeded)
+        else if (stoneId == 0 || star < 1 || stones == null || stones.count < stonesNeeded)
         {
             alert = HERO_ERROR_SOUL_STONES;
         }
