@@ -125,10 +125,11 @@ public class MonoAckTcpMessage : TcpMessage
 
             byte[] body = getBodyBuffer(ReceiveBodyLength);
             receivedLength = 0;
-            do
+            // An empty body (the stand-in's ECHO) asks for no bytes: a zero-byte Receive would wait for the next message.
+            while (receivedLength < ReceiveBodyLength)
             {
                 receivedLength += input.Receive(body, receivedLength, ReceiveBodyLength - receivedLength, SocketFlags.None);
-            } while (receivedLength < ReceiveBodyLength);
+            }
 
             //Receive complete
             setData(body);

@@ -22,6 +22,8 @@ public sealed class GameHost : IDisposable
     private readonly Process _server;
     private readonly StringWriter _serverLog = new StringWriter();
     private readonly int _httpPort = FreePort();
+    // The server's game (TCP) port.
+    public readonly int TcpPort = FreePort();
 
     // The server makes each new account's role from role.json beside this file (a role that has played a while),
     // edited first by the test when it needs another.
@@ -35,7 +37,7 @@ public sealed class GameHost : IDisposable
         Directory.CreateDirectory(Path.Combine(_dir, "server"));
         File.WriteAllText(Path.Combine(_dir, "server", "newrole.json"), role.ToJsonString());
         _server = Start("stubs/GameServer/bin/{0}/net10.0/GameServer.dll",
-            "--http " + _httpPort + " --tcp " + FreePort() + " --data " + Path.Combine(_dir, "server"));
+            "--http " + _httpPort + " --tcp " + TcpPort + " --data " + Path.Combine(_dir, "server"));
         _server.OutputDataReceived += (s, e) => { lock (_serverLog) _serverLog.WriteLine(e.Data); };
         _server.BeginOutputReadLine();
         Thread.Sleep(1500);
