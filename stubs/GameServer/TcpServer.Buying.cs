@@ -24,7 +24,8 @@ public partial class TcpServer
 
     // In: short times. Out (ROLE_BUY_COIN): byte 1, short times bought today, short times, times x (int coins,
     // short crit); or byte 0, int alert id. Coins as BoughtCoinUI shows them: 20000 + level * 100
-    // + (800 + 4 * level) * times bought before; no crit (1). Pushes ROLE_PROPERTY with the new coins and diamonds.
+    // + (800 + 4 * level) * times bought before; crit 1 (none): the client's data forms hold no crit chance for coins.
+    // Pushes ROLE_PROPERTY with the new coins and diamonds.
     private void BuyCoin(Connection connection, short session, MessageReader request)
     {
         short times = request.ReadShort();
@@ -69,6 +70,7 @@ public partial class TcpServer
         }
         role.diamonds -= cost;
         role.coins += gained;
+        role.buyDate = DateTime.UtcNow.ToString("yyyy-MM-dd");
         _store.Save();
         PushProperties(connection, PROPERTY_COINS, role.coins, PROPERTY_GOLD, role.diamonds);
         Send(connection, ROLE_BUY_COIN, session, reply);
@@ -114,6 +116,7 @@ public partial class TcpServer
         role.diamonds -= cost;
         role.energy += BOUGHT_ENERGY;
         role.payEnergyTimes++;
+        role.buyDate = DateTime.UtcNow.ToString("yyyy-MM-dd");
         _store.Save();
         PushProperties(connection, PROPERTY_GOLD, role.diamonds, PROPERTY_ENERGY, role.energy);
         reply.WriteByte(1);

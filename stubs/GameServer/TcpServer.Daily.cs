@@ -28,8 +28,9 @@ public partial class TcpServer
     // A claimed mail stays in the list this long (the client's countdown), then goes.
     public const long MAIL_KEEP_MILLIS = 24L * 3600 * 1000;
 
-    // At join game, before ROLE_DATA: a new day opens the sign-in again (and a new round after the last day),
-    // mails claimed longer ago than MAIL_KEEP_MILLIS go; then the sign-in rewards, mail list and quest lists.
+    // At join game, before ROLE_DATA: a new day opens the sign-in again (and a new round after the last day) and
+    // clears the day's buy counters, mails claimed longer ago than MAIL_KEEP_MILLIS go; then the sign-in rewards,
+    // mail list and quest lists.
     private void DailyJoinGame(Connection connection, Role role)
     {
         string today = DateTime.UtcNow.ToString("yyyy-MM-dd");
@@ -41,6 +42,10 @@ public partial class TcpServer
             {
                 role.signInTimes = 0;
             }
+        }
+        if (role.buyDate != today)
+        {
+            role.payCoinTimes = role.payEnergyTimes = role.paySkillPointTimes = 0;
         }
         long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         role.mails.RemoveAll(m => m.state == 2 && now - m.claimTime > MAIL_KEEP_MILLIS);
