@@ -8,7 +8,8 @@
 //   wait SECONDS      runs frames for that long before the next command
 //   quit              Application.Quit (also at the end of the input)
 // Argument or environment variable LOCAL_SERVER_ADDRESS: host:port of the game server's HTTP servlet
-// (default 127.0.0.1:8080, the stand-in game server's default).
+// (default 127.0.0.1:8080, the stand-in game server's default). Environment variable UPDATE_PACKAGE_PATH: host:port/
+// that serves the resource update packages (default the game server's address, where the stand-in serves them).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -92,7 +93,7 @@ public static class Program
         resources.DefaultLoaderType = SteinResLoadingType.StreamAssets;
         resources.localResPath = Application.persistentDataPath + "/";
         resources.remoteResPath = string.Empty;
-        resources.updatePackagePath = string.Empty;
+        resources.updatePackagePath = Environment.GetEnvironmentVariable("UPDATE_PACKAGE_PATH") ?? serverAddress + "/";
 
         Child(scene, "SDKConnecterRoot", 0).AddComponent<SDKConnecterRoot>();
 

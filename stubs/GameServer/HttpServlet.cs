@@ -1,6 +1,9 @@
 // Stand-in game server: the HTTP servlet at /clientServlet (GateKeeper's WWW channel). A request body is
 // [command u16][the client's 16 KiB message buffer]; the reply body is the bare message the client reads from 0.
+// Also serves the resource update packages of its updates folder: GET /<platform>/<version>.file
+// (SteinResVersionManager.PackageRequest: "http://" + updatePackagePath + "IOS/" + version + ".file").
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Threading;
@@ -15,12 +18,16 @@ public class HttpServlet
     private readonly HttpListener _listener = new HttpListener();
     private readonly RoleStore _store;
     private readonly ServerInfo _server;
+    // Resource update packages, each named by its version "main.sub.mini.build.res.file" (the layout AlbenorFilePackage
+    // reads: int32 part count; per part a uint16-length UTF-8 key, an int32 length, the bytes; little-endian).
+    private readonly string _updatesDir;
 
-    public HttpServlet(int port, RoleStore store, ServerInfo server)
+    public HttpServlet(int port, RoleStore store, ServerInfo server, string updatesDir)
     {
         _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         _store = store;
         _server = server;
+        _updatesDir = updatesDir;
     }
 
     public void Start()
@@ -51,6 +58,16 @@ public class HttpServlet
 
     private void Answer(HttpListenerContext context)
     {
+        string package = Path.Combine(_updatesDir, Path.GetFileName(context.Request.Url.AbsolutePath));
+        if (context.Request.HttpMethod == "GET" && package.EndsWith(".file") && File.Exists(package))
+        {
+            byte[] file = File.ReadAllBytes(package);
+            Program.Log("http", "GET " + context.Request.Url.AbsolutePath + ": package " + Path.GetFileName(package) + ", " + file.Length + " bytes");
+            context.Response.ContentType = "application/octet-stream";
+            context.Response.ContentLength64 = file.Length;
+            context.Response.OutputStream.Write(file, 0, file.Length);
+            return;
+        }
         if (context.Request.Url.AbsolutePath != "/clientServlet" || context.Request.HttpMethod != "POST")
         {
             Program.Log("http", context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + ": not found");
@@ -168,13 +185,36 @@ public class HttpServlet
         return _server.ip + "," + _server.port + "," + _server.id + "," + (_server.isNew ? 1 : 0) + "," + _server.name + "," + _server.state;
     }
 
-    // In: int main, sub, mini, build, resVersion. Out: int 0 (no resource updates are served), bool
-    // needPackageUpdate (client main.sub.mini older than the server version), then UTF server version if true.
+    // In: int main, sub, mini, build, resVersion. Out: int count of the update packages newer than the client's
+    // main.sub.mini.build.res, count x UTF version, oldest first; or, with none, int 0, bool needPackageUpdate (client
+    // main.sub.mini older than the server version), then UTF server version if true.
     private void VersionList(MessageReader request, MessageWriter reply)
     {
         int[] client = { request.ReadInt(), request.ReadInt(), request.ReadInt() };
         int build = request.ReadInt();
         int resVersion = request.ReadInt();
+        int[] clientRes = { client[0], client[1], client[2], build, resVersion };
+        List<int[]> updates = new List<int[]>();
+        foreach (string file in Directory.Exists(_updatesDir) ? Directory.GetFiles(_updatesDir, "*.file") : new string[0])
+        {
+            int[] version = Array.ConvertAll(Path.GetFileNameWithoutExtension(file).Split('.'), int.Parse);
+            if (ServerInfo.CompareVersion(clientRes, version) < 0)
+            {
+                updates.Add(version);
+            }
+        }
+        if (updates.Count > 0)
+        {
+            updates.Sort((a, b) => ServerInfo.CompareVersion(a, b));
+            List<string> names = updates.ConvertAll(v => string.Join(".", v));
+            Program.Log("http", "version list for client " + string.Join(".", clientRes) + ": updates " + string.Join(", ", names));
+            reply.WriteInt(names.Count);
+            foreach (string name in names)
+            {
+                reply.WriteUTF(name);
+            }
+            return;
+        }
         bool needPackageUpdate = ServerInfo.CompareVersion(client, _server.Version) < 0;
         Program.Log("http", "version list for client " + string.Join(".", client) + " build " + build + " res " + resVersion
             + ": package update " + (needPackageUpdate ? "needed (server " + _server.version + ")" : "not needed"));

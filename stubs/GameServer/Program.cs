@@ -1,8 +1,10 @@
 // Stand-in game server: the program. Serves the client's HTTP servlet and TCP game protocol on 127.0.0.1 only,
 // answering from the accounts and their roles in its data folder.
-// Arguments: [--http PORT] [--tcp PORT] [--data DIR] [--version MAIN.SUB.MINI]; defaults 8080, 9090, data/ beside
-// the project file, 1.0.0. The TCP port must fit a short (the client reads it as one).
+// Arguments: [--http PORT] [--tcp PORT] [--data DIR] [--version MAIN.SUB.MINI] [--updates DIR]; defaults 8080, 9090,
+// data/ beside the project file, 1.0.0, updates/ beside the project file (the resource update packages offered).
+// The TCP port must fit a short (the client reads it as one).
 using System;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 
@@ -14,6 +16,7 @@ public static class Program
         int tcpPort = 9090;
         string dataDir = typeof(Program).Assembly.GetCustomAttribute<AssemblyMetadataAttribute>().Value;
         string version = "1.0.0";
+        string updatesDir = Path.Combine(Path.GetDirectoryName(dataDir), "updates");
         for (int i = 0; i < args.Length; i += 2)
         {
             if (i + 1 == args.Length)
@@ -34,6 +37,9 @@ public static class Program
                 case "--version":
                     version = args[i + 1];
                     break;
+                case "--updates":
+                    updatesDir = args[i + 1];
+                    break;
                 default:
                     return Usage();
             }
@@ -41,20 +47,21 @@ public static class Program
 
         RoleStore store = RoleStore.Load(dataDir);
         ServerInfo server = new ServerInfo(tcpPort, version);
-        new HttpServlet(httpPort, store, server).Start();
+        new HttpServlet(httpPort, store, server, updatesDir).Start();
         new TcpServer(tcpPort, store, server).Start();
 
         Console.WriteLine("GameServer (stand-in) listening on 127.0.0.1");
         Console.WriteLine("  HTTP  http://127.0.0.1:" + httpPort + "/clientServlet  (client setting localServerAddress = 127.0.0.1:" + httpPort + ")");
         Console.WriteLine("  TCP   127.0.0.1:" + tcpPort + "  (server " + server.id + " \"" + server.name + "\", version " + server.version + ")");
         Console.WriteLine("  data  " + store.AccountsPath + ", " + store.accounts.Count + " account(s)");
+        Console.WriteLine("  updates  " + updatesDir);
         Thread.Sleep(Timeout.Infinite);
         return 0;
     }
 
     private static int Usage()
     {
-        Console.Error.WriteLine("usage: GameServer [--http PORT] [--tcp PORT] [--data DIR] [--version MAIN.SUB.MINI]");
+        Console.Error.WriteLine("usage: GameServer [--http PORT] [--tcp PORT] [--data DIR] [--version MAIN.SUB.MINI] [--updates DIR]");
         return 1;
     }
 

@@ -26,8 +26,9 @@ public sealed class GameHost : IDisposable
     public readonly int TcpPort = FreePort();
 
     // The server makes each new account's role from role.json beside this file (a role that has played a while),
-    // edited first by the test when it needs another.
-    public GameHost(Action<JsonObject> editRole = null)
+    // edited first by the test when it needs another. It offers the resource update packages of the folder updates
+    // (from the repository root) names, else none.
+    public GameHost(Action<JsonObject> editRole = null, string updates = null)
     {
         JsonObject role = JsonNode.Parse(File.ReadAllText(Path.Combine(Root, "tests/Game.Tests/role.json"))).AsObject();
         if (editRole != null)
@@ -37,7 +38,8 @@ public sealed class GameHost : IDisposable
         Directory.CreateDirectory(Path.Combine(_dir, "server"));
         File.WriteAllText(Path.Combine(_dir, "server", "newrole.json"), role.ToJsonString());
         _server = Start("stubs/GameServer/bin/{0}/net10.0/GameServer.dll",
-            "--http " + _httpPort + " --tcp " + TcpPort + " --data " + Path.Combine(_dir, "server"));
+            "--http " + _httpPort + " --tcp " + TcpPort + " --data " + Path.Combine(_dir, "server")
+            + " --updates " + Path.Combine(updates == null ? _dir : Root, updates ?? "updates"));
         _server.OutputDataReceived += (s, e) => { lock (_serverLog) _serverLog.WriteLine(e.Data); };
         _server.BeginOutputReadLine();
         Thread.Sleep(1500);
@@ -65,6 +67,12 @@ public sealed class GameHost : IDisposable
 
     // The client's persistent folder (its saved account) under the session's folder: another one plays another account.
     public string PlayerFolder = "player";
+
+    // The files the client writes under its persistent folder.
+    public string PlayerFile(string path)
+    {
+        return Path.Combine(_dir, PlayerFolder, path);
+    }
 
     public string ServerLog()
     {
