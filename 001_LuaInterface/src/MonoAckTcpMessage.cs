@@ -125,7 +125,7 @@ public class MonoAckTcpMessage : TcpMessage
 
             byte[] body = getBodyBuffer(ReceiveBodyLength);
             receivedLength = 0;
-            // An empty body (the stand-in's ECHO) asks for no bytes: a zero-byte Receive would wait for the next message.
+            // An empty body asks for no bytes: on .NET a zero-byte Receive waits until the next message arrives.
             while (receivedLength < ReceiveBodyLength)
             {
                 receivedLength += input.Receive(body, receivedLength, ReceiveBodyLength - receivedLength, SocketFlags.None);
