@@ -38,11 +38,6 @@ namespace UnityEngine
             return null;
         }
 
-        public AnimationState this[string name]
-        {
-            get { return GetState(name); }
-        }
-
         public bool isPlaying
         {
             get
@@ -51,18 +46,6 @@ namespace UnityEngine
                     if (s.enabled) return true;
                 return false;
             }
-        }
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            AnimationState old = GetState(newName);
-            if (old != null) m_States.Remove(old);
-            m_States.AddLast(new AnimationState(clip, newName));
-        }
-
-        public int GetClipCount()
-        {
-            return States.Count;
         }
 
         // Starts the named state from its beginning and stops all others; false if there is no such state.
@@ -108,22 +91,6 @@ namespace UnityEngine
             s_Playing.RemoveAll(a => a == null || !a.isPlaying);
         }
 
-        public bool Play()
-        {
-            return clip != null && Play(clip.name);
-        }
-
-        public void CrossFade(string animation)
-        {
-            Play(animation);
-        }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState state = GetState(name);
-            return state != null && state.enabled;
-        }
-
         public void Stop()
         {
             foreach (AnimationState s in States)
@@ -131,14 +98,6 @@ namespace UnityEngine
                 s.enabled = false;
                 s.time = 0f;
             }
-        }
-
-        public void Stop(string name)
-        {
-            AnimationState state = GetState(name);
-            if (state == null) return;
-            state.enabled = false;
-            state.time = 0f;
         }
 
         public IEnumerator GetEnumerator()
@@ -166,12 +125,6 @@ namespace UnityEngine
         public float length
         {
             get { return clip == null ? 0f : clip.length; }
-        }
-
-        public float normalizedTime
-        {
-            get { return length == 0f ? 0f : time / length; }
-            set { time = value * length; }
         }
     }
 

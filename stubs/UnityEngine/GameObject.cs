@@ -187,12 +187,9 @@ namespace UnityEngine
         {
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null)
                 {
-                    if (required != null && GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
+                    AddComponent(rc.m_Type0);
                 }
             }
         }
@@ -302,11 +299,6 @@ namespace UnityEngine
             return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
         }
 
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
-        }
-
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             List<Component> result = new List<Component>();
@@ -327,41 +319,6 @@ namespace UnityEngine
                     child.m_GameObject.CollectInChildren(type, includeInactive, result);
                 }
             }
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            object c = GetComponentInParent(typeof(T));
-            return c == null ? default(T) : (T)c;
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            Component[] all = GetComponentsInParent(type, false);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return Cast<T>(GetComponentsInParent(typeof(T), includeInactive));
-        }
-
-        private Component[] GetComponentsInParent(Type type, bool includeInactive)
-        {
-            List<Component> result = new List<Component>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (includeInactive || t.m_GameObject.activeInHierarchy)
-                {
-                    t.m_GameObject.Collect(type, result);
-                }
-            }
-            return result.ToArray();
         }
 
         private static T[] Cast<T>(Component[] components)
@@ -404,11 +361,6 @@ namespace UnityEngine
             SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         }
 
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             SendMessage(methodName, null, options);
@@ -418,53 +370,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             Report(Deliver(methodName, value), methodName, options);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        // Sends to this object and all its descendants.
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            Report(DeliverDown(methodName, parameter), methodName, options);
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            SendMessageUpwards(methodName, null, options);
-        }
-
-        // Sends to this object and all its ancestors.
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                received |= t.m_GameObject.Deliver(methodName, value);
-            }
-            Report(received, methodName, options);
         }
 
         private static void Report(bool received, string methodName, SendMessageOptions options)
@@ -490,16 +395,6 @@ namespace UnityEngine
                 {
                     received |= ScriptMethods.SendTo(mb, methodName, value);
                 }
-            }
-            return received;
-        }
-
-        private bool DeliverDown(string methodName, object value)
-        {
-            bool received = Deliver(methodName, value);
-            foreach (Transform child in m_Transform.m_Children.ToArray())
-            {
-                received |= child.m_GameObject.DeliverDown(methodName, value);
             }
             return received;
         }

@@ -10,17 +10,7 @@ namespace UnityEngine
             get { return Vector3.zero; }
         }
 
-        public static int touchCount
-        {
-            get { return 0; }
-        }
-
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
     }
 
     public enum KeyCode

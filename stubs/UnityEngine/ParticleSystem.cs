@@ -7,9 +7,6 @@ namespace UnityEngine
         public bool loop = true;
         public float startRotation;
         float m_Time;
-        bool m_Playing;
-
-        public bool isPlaying { get { return m_Playing; } }
 
         // Playback position in seconds, within the duration.
         public float time
@@ -33,23 +30,10 @@ namespace UnityEngine
 
         public void Play(bool withChildren = true)
         {
-            foreach (ParticleSystem p in Targets(withChildren))
-                p.m_Playing = true;
         }
 
         public void Pause(bool withChildren = true)
         {
-            foreach (ParticleSystem p in Targets(withChildren))
-                p.m_Playing = false;
-        }
-
-        public void Stop(bool withChildren = true)
-        {
-            foreach (ParticleSystem p in Targets(withChildren))
-            {
-                p.m_Playing = false;
-                p.m_Time = 0f;
-            }
         }
 
         // Fast-forwards by t seconds (from the start when restart is set), then pauses.
@@ -58,7 +42,6 @@ namespace UnityEngine
             foreach (ParticleSystem p in Targets(withChildren))
             {
                 p.time = (restart ? 0f : p.m_Time) + t;
-                p.m_Playing = false;
             }
         }
     }

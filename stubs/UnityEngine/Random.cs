@@ -6,18 +6,6 @@ namespace UnityEngine
         static int s_Seed = System.Environment.TickCount;
         static System.Random s_Random = new System.Random(s_Seed);
 
-        public static int seed
-        {
-            get { return s_Seed; }
-            set
-            {
-                s_Seed = value;
-                s_Random = new System.Random(value);
-            }
-        }
-
-        public static float value { get { return (float)s_Random.NextDouble(); } }
-
         // Integer range: max is exclusive (min when max <= min).
         public static int Range(int min, int max)
         {

@@ -19,12 +19,6 @@ namespace UnityEngine
                 return r;
             }
         }
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            s_Width = width;
-            s_Height = height;
-        }
     }
 
     public struct Resolution

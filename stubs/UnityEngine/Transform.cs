@@ -22,11 +22,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
         // worldPositionStays keeps the world position, rotation and scale; otherwise the local values are kept.
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -160,12 +155,6 @@ namespace UnityEngine
             set { m_LocalScale = value; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 position
         {
             get { return m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition); }
@@ -178,12 +167,6 @@ namespace UnityEngine
             set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         // Product of the local scales up the chain (exact unless a rotated parent is scaled unevenly).
         public Vector3 lossyScale
         {
@@ -193,16 +176,6 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
         }
 
         // Local point -> world: scale, rotate, translate, then the same for each parent.
@@ -232,18 +205,6 @@ namespace UnityEngine
             {
                 rotation = Quaternion.LookRotation(direction, Vector3.up);
             }
-        }
-
-        // Euler degrees around the local axes.
-        public void Rotate(Vector3 eulerAngles)
-        {
-            m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulerAngles);
-        }
-
-        // Moves along the local axes.
-        public void Translate(Vector3 translation)
-        {
-            position = position + rotation * translation;
         }
     }
 }
