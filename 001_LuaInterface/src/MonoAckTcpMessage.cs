@@ -125,10 +125,11 @@ public class MonoAckTcpMessage : TcpMessage
 
             byte[] body = getBodyBuffer(ReceiveBodyLength);
             receivedLength = 0;
-            do
+            // An empty body asks for no bytes: on .NET a zero-byte Receive waits until the next message arrives.
+            while (receivedLength < ReceiveBodyLength)
             {
                 receivedLength += input.Receive(body, receivedLength, ReceiveBodyLength - receivedLength, SocketFlags.None);
-            } while (receivedLength < ReceiveBodyLength);
+            }
 
             //Receive complete
             setData(body);
