@@ -194,7 +194,7 @@ public class ExpeditionRewardItem : ASUIItemBase
     private void ShowRewardDetail()
     {
         var plotData = ExpeditionDataManager.GetInstance().GetPlotData(index);
-        if(plotData.rewardState == ExpeditionPlotRewardState.CannotGetReward)
+        if(plotData.rewardState == ExpeditionPlotRewardState.CanGetReward)
         {
             InvokeItemEvent(1);
         }

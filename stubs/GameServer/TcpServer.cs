@@ -191,6 +191,30 @@ public partial class TcpServer
             case SHOP_REFRESH:
                 ShopRefresh(connection, session, request);
                 break;
+            case EXPEDITION:
+                ExpeditionOpen(connection, session);
+                break;
+            case EXPEDITION_PLOT_INFO:
+                ExpeditionPlotInfo(connection, session, request);
+                break;
+            case EXPEDITION_RESET:
+                ExpeditionReset(connection, session);
+                break;
+            case EXPEDITION_REWARD:
+                ExpeditionReward(connection, session, request);
+                break;
+            case EXPEDITION_BATTLE_START:
+                ExpeditionBattleStart(connection, session, request);
+                break;
+            case EXPEDITION_BATTLE_RESULT:
+                ExpeditionBattleResult(connection, session, request);
+                break;
+            case SWEEP:
+                Sweep(connection, session, request);
+                break;
+            case BOUGHT_JOIN_TIMES:
+                BuyJoinTimes(connection, session, request);
+                break;
             case CLIENT_EXCEPTION:
                 Program.Log("tcp", "client exception [" + connection.uid + "]: " + request.ReadUTF());
                 Send(connection, ECHO, session, new MessageWriter());
