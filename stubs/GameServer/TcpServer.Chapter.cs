@@ -124,6 +124,7 @@ public partial class TcpServer
         }
         record.stars = Math.Max(record.stars, CHAPTER_STARS);
         record.joinTimes++;
+        ActivityFought(connection, role, plotType);
         // Passing the role's current plot opens the next one of the same chapter.
         int next = ChapterInt(plot, "nextPlotId");
         if (next != 0)

@@ -215,6 +215,9 @@ public partial class TcpServer
             case BOUGHT_JOIN_TIMES:
                 BuyJoinTimes(connection, session, request);
                 break;
+            case ACTIVITY_RECEIVE_REWARD:
+                ActivityClaim(connection, session, request);
+                break;
             case CLIENT_EXCEPTION:
                 Program.Log("tcp", "client exception [" + connection.uid + "]: " + request.ReadUTF());
                 Send(connection, ECHO, session, new MessageWriter());
@@ -293,6 +296,7 @@ public partial class TcpServer
         Send(connection, RECHARGE_LIST, PUSH_SESSION, RechargeList());
         Send(connection, DRAW_INIT, PUSH_SESSION, DrawInit(role));
         Send(connection, SHOP_UPDATE, PUSH_SESSION, ShopUpdate(role));
+        Send(connection, ACTIVITY_LIST, PUSH_SESSION, ActivityList(role));
         back.WriteByte(1);
         Send(connection, JOIN_GAME_BACK, session, back);
         Program.Log("tcp", "join game [" + account.uid + "]: role \"" + role.name + "\" level " + role.level + ", "
