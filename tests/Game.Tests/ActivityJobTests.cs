@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -24,11 +25,14 @@ public class ActivityJobTests
                 "click hero_container/team_hero_item(Clone)/bg 3", "wait 1", "click fight_btn", "wait 50", "show",
                 "click btn_next", "wait 6"
             };
-            string shown = host.Play(GameHost.Concat(GameHost.Concat(GameHost.Concat(GameHost.Concat(GameHost.EnterGame,
-                "click ShiGuangZhiXu", "wait 3", "click listitem_cave(Clone)/bg 2", "wait 2", "show"), fight),
-                "click listitem_cave(Clone)/bg 2", "wait 2", "show", "click btn_close", "wait 1",
-                "click YingXiongShiLian", "wait 3", "click listitem_trial(Clone)/bg 1", "wait 2", "show"), fight),
-                "click listitem_trial(Clone)/bg 1", "wait 2", "show"));
+            List<string> commands = new List<string>(GameHost.EnterGame);
+            commands.AddRange(new[] { "click ShiGuangZhiXu", "wait 3", "click listitem_cave(Clone)/bg 2", "wait 2", "show" });
+            commands.AddRange(fight);
+            commands.AddRange(new[] { "click listitem_cave(Clone)/bg 2", "wait 2", "show", "click btn_close", "wait 1",
+                "click YingXiongShiLian", "wait 3", "click listitem_trial(Clone)/bg 1", "wait 2", "show" });
+            commands.AddRange(fight);
+            commands.AddRange(new[] { "click listitem_trial(Clone)/bg 1", "wait 2", "show" });
+            string shown = host.Play(commands.ToArray());
 
             Assert.Contains("label  lab_titlename: \"Time Cave\"", shown);
             Assert.Contains("label  lab_name_left: \"Coin Cave\"", shown);
