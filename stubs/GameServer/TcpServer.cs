@@ -354,12 +354,14 @@ public partial class TcpServer
         return w;
     }
 
-    // GameLogic.ProcessVIPMessage: sbyte level, UTF "id,state,count;..." (the VIP function states; none kept).
+    // GameLogic.ProcessVIPMessage: sbyte level, UTF "id,state,count;..." (the VIP function states: vip.xml
+    // vipFunctionStr of the role's VIP level).
     private static MessageWriter VipDegree(Role role)
     {
+        XmlElement vip = ClientRows("vip.xml").Find(row => row.GetAttribute("vipLevel") == role.vipLevel.ToString());
         MessageWriter w = new MessageWriter();
         w.WriteSbyte((sbyte)role.vipLevel);
-        w.WriteUTF(string.Empty);
+        w.WriteUTF(vip == null ? string.Empty : vip.GetAttribute("vipFunctionStr"));
         return w;
     }
 

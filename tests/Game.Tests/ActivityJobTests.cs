@@ -1,11 +1,30 @@
-using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using Xunit;
 
 public class ActivityJobTests
 {
     [Fact]
-    public void FightsACaveAndATrialPlotFromTheirBuildingsThroughTheDifficultyScreen()
+    public void FightsACavePlotFromItsBuildingThroughTheDifficultyScreen()
+    {
+        string shown = FightFromBuilding("ShiGuangZhiXu", "listitem_cave(Clone)/bg 2");
+
+        Assert.Contains("label  lab_titlename: \"Time Cave\"", shown);
+        Assert.Contains("label  lab_name_left: \"Coin Cave\"", shown);
+        AssertOneTryUsed(shown);
+    }
+
+    [Fact]
+    public void FightsATrialPlotFromItsBuildingThroughTheDifficultyScreen()
+    {
+        string shown = FightFromBuilding("YingXiongShiLian", "listitem_trial(Clone)/bg 1");
+
+        Assert.Contains("label  lab_titlename: \"Hero Trial\"", shown);
+        Assert.Contains("label  lab_name_left: \"Trial of Spells\"", shown);
+        AssertOneTryUsed(shown);
+    }
+
+    // Opens the building's list, the activity's difficulty screen, fights its first plot and opens the screen again.
+    private static string FightFromBuilding(string building, string activity)
     {
         using (GameHost host = new GameHost(role =>
         {
@@ -18,31 +37,21 @@ public class ActivityJobTests
             role["functions"].AsArray().Add(new JsonObject { ["id"] = 1007, ["state"] = 2 });
         }))
         {
-            string[] fight =
-            {
+            return host.Play(GameHost.Concat(GameHost.EnterGame,
+                "click " + building, "wait 3", "click " + activity, "wait 2", "show",
                 "click up_sprite_bg 1", "wait 2", "click btn_enterFight", "wait 3",
                 "click hero_container/team_hero_item(Clone)/bg 1", "click hero_container/team_hero_item(Clone)/bg 2",
                 "click hero_container/team_hero_item(Clone)/bg 3", "wait 1", "click fight_btn", "wait 50", "show",
-                "click btn_next", "wait 6"
-            };
-            List<string> commands = new List<string>(GameHost.EnterGame);
-            commands.AddRange(new[] { "click ShiGuangZhiXu", "wait 3", "click listitem_cave(Clone)/bg 2", "wait 2", "show" });
-            commands.AddRange(fight);
-            commands.AddRange(new[] { "click listitem_cave(Clone)/bg 2", "wait 2", "show", "click btn_close", "wait 1",
-                "click YingXiongShiLian", "wait 3", "click listitem_trial(Clone)/bg 1", "wait 2", "show" });
-            commands.AddRange(fight);
-            commands.AddRange(new[] { "click listitem_trial(Clone)/bg 1", "wait 2", "show" });
-            string shown = host.Play(commands.ToArray());
-
-            Assert.Contains("label  lab_titlename: \"Time Cave\"", shown);
-            Assert.Contains("label  lab_name_left: \"Coin Cave\"", shown);
-            Assert.Contains("label  lab_titlename: \"Hero Trial\"", shown);
-            Assert.Contains("label  lab_name_left: \"Trial of Spells\"", shown);
-            // Each won fight leaves one try of two for today on the difficulty screen.
-            Assert.Equal(2, GameHost.Lines(shown, "label  lab_lasttimes_value: \"Tries left today: 2\"").Length);
-            Assert.Equal(2, GameHost.Lines(shown, "button btn_next  (Close/BattleResultUI(Clone))").Length);
-            Assert.Equal(2, GameHost.Lines(shown, "label  lab_lasttimes_value: \"Tries left today: 1\"").Length);
+                "click btn_next", "wait 6", "click " + activity, "wait 2", "show"));
         }
+    }
+
+    // A won fight leaves one try of the two a day on the difficulty screen.
+    private static void AssertOneTryUsed(string shown)
+    {
+        Assert.Contains("label  lab_lasttimes_value: \"Tries left today: 2\"", shown);
+        Assert.Contains("button btn_next  (Close/BattleResultUI(Clone))", shown);
+        Assert.Contains("label  lab_lasttimes_value: \"Tries left today: 1\"", shown.Substring(shown.LastIndexOf("[UIRoot]")));
     }
 
     [Fact]

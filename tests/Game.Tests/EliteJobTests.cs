@@ -40,4 +40,31 @@ public class EliteJobTests
             Assert.Equal(10, GameHost.Lines(ten, "button goods_item(Clone)  (Close/sweep_ui(Clone)/scroll_view/sweep_item_container/sweep_drop_item(Clone)/battle_rewards/sweep_background_big/sweep_dropdown_container)").Length);
         }
     }
+
+    [Fact]
+    public void BuysAttemptsAtAnElitePlotForDiamondsAndIsRefusedWithNoneLeftToBuy()
+    {
+        using (GameHost host = new GameHost(role =>
+        {
+            role["vipLevel"] = 3;
+            role["eliteChapterId"] = 1001;
+            role["elitePlotId"] = 103;
+            // Today's three attempts used at both plots; plot 101 has had the eight purchases VIP 3 allows.
+            role["plots"].AsArray().Add(new JsonObject { ["chapterId"] = 1001, ["plotId"] = 101, ["plotType"] = 1, ["stars"] = 3, ["joinTimes"] = 3, ["boughtJoinTimes"] = 8 });
+            role["plots"].AsArray().Add(new JsonObject { ["chapterId"] = 1001, ["plotId"] = 102, ["plotType"] = 1, ["stars"] = 3, ["joinTimes"] = 3, ["boughtJoinTimes"] = 0 });
+        }))
+        {
+            string shown = host.Play(GameHost.Concat(GameHost.EnterGame,
+                "click btn_chapter", "wait 3", "click btn_chapterList_elite", "wait 2", "click bottom 2", "wait 2", "show",
+                "click btn_buy", "wait 1", "show", "click btn_ok", "wait 2", "show",
+                "click back_to_last_ui", "wait 2", "click bottom 1", "wait 2", "click btn_buy", "wait 1", "show"));
+
+            Assert.Contains("label  label_remaining_value: \"[FF0000]0[-]/3\"", shown);
+            Assert.Contains("label  alert_content: \"Buy more attempts for 20 diamonds? Bought 0 times today.\"", shown);
+            Assert.Contains("label  label_remaining_value: \"3/3\"", shown);
+            Assert.Contains("label  gold_value: \"280\"", shown);
+            string refused = shown.Substring(shown.LastIndexOf("[UIRoot]"));
+            Assert.Contains("label  alert_content: \"No attempts left here today. Raise your VIP level to buy more.\"", refused);
+        }
+    }
 }
