@@ -179,6 +179,21 @@ public partial class TcpServer
             case HERO_OUTFIT_EQUIP:
                 EquipHeroOutfit(connection, session, request);
                 break;
+            case HERO_ASSEMBLE_OR_UPSTAR:
+                SummonOrUpStarHero(connection, session, request);
+                break;
+            case HERO_UPDATE_QULITY:
+                UpgradeHeroQuality(connection, session, request);
+                break;
+            case ITEM_ASSEMBLE:
+                AssembleItem(connection, session, request);
+                break;
+            case HERO_OUTFIT_ENCHANT:
+                EnchantOutfit(connection, session, request);
+                break;
+            case HERO_OUTFIT_ENCHANT_ALL:
+                EnchantOutfitFull(connection, session, request);
+                break;
             case CHAPTER_BATTLE_START:
                 ChapterBattleStart(connection, session, request);
                 break;
