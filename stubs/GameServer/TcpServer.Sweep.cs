@@ -100,7 +100,7 @@ public partial class TcpServer
         MessageWriter reply = new MessageWriter();
         int price = record == null ? 0 : ChapterInt(prices[Math.Min(record.boughtJoinTimes, prices.Count - 1)], "bossPlotPrice");
         int error = record == null || plotType != 1 ? SWEEP_ERROR_PROCESSED
-            : record.boughtJoinTimes >= VipFunctionCount(role, VIP_FUNCTION_BUY_JOIN_TIMES) ? SWEEP_ERROR_VIP
+            : record.boughtJoinTimes >= BuyVipCount(role.vipLevel, VIP_FUNCTION_BUY_JOIN_TIMES) ? SWEEP_ERROR_VIP
             : role.diamonds < price ? SWEEP_ERROR_DIAMONDS : 0;
         if (error != 0)
         {
@@ -121,20 +121,5 @@ public partial class TcpServer
         reply.WriteByte(record.boughtJoinTimes);
         Send(connection, BOUGHT_JOIN_TIMES, session, reply);
         Program.Log("tcp", "buy join times " + plotId + ": " + record.boughtJoinTimes + " bought, diamonds -" + price + " = " + role.diamonds);
-    }
-
-    // The count of a VIP function at the role's VIP level (vip.xml vipFunctionStr "id,state,count;...").
-    private static int VipFunctionCount(Role role, int functionId)
-    {
-        XmlElement vip = ChapterRow("vip.xml", "vipLevel", role.vipLevel);
-        foreach (string function in vip.GetAttribute("vipFunctionStr").Split(';'))
-        {
-            string[] parts = function.Split(',');
-            if (int.Parse(parts[0]) == functionId)
-            {
-                return int.Parse(parts[2]);
-            }
-        }
-        return 0;
     }
 }
