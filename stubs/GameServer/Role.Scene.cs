@@ -7,12 +7,15 @@ public partial class Role
     public List<ChestState> chests = new List<ChestState>();
     public int arenaRank;
     public int arenaBestRank;
-    public int arenaFightPower;
     public int arenaChallengesUsed;
+    // The last challenge, milliseconds since 1970 (its countdown runs 600 s).
+    public long arenaLastChallenge;
     public int arenaBoughtChallenges;
     // Defending heroes: ids of owned heroes.
     public List<int> arenaTeam = new List<int>();
     public List<ArenaOpponent> arenaOpponents = new List<ArenaOpponent>();
+    // The role's arena fights, oldest first (done once the result came).
+    public List<ArenaRecord> arenaHistory = new List<ArenaRecord>();
 }
 
 public class ChestState
@@ -51,5 +54,27 @@ public class ArenaOpponent
     public int fightPower;
     public int rank;
     // "hero id,quality,star,level;..." as ArenaDataManager.ParseHeroList reads it.
+    public string heroes;
+}
+
+public class ArenaRecord
+{
+    public int recordId;
+    public bool done;
+    // The challenger (the role) won.
+    public bool win;
+    public long time;
+    public ArenaSide challenger;
+    public ArenaSide defender;
+}
+
+public class ArenaSide
+{
+    public int roleId;
+    public string name;
+    public int iconId;
+    public short level;
+    public int rankBefore;
+    public int rankAfter;
     public string heroes;
 }

@@ -197,7 +197,6 @@ public class RoleStore
         role.chests.Add(NewChest(400, 0, 0, 0, NewPrize(6, 110, 0, 1, 4110, 10), NewPrize(6, 191, 0, 1, 4191, 10), NewPrize(4, 4101, 5, 2, 0, 0)));
         role.arenaRank = 120;
         role.arenaBestRank = 96;
-        role.arenaFightPower = 300;
         role.arenaTeam.AddRange(new int[] { 191, 101, 110 });
         role.arenaOpponents.Add(NewOpponent(2, "Brannoc", 1000101, 12, 340, 110, "101,2,1,12;110,1,1,11"));
         role.arenaOpponents.Add(NewOpponent(3, "Selwyn", 1000110, 11, 320, 115, "110,1,2,11;191,1,1,10"));

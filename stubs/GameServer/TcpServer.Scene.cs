@@ -197,39 +197,24 @@ public partial class TcpServer
 
     // ARENA_DATA (empty body), ArenaDataManager.Init: bool true, int fight power, int rank, int best rank,
     // UTF defending heroes "id,quality,star,level;...", int challenges used, long milliseconds since the last challenge
-    // (ARENA_COOLDOWN_MS or more: its 600 s cooldown is over; the stand-in runs no arena battles), int challenges bought,
+    // (ARENA_COOLDOWN_MS or more: its 600 s cooldown is over), int challenges bought,
     // int count, count x (int role id, UTF name, int icon, short level, int fight power, int rank, UTF heroes).
     private void ArenaData(Connection connection, short session)
     {
         Role role = RoleOf(connection);
-        List<string> team = new List<string>();
-        foreach (int heroId in role.arenaTeam)
-        {
-            Hero hero = role.heroes.Find(h => h.id == heroId);
-            if (hero != null)
-            {
-                team.Add(hero.id + "," + hero.quality + "," + hero.star + "," + hero.level);
-            }
-        }
         MessageWriter w = new MessageWriter();
         w.WriteBool(true);
-        w.WriteInt(role.arenaFightPower);
+        w.WriteInt(ArenaFightPower(role));
         w.WriteInt(role.arenaRank);
         w.WriteInt(role.arenaBestRank);
-        w.WriteUTF(string.Join(";", team));
+        w.WriteUTF(ArenaHeroes(role, role.arenaTeam));
         w.WriteInt(role.arenaChallengesUsed);
-        w.WriteLong(ARENA_COOLDOWN_MS);
+        w.WriteLong(ArenaElapsed(role));
         w.WriteInt(role.arenaBoughtChallenges);
         w.WriteInt(role.arenaOpponents.Count);
         foreach (ArenaOpponent opponent in role.arenaOpponents)
         {
-            w.WriteInt(opponent.roleId);
-            w.WriteUTF(opponent.name);
-            w.WriteInt(opponent.iconId);
-            w.WriteShort(opponent.level);
-            w.WriteInt(opponent.fightPower);
-            w.WriteInt(opponent.rank);
-            w.WriteUTF(opponent.heroes);
+            WriteArenaPlayer(w, opponent);
         }
         Send(connection, ARENA_DATA, session, w);
         Program.Log("tcp", "arena data: rank " + role.arenaRank + ", " + role.arenaOpponents.Count + " opponents");

@@ -146,6 +146,30 @@ public partial class TcpServer
             case ARENA_DATA:
                 ArenaData(connection, session);
                 break;
+            case ARENA_PLAYERS:
+                ArenaPlayers(connection, session);
+                break;
+            case ARENA_TEAM:
+                ArenaTeam(connection, session, request);
+                break;
+            case ARENA_BUY_CHALLENGES:
+                ArenaBuyChallenges(connection, session, request);
+                break;
+            case ARENA_RESET_TIME:
+                ArenaResetTime(connection, session);
+                break;
+            case ARENA_RANK_LIST:
+                ArenaRankList(connection, session);
+                break;
+            case ARENA_HISTORY:
+                ArenaHistory(connection, session);
+                break;
+            case ARENA_CHALLENGE:
+                ArenaChallenge(connection, session, request);
+                break;
+            case ARENA_RESULT:
+                ArenaResult(connection, session, request);
+                break;
             case ROLE_BUY_COIN:
                 BuyCoin(connection, session, request);
                 break;
@@ -321,17 +345,19 @@ public partial class TcpServer
         w.WriteByte(role.signInTimes);
         w.WriteByte(role.signInState);
         w.WriteInt(role.expeditionResetTimes);
-        // Milliseconds already passed of the arena's 600 s countdown: all of it, so none is running.
-        w.WriteLong(600000);
+        // Milliseconds already passed of the arena's 600 s countdown since the last challenge.
+        w.WriteLong(ArenaElapsed(role));
         return w;
     }
 
-    // GameLogic.ProcessVIPMessage: sbyte level, UTF "id,state,count;..." (the VIP function states; none kept).
+    // GameLogic.ProcessVIPMessage: sbyte level, UTF "id,state,count;..." (the VIP function states: vip.xml
+    // vipFunctionStr of the role's VIP level).
     private static MessageWriter VipDegree(Role role)
     {
+        XmlElement vip = ClientRows("vip.xml").Find(row => row.GetAttribute("vipLevel") == role.vipLevel.ToString());
         MessageWriter w = new MessageWriter();
         w.WriteSbyte((sbyte)role.vipLevel);
-        w.WriteUTF(string.Empty);
+        w.WriteUTF(vip == null ? string.Empty : vip.GetAttribute("vipFunctionStr"));
         return w;
     }
 
