@@ -1,4 +1,4 @@
-// Stand-in game server: the role's normal shop (client ShopType 1, the city's ShangRen building).
+// Stand-in game server: the role's shops (client ShopType 1 the city's ShangRen building; 2-5 the other shops).
 using System.Collections.Generic;
 
 public partial class Role
@@ -7,9 +7,20 @@ public partial class Role
     // Refreshes paid for since the last timed refresh; shopRefreshTime: the next timed refresh, milliseconds since 1970.
     public int shopRefreshCount;
     public long shopRefreshTime;
+    // The other shops (ShopType 2-5).
+    public List<ShopState> shops = new List<ShopState>();
 }
 
-// A slot of the shop: goods of item.xml, count per purchase, price in the client's MoneyType (1 diamonds, 2 coins).
+public class ShopState
+{
+    public byte type;
+    public int refreshCount;
+    public long refreshTime;
+    public List<ShopGood> goods = new List<ShopGood>();
+}
+
+// A slot of a shop: goods of item.xml, count per purchase, price in the client's MoneyType (1 diamonds, 2 coins,
+// 3 arena money, 4 expedition money).
 public class ShopGood
 {
     public byte pos;

@@ -181,6 +181,9 @@ public class RoleStore
         role.functions.Add(NewFunction(1001, 2));
         role.functions.Add(NewFunction(1002, 2));
         role.functions.Add(NewFunction(2000, 2));
+        // The goblin shop and the black market, locked until bought for goblinShopUnlockMoney / blackMarketUnlockMoney.
+        role.functions.Add(NewFunction(2500, 0));
+        role.functions.Add(NewFunction(2501, 0));
         // The normal shop's goods (item.xml), in coins or diamonds.
         role.shopGoods.Add(NewShopGood(0, 1001, 5, TcpServer.MONEY_COINS, 800));
         role.shopGoods.Add(NewShopGood(1, 1003, 1, TcpServer.MONEY_DIAMONDS, 20));

@@ -215,6 +215,9 @@ public partial class TcpServer
             case SHOP_REFRESH:
                 ShopRefresh(connection, session, request);
                 break;
+            case SHOP_UNLOCK:
+                ShopUnlock(connection, session, request);
+                break;
             case CLIENT_EXCEPTION:
                 Program.Log("tcp", "client exception [" + connection.uid + "]: " + request.ReadUTF());
                 Send(connection, ECHO, session, new MessageWriter());
