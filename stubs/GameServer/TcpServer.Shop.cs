@@ -33,7 +33,7 @@ public partial class TcpServer
     public const int FUNCTION_BLACK_MARKET = 2501;
     private const int SHOP_GOODS = 12;
 
-    // Alert text ids (LangEnglishUI.xml): not enough diamonds, not enough coins, not enough arena money (the arena shop's
+    // Alert text ids (ClientData/25.xml): not enough diamonds, not enough coins, not enough arena money (the arena shop's
     // refusal, 2903), not enough expedition money (2904), sold out.
     public const int SHOP_ERROR_DIAMONDS = 203;
     public const int SHOP_ERROR_COINS = 204;
