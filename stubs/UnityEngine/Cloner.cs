@@ -1,8 +1,8 @@
 // Part of the stand-in for the Unity engine: Object.Instantiate. Copies a GameObject tree with its components; each
 // component gets the original's instance fields (public or not): values, strings, engine-object references (remapped
 // when they point into the copied tree, kept otherwise), and deep copies of arrays, List<T> and [Serializable] classes
-// of the game. Other references (dictionaries, delegates, plain classes) keep the value the copy's constructor gave,
-// as Unity copies only what it serializes.
+// of the game. Other references (dictionaries, delegates, plain classes, arrays and lists of plain classes) keep the
+// value the copy's constructor gave, as Unity copies only what it serializes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -147,6 +147,12 @@ namespace UnityEngine
             {
                 return true;
             }
+            if ((type.IsArray && type.GetArrayRank() == 1 && !Serialized(type.GetElementType()))
+                || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && !Serialized(type.GetGenericArguments()[0])))
+            {
+                // Unity serializes no array or list of a plain (not [Serializable]) class of the game.
+                return false;
+            }
             if (type.IsArray && type.GetArrayRank() == 1)
             {
                 Array source = (Array)value;
@@ -196,6 +202,12 @@ namespace UnityEngine
                 return true;
             }
             return false;
+        }
+
+        // False for a plain class of the game (neither an engine object nor [Serializable]).
+        private static bool Serialized(Type type)
+        {
+            return !IsGameType(type) || type.IsValueType || typeof(Object).IsAssignableFrom(type) || type.IsDefined(typeof(SerializableAttribute), false);
         }
 
         // A type of the game (or another non-framework, non-engine assembly).
