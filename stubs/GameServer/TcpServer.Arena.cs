@@ -24,13 +24,12 @@ public partial class TcpServer
     private const int ARENA_VIP_BUY = 504;
     private const int ARENA_VIP_RESET = 2;
 
-    // Alert text ids (ManualLangCommon): not enough diamonds, no challenges left, still counting down, no team,
-    // VIP level too low, challenges left (no need to buy), countdown already over.
+    // Alert text ids (ManualLangCommon): not enough diamonds, no challenges left (also: none to buy at the role's VIP
+    // level), still counting down, no team, challenges left (no need to buy), countdown already over.
     private const int ARENA_ERROR_DIAMONDS = 203;
     private const int ARENA_ERROR_NO_TIMES = 33007;
     private const int ARENA_ERROR_COUNTDOWN = 33009;
     private const int ARENA_ERROR_NO_TEAM = 33008;
-    private const int ARENA_ERROR_VIP = 3415;
     private const int ARENA_ERROR_TIMES_LEFT = 33006;
     private const int ARENA_ERROR_NO_COUNTDOWN = 33005;
 
@@ -218,7 +217,7 @@ public partial class TcpServer
         int error = 0;
         if (VipState(role.vipLevel, ARENA_VIP_BUY) < 2 || role.arenaBoughtChallenges >= BuyVipCount(role.vipLevel, ARENA_VIP_BUY))
         {
-            error = ARENA_ERROR_VIP;
+            error = ARENA_ERROR_NO_TIMES;
         }
         else if (role.arenaChallengesUsed < ARENA_MAX_CHALLENGES)
         {
@@ -257,7 +256,7 @@ public partial class TcpServer
         Role role = RoleOf(connection);
         long left = Math.Max(0, ARENA_COOLDOWN_MS - ArenaElapsed(role));
         int cost = (int)Math.Min(50, Math.Max(1, (left + 119999) / 120000) * 10);
-        int error = VipState(role.vipLevel, ARENA_VIP_RESET) < 2 ? ARENA_ERROR_VIP
+        int error = VipState(role.vipLevel, ARENA_VIP_RESET) < 2 ? ARENA_ERROR_COUNTDOWN
             : left == 0 ? ARENA_ERROR_NO_COUNTDOWN : role.diamonds < cost ? ARENA_ERROR_DIAMONDS : 0;
         MessageWriter w = new MessageWriter();
         if (error != 0)
