@@ -33,6 +33,9 @@ public partial class TcpServer
     private const int ARENA_ERROR_TIMES_LEFT = 33006;
     private const int ARENA_ERROR_NO_COUNTDOWN = 33005;
 
+    // ARENA_RESULT's first byte for a result the server does not certify.
+    private const byte ARENA_NOT_CERTIFIED = 2;
+
     private static readonly Random ArenaRandom = new Random();
 
     // Milliseconds since the role's last challenge (ArenaDataManager: 600 s minus this is the countdown left).
@@ -386,7 +389,7 @@ public partial class TcpServer
 
     // In: int record id, byte win (then, for a win, the battle log, not read). Out (ARENA_RESULT,
     // ArenaDataManager.ArenaBattleCertificationResultMsg): byte 1, int challenges left, bool win, for a win
-    // int rank, int best rank; or byte 0, int alert id.
+    // int rank, int best rank; or byte 0, int alert id; or byte 2 (ARENA_NOT_CERTIFIED).
     private void ArenaResult(Connection connection, short session, MessageReader request)
     {
         int recordId = request.ReadInt();
@@ -396,9 +399,9 @@ public partial class TcpServer
         MessageWriter w = new MessageWriter();
         if (record == null)
         {
+            // Not certified (no fight of the role with this record id): the client shows nothing.
             Program.Log("tcp", "arena result " + recordId + " refused: no such fight");
-            w.WriteByte(0);
-            w.WriteInt(ARENA_ERROR_NO_TEAM);
+            w.WriteByte(ARENA_NOT_CERTIFIED);
             Send(connection, ARENA_RESULT, session, w);
             return;
         }
