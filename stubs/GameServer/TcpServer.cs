@@ -149,6 +149,30 @@ public partial class TcpServer
             case ARENA_DATA:
                 ArenaData(connection, session);
                 break;
+            case ARENA_PLAYERS:
+                ArenaPlayers(connection, session);
+                break;
+            case ARENA_TEAM:
+                ArenaTeam(connection, session, request);
+                break;
+            case ARENA_BUY_CHALLENGES:
+                ArenaBuyChallenges(connection, session, request);
+                break;
+            case ARENA_RESET_TIME:
+                ArenaResetTime(connection, session);
+                break;
+            case ARENA_RANK_LIST:
+                ArenaRankList(connection, session);
+                break;
+            case ARENA_HISTORY:
+                ArenaHistory(connection, session);
+                break;
+            case ARENA_CHALLENGE:
+                ArenaChallenge(connection, session, request);
+                break;
+            case ARENA_RESULT:
+                ArenaResult(connection, session, request);
+                break;
             case ROLE_BUY_COIN:
                 BuyCoin(connection, session, request);
                 break;
@@ -241,6 +265,9 @@ public partial class TcpServer
                 break;
             case ACTIVITY_RECEIVE_REWARD:
                 ActivityClaim(connection, session, request);
+                break;
+            case SHOP_UNLOCK:
+                ShopUnlock(connection, session, request);
                 break;
             case CLIENT_EXCEPTION:
                 Program.Log("tcp", "client exception [" + connection.uid + "]: " + request.ReadUTF());
@@ -375,8 +402,8 @@ public partial class TcpServer
         w.WriteByte(role.signInTimes);
         w.WriteByte(role.signInState);
         w.WriteInt(role.expeditionResetTimes);
-        // Milliseconds already passed of the arena's 600 s countdown: all of it, so none is running.
-        w.WriteLong(600000);
+        // Milliseconds already passed of the arena's 600 s countdown since the last challenge.
+        w.WriteLong(ArenaElapsed(role));
         return w;
     }
 
