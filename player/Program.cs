@@ -119,6 +119,16 @@ public static class Program
         sceneUIView.UICamera = sceneView.UICamera;
         sceneUIView.SceneUIRoot = sceneUIRoot.GetComponent<UIRoot>();
 
+        // The guide's overlay (GuideCam, found by type): its dimming mask and the 3D camera that follows the scene view's.
+        GuideCam guideCam = Child(guide.gameObject, "GuideCam", LayerConfig.Guide).AddComponent<GuideCam>();
+        guideCam.Mask = Child(guideCam.gameObject, "Mask", LayerConfig.Guide);
+        guideCam.MaskSprite = guideCam.Mask.AddComponent<UISprite>();
+        guideCam.Mask.SetActive(false);
+        GameObject guideCam3D = Child(guideCam.gameObject, "Camera3D", LayerConfig.Guide);
+        guideCam.myCam_3D = guideCam3D.AddComponent<Camera>();
+        guideCam3D.SetActive(false);
+        guideCam.targetCam_3D = steinCamera._camera;
+
         // The battle camera, the manual-skill effect and the HUD camera that the scene's managers find.
         GameObject sceneCamera = Child(scene, "SceneCamera", 0);
         SteinSceneCamManager camManager = sceneCamera.AddComponent<SteinSceneCamManager>();

@@ -311,7 +311,11 @@ public class BossFightUI : AStein2DUIBase
     {
         for (int i = 0; i < MaxShowNum_Player; ++i)
         {
-            _playerItems[i].ClearEffect();
+            // Panels beyond the team are hidden and hold no hero, which ClearEffect needs.
+            if (NGUITools.GetActive(_playerItems[i].gameObject))
+            {
+                _playerItems[i].ClearEffect();
+            }
         }
 
         RefreshGuideData_CanCastUltra();

@@ -8,7 +8,8 @@ public enum EFightCommand
     /// </summary>
     EFC_Pause_Btn_On = FightModule.FightCustomCommandId.Pause,
     /// <summary>
-    /// UI index of the fight screen, closed when a guide battle ends.
+    /// UI index of the guide battle's fight screen (BossFightUI, which SGameStateBattle opens for a guide battle),
+    /// closed when a guide battle ends.
     /// </summary>
-    EFC_Release_Fight_View = 0,
+    EFC_Release_Fight_View = 2,
 }

@@ -191,6 +191,9 @@ public partial class TcpServer
             case SHOP_REFRESH:
                 ShopRefresh(connection, session, request);
                 break;
+            case GAME_PLAYER_PROCESS:
+                PlayerProcess(connection, request);
+                break;
             case CLIENT_EXCEPTION:
                 Program.Log("tcp", "client exception [" + connection.uid + "]: " + request.ReadUTF());
                 Send(connection, ECHO, session, new MessageWriter());

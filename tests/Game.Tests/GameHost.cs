@@ -24,8 +24,8 @@ public sealed class GameHost : IDisposable
     private readonly int _httpPort = FreePort();
 
     // The server makes each new account's role from role.json beside this file (a role that has played a while),
-    // edited first by the test when it needs another.
-    public GameHost(Action<JsonObject> editRole = null)
+    // edited first by the test when it needs another; with newPlayer, as the server's own new player's role.
+    public GameHost(Action<JsonObject> editRole = null, bool newPlayer = false)
     {
         JsonObject role = JsonNode.Parse(File.ReadAllText(Path.Combine(Root, "tests/Game.Tests/role.json"))).AsObject();
         if (editRole != null)
@@ -33,7 +33,10 @@ public sealed class GameHost : IDisposable
             editRole(role);
         }
         Directory.CreateDirectory(Path.Combine(_dir, "server"));
-        File.WriteAllText(Path.Combine(_dir, "server", "newrole.json"), role.ToJsonString());
+        if (!newPlayer)
+        {
+            File.WriteAllText(Path.Combine(_dir, "server", "newrole.json"), role.ToJsonString());
+        }
         _server = Start("stubs/GameServer/bin/{0}/net10.0/GameServer.dll",
             "--http " + _httpPort + " --tcp " + FreePort() + " --data " + Path.Combine(_dir, "server"));
         _server.OutputDataReceived += (s, e) => { lock (_serverLog) _serverLog.WriteLine(e.Data); };
