@@ -3,7 +3,8 @@ using Xunit;
 public class TutorialJobTests
 {
     // A new account plays the server's new player's role (one hero): the guide battle on the boss fight screen, its
-    // story, then the bronze chest guide on the function menu, each step pointing at what it asks to tap.
+    // story, then the bronze chest guide on the function menu, each step pointing at what it asks to tap. The menu
+    // first shows the hero got (get_hero_ui, confirmed where the hero screens ship).
     [Fact]
     public void ANewPlayerFightsTheGuideBattleAndIsGuidedToTheBronzeChest()
     {
@@ -12,7 +13,7 @@ public class TutorialJobTests
             string shown = host.Play("wait 4", "type inputfield_username bob", "type inputfield_password pw",
                 "click btn_confirm", "wait 3", "click btn_enter_game", "wait 12", "show", "wait 23", "show",
                 "click mask", "wait 5", "show", "click mask", "wait 12", "show",
-                "click ZhaoHuanBaoXiang", "wait 3", "show",
+                "click control_root_new_hero/confirm_btn", "wait 2", "click ZhaoHuanBaoXiang", "wait 3", "show",
                 "click chest_item_bronze(Clone)/detail/buy_btn", "wait 7", "show");
 
             string[] screens = shown.Split("[UIRoot]");
