@@ -4,7 +4,7 @@ public class TutorialJobTests
 {
     // A new account plays the server's new player's role (one hero): the guide battle on the boss fight screen, its
     // story, then the bronze chest guide on the function menu, each step pointing at what it asks to tap. The menu
-    // first shows the hero got (get_hero_ui, confirmed where the hero screens ship).
+    // first shows the hero got (get_hero_ui), which the role keeps: the next start goes straight to the menu.
     [Fact]
     public void ANewPlayerFightsTheGuideBattleAndIsGuidedToTheBronzeChest()
     {
@@ -35,6 +35,12 @@ public class TutorialJobTests
             Assert.Contains("button confirm_btn  (Close/treasure_chest_ui(Clone)/control_root)", screens[6]);
             Assert.Contains("label  coin_value: \"900\"", screens[6]);
             Assert.DoesNotContain("guide_text", screens[6]);
+
+            string second = host.Play("wait 4", "click btn_enter_game", "wait 12", "show");
+            Assert.Contains("label  level: \"1\"  (Close/function_menu(Clone))", second);
+            Assert.DoesNotContain("boss_fight_ui", second);
+            Assert.DoesNotContain("get_hero_ui", second);
+            Assert.DoesNotContain("guide_text", second);
         }
     }
 }
