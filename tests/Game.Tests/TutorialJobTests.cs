@@ -26,8 +26,9 @@ public class TutorialJobTests
             Assert.DoesNotContain("boss_fight_ui", screens[2]);
             Assert.Contains("label  guide_text: \"Well fought! The goblins flee from the road.\"  (Close/characterGuide3d_UI(Clone)", screens[2]);
             Assert.Contains("label  guide_text: \"Come, the keep awaits. We need more heroes at our side.\"", screens[3]);
-            // The last story step ends the battle: the function menu, and the chest guide's first step.
+            // The last story step ends the battle: the function menu with the hero got, and the chest guide's first step.
             Assert.Contains("label  level: \"1\"  (Close/function_menu(Clone))", screens[4]);
+            Assert.Contains("button confirm_btn  (Close/get_hero_ui(Clone)/control_root_new_hero)", screens[4]);
             Assert.Contains("label  guide_text: \"Heroes answer the summon chest. Tap the chest.\"  (Close/character_normal_guide(Clone)", screens[4]);
             // Tapping the building it points at opens the chests and the next step; buying ends the guide.
             Assert.Contains("button buy_btn  (Close/chest_select_ui(Clone)/chest_container/chest_item_bronze(Clone)/detail)", screens[5]);
