@@ -36,7 +36,7 @@ public class TeamInfoJobTests
             // The level-up pop-up (7 to 8) and the notice of the function level 8 opens.
             Assert.Contains("label  roleinfo_before: \"7\"  (Close/TeamLevelUp_UI(Clone)", shows[5]);
             Assert.Contains("label  roleinfo_after: \"8\"  (Close/TeamLevelUp_UI(Clone)", shows[5]);
-            Assert.Contains("label  text_alert: \"A long road of battles.\"  (Close/functionopennotify_ui(Clone))", shows[5]);
+            Assert.Contains("label  text_alert: \"Harder plots, three attempts a day.\"  (Close/functionopennotify_ui(Clone))", shows[5]);
             string log = host.ServerLog();
             Assert.Contains("[tcp] icon 1000101 set", log);
             Assert.Contains("role exp +7: level 8, exp 6, functions opened 1002", log);
