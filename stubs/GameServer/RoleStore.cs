@@ -173,6 +173,9 @@ public class RoleStore
         role.blackMarketUnlockMoney = 1000;
         role.heroes.Add(NewHero(101, 1011, 1012, 1013));
         role.functions.Add(NewFunction(2000, 2));
+        // The goblin shop and the black market, locked until bought for goblinShopUnlockMoney / blackMarketUnlockMoney.
+        role.functions.Add(NewFunction(2500, 0));
+        role.functions.Add(NewFunction(2501, 0));
         // The normal shop's goods (item.xml), in coins or diamonds.
         role.shopGoods.Add(NewShopGood(0, 1001, 5, TcpServer.MONEY_COINS, 800));
         role.shopGoods.Add(NewShopGood(1, 1003, 1, TcpServer.MONEY_DIAMONDS, 20));
@@ -189,7 +192,6 @@ public class RoleStore
         role.chests.Add(NewChest(400, 0, 0, 0, NewPrize(6, 110, 0, 1, 4110, 10), NewPrize(6, 191, 0, 1, 4191, 10), NewPrize(4, 4101, 5, 2, 0, 0)));
         role.arenaRank = 120;
         role.arenaBestRank = 96;
-        role.arenaFightPower = 300;
         role.arenaTeam.Add(101);
         role.arenaOpponents.Add(NewOpponent(2, "Brannoc", 1000101, 12, 340, 110, "101,2,1,12;110,1,1,11"));
         role.arenaOpponents.Add(NewOpponent(3, "Selwyn", 1000110, 11, 320, 115, "110,1,2,11;191,1,1,10"));

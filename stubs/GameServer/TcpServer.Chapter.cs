@@ -100,6 +100,8 @@ public partial class TcpServer
         role.energy -= ChapterInt(plot, "consumePower");
         role.coins += coins;
         PushProperties(connection, PROPERTY_COINS, role.coins, PROPERTY_ENERGY, role.energy);
+        // The role's exp: the energy the plot cost (PVEBattle.teamExp).
+        RoleGainExp(connection, role, ChapterInt(plot, "consumePower") + ChapterInt(plot, "joinConsumePower"));
 
         List<Item> dropped = new List<Item>();
         foreach (string id in plot.GetAttribute("dropInfo").Split(',', StringSplitOptions.RemoveEmptyEntries))
@@ -144,6 +146,7 @@ public partial class TcpServer
         sbyte stars = (sbyte)Math.Max(1, CHAPTER_STARS - fallen);
         record.stars = Math.Max(record.stars, stars);
         record.joinTimes++;
+        ActivityFought(connection, role, plotType);
         // Passing the role's current plot opens the next one of the same chapter.
         int next = ChapterInt(plot, "nextPlotId");
         if (next != 0)
@@ -160,6 +163,8 @@ public partial class TcpServer
                 role.eliteChapterId = nextChapter;
             }
         }
+        QuestsRecount(connection, role);
+        DailyQuestsCount(connection, role, COUNT_WIN_BATTLE, 1);
         _store.Save();
         Program.Log("tcp", "chapter battle " + plotId + " won: " + stars + " stars, join " + record.joinTimes
             + ", coins +" + coins + " = " + role.coins + ", energy " + role.energy + ", drops [" + plot.GetAttribute("dropInfo")

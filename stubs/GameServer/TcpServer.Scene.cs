@@ -12,6 +12,8 @@ public partial class TcpServer
     private const sbyte REWARD_HERO = 6;
     private const int CHEST_BRONZE = 0;
     private const int CHEST_SOUL = 2;
+    // Prizes of one soul chest draw: TreasureChestUI puts the first among five cells (index 0-4).
+    private const int SOUL_DRAW_PRIZES = 5;
 
     // Sent with a refused draw: the client shows it as an alert.
     public const int ERROR_DRAW_REFUSED = 1000;
@@ -63,8 +65,8 @@ public partial class TcpServer
 
     // TreasureChestDataManager.BuyChest: byte chest type, byte draws, byte free (1 = use a free draw).
     // Out: the role's changed money (22), goods (18) and new heroes (60), then DRAW: byte 1, byte chest type,
-    // for bronze and gold byte free used (then byte free draws left, int seconds to the next), byte count,
-    // count x (byte reward type, int id, short number: for a hero, 0 when new, else its soul stones);
+    // for bronze and gold byte free used (then byte free draws left, int seconds to the next), byte count (a draw's
+    // prize, SOUL_DRAW_PRIZES for the soul chest), count x (byte reward type, int id, short number: for a hero, 0 when new, else its soul stones);
     // or byte 0, int alert id.
     private void DrawChest(Connection connection, short session, MessageReader request)
     {
@@ -122,11 +124,12 @@ public partial class TcpServer
                 reply.WriteInt(FreeCountDown(chest));
             }
         }
-        reply.WriteByte((byte)draws);
+        int prizes = type == CHEST_SOUL ? draws * SOUL_DRAW_PRIZES : draws;
+        reply.WriteByte((byte)prizes);
         List<Item> changedItems = new List<Item>();
         List<int> newHeroes = new List<int>();
         List<string> drawn = new List<string>();
-        for (int i = 0; i < draws; i++)
+        for (int i = 0; i < prizes; i++)
         {
             ChestPrize prize = PickPrize(chest);
             short number = prize.count;
@@ -158,6 +161,7 @@ public partial class TcpServer
             reply.WriteShort(number);
             drawn.Add(prize.rewardType + ":" + prize.id + "x" + number);
         }
+        QuestsRecount(connection, role);
         _store.Save();
 
         PushProperties(connection, coins ? PROPERTY_COINS : PROPERTY_GOLD, coins ? role.coins : role.diamonds);
@@ -170,6 +174,7 @@ public partial class TcpServer
             MessageWriter hero = new MessageWriter();
             hero.WriteInt(heroId);
             Send(connection, ADD_HERO, PUSH_SESSION, hero);
+            PushIconUpdate(connection, heroId);
         }
         Send(connection, DRAW, session, reply);
         Program.Log("tcp", "draw chest " + type + " x" + draws + (freeUsed ? " free" : " for " + cost + (coins ? " coins" : " diamonds"))
@@ -197,39 +202,24 @@ public partial class TcpServer
 
     // ARENA_DATA (empty body), ArenaDataManager.Init: bool true, int fight power, int rank, int best rank,
     // UTF defending heroes "id,quality,star,level;...", int challenges used, long milliseconds since the last challenge
-    // (ARENA_COOLDOWN_MS or more: its 600 s cooldown is over; the stand-in runs no arena battles), int challenges bought,
+    // (ARENA_COOLDOWN_MS or more: its 600 s cooldown is over), int challenges bought,
     // int count, count x (int role id, UTF name, int icon, short level, int fight power, int rank, UTF heroes).
     private void ArenaData(Connection connection, short session)
     {
         Role role = RoleOf(connection);
-        List<string> team = new List<string>();
-        foreach (int heroId in role.arenaTeam)
-        {
-            Hero hero = role.heroes.Find(h => h.id == heroId);
-            if (hero != null)
-            {
-                team.Add(hero.id + "," + hero.quality + "," + hero.star + "," + hero.level);
-            }
-        }
         MessageWriter w = new MessageWriter();
         w.WriteBool(true);
-        w.WriteInt(role.arenaFightPower);
+        w.WriteInt(ArenaFightPower(role));
         w.WriteInt(role.arenaRank);
         w.WriteInt(role.arenaBestRank);
-        w.WriteUTF(string.Join(";", team));
+        w.WriteUTF(ArenaHeroes(role, role.arenaTeam));
         w.WriteInt(role.arenaChallengesUsed);
-        w.WriteLong(ARENA_COOLDOWN_MS);
+        w.WriteLong(ArenaElapsed(role));
         w.WriteInt(role.arenaBoughtChallenges);
         w.WriteInt(role.arenaOpponents.Count);
         foreach (ArenaOpponent opponent in role.arenaOpponents)
         {
-            w.WriteInt(opponent.roleId);
-            w.WriteUTF(opponent.name);
-            w.WriteInt(opponent.iconId);
-            w.WriteShort(opponent.level);
-            w.WriteInt(opponent.fightPower);
-            w.WriteInt(opponent.rank);
-            w.WriteUTF(opponent.heroes);
+            WriteArenaPlayer(w, opponent);
         }
         Send(connection, ARENA_DATA, session, w);
         Program.Log("tcp", "arena data: rank " + role.arenaRank + ", " + role.arenaOpponents.Count + " opponents");

@@ -23,6 +23,7 @@ public partial class TcpServer
     public const short ITEM_LIST_UPDATE = 18;
     public const short ROLE_PROPERTY = 22;
     public const short EXTRA_FUNCTION = 26;
+    public const short EXTRA_FUNCTION_UPDATE = 27;
     public const short VIP_DEGREE = 43;
     public const short TIMING = 59;
     public const short ADD_HERO = 60;
@@ -33,6 +34,8 @@ public partial class TcpServer
     public const short PUSH_SESSION = -1;
 
     // RolePropertyType of the client.
+    public const byte PROPERTY_LEVEL = 0;
+    public const byte PROPERTY_CUR_EXP = 1;
     public const byte PROPERTY_COINS = 2;
     public const byte PROPERTY_GOLD = 3;
     public const byte PROPERTY_ENERGY = 4;
@@ -146,6 +149,30 @@ public partial class TcpServer
             case ARENA_DATA:
                 ArenaData(connection, session);
                 break;
+            case ARENA_PLAYERS:
+                ArenaPlayers(connection, session);
+                break;
+            case ARENA_TEAM:
+                ArenaTeam(connection, session, request);
+                break;
+            case ARENA_BUY_CHALLENGES:
+                ArenaBuyChallenges(connection, session, request);
+                break;
+            case ARENA_RESET_TIME:
+                ArenaResetTime(connection, session);
+                break;
+            case ARENA_RANK_LIST:
+                ArenaRankList(connection, session);
+                break;
+            case ARENA_HISTORY:
+                ArenaHistory(connection, session);
+                break;
+            case ARENA_CHALLENGE:
+                ArenaChallenge(connection, session, request);
+                break;
+            case ARENA_RESULT:
+                ArenaResult(connection, session, request);
+                break;
             case ROLE_BUY_COIN:
                 BuyCoin(connection, session, request);
                 break;
@@ -205,6 +232,45 @@ public partial class TcpServer
                 break;
             case SHOP_REFRESH:
                 ShopRefresh(connection, session, request);
+                break;
+            case CHANGE_ROLENAME:
+                ChangeRoleName(connection, session, request);
+                break;
+            case ICON_CHANGE:
+                ChangeRoleIcon(connection, session, request);
+                break;
+            case EXPEDITION:
+                ExpeditionOpen(connection, session);
+                break;
+            case EXPEDITION_PLOT_INFO:
+                ExpeditionPlotInfo(connection, session, request);
+                break;
+            case EXPEDITION_RESET:
+                ExpeditionReset(connection, session);
+                break;
+            case EXPEDITION_REWARD:
+                ExpeditionReward(connection, session, request);
+                break;
+            case EXPEDITION_BATTLE_START:
+                ExpeditionBattleStart(connection, session, request);
+                break;
+            case EXPEDITION_BATTLE_RESULT:
+                ExpeditionBattleResult(connection, session, request);
+                break;
+            case SWEEP:
+                Sweep(connection, session, request);
+                break;
+            case BOUGHT_JOIN_TIMES:
+                BuyJoinTimes(connection, session, request);
+                break;
+            case ACTIVITY_RECEIVE_REWARD:
+                ActivityClaim(connection, session, request);
+                break;
+            case SHOP_UNLOCK:
+                ShopUnlock(connection, session, request);
+                break;
+            case GAME_PLAYER_PROCESS:
+                PlayerProcess(connection, request);
                 break;
             case CLIENT_EXCEPTION:
                 Program.Log("tcp", "client exception [" + connection.uid + "]: " + request.ReadUTF());
@@ -273,17 +339,20 @@ public partial class TcpServer
             _store.Save();
         }
         Role role = account.role;
+        QuestsRecount(null, role);
         DailyJoinGame(connection, role);
         Send(connection, TIMING, PUSH_SESSION, Timing());
         Send(connection, ROLE_DATA, PUSH_SESSION, RoleData(role, account));
         Send(connection, VIP_DEGREE, PUSH_SESSION, VipDegree(role));
         Send(connection, EXTRA_FUNCTION, PUSH_SESSION, ExtraFunction(role));
         Send(connection, HERO_PROPERTY, PUSH_SESSION, HeroProperty(role));
+        Send(connection, ICON_LIST, PUSH_SESSION, IconList(role));
         Send(connection, ITEM_LIST, PUSH_SESSION, ItemList(role));
         Send(connection, PLOT_LIST, PUSH_SESSION, PlotList(role));
         Send(connection, RECHARGE_LIST, PUSH_SESSION, RechargeList());
         Send(connection, DRAW_INIT, PUSH_SESSION, DrawInit(role));
         Send(connection, SHOP_UPDATE, PUSH_SESSION, ShopUpdate(role));
+        Send(connection, ACTIVITY_LIST, PUSH_SESSION, ActivityList(role));
         back.WriteByte(1);
         Send(connection, JOIN_GAME_BACK, session, back);
         Program.Log("tcp", "join game [" + account.uid + "]: role \"" + role.name + "\" level " + role.level + ", "
@@ -336,17 +405,19 @@ public partial class TcpServer
         w.WriteByte(role.signInTimes);
         w.WriteByte(role.signInState);
         w.WriteInt(role.expeditionResetTimes);
-        // Milliseconds already passed of the arena's 600 s countdown: all of it, so none is running.
-        w.WriteLong(600000);
+        // Milliseconds already passed of the arena's 600 s countdown since the last challenge.
+        w.WriteLong(ArenaElapsed(role));
         return w;
     }
 
-    // GameLogic.ProcessVIPMessage: sbyte level, UTF "id,state,count;..." (the VIP function states; none kept).
+    // GameLogic.ProcessVIPMessage: sbyte level, UTF "id,state,count;..." (the VIP function states: vipFunctionStr of the
+    // level's vip.xml row).
     private static MessageWriter VipDegree(Role role)
     {
+        XmlElement vip = ClientRows("vip.xml").Find(row => row.GetAttribute("vipLevel") == role.vipLevel.ToString());
         MessageWriter w = new MessageWriter();
         w.WriteSbyte((sbyte)role.vipLevel);
-        w.WriteUTF(string.Empty);
+        w.WriteUTF(vip == null ? string.Empty : vip.GetAttribute("vipFunctionStr"));
         return w;
     }
 
@@ -441,6 +512,15 @@ public partial class TcpServer
             w.WriteInt(typeValues[i + 1]);
         }
         Send(connection, ROLE_PROPERTY, PUSH_SESSION, w);
+    }
+
+    // EXTRA_FUNCTION_UPDATE push, GameLogic.ProcessExtraFunctionUpdateMessage: int function id, sbyte state.
+    private static void PushFunctionUpdate(Connection connection, int id, sbyte state)
+    {
+        MessageWriter w = new MessageWriter();
+        w.WriteInt(id);
+        w.WriteSbyte(state);
+        Send(connection, EXTRA_FUNCTION_UPDATE, PUSH_SESSION, w);
     }
 
     // ITEM_LIST_UPDATE push, LODItemManager.ProcessItemUpdateMessage: byte count, count x (int goods id, short number held).

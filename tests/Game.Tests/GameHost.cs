@@ -27,9 +27,9 @@ public sealed class GameHost : IDisposable
     public readonly int TcpPort = FreePort();
 
     // The server makes each new account's role from role.json beside this file (a role that has played a while),
-    // edited first by the test when it needs another. It offers the resource update packages of the folder updates
-    // (from the repository root) names, else none.
-    public GameHost(Action<JsonObject> editRole = null, string updates = null)
+    // edited first by the test when it needs another; with newPlayer, as the server's own new player's role. It
+    // offers the resource update packages of the folder updates (from the repository root) names, else none.
+    public GameHost(Action<JsonObject> editRole = null, string updates = null, bool newPlayer = false)
     {
         JsonObject role = JsonNode.Parse(File.ReadAllText(Path.Combine(Root, "tests/Game.Tests/role.json"))).AsObject();
         if (editRole != null)
@@ -37,7 +37,10 @@ public sealed class GameHost : IDisposable
             editRole(role);
         }
         Directory.CreateDirectory(Path.Combine(_dir, "server"));
-        File.WriteAllText(Path.Combine(_dir, "server", "newrole.json"), role.ToJsonString());
+        if (!newPlayer)
+        {
+            File.WriteAllText(Path.Combine(_dir, "server", "newrole.json"), role.ToJsonString());
+        }
         _server = Start("stubs/GameServer/bin/{0}/net10.0/GameServer.dll",
             "--http " + _httpPort + " --tcp " + TcpPort + " --data " + Path.Combine(_dir, "server")
             + " --updates " + Path.Combine(updates == null ? _dir : Root, updates ?? "updates"));
