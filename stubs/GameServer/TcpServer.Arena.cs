@@ -434,21 +434,6 @@ public partial class TcpServer
     // The state of a VIP function at the given VIP level (vip.xml vipFunctionStr "id,state,count;..."), 0 if not listed.
     private static int VipState(short vipLevel, int function)
     {
-        foreach (XmlElement row in ClientRows("vip.xml"))
-        {
-            if (row.GetAttribute("vipLevel") != vipLevel.ToString())
-            {
-                continue;
-            }
-            foreach (string set in row.GetAttribute("vipFunctionStr").Split(';'))
-            {
-                string[] values = set.Split(',');
-                if (int.Parse(values[0]) == function)
-                {
-                    return int.Parse(values[1]);
-                }
-            }
-        }
-        return 0;
+        return VipFunction(vipLevel, function, 1);
     }
 }

@@ -176,6 +176,12 @@ public partial class TcpServer
     // The count of a VIP function at the given VIP level (vip.xml vipFunctionStr "id,state,count;..."), 0 if not listed.
     private static int BuyVipCount(short vipLevel, int function)
     {
+        return VipFunction(vipLevel, function, 2);
+    }
+
+    // A part of the VIP level's vipFunctionStr entry "id,state,count" for the function (1 state, 2 count); 0 if none.
+    private static int VipFunction(short vipLevel, int function, int part)
+    {
         foreach (XmlElement row in ClientRows("vip.xml"))
         {
             if (row.GetAttribute("vipLevel") != vipLevel.ToString())
@@ -187,7 +193,7 @@ public partial class TcpServer
                 string[] values = set.Split(',');
                 if (int.Parse(values[0]) == function)
                 {
-                    return int.Parse(values[2]);
+                    return int.Parse(values[part]);
                 }
             }
         }
