@@ -9,5 +9,9 @@ public enum SkillCastType : byte
     ManualSkill = 3,
     Passive = 4,
     Aura = 5,
-    TriggerSkill = 6,
+    /// <summary>
+    /// The ultra skill (CharacterBase.GetUltraSkill), cast by tapping a full-energy hero: the same cast type as
+    /// ManualSkill, which the skill controller, energy cost, cast pause and interrupt rules read as the ultra.
+    /// </summary>
+    TriggerSkill = ManualSkill,
 }

@@ -2,8 +2,9 @@
 // GameChapterManager.HandleBattleResult). Plot rows are the client's plot.xml (energy, drops, hero exp, next plot),
 // monster groups monster.xml, and the coins each killed monster hero gives hero.xml (coins).
 // Entering spends the plot's join energy, a won battle its energy; a win gives the coins, the drops (one of each goods
-// id of dropInfo) and the hero exp, records three stars and one more join, and opens the next plot when the current
-// one is passed. The stand-in reads no battle log, so the hero exp is split among all of the role's heroes.
+// id of dropInfo) and the hero exp, records the stars and one more join, and opens the next plot when the current
+// one is passed. The team and the stars come from the battle log the client sends with the win: the hero exp is split
+// among the role's heroes that fought, and the stars are three less one for each of them who fell (at least one).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,7 +22,23 @@ public partial class TcpServer
     // client shows no alert).
     private const int CHAPTER_ERROR_ENERGY = 1001;
     private const int CHAPTER_ERROR_PROCESSED = 0;
-    private const sbyte CHAPTER_STARS = 3;
+    private const int CHAPTER_STARS = 3;
+
+    // The battle log (BattleLogBuilder.WriteLogMessage): int entry count, then each entry as byte LogEntryType and the
+    // fields its WriteToMessage writes, in these layouts by type (b byte, s short, i int or float, u UTF, n a byte
+    // count and that many floats). LogEntryType: Damage 1, CastSkill 2, CombatComplete 3, BattleComplete 4,
+    // PropertyChange 5, RandomDamage 6, Deadth 7 (int role, byte position of the hero killed, then of the killer),
+    // Property 8, Skill 9 (int role, byte position, int skill id, ...), SkillEffect 10, Buff 11, BuffEffect 12,
+    // Resurrection 13, EnergyUpdate 14.
+    private const byte LOG_DEATH = 7;
+    private const byte LOG_SKILL = 9;
+    private const byte LOG_SKILL_EFFECT = 10;
+    private const byte LOG_BUFF_EFFECT = 12;
+    private static readonly string[] LogLayouts = { "", "ibi", "ibi", "", "", "ibbii", "ibibiiii", "ibib", "ibn", "ibisbiu", "ib", "iii", "ib", "ib", "ibi" };
+    // A skill effect entry goes on by its SkillEffectType (ASkillEffectDataBase.SetSkillEffectLog of the data class
+    // CreateEffectData makes for it), a buff effect entry by its BuffEffectType (ABuffEffectData.SetBuffEffectDataLog).
+    private static readonly string[] LogSkillEffects = { "", "iibs", "", "i", "iibs", "iibb", "iisb", "iibi", "iib", "iib", "iib", "iibu", "iiu", "uibi", "iib", "iib", "iib" };
+    private static readonly string[] LogBuffEffects = { "b", "iibb", "iibb", "", "iib", "iib", "i" };
 
 
     // In: int plotId, byte plotType. Out (same session): byte 1, int plotId, byte plotType, UTF drop goods ids
@@ -57,7 +74,7 @@ public partial class TcpServer
         Send(connection, CHAPTER_BATTLE_START, session, reply);
     }
 
-    // In: int plotId, byte plotType, byte win (then the battle log, not read). Out (same session): int plotId,
+    // In: int plotId, byte plotType, byte win, and with a win the battle log (above). Out (same session): int plotId,
     // byte plotType, byte 1, byte stars, short join times, int common chapter, int common plot, int elite chapter,
     // int elite plot; or int plotId, byte plotType, byte 0, int alert id. A win first pushes the role's coins and
     // energy, the drops' new counts and each hero's level and exp.
@@ -97,8 +114,10 @@ public partial class TcpServer
         }
         PushItems(connection, dropped);
 
-        int heroExp = role.heroes.Count == 0 ? 0 : ChapterInt(plot, "heroExp") / role.heroes.Count;
-        foreach (Hero hero in role.heroes)
+        int fallen;
+        List<Hero> team = ChapterTeam(role, request, out fallen);
+        int heroExp = team.Count == 0 ? 0 : ChapterInt(plot, "heroExp") / team.Count;
+        foreach (Hero hero in team)
         {
             hero.exp += heroExp;
             XmlElement level = ChapterRow("level.xml", "level", hero.level);
@@ -124,7 +143,8 @@ public partial class TcpServer
             record.plotType = (sbyte)plotType;
             role.plots.Add(record);
         }
-        record.stars = Math.Max(record.stars, CHAPTER_STARS);
+        sbyte stars = (sbyte)Math.Max(1, CHAPTER_STARS - fallen);
+        record.stars = Math.Max(record.stars, stars);
         record.joinTimes++;
         ActivityFought(connection, role, plotType);
         // Passing the role's current plot opens the next one of the same chapter.
@@ -146,17 +166,82 @@ public partial class TcpServer
         QuestsRecount(connection, role);
         DailyQuestsCount(connection, role, COUNT_WIN_BATTLE, 1);
         _store.Save();
-        Program.Log("tcp", "chapter battle " + plotId + " won: " + record.stars + " stars, join " + record.joinTimes
+        Program.Log("tcp", "chapter battle " + plotId + " won: " + stars + " stars, join " + record.joinTimes
             + ", coins +" + coins + " = " + role.coins + ", energy " + role.energy + ", drops [" + plot.GetAttribute("dropInfo")
-            + "], hero exp +" + heroExp + " each");
+            + "], hero exp +" + heroExp + " each to " + string.Join(",", team.ConvertAll(h => h.id)));
         reply.WriteByte(1);
-        reply.WriteByte((byte)record.stars);
+        reply.WriteByte((byte)stars);
         reply.WriteShort((short)record.joinTimes);
         reply.WriteInt(role.commonChapterId);
         reply.WriteInt(role.commonPlotId);
         reply.WriteInt(role.eliteChapterId);
         reply.WriteInt(role.elitePlotId);
         Send(connection, CHAPTER_BATTLE_RESULT, session, reply);
+    }
+
+    // The role's heroes named by the log's skill entries of the role's id (one a skill of each hero of the team), and
+    // how many of them the log's death entries name.
+    private static List<Hero> ChapterTeam(Role role, MessageReader log, out int fallen)
+    {
+        Dictionary<int, Hero> team = new Dictionary<int, Hero>();
+        HashSet<int> dead = new HashSet<int>();
+        int count = log.ReadInt();
+        for (int i = 0; i < count; i++)
+        {
+            byte type = log.ReadByte();
+            List<int> values = ReadLogFields(log, type < LogLayouts.Length ? LogLayouts[type] : "");
+            if (type == LOG_SKILL_EFFECT || type == LOG_BUFF_EFFECT)
+            {
+                string[] layouts = type == LOG_SKILL_EFFECT ? LogSkillEffects : LogBuffEffects;
+                ReadLogFields(log, values[1] < layouts.Length ? layouts[values[1]] : "");
+            }
+            else if (type == LOG_SKILL && values[0] == role.roleId)
+            {
+                Hero hero = role.heroes.Find(h => h.skills.Exists(s => s.id == values[2]));
+                if (hero != null)
+                {
+                    team[values[1]] = hero;
+                }
+            }
+            else if (type == LOG_DEATH && values[0] == role.roleId)
+            {
+                dead.Add(values[1]);
+            }
+        }
+        dead.IntersectWith(team.Keys);
+        fallen = dead.Count;
+        return new List<Hero>(team.Values);
+    }
+
+    // The numbers of one log layout (floats as their bits); strings and float lists are read over.
+    private static List<int> ReadLogFields(MessageReader log, string layout)
+    {
+        List<int> values = new List<int>();
+        foreach (char field in layout)
+        {
+            switch (field)
+            {
+                case 'b':
+                    values.Add(log.ReadByte());
+                    break;
+                case 's':
+                    values.Add(log.ReadShort());
+                    break;
+                case 'i':
+                    values.Add(log.ReadInt());
+                    break;
+                case 'u':
+                    log.ReadUTF();
+                    break;
+                case 'n':
+                    for (int n = log.ReadByte(); n > 0; n--)
+                    {
+                        log.ReadInt();
+                    }
+                    break;
+            }
+        }
+        return values;
     }
 
     // The coins of each monster hero of the plot's monster groups (all are killed in a won battle).

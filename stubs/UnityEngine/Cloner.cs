@@ -1,8 +1,9 @@
 // Part of the stand-in for the Unity engine: Object.Instantiate. Copies a GameObject tree with its components; each
-// component gets the original's instance fields (public or not): values, strings, engine-object references (remapped
-// when they point into the copied tree, kept otherwise), and deep copies of arrays, List<T> and [Serializable] classes
-// of the game. Other references (dictionaries, delegates, plain classes, arrays and lists of plain classes) keep the
-// value the copy's constructor gave, as Unity copies only what it serializes.
+// component gets the original's serialized fields, as Unity's: the public and [SerializeField] instance fields (not
+// [NonSerialized]): values, strings, engine-object references (remapped when they point into the copied tree, kept
+// otherwise), and deep copies of arrays, List<T> and [Serializable] classes of the game. Other fields, and other
+// references (dictionaries, delegates, plain classes, arrays and lists of plain classes), keep the value the copy's
+// constructor gave.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -117,6 +118,10 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in t.GetFields(Declared))
             {
+                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsNotSerialized)
+                {
+                    continue;
+                }
                 object value;
                 if (TryCopy(f.GetValue(source), map, out value))
                 {

@@ -17,7 +17,7 @@ public class DataFormTests
         HeroQualityPropertyData quality = GameHeroQualityPropertyDataForm.GetInstance().GetData(101, 1);
         Assert.Equal(720f, quality.maxHp);
         Assert.Equal(72f, quality.physicalAtk);
-        Assert.Equal(new[] { 1011 }, quality.useSkillList);
+        Assert.Equal(new[] { 1011, 1013 }, quality.useSkillList);
         Assert.Equal(new[] { 2001, 2002, 2003, 2004, 2005, 2006 }, quality.outfitIdStr);
 
         Assert.Equal(1.5f, GameHeroStarPropertyDataForm.GetInstance().GetData(101, 2).strengthGrowthRate);
@@ -39,6 +39,6 @@ public class DataFormTests
         AddBuffEffectData addBuff = Assert.IsType<AddBuffEffectData>(GameSkillEffectDataForm.GetInstance().GetData(3));
         Assert.Equal(2f, addBuff.buffData.duration);
         StateChangeBuffEffectData state = Assert.IsType<StateChangeBuffEffectData>(Assert.Single(addBuff.buffData.effectList));
-        Assert.Equal(CharacterSpecialStateType.Stun, state.specialEffectType);
+        Assert.Equal(CharacterSpecialStateType.Silence, state.specialEffectType);
     }
 }
