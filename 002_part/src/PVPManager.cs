@@ -102,7 +102,7 @@ public class PVPManager
             byte starLevel = message.readByte();
             byte quality = message.readByte();
             short maxLife = message.readShort();
-            GameHero hero = new GameHero(heroData, maxLife, starLevel, quality, false);
+            GameHero hero = new GameHero(heroData, maxLife, quality, starLevel, false);
             hero.owner = nullPlayer;
             hero.scenePos = scenePos;
             // Two heroes on the same scene position in one team throw here.

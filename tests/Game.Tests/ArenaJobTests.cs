@@ -6,13 +6,15 @@ public class ArenaJobTests
     [Fact]
     public void ChallengesFightsToTheResultBuysChallengesAndIsRefusedWithNoneLeft()
     {
-        // A VIP 1 role (vip.xml: buying challenges, function 504) with one challenge left; Odrin ranks above it.
+        // A VIP 1 role (vip.xml: buying challenges, function 504) with one challenge left; Odrin ranks above it, his
+        // hero at quality 0 (no heal in its skill queue), so the fight is surely won in time.
         using (GameHost host = new GameHost(role =>
         {
             role["vipLevel"] = 1;
             role["arenaChallengesUsed"] = 4;
             role["arenaBestRank"] = 120;
             role["arenaOpponents"][2]["rank"] = 100;
+            role["arenaOpponents"][2]["heroes"] = "191,0,1,10";
         }))
         {
             string shown = host.Play(GameHost.Concat(GameHost.EnterGame,

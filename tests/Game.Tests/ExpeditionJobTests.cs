@@ -15,6 +15,8 @@ public class ExpeditionJobTests
             }
             role["functions"].AsArray().Add(new JsonObject { ["id"] = 1008, ["state"] = 2 });
             role["expeditionResetTimes"] = 1;
+            // Odrin, the first plot's defender, with his hero at quality 0 (no heal in its skill queue): a sure win.
+            role["arenaOpponents"][2]["heroes"] = "191,0,1,10";
         }))
         {
             string shown = host.Play(GameHost.Concat(GameHost.EnterGame,
