@@ -3,19 +3,18 @@ using System.Collections.Generic;
 
 public partial class Role
 {
-    public List<ShopGood> shopGoods = new List<ShopGood>();
-    // Refreshes paid for since the last timed refresh; shopRefreshTime: the next timed refresh, milliseconds since 1970.
-    public int shopRefreshCount;
-    public long shopRefreshTime;
-    // The other shops (ShopType 2-5).
+    // The shops (ShopType 1-5).
     public List<ShopState> shops = new List<ShopState>();
 }
 
+// refreshCount: refreshes paid for since the last timed refresh; refreshTime: the next timed refresh, milliseconds since
+// 1970; place: the row of item.xml the next restock starts at.
 public class ShopState
 {
     public byte type;
     public int refreshCount;
     public long refreshTime;
+    public int place;
     public List<ShopGood> goods = new List<ShopGood>();
 }
 

@@ -176,10 +176,6 @@ public class RoleStore
         // The goblin shop and the black market, locked until bought for goblinShopUnlockMoney / blackMarketUnlockMoney.
         role.functions.Add(NewFunction(2500, 0));
         role.functions.Add(NewFunction(2501, 0));
-        // The normal shop's goods (item.xml), in coins or diamonds.
-        role.shopGoods.Add(NewShopGood(0, 1001, 5, TcpServer.MONEY_COINS, 800));
-        role.shopGoods.Add(NewShopGood(1, 1003, 1, TcpServer.MONEY_DIAMONDS, 20));
-        role.shopGoods.Add(NewShopGood(2, 2002, 1, TcpServer.MONEY_COINS, 2500));
         // A mail with coins and goods of item.xml; quests of quest.xml and daily quests of dailyQuest.xml with their progress.
         role.mails.Add(Role.NewMail("1", "Welcome", "A gift for the road ahead.", "The Keep", Role.NewMailGoods(7, 0, 1000), Role.NewMailGoods(1, 1001, 2)));
         role.quests.Add(Role.NewQuest(1, 1, 0));
@@ -250,17 +246,6 @@ public class RoleStore
         opponent.rank = rank;
         opponent.heroes = heroes;
         return opponent;
-    }
-
-    private static ShopGood NewShopGood(byte pos, int id, byte count, byte moneyType, int price)
-    {
-        ShopGood good = new ShopGood();
-        good.pos = pos;
-        good.id = id;
-        good.count = count;
-        good.moneyType = moneyType;
-        good.price = price;
-        return good;
     }
 
     private static Function NewFunction(int id, sbyte state)

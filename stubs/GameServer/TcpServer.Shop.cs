@@ -1,8 +1,8 @@
 // Stand-in game server: the shops (GameShopManager): the normal shop (ShopType 1), the arena shop (2, paid in arena
 // money), the expedition shop (3, expedition money), the goblin shop (4) and the black market (5); their goods lists,
 // buying a slot, refreshing a shop, unlocking the goblin shop and the black market (functions 2500 and 2501).
-// Shops 2-5 have 12 goods each (the two pages of six their screens show), the goods of item.xml priced from its
-// sellPrice; while locked, the goblin shop and the black market stay until the next timed refresh (their hide time).
+// Each shop has 12 goods (the two pages of six the screens of shops 2-5 show), the goods of item.xml priced from its
+// sellPrice, drawn anew by each refresh; while locked, the goblin shop and the black market stay until the next timed refresh (their hide time).
 using System;
 using System.Collections.Generic;
 using System.Xml;
@@ -48,38 +48,16 @@ public partial class TcpServer
     private static MessageWriter ShopUpdate(Role role)
     {
         long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        if (now >= role.shopRefreshTime)
-        {
-            role.shopGoods.ForEach(g => g.bought = false);
-            role.shopRefreshCount = 0;
-            role.shopRefreshTime = (now / SHOP_REFRESH_MS + 1) * SHOP_REFRESH_MS;
-        }
         MessageWriter w = new MessageWriter();
         w.WriteByte(5);
-        w.WriteByte(SHOP_NORMAL);
-        w.WriteLong(role.shopRefreshTime);
-        w.WriteByte((byte)role.shopRefreshCount);
-        w.WriteByte(MONEY_DIAMONDS);
-        w.WriteShort((short)BuyPrice("shopPrice", role.shopRefreshCount + 1));
-        w.WriteLong(-1);
-        w.WriteShort((short)role.shopGoods.Count);
-        foreach (ShopGood good in role.shopGoods)
+        for (byte type = SHOP_NORMAL; type <= SHOP_BLACK_MARKET; type++)
         {
-            w.WriteByte(good.pos);
-            w.WriteInt(good.id);
-            w.WriteByte(good.count);
-            w.WriteByte(good.moneyType);
-            w.WriteInt(good.price);
-            w.WriteByte((byte)(good.bought ? 0 : 1));
-        }
-        for (byte type = SHOP_PVP; type <= SHOP_BLACK_MARKET; type++)
-        {
-            WriteShop(w, role, OtherShop(role, type, now));
+            WriteShop(w, role, RoleShop(role, type, now));
         }
         return w;
     }
 
-    // Shops 2-5 as ShopUpdate writes shop 1; the goblin shop and the black market while locked also with their hide
+    // A shop as ShopUpdate writes it; the goblin shop and the black market while locked also with their hide
     // time and the milliseconds left to it.
     private static void WriteShop(MessageWriter w, Role role, ShopState shop)
     {
@@ -106,39 +84,47 @@ public partial class TcpServer
         }
     }
 
-    // The role's shop of type 2-5, made on first need: 12 goods of item.xml in turn, from a place of its own, priced
-    // from sellPrice in the shop's money (the arena shop in arena money, the expedition shop in expedition money, the
-    // goblin shop in coins and diamonds, the black market in diamonds and coins). The timed refresh restocks it.
-    private static ShopState OtherShop(Role role, byte type, long now)
+    // The role's shop of a type, made on first need, from a place of its own in item.xml. The timed refresh restocks it.
+    private static ShopState RoleShop(Role role, byte type, long now)
     {
         ShopState shop = role.shops.Find(s => s.type == type);
         if (shop == null)
         {
             shop = new ShopState();
             shop.type = type;
-            List<XmlElement> items = ClientRows("item.xml");
-            for (int pos = 0; pos < SHOP_GOODS; pos++)
-            {
-                XmlElement item = items[(pos + type * 3) % items.Count];
-                int sellPrice = int.Parse(item.GetAttribute("sellPrice"));
-                ShopGood good = new ShopGood();
-                good.pos = (byte)pos;
-                good.id = int.Parse(item.GetAttribute("goodsId"));
-                good.count = 1;
-                good.moneyType = type == SHOP_PVP ? MONEY_ARENA : type == SHOP_EXPEDITION ? MONEY_EXPEDITION
-                    : (type == SHOP_GOBLIN) == (pos % 2 == 0) ? MONEY_COINS : MONEY_DIAMONDS;
-                good.price = good.moneyType == MONEY_COINS ? sellPrice * 20 : good.moneyType == MONEY_DIAMONDS ? Math.Max(5, sellPrice / 2) : sellPrice;
-                shop.goods.Add(good);
-            }
+            shop.place = type * 3;
             role.shops.Add(shop);
         }
         if (now >= shop.refreshTime)
         {
-            shop.goods.ForEach(g => g.bought = false);
             shop.refreshCount = 0;
             shop.refreshTime = (now / SHOP_REFRESH_MS + 1) * SHOP_REFRESH_MS;
+            ShopRestock(shop);
         }
         return shop;
+    }
+
+    // 12 goods of item.xml in turn from the shop's place, which then moves on past them, priced from sellPrice in the
+    // shop's money (the arena shop in arena money, the expedition shop in expedition money, the normal shop and the
+    // goblin shop in coins and diamonds, the black market in diamonds and coins).
+    private static void ShopRestock(ShopState shop)
+    {
+        List<XmlElement> items = ClientRows("item.xml");
+        shop.goods.Clear();
+        for (int pos = 0; pos < SHOP_GOODS; pos++)
+        {
+            XmlElement item = items[(pos + shop.place) % items.Count];
+            int sellPrice = int.Parse(item.GetAttribute("sellPrice"));
+            ShopGood good = new ShopGood();
+            good.pos = (byte)pos;
+            good.id = int.Parse(item.GetAttribute("goodsId"));
+            good.count = 1;
+            good.moneyType = shop.type == SHOP_PVP ? MONEY_ARENA : shop.type == SHOP_EXPEDITION ? MONEY_EXPEDITION
+                : (shop.type != SHOP_BLACK_MARKET) == (pos % 2 == 0) ? MONEY_COINS : MONEY_DIAMONDS;
+            good.price = good.moneyType == MONEY_COINS ? sellPrice * 20 : good.moneyType == MONEY_DIAMONDS ? Math.Max(5, sellPrice / 2) : sellPrice;
+            shop.goods.Add(good);
+        }
+        shop.place = (shop.place + SHOP_GOODS) % items.Count;
     }
 
     // A locked goblin shop or black market leaves at the next timed refresh; -1 for the others.
@@ -158,7 +144,7 @@ public partial class TcpServer
 
     private static int ShopRefreshPrice(ShopState shop)
     {
-        string column = shop.type == SHOP_PVP ? "pvpShopPrice" : shop.type == SHOP_EXPEDITION ? "yuanzhenShopPrice"
+        string column = shop.type == SHOP_NORMAL ? "shopPrice" : shop.type == SHOP_PVP ? "pvpShopPrice" : shop.type == SHOP_EXPEDITION ? "yuanzhenShopPrice"
             : shop.type == SHOP_GOBLIN ? "goblinShopPrice" : "blackMarketPrice";
         return BuyPrice(column, shop.refreshCount + 1);
     }
@@ -206,8 +192,7 @@ public partial class TcpServer
         byte pos = request.ReadByte();
         int id = request.ReadInt();
         Role role = RoleOf(connection);
-        List<ShopGood> goods = type == SHOP_NORMAL ? role.shopGoods
-            : type <= SHOP_BLACK_MARKET ? OtherShop(role, type, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()).goods : new List<ShopGood>();
+        List<ShopGood> goods = type <= SHOP_BLACK_MARKET ? RoleShop(role, type, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()).goods : new List<ShopGood>();
         ShopGood good = goods.Find(g => g.pos == pos && g.id == id);
         int error = 0;
         if (good == null || good.bought)
@@ -243,18 +228,17 @@ public partial class TcpServer
         Send(connection, SHOP_BOUGHT, session, reply);
     }
 
-    // In: byte shop type. The normal shop costs diamonds (commonprice.xml shopPrice of row "refreshes + 1"), the others
-    // ShopRefreshPrice in ShopRefreshMoney; all goods can be bought again.
+    // In: byte shop type. A refresh costs ShopRefreshPrice in ShopRefreshMoney (the normal shop: diamonds, commonprice.xml
+    // shopPrice of row "refreshes + 1") and restocks the shop.
     // Pushes ROLE_PROPERTY and SHOP_UPDATE, then SHOP_REFRESH: byte 1; or byte 0, int alert id.
     private void ShopRefresh(Connection connection, short session, MessageReader request)
     {
         byte type = request.ReadByte();
         Role role = RoleOf(connection);
         MessageWriter reply = new MessageWriter();
-        ShopState shop = type > SHOP_NORMAL && type <= SHOP_BLACK_MARKET ? OtherShop(role, type, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) : null;
-        byte money = shop == null ? MONEY_DIAMONDS : ShopRefreshMoney(type);
-        int cost = shop == null ? BuyPrice("shopPrice", role.shopRefreshCount + 1) : ShopRefreshPrice(shop);
-        if ((type != SHOP_NORMAL && shop == null) || ShopMoney(role, money) < cost)
+        ShopState shop = type >= SHOP_NORMAL && type <= SHOP_BLACK_MARKET ? RoleShop(role, type, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) : null;
+        byte money = ShopRefreshMoney(type);
+        if (shop == null || ShopMoney(role, money) < ShopRefreshPrice(shop))
         {
             Program.Log("tcp", "shop " + type + " refresh refused");
             reply.WriteByte(0);
@@ -262,20 +246,13 @@ public partial class TcpServer
             Send(connection, SHOP_REFRESH, session, reply);
             return;
         }
+        int cost = ShopRefreshPrice(shop);
         ShopSpend(connection, role, money, cost);
-        if (shop == null)
-        {
-            role.shopRefreshCount++;
-            role.shopGoods.ForEach(g => g.bought = false);
-        }
-        else
-        {
-            shop.refreshCount++;
-            shop.goods.ForEach(g => g.bought = false);
-        }
+        shop.refreshCount++;
+        ShopRestock(shop);
         _store.Save();
         Program.Log("tcp", "shop " + type + " refresh: -" + cost + ShopMoneyName(money) + "; diamonds " + role.diamonds + ", refreshes "
-            + (shop == null ? role.shopRefreshCount : shop.refreshCount));
+            + shop.refreshCount);
         Send(connection, SHOP_UPDATE, PUSH_SESSION, ShopUpdate(role));
         reply.WriteByte(1);
         Send(connection, SHOP_REFRESH, session, reply);

@@ -1,3 +1,4 @@
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -41,6 +42,33 @@ public class OtherShopsJobTests
             int arenaPrice = int.Parse(prices[prices.Count - 1].Groups[1].Value);
             Assert.Contains("label  total_money_count: \"100\"  (Close/PVPshop_UI(Clone))", shown);
             Assert.Contains("label  total_money_count: \"" + (100 - arenaPrice) + "\"  (Close/PVPshop_UI(Clone))", shown);
+        }
+    }
+
+    [Fact]
+    public void BuysInTheExpeditionShopWithExpeditionMoneyAndIsRefusedWithTooLittle()
+    {
+        using (GameHost host = new GameHost(role =>
+        {
+            role["level"] = 20;
+            role["functions"].AsArray().Add(new JsonObject { ["id"] = 1008, ["state"] = 2 });
+            role["expeditionMoney"] = 100;
+        }))
+        {
+            string shown = host.Play(GameHost.Concat(GameHost.EnterGame,
+                "click RanShaoYuanZhen", "wait 3", "click btn_shop", "wait 2", "click sellable_mask", "wait 1", "show",
+                "click Shopgoods_Item(Clone) 1", "wait 2", "click Buy_btn", "wait 2",
+                "click Shopgoods_Item(Clone) 1", "wait 2", "show", "click mask", "wait 1",
+                "click Shopgoods_Item(Clone) 3", "wait 2", "click Buy_btn", "wait 1", "show"));
+
+            // The expedition screen's shop: its first good (Magic Ring, 50 expedition money) bought, then sold out.
+            Assert.Contains("label  total_money_count: \"100\"  (Close/expedition_shop_UI(Clone))", shown);
+            Assert.Contains("label  item_name: \"Magic Ring\"", shown);
+            Assert.Contains("label  total_money_count: \"50\"  (Close/expedition_shop_UI(Clone))", shown);
+            Assert.Contains("label  item_count: \"1\"", shown);
+            Assert.Contains("label  sold_out: \"Sold out\"", shown);
+            // The third (a soul stone for 100) is refused by the game's own text 2904.
+            Assert.Contains("label  alert_content: \"Not enough expedition coins.\"", shown);
         }
     }
 }

@@ -53,18 +53,26 @@ public class ShopJobTests
     }
 
     [Fact]
-    public void BuysAShopGoodForCoinsFromTheShopBuilding()
+    public void BuysAShopGoodForCoinsFromTheShopBuildingAndRefreshesItsGoodsForDiamonds()
     {
         using (GameHost host = new GameHost())
         {
             string shown = host.Play(GameHost.Concat(GameHost.EnterGame, "click ShangRen", "wait 3", "show",
-                "click Shopgoods_Item(Clone)", "wait 2", "click Buy_btn", "wait 3", "show"));
+                "click Shopgoods_Item(Clone) 1", "wait 2", "click Buy_btn", "wait 3", "show",
+                "click btn_refresh_shop", "wait 1", "show", "click btn_ok", "wait 2", "show"));
 
-            // The role's shop slot 2: Wooden Shield (item.xml 2002) for 2500 coins.
-            Assert.Contains("label  goods_name: \"Wooden Shield\"", shown);
-            Assert.Contains("label  goods_price: \"2500\"", shown);
-            Assert.Contains("label  coin_value: \"12,000\"", shown);
-            Assert.Contains("label  coin_value: \"9,500\"", shown);
+            // The first of the goods drawn from item.xml: Enchant Stone (1004) for 400 coins.
+            string bought = shown.Substring(0, shown.IndexOf("label  alert_content"));
+            Assert.Contains("label  goods_name: \"Enchant Stone\"", bought);
+            Assert.Contains("label  goods_price: \"400\"", bought);
+            Assert.Contains("label  coin_value: \"12,000\"", bought);
+            Assert.Contains("label  coin_value: \"11,600\"", bought);
+            // A paid refresh (20 diamonds, commonprice.xml shopPrice) draws the next goods of item.xml.
+            string refreshed = shown.Substring(shown.IndexOf("label  alert_content"));
+            Assert.Contains("label  alert_content: \"Refresh the goods for 20 diamonds? Refreshed 0 times.\"", refreshed);
+            Assert.Contains("label  gold_value: \"280\"", refreshed);
+            Assert.DoesNotContain("label  goods_name: \"Recipe Page\"", bought);
+            Assert.Contains("label  goods_name: \"Recipe Page\"", refreshed);
         }
     }
 }
