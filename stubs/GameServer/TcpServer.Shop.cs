@@ -2,7 +2,8 @@
 // money), the expedition shop (3, expedition money), the goblin shop (4) and the black market (5); their goods lists,
 // buying a slot, refreshing a shop, unlocking the goblin shop and the black market (functions 2500 and 2501).
 // Each shop has 12 goods (the two pages of six the screens of shops 2-5 show), the goods of item.xml priced from its
-// sellPrice, drawn anew by each refresh; while locked, the goblin shop and the black market stay until the next timed refresh (their hide time).
+// sellPrice, drawn anew by each refresh; while locked, the goblin shop and the black market stay until the next timed
+// refresh (their hide time).
 using System;
 using System.Collections.Generic;
 using System.Xml;
@@ -238,7 +239,8 @@ public partial class TcpServer
         MessageWriter reply = new MessageWriter();
         ShopState shop = type >= SHOP_NORMAL && type <= SHOP_BLACK_MARKET ? RoleShop(role, type, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) : null;
         byte money = ShopRefreshMoney(type);
-        if (shop == null || ShopMoney(role, money) < ShopRefreshPrice(shop))
+        int cost = shop == null ? 0 : ShopRefreshPrice(shop);
+        if (shop == null || ShopMoney(role, money) < cost)
         {
             Program.Log("tcp", "shop " + type + " refresh refused");
             reply.WriteByte(0);
@@ -246,13 +248,11 @@ public partial class TcpServer
             Send(connection, SHOP_REFRESH, session, reply);
             return;
         }
-        int cost = ShopRefreshPrice(shop);
         ShopSpend(connection, role, money, cost);
         shop.refreshCount++;
         ShopRestock(shop);
         _store.Save();
-        Program.Log("tcp", "shop " + type + " refresh: -" + cost + ShopMoneyName(money) + "; diamonds " + role.diamonds + ", refreshes "
-            + shop.refreshCount);
+        Program.Log("tcp", "shop " + type + " refresh: -" + cost + ShopMoneyName(money) + "; diamonds " + role.diamonds + ", refreshes " + shop.refreshCount);
         Send(connection, SHOP_UPDATE, PUSH_SESSION, ShopUpdate(role));
         reply.WriteByte(1);
         Send(connection, SHOP_REFRESH, session, reply);
