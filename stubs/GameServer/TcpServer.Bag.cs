@@ -44,13 +44,7 @@ public partial class TcpServer
         List<Item> update = new List<Item>();
         foreach (KeyValuePair<int, int> pair in sold)
         {
-            Item item = role.items.Find(x => x.id == pair.Key);
-            item.count = (short)(item.count - pair.Value);
-            if (item.count == 0)
-            {
-                role.items.Remove(item);
-            }
-            update.Add(item);
+            update.Add(TakeGoods(role, pair.Key, pair.Value));
         }
         role.coins += gained;
         _store.Save();

@@ -65,13 +65,7 @@ public partial class TcpServer
         List<Item> changed = new List<Item>();
         foreach (KeyValuePair<int, short> need in recipe)
         {
-            Item item = role.items.Find(i => i.id == need.Key);
-            item.count -= need.Value;
-            if (item.count == 0)
-            {
-                role.items.Remove(item);
-            }
-            changed.Add(item);
+            changed.Add(TakeGoods(role, need.Key, need.Value));
         }
         changed.Add(AddGoods(role, targetId, 1));
         role.coins -= coins;
@@ -170,13 +164,7 @@ public partial class TcpServer
         List<Item> changed = new List<Item>();
         foreach (KeyValuePair<int, short> material in materials)
         {
-            Item item = role.items.Find(x => x.id == material.Key);
-            item.count -= material.Value;
-            if (item.count == 0)
-            {
-                role.items.Remove(item);
-            }
-            changed.Add(item);
+            changed.Add(TakeGoods(role, material.Key, material.Value));
         }
         equip.enchantPoint = (short)point;
         role.coins -= coins;

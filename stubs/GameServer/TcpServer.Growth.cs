@@ -64,11 +64,7 @@ public partial class TcpServer
             Send(connection, HERO_ASSEMBLE_OR_UPSTAR, session, reply);
             return;
         }
-        stones.count = (short)(stones.count - stonesNeeded);
-        if (stones.count == 0)
-        {
-            role.items.Remove(stones);
-        }
+        TakeGoods(role, stones.id, stonesNeeded);
         role.coins -= coins;
         bool summon = hero == null;
         if (summon)

@@ -90,11 +90,7 @@ public partial class TcpServer
             Send(connection, HERO_OUTFIT_EQUIP, session, reply);
             return;
         }
-        item.count -= 1;
-        if (item.count == 0)
-        {
-            role.items.Remove(item);
-        }
+        TakeGoods(role, item.id, 1);
         Equip equip = new Equip();
         equip.pos = pos;
         hero.equips.Add(equip);

@@ -42,11 +42,7 @@ public partial class TcpServer
         }
         int effect = ChapterInt(medicine, "effectValue");
         int maxLevel = ChapterInt(ChapterRow("level.xml", "level", role.level), "heroMaxLevel");
-        item.count = (short)(item.count - total);
-        if (item.count == 0)
-        {
-            role.items.Remove(item);
-        }
+        TakeGoods(role, item.id, total);
         foreach (KeyValuePair<Hero, int> pair in fed)
         {
             Hero hero = pair.Key;

@@ -550,6 +550,18 @@ public partial class TcpServer
         return item;
     }
 
+    // Takes count of the role's goods id; a goods item none is left of leaves the bag.
+    private static Item TakeGoods(Role role, int id, int count)
+    {
+        Item item = role.items.Find(i => i.id == id);
+        item.count = (short)(item.count - count);
+        if (item.count == 0)
+        {
+            role.items.Remove(item);
+        }
+        return item;
+    }
+
     // The rows of a data table of the client.
     private static List<XmlElement> ClientRows(string file)
     {
