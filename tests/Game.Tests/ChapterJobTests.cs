@@ -4,7 +4,7 @@ using Xunit;
 public class ChapterJobTests
 {
     // A team whose normal attacks (the first skill of each hero) are raised to level 10 wins plot 1 surely.
-    public static void StrongTeam(JsonObject role)
+    internal static void StrongTeam(JsonObject role)
     {
         foreach (JsonNode hero in role["heroes"].AsArray())
         {
