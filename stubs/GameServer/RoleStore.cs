@@ -195,7 +195,7 @@ public class RoleStore
         return role;
     }
 
-    private static Hero NewHero(int id, params int[] skillIds)
+    public static Hero NewHero(int id, params int[] skillIds)
     {
         Hero hero = new Hero();
         hero.id = id;

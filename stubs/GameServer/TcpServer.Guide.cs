@@ -25,12 +25,7 @@ public partial class TcpServer
             && !role.heroes.Exists(h => h.id == FIRST_SUMMON_HERO);
         if (addHero)
         {
-            Hero hero = new Hero();
-            hero.id = FIRST_SUMMON_HERO;
-            hero.quality = 1;
-            hero.star = 1;
-            hero.level = 1;
-            role.heroes.Add(hero);
+            role.heroes.Add(RoleStore.NewHero(FIRST_SUMMON_HERO));
         }
         _store.Save();
         if (addHero)

@@ -143,12 +143,7 @@ public partial class TcpServer
                 else
                 {
                     number = 0;
-                    Hero hero = new Hero();
-                    hero.id = prize.id;
-                    hero.quality = 1;
-                    hero.star = 1;
-                    hero.level = 1;
-                    role.heroes.Add(hero);
+                    role.heroes.Add(RoleStore.NewHero(prize.id));
                     newHeroes.Add(prize.id);
                 }
             }
