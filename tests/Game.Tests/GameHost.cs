@@ -46,7 +46,9 @@ public sealed class GameHost : IDisposable
             + " --updates " + Path.Combine(updates == null ? _dir : Root, updates ?? "updates"));
         _server.OutputDataReceived += (s, e) => { lock (_serverLog) _serverLog.WriteLine(e.Data); };
         _server.BeginOutputReadLine();
-        Thread.Sleep(1500);
+        for (int i = 0; i < 300 && !ServerLog().Contains("listening"); i++)
+        {
+        }
     }
 
     public void Dispose()
