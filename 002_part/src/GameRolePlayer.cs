@@ -522,6 +522,7 @@ public class GameRolePlayer : SteinPlayer, IMessageListener, IUpdateListener, IL
                 }
                 else
                 {
+                    showResultTimer.OnSteinTimerEvent -= HandleOnSteinTimerEvent;
                     showResultTimer.OnTimeUp();
                 }
                 showResultTimer.OnSteinTimerEvent -= HandleOnSteinTimerEvent;

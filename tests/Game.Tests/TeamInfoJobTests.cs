@@ -42,4 +42,32 @@ public class TeamInfoJobTests
             Assert.Contains("role exp +7: level 8, exp 6, functions opened 1002", log);
         }
     }
+
+    [Fact]
+    public void LevelsUpInABattleThatOpensNoFunctionAndKeepsRunning()
+    {
+        // Level 7 opens no function (levelfunction.xml): the level-up's timer ends on its own 30 s after the pop-up.
+        using (GameHost host = new GameHost(role =>
+        {
+            ChapterJobTests.StrongTeam(role);
+            role["level"] = 6;
+            role["exp"] = 595;
+            JsonArray functions = role["functions"].AsArray();
+            functions.Remove(functions.Single(f => (int)f["id"] == 1000));
+            functions.Remove(functions.Single(f => (int)f["id"] == 1002));
+        }))
+        {
+            string shown = host.Play(GameHost.Concat(GameHost.EnterGame,
+                "click btn_chapter", "wait 3", "click bottom 1", "wait 2", "click btn_enterFight", "wait 3",
+                "click hero_container/team_hero_item(Clone)/bg 1", "click hero_container/team_hero_item(Clone)/bg 2",
+                "click hero_container/team_hero_item(Clone)/bg 3", "wait 1", "click fight_btn", "wait 45", "show",
+                "click btn_quit_levelup", "wait 1", "click btn_next", "wait 35", "show"));
+
+            string[] shows = shown.Split("[UIRoot]");
+            Assert.Contains("label  roleinfo_after: \"7\"  (Close/TeamLevelUp_UI(Clone)", shows[1]);
+            Assert.Equal(3, shows.Length);
+            Assert.Contains("label  level: \"7\"  (Close/function_menu(Clone))", shows[2]);
+            Assert.Contains("role exp +7: level 7, exp 2\n", host.ServerLog().Replace("\r", ""));
+        }
+    }
 }
