@@ -74,7 +74,7 @@ public abstract class AVersionReader : IEnumerable
     {
         set
         {
-            versionMap[type] = new Dictionary<int,ResVersion>();
+            versionMap[type] = value;
         }
         get
         {
