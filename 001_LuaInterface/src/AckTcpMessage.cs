@@ -102,7 +102,9 @@ public class AckTcpMessage : TcpMessage
         {
             int recived = 0;
             do {
-                recived += input.Receive(_reciveHead, recived, _reciveHead.Length - recived, SocketFlags.None);
+                int n = input.Receive(_reciveHead, recived, _reciveHead.Length - recived, SocketFlags.None);
+                if (n == 0) return false;
+                recived += n;
             } while(recived < _reciveHead.Length);
             
             short msgHead = (short)((_reciveHead[0] << SHIFT_8BIT) | _reciveHead[1]);
@@ -113,7 +115,9 @@ public class AckTcpMessage : TcpMessage
             byte[] bodyBuffer = this.getBodyBuffer(this.ReceiveBodyLength);
             recived = 0;
             do {
-                recived += input.Receive(bodyBuffer, recived, this.ReceiveBodyLength - recived, SocketFlags.None);
+                int n = input.Receive(bodyBuffer, recived, this.ReceiveBodyLength - recived, SocketFlags.None);
+                if (n == 0 && this.ReceiveBodyLength > 0) return false;
+                recived += n;
             } while(recived < this.ReceiveBodyLength);
             this.setData(bodyBuffer);
             this.Encrypter.Encrypt(this.buffer, 0, this.buffer.Length);
@@ -131,7 +135,9 @@ public class AckTcpMessage : TcpMessage
     {
         int recived = 0;
         do {
-            recived += input.Receive(_sendHead, recived, SESSION_ID_LENGTH - recived, SocketFlags.None);
+            int n = input.Receive(_sendHead, recived, SESSION_ID_LENGTH - recived, SocketFlags.None);
+            if (n == 0) throw new SocketException((int)SocketError.ConnectionReset);
+            recived += n;
         } while(recived < SESSION_ID_LENGTH);
         this._sessionId = (short)((short)(_sendHead[0] << SHIFT_8BIT) | (short)(_sendHead[1]));
     }
