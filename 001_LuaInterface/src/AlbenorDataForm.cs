@@ -119,7 +119,7 @@ public abstract class ASteinDataForm
 	}
 
     /// <summary>
-    /// A parse failure is only logged, and the cache, release and ready steps still run.
+    /// A parse failure is only logged; the cache step is skipped, and the release and ready steps still run.
     /// OnDataReady fires once and then drops all subscribers.
     /// </summary>
     protected virtual void ApplyDataRes(SteinResType resType, int resId)
@@ -139,7 +139,7 @@ public abstract class ASteinDataForm
 
 
 		//  只会被调用一次，调用此方法可以预加载数据
-		if(CacheType == DataFormCacheType.LoadOnStartUp)
+		if(CacheType == DataFormCacheType.LoadOnStartUp && _internalDataForm != null)
 		{
 			InitAllData();
 			_internalDataForm.Release();
