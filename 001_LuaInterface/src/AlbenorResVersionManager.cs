@@ -243,10 +243,12 @@ public class SteinResVersionManager : IProgressObject, IUpdateListener, IHFUpdat
 
     private List<PackageRequest> _packageRequests;
     protected int requestCount;
+    private bool _packageLoadFailed;
 
     protected void LoadVersionPackages(string[] versions)
     {
         requestCount = versions.Length;
+        _packageLoadFailed = false;
         foreach (string ver in versions)
         {
             PackageRequest request = new PackageRequest();
@@ -294,11 +296,13 @@ public class SteinResVersionManager : IProgressObject, IUpdateListener, IHFUpdat
     private void HandleOnLoadError(PackageRequest request)
     {
         requestCount--;
+        _packageLoadFailed = true;
+        Debug.LogError("Update package load failed");
         request.Release();
         _packageRequests.Remove(request);
         if (requestCount == 0)
         {
-            ChangeUpdatePhase(UpdatePhase.UpdatingResources);
+            ChangeUpdatePhase(_packageLoadFailed ? UpdatePhase.Complete : UpdatePhase.UpdatingResources);
         }
     }
 
@@ -308,7 +312,7 @@ public class SteinResVersionManager : IProgressObject, IUpdateListener, IHFUpdat
 
         if (requestCount == 0)
         {
-            ChangeUpdatePhase(UpdatePhase.UpdatingResources);
+            ChangeUpdatePhase(_packageLoadFailed ? UpdatePhase.Complete : UpdatePhase.UpdatingResources);
         }
     }
 
