@@ -122,15 +122,16 @@ public class BulletColliderEffectViewObject : AbstractEffectViewObject
     public override void SetTarget(ICreatureBip target)
     {
         // Base SetTarget turns the effect to face the target first. IgnoreDirection then flattens
-        // the rotation to a yaw of 0 or 180. eulerAngles returns 0 to 360, so a yaw of 300 also
-        // becomes 180.
+        // the rotation to a yaw of 0 or 180. eulerAngles returns 0 to 360, so the yaw is wrapped
+        // to -180 to 180 first.
         base.SetTarget(target);
         if (type == BulletEffectViewType.IgnoreDirection)
         {
             Vector3 euler = this.transform.localRotation.eulerAngles;
             euler.x = 0;
             euler.z = 0;
-            if (euler.y > 90 || euler.y < -90)
+            float yaw = Mathf.DeltaAngle(0, euler.y);
+            if (yaw > 90 || yaw < -90)
             {
                 euler.y = 180;
             }
@@ -204,7 +205,7 @@ public class BulletColliderEffectViewObject : AbstractEffectViewObject
         this.startOffset = new Vector3(0, 0, offset);
     }
 
-    private void OnTriggleEnter(Collider other)
+    private void OnTriggerEnter(Collider other)
     {
         if (other is CapsuleCollider)
         {
