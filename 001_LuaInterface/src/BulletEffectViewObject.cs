@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -158,7 +159,7 @@ public class BulletEffectViewObject : AbstractEffectViewObject
             _targetTransform = _target.FindBone(GameEffectProtocol.GetEffectMountNode(TargetPos));
         }
         // Falls back to the creature's transform when the mount bone is missing.
-        if (_targetTransform == null)
+        if (_targetTransform == null && target != null)
         {
             _targetTransform = _target.GetTransform;
         }
@@ -216,8 +217,8 @@ public class BulletEffectViewObject : AbstractEffectViewObject
 
     public override void SetEffectParams(string[] effectParam)
     {
-        speed = float.Parse(effectParam[0]);
-        float offset = float.Parse(effectParam[1]);
+        speed = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
+        float offset = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
         this.startOffset = new Vector3(0, 0, offset);
     }
 
