@@ -21,12 +21,12 @@ public class ClientDataCommon
     public const int CLIENT_DATA_ID_ITEM_SOULSTONE = 10;
 	public const int CLIENT_DATA_ID_ITEM_FRAGMENT = 11;
     public const int CLIENT_DATA_ID_ITEM = 12;
-    public const int CLIENT_DATA_ID_ITEM_EQUIPHERO = 12;
+    public const int CLIENT_DATA_ID_ITEM_EQUIPHERO = 13;
     public const int CLIENT_DATA_ID_SKILL = 14;
     public const int CLIENT_DATA_ID_SKILL_EFFECT = 15;
-    public const int CLIENT_DATA_ID_SKILL_VIEW = 16;
-    public const int CLIENT_DATA_ID_BUFF = 17;
-    public const int CLIENT_DATA_ID_BUFF_EFFECT = 18;
+    public const int CLIENT_DATA_ID_SKILL_VIEW = 18;
+    public const int CLIENT_DATA_ID_BUFF = 16;
+    public const int CLIENT_DATA_ID_BUFF_EFFECT = 17;
     public const int CLIENT_DATA_ID_BUFF_VIEW = 19;
 
     /// <summary>
