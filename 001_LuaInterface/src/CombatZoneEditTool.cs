@@ -125,7 +125,7 @@ public class CombatZoneTool : MonoBehaviour
 		this.sizeX = sizeX;
 		this.sizeY = sizeY;
 		//Grids的赋值默认替换
-		if(grids != null && grids.Length == sizeX*sizeY)  return;
+		if(grids != null && grids.Length == sizeX*sizeY && (grids.Length == 0 || grids[grids.Length-1].position == new Vector2((grids.Length-1)%sizeX,(grids.Length-1)/sizeX)))  return;
 
 		grids = new CombatZoneGrid[sizeX*sizeY];
 		for(int i = 0; i < grids.Length; i++)
