@@ -84,9 +84,9 @@ public class EffectViewElement
         }
 
         // modify particle system's parameters.
-        if (target != null)
+        if (target != null && tBindingParent != null)
         {
-            // Reads source's transform, so a non-null target with a null source throws here.
+            // Skipped without a found bone, since both the distance and the rotation need it.
             float ndistance = Vector3.Distance(source.GetTransform.position, target.GetTransform.position);
             ResetParticleSystemParam(tBindingParent, target.GetTransform, ndistance);
         }
