@@ -79,6 +79,8 @@ public class HttpMessage : MessageBase
 
     void GetRequestStreamCallback(IAsyncResult asynchronousResult)
     {
+        try
+        {
         HttpWebRequest bwreq = (HttpWebRequest)asynchronousResult.AsyncState;
         Stream newStream = bwreq.EndGetRequestStream(asynchronousResult);
 
@@ -95,6 +97,13 @@ public class HttpMessage : MessageBase
 
         IAsyncResult hResp = hwreq.BeginGetResponse(new AsyncCallback(ResponseCallback), hwreq);
         ThreadPool.RegisterWaitForSingleObject(hResp.AsyncWaitHandle, new WaitOrTimerCallback(TimeoutCallback), hwreq, 5000, true);
+        }
+        catch (Exception e)
+        {
+            Debug.LogError(e.ToString());
+            _httpEx = e;
+            _done = true;
+        }
     }
 
     void ResponseCallback(IAsyncResult ar)
@@ -105,10 +114,13 @@ public class HttpMessage : MessageBase
             HttpWebRequest wreq = (HttpWebRequest)ar.AsyncState;
             HttpWebResponse wresp = wreq.EndGetResponse(ar) as HttpWebResponse;
             Stream resStream = wresp.GetResponseStream();
-            StreamReader responseStream = new StreamReader(resStream, Encoding.UTF8);
-            string retStr = responseStream.ReadToEnd();
+            MemoryStream responseStream = new MemoryStream();
+            byte[] readBuf = new byte[4096];
+            int readCount;
+            while ((readCount = resStream.Read(readBuf, 0, readBuf.Length)) > 0)
+                responseStream.Write(readBuf, 0, readCount);
 
-            byte[] tempByte = Encoding.UTF8.GetBytes(retStr);
+            byte[] tempByte = responseStream.ToArray();
             setData(tempByte);
 
             wresp.Close();
@@ -117,6 +129,7 @@ public class HttpMessage : MessageBase
         catch (Exception e)
         {
             Debug.LogError(e.ToString());
+            _httpEx = e;
         }
 
         _done = true;
