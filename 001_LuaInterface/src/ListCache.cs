@@ -39,9 +39,14 @@ public class ListCache<T>
 		{
 			return;
 		}
-		// Duplicate values are skipped. The new key is the current count, so three items cached
+		// Duplicate values are skipped. The new key is the first free key from the current count, so three items cached
 		// into an empty cache get keys 0, 1 and 2.
-		cacheList.Add(Count, obj);
+		int key = Count;
+		while (cacheList.ContainsKey(key))
+		{
+			key++;
+		}
+		cacheList.Add(key, obj);
 	}
 
 	/// <summary>
