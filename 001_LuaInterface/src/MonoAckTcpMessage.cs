@@ -54,7 +54,9 @@ public class MonoAckTcpMessage : TcpMessage
         int receivedLength = 0;
         do
         {
-            receivedLength += input.Receive(_sendHead, receivedLength, SESSION_ID_LENGTH - receivedLength, SocketFlags.None);
+            int read = input.Receive(_sendHead, receivedLength, SESSION_ID_LENGTH - receivedLength, SocketFlags.None);
+            if (read == 0) throw new SocketException((int)SocketError.ConnectionReset);
+            receivedLength += read;
         } while (receivedLength < SESSION_ID_LENGTH);
 
         _sessionId = (short)((_sendHead[0]) << 8 | _sendHead[1]);
@@ -112,7 +114,9 @@ public class MonoAckTcpMessage : TcpMessage
             int receivedLength = 0;
             do
             {
-                receivedLength += input.Receive(_reciveHead, receivedLength, (_reciveHead.Length - receivedLength), SocketFlags.None);
+                int read = input.Receive(_reciveHead, receivedLength, (_reciveHead.Length - receivedLength), SocketFlags.None);
+                if (read == 0) return false;
+                receivedLength += read;
             } while (receivedLength < _reciveHead.Length);
 
             short authCode = (short)((_reciveHead[0] << 8) | _reciveHead[1]);
@@ -128,7 +132,9 @@ public class MonoAckTcpMessage : TcpMessage
             // An empty body asks for no bytes: on .NET a zero-byte Receive waits until the next message arrives.
             while (receivedLength < ReceiveBodyLength)
             {
-                receivedLength += input.Receive(body, receivedLength, ReceiveBodyLength - receivedLength, SocketFlags.None);
+                int read = input.Receive(body, receivedLength, ReceiveBodyLength - receivedLength, SocketFlags.None);
+                if (read == 0 && ReceiveBodyLength > 0) return false;
+                receivedLength += read;
             }
 
             //Receive complete
