@@ -149,9 +149,12 @@ public class NoTargetBulletEffectViewObject : AbstractEffectViewObject
         _effectObj.transform.localRotation = direction;
         //子弹的发射方向在这里进行改变
         this._targetPos = this.transform.position;
-        if (_targetTransform.position.z > transform.position.z)
-            this._targetPos.z = _targetTransform.position.z + 30;
-        else this._targetPos.z = _targetTransform.position.z - 30;
+        if (_targetTransform != null)
+        {
+            if (_targetTransform.position.z > transform.position.z)
+                this._targetPos.z = _targetTransform.position.z + 30;
+            else this._targetPos.z = _targetTransform.position.z - 30;
+        }
 
         ParticleSystem part = _effectObj.GetComponent<ParticleSystem>();
         if (part != null)
