@@ -58,17 +58,18 @@ public class SteinPlayerPrefs
         return null;
     }
     /// <summary>
-    /// Does not call TryInit, so a set before any load is later overwritten in memory by the file
-    /// contents.
+    /// Calls TryInit first, so the file contents are loaded before the set.
     /// </summary>
     public static void SetString(string key, string value)
     {
+        TryInit();
         if (dataDic.ContainsKey(key)) { dataDic[key] = value; }
         else { dataDic.Add(key, value); }
         InternalSave();
     }
     public static void DeleteKey(string key)
     {
+        TryInit();
         if (dataDic.ContainsKey(key)) { dataDic.Remove(key); }
         InternalSave();
     }
