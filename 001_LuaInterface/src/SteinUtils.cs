@@ -358,16 +358,16 @@ public class SteinTimer : IUpdateListener, IHFUpdateListener
         {
             if (_type == SteinTimerType.Normal)
             {
-                if ((Mathf.Floor(curLeftTime) - Mathf.Floor(_interval) * Mathf.Floor(_leftTime)) > 0)
+                if ((Mathf.Floor(curLeftTime / _interval) - Mathf.Floor(_leftTime / _interval)) > 0)
                 {
                     InvokeEvent(SteinTimerEvent.TimeInterval, new float[] { _leftTime });
                 }
                 return;
             }
             // Compares in tenths of a second. The interval fires when the time left has dropped
-            // exactly one interval below the last mark, e.g. mark 10.0 with interval 2 fires when
-            // left reaches 8.0–8.09.
-            if (Mathf.Floor(_curIntervalTime * 10f) == Mathf.Floor(_interval * 10f) + Mathf.Floor(_leftTime * 10f))
+            // at least one interval below the last mark, e.g. mark 10.0 with interval 2 fires when
+            // left reaches 8.09 or less.
+            if (Mathf.Floor(_curIntervalTime * 10f) >= Mathf.Floor(_interval * 10f) + Mathf.Floor(_leftTime * 10f))
             {
                 _curIntervalTime = _leftTime;
                 InvokeEvent(SteinTimerEvent.TimeInterval, new float[] { _leftTime });
@@ -536,8 +536,8 @@ public class BinaryFileHelper
     void BeginWrite(string fileName)
     {
         if (currentFileStream != null) { EndFileAcess(); }
-        // OpenOrCreate does not truncate, so shorter writes leave old trailing bytes.
-        currentFileStream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.Write);
+        // Create truncates an existing file, so no old trailing bytes remain.
+        currentFileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write);
         writer = new BinaryWriter(currentFileStream);
     }
 
@@ -606,7 +606,7 @@ public class NoCompressionPacker
 }
 
 /// <summary>
-/// The GZip stream is never closed before the buffer is read, so the output may lack its final
+/// The GZip stream is closed before the buffer is read, so the output holds its final
 /// compressed block.
 /// </summary>
 public class SteinGZip
@@ -616,8 +616,9 @@ public class SteinGZip
         MemoryStream bufferStream = new MemoryStream();
         byte[] uncompressedBuffer = new byte[inStream.Length]; ;
         inStream.Read(uncompressedBuffer, 0, uncompressedBuffer.Length);
-        GZipStream zipStream = new GZipStream(bufferStream, CompressionMode.Compress);
+        GZipStream zipStream = new GZipStream(bufferStream, CompressionMode.Compress, true);
         zipStream.Write(uncompressedBuffer, 0, uncompressedBuffer.Length);
+        zipStream.Close();
         bufferStream.Position = 0;
         byte[] compressedBuffer = new byte[bufferStream.Length];
         bufferStream.Read(compressedBuffer, 0, compressedBuffer.Length);
@@ -653,14 +654,21 @@ public class SteinGZip
         GZipStream zipStream = new GZipStream(memoryStream, CompressionMode.Decompress);
         memoryStream.Position = 0;
 
-        // This read consumes the zip stream only to count its decompressed length; the next Read
-        // then continues from the end of that stream.
+        // This read consumes the zip stream only to count its decompressed length; a fresh zip
+        // stream is then opened for the actual read.
         var size = ReadAllBytesFromStream(zipStream);
         byte[] decompessedBuffer = new byte[size];
 
         Debug.Log("Decompress [" + decompessedBuffer.Length + "]");
         memoryStream.Position = 0;
-        zipStream.Read(decompessedBuffer, 0, decompessedBuffer.Length);
+        zipStream = new GZipStream(memoryStream, CompressionMode.Decompress);
+        int offset = 0;
+        while (offset < decompessedBuffer.Length)
+        {
+            int readSize = zipStream.Read(decompessedBuffer, offset, decompessedBuffer.Length - offset);
+            if (readSize == 0) { break; }
+            offset += readSize;
+        }
         outStream.Write(decompessedBuffer, 0, decompessedBuffer.Length);
     }
 
