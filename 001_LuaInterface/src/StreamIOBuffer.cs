@@ -223,7 +223,7 @@ public class StreamIOBuffer : AbstractPoolObject,IDisposable
     public void writeUTF(string s)
     {
         if (s == null)
-            return;
+            s = string.Empty;
 		
         byte[] array = System.Text.Encoding.UTF8.GetBytes(s);
         ushort c = (ushort)array.Length;
