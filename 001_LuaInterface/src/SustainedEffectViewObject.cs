@@ -34,6 +34,7 @@ public class SustainedEffectViewObject : AbstractEffectViewObject
     public override void Startup()
     {
         base.Startup();
+        _lastTime = 0;
         
         if (_effectObj == null)
         {
