@@ -143,7 +143,10 @@ public class TcpMessage : MessageBase
 		try {
 			int count = 0;
 			do {
-				count += input.Receive (_reciveHead, count, _reciveHead.Length - count, SocketFlags.None);
+				int read = input.Receive (_reciveHead, count, _reciveHead.Length - count, SocketFlags.None);
+				if (read == 0)
+					return false;
+				count += read;
 			} while (count < _reciveHead.Length);
 			
 			short constTag = (short) (_reciveHead [0] << 8 | _reciveHead [1]);
@@ -157,7 +160,10 @@ public class TcpMessage : MessageBase
 			byte[] receiveData = getBodyBuffer(sendBodyLength);
 			count = 0;
 			do {
-				count += input.Receive (receiveData, count, sendBodyLength - count, SocketFlags.None);
+				int read = input.Receive (receiveData, count, sendBodyLength - count, SocketFlags.None);
+				if (read == 0 && sendBodyLength > 0)
+					return false;
+				count += read;
 			} while (count < sendBodyLength);
 
 			//Set Header.
