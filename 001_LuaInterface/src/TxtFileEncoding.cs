@@ -16,7 +16,7 @@ public static class TxtFileEncoding
 
     public static Encoding GetEncoding(string fileName, Encoding defaultEncoding)
     {
-        FileStream fs = new FileStream(fileName, FileMode.Open);
+        FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
         Encoding targetEncoding = GetEncoding(fs, defaultEncoding);
         fs.Close();
         return targetEncoding;
@@ -88,7 +88,7 @@ public static class TxtFileEncoding
         {
             reVal = Encoding.BigEndianUnicode;
         }
-        else if (ss[0] == 0xFF && ss[1] == 0xFE && ss[2] == 0x41)
+        else if (ss[0] == 0xFF && ss[1] == 0xFE)
         {
             reVal = Encoding.Unicode;
         }
@@ -100,6 +100,7 @@ public static class TxtFileEncoding
         {
             int i;
             int.TryParse(fs.Length.ToString(), out i);
+            fs.Seek(0, SeekOrigin.Begin);
             ss = r.ReadBytes(i);
             if (IsUTF8Bytes(ss))
                 reVal = Encoding.UTF8;
@@ -150,7 +151,7 @@ public static class TxtFileEncoding
         }
         if (charByteCounter > 1)
         {
-            throw new Exception("非预期的byte格式!");
+            return false;
         }
         return true;
     }
