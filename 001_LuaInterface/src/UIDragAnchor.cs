@@ -86,7 +86,7 @@ public class UIDragAnchor : MonoBehaviour {
             }
 
             // The last clamped value is stored, so an unchanged position is not clamped again.
-            DragBox.transform.localPosition = tmpOffset;
+            DragBox.transform.localPosition = tmpOffset - DragBox.center + AnchorBox.center;
             _lastOfferset = tmpOffset;
         }
     }
