@@ -28,6 +28,8 @@ public class UIIcon : MonoBehaviour
 			_iconId = value;
             // Id 0 clears the sprite and requests nothing.
             if (_iconId == 0) {
+                _needShowLoading = false;
+                SetDelegate(false);
                 _sprite.atlas = null;
                 _sprite.spriteName = string.Empty;
                 return;
