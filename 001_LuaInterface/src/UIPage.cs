@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Swipeable pager that shows one PageData per cell and keeps at most three PageItem views active
 /// around the current page. Horizontal pages sit at +x and the view moves to -x; vertical pages sit
-/// at +y and the view moves to +y.
+/// at -y and the view moves to +y.
 /// </summary>
 public class UIPage : MonoBehaviour
 {
@@ -282,8 +282,7 @@ public class UIPage : MonoBehaviour
 
     /// <summary>
     /// 0 means the step is too small or empty, 2 means there is no previous step yet, 1 means the
-    /// same direction, and -1 means a reversal. -1 occurs when the signs match because each step is
-    /// measured from the previous reversal point.
+    /// same direction, and -1 means a reversal. -1 occurs when the signs of the two steps differ.
     /// </summary>
     private int IsChangeDirCheack(Vector3 oldStep, Vector3 newStep)
     {
@@ -305,7 +304,7 @@ public class UIPage : MonoBehaviour
                 return 0;
             }
 
-            var isChangeDirX = oldStep.x < 0 && newStep.x < 0 || oldStep.x > 0 && newStep.x > 0;
+            var isChangeDirX = oldStep.x < 0 && newStep.x > 0 || oldStep.x > 0 && newStep.x < 0;
             return isChangeDirX ? -1 : 1;
         }
         else
@@ -315,7 +314,7 @@ public class UIPage : MonoBehaviour
             {
                 return 0;
             }
-            var isChangeDirY = oldStep.y < 0 && newStep.y < 0 || oldStep.y > 0 && newStep.y > 0;
+            var isChangeDirY = oldStep.y < 0 && newStep.y > 0 || oldStep.y > 0 && newStep.y < 0;
             return isChangeDirY ? -1 : 1;
         }
     }
@@ -387,9 +386,9 @@ public class UIPage : MonoBehaviour
         var ray = UICamera.currentCamera.ScreenPointToRay(UICamera.lastTouchPosition);
         var depth = 0f;
         var wordPosition = ray.GetPoint(depth);
-        // X is taken from the view itself, so horizontally the nearest item is the one closest in
-        // world distance to the view's own position.
-        Vector3 checkPos = new Vector3(mTrans.position.x, wordPosition.y, mTrans.position.z);
+        // X and Y are taken from the touch point, so the nearest item is the one closest in world
+        // distance to where the user pressed.
+        Vector3 checkPos = new Vector3(wordPosition.x, wordPosition.y, mTrans.position.z);
         for (int i = 0; i < pageItems.Length; i++)
         {
             PageItem uip = pageItems[i];
@@ -513,7 +512,7 @@ public class UIPage : MonoBehaviour
             var offerset = Mathf.Abs(pos.y % CellSize.y);
             if (offerset != 0)
             {
-                pos.y += offerset > CellSize.y / 2 ? offerset - CellSize.y : offerset;
+                pos.y -= offerset > CellSize.y / 2 ? offerset - CellSize.y : offerset;
             }
         }
 
@@ -543,7 +542,7 @@ public class UIPage : MonoBehaviour
         TopIndex = -1;
 
         //默认的滑动范围
-        SetPageRange(0, mContents.Length);
+        SetPageRange(0, totolePage);
         InitPageBar();
         InitPageArrow();
 
@@ -565,9 +564,9 @@ public class UIPage : MonoBehaviour
             mContents[pageId] = new PageData(pageId, content);
         }
 
-        // Marks the view dirty only when pageId equals curPageId, because both comparisons are
-        // strict.
-        _isDirty = (pageId > curPageId - 1 && pageId < curPageId + 1);
+        // Marks the view dirty when pageId is curPageId or one of its neighbours, keeping any
+        // earlier dirty flag.
+        _isDirty = _isDirty || (pageId >= curPageId - 1 && pageId <= curPageId + 1);
     }
 
     //设置滑动范围
@@ -614,7 +613,7 @@ public class UIPage : MonoBehaviour
         BoxCollider boxCollider = collider as BoxCollider;
         if (IsHorizontal)
         {
-            TotleSize.x = mContents.Length * CellSize.x;
+            TotleSize.x = totolePage * CellSize.x;
             TotleSize.y = CellSize.y;
 
             boxCollider.size = new Vector3(TotleSize.x, TotleSize.y, 1);
@@ -625,7 +624,7 @@ public class UIPage : MonoBehaviour
         else
         {
             TotleSize.x = CellSize.x;
-            TotleSize.y = mContents.Length * CellSize.y;
+            TotleSize.y = totolePage * CellSize.y;
 
             boxCollider.size = new Vector3(TotleSize.x, TotleSize.y, 1);
             boxCollider.center = new Vector3(0, -TotleSize.y * 0.5f + CellSize.y * 0.5f, 0);
@@ -710,7 +709,7 @@ public class UIPage : MonoBehaviour
 
     public void ToAfter()
     {
-        if (curPageId + 1 >= mContents.Length)
+        if (curPageId + 1 >= totolePage)
         {
             return;
         }
@@ -801,7 +800,7 @@ public class UIPage : MonoBehaviour
                 continue;
             }
 
-            if (i > mContents.Length - 1)
+            if (i > totolePage - 1)
             {
                 continue;
             }
@@ -829,7 +828,7 @@ public class UIPage : MonoBehaviour
         }
         else
         {
-            pos = new Vector3(0, i * CellSize.y, 0);
+            pos = new Vector3(0, -i * CellSize.y, 0);
         }
         go.transform.localPosition = pos;
         go.name = "Page_" + i;
@@ -950,7 +949,7 @@ public class UIPage : MonoBehaviour
         {
             return;
         }
-        mPageProcessBar.Init(0, mContents.Length);
+        mPageProcessBar.Init(0, totolePage);
     }
 
     public void UpdatePageProcessBar()
@@ -969,7 +968,7 @@ public class UIPage : MonoBehaviour
         {
             return;
         }
-        mPageArrow.Init(0, 0, mContents.Length);
+        mPageArrow.Init(0, 0, totolePage);
     }
 
     public void UpdatePageArrow()
