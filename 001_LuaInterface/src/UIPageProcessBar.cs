@@ -34,7 +34,7 @@ public class UIPageProcessBar : UIWidgetContainer
 
     private void InitObjs(int max)
     {
-        // Extra toggles are removed from the list but stay in the scene.
+        // Extra toggles are removed from the list and destroyed.
         if (objs.Count > max)
         {
             for (int i = 0; i < objs.Count;)
@@ -46,6 +46,7 @@ public class UIPageProcessBar : UIWidgetContainer
                 }
                 else
                 {
+                    Destroy(objs[i].gameObject);
                     objs.RemoveAt(i);
                 }
             }
