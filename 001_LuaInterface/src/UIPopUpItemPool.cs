@@ -167,7 +167,7 @@ public class UIPopUpItemPool : MonoBehaviour
 
     public bool IsHaveBufferItem
     {
-        get { return _popupBuffer.size <= 0; }
+        get { return _popupBuffer.size > 0; }
     }
 
     private float _leftTime;
