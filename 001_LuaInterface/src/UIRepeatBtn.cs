@@ -22,6 +22,10 @@ public class UIRepeatBtn : UIButton
             base.OnPress(isPressed);
             TickSwitch(isPressed);
         }
+        else if (!isPressed)
+        {
+            TickSwitch(false);
+        }
     }
 
     protected virtual void TickSwitch(bool isPressed)
