@@ -82,11 +82,11 @@ public abstract class ABuffEffectBase
 
     /// <summary>
     /// A second revoke is ignored, so the trigger skill fires at most once per revoke. An effect
-    /// that was never invoked can still be revoked from None.
+    /// that was never invoked has no target, and its revoke is ignored too.
     /// </summary>
     public void RevocateEffect()
     {
-        if (buffEffectState == BuffEffectState.Revocate)
+        if (buffEffectState == BuffEffectState.Revocate || target == null)
         {
             return;
         }
