@@ -280,10 +280,13 @@ public abstract class AGameBattle : IMessageListener
                 }
                 break;
             case CombatResult.DrawGame:
+                _chanllengerIndex++;
+                _defenderIndex++;
                 // A draw counts as a loss once no challenger team remains; otherwise play goes on,
                 // and the challenger wins outright if no defender is left.
                 if (!HaveNextChallenger)
                 {
+                    _chanllengerIndex--;
                     state = BattleState.BattleLost;
                     OnBattleLost();
                 }
