@@ -55,8 +55,8 @@ public abstract class ASUIItemBase : WidgetOwner
 
     protected void SetPrefab<T>(SUIFactoryContainer container, string prefabName,ASteinUIModuleBase module) where T : ASUIItemBase
     {
-        // Null when the owner module is missing, as LoadGameObject then returns null.
-        var commInfo = SteinGeneralUtils.EnsureComponent<T>(LoadGameObject(prefabName));
+        // Loaded through the passed module, which need not be this item's owner module.
+        var commInfo = SteinGeneralUtils.EnsureComponent<T>(module.LoadGameObject(prefabName));
         commInfo.SetModule(module.ModuleID);
         container.SetPrefab(commInfo);
     }
