@@ -171,6 +171,7 @@ public abstract class AShiftData
                     targetPos = source.GetTransform.position - new Vector3(0, 0, offset);
                 }
                 break;
+			case ShiftType.FOREWARD:
 			case ShiftType.Jump:
 				if (target.campType == CharacterCampType.Enemy)
 				{
