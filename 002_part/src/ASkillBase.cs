@@ -347,7 +347,7 @@ public abstract class ASkillBase
         foreach (ASteinCharacterBase target in triggerTarget.targetList)
         {
             List<ASkillEffectBase> skillEffectlist = TriggerEffect(target);
-            if (!skillEffectListMap.ContainsKey(target.spriteId))
+            if (target != null && !skillEffectListMap.ContainsKey(target.spriteId))
             {
                 skillEffectListMap.Add(target.spriteId, skillEffectlist);
             }
@@ -366,10 +366,11 @@ public abstract class ASkillBase
         {
             return effectlist;
         }
-        // Only logs; a null target still fails on the first member access below.
+        // Logs and returns an empty list for a null target.
         if (target == null)
         {
             Debug.LogWarning("target is null,which camp is[" + _caster.campType + "]name is[" + _caster.characterModel.heroName + "]skill id[" + skillData.id + "]");
+            return effectlist;
         }
 
         // The camera shakes before the target checks, so it shakes even when the hit is then
