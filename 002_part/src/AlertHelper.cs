@@ -204,6 +204,7 @@ public static class AlertHelper
                 }
             case NetworkEventType.SendError:
                 {
+                    CloseLoadingAlert();
                     ShowSingleBtnAlert(GameUILangDataForm.GetInstance().GetString(31004), null, OnHttpReconnect, GameUILangDataForm.GetInstance().GetString(31005));
                     break;
                 }
@@ -373,8 +374,8 @@ public static class AlertHelper
                 }
             case (int)FunctionState.FunctionType.VIP:
                 {
-                    // The VIP branch always checks function id 1, not the id passed in.
-                    flag = AlertHelper.CheckVip(1);
+                    // The VIP branch checks the function id passed in.
+                    flag = AlertHelper.CheckVip(functionId);
                     break;
                 }
         }
