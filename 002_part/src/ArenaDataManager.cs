@@ -284,13 +284,13 @@ public class ArenaDataManager
 
 
     /// <summary>
-    /// Hero entries are separated by ';' and fields by ','; an empty string splits into one empty
-    /// entry, which throws in Int32.Parse.
+    /// Hero entries are separated by ';' and fields by ','; empty entries are skipped, so an empty
+    /// string gives an empty list.
     /// </summary>
     public static List<HeroSimpleData> ParseHeroList(string heroListStr)
     {
         List<HeroSimpleData> dataList = new List<HeroSimpleData>();
-        string[] heroArr = heroListStr.Split(';');
+        string[] heroArr = heroListStr.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         foreach (string heroStr in heroArr)
         {
             dataList.Add(ParseHeroData(heroStr));
