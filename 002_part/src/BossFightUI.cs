@@ -354,7 +354,8 @@ public class BossFightUI : AStein2DUIBase
             if (GameBattleManager.GetInstance().CurBattle.battleType == BattleType.Guide)
             {
                 // Only guide battles drop chests, because only they hook character death to
-                // DropChest. This subscription has no matching removal before the add.
+                // DropChest. Removing before adding keeps one subscription per unit.
+                enemyTeam.characterModel.character.CharacterEvent -= HandleCharacterEvent;
                 enemyTeam.characterModel.character.CharacterEvent += HandleCharacterEvent;
             }
             
@@ -751,7 +752,7 @@ public class BossFightUI : AStein2DUIBase
         if (targetItem == null)
         {
             // Only panels up to the team size are scanned; hidden panels are ignored.
-            for (int i = 0, icount = GameBattleManager.GetInstance().CurBattle.GetChallenger.Count; i < icount; ++i)
+            for (int i = 0, icount = Mathf.Min(GameBattleManager.GetInstance().CurBattle.GetChallenger.Count, MaxShowNum_Player); i < icount; ++i)
             {
                 if (_playerItems[i].IsCanCastUltra)
                 {
