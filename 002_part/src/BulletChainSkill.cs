@@ -61,10 +61,12 @@ public class BulletChainSkill : ASkillBase {
 			return;
 		}
 		lastTarget = _target.targetList[0];
+		spriteList.Clear();
+		targetCount = 0;
 		spriteList.Add(lastTarget);
 		string[] strParam = new string[]{actionData.bulletSpeed.ToString(), 0.ToString(), 20.ToString()};
 		// targetCount counts bullets fired and is the limit checked in TriggerNextTarget. It is
-		// never reset here.
+		// reset at the start of each cast.
 		targetCount++;
 		currentEffect = GameEffectManager.GetInstance().StartEffect(GameEffectType.Common, skillData.BulletEffect, true, _caster.characterView._mainCreatureView, lastTarget, strParam, null);
 		currentEffect.EffectViewEvent += HandleEffectViewEvent;
