@@ -82,7 +82,10 @@ public class CanSetContainerAnim : ContainerAnimHelper
 		
 		itemIndexToPlay += _step;
 		if ( isLoopEnd(itemIndexToPlay) )
+		{
+			InvokeAllCompleteEvent();
 			return;
+		}
 
 		ScaleToSmall();
 	}
