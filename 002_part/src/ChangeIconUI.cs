@@ -61,7 +61,7 @@ public class ChangeIconUI : AStein2DUIBase
         }
 
         // The scroll view is found once, from the first container assembled.
-        if (scrollView == null)
+        if (scrollView == null && _NormalIconContainer != null)
         {
             scrollView = NGUITools.FindInParents<UIScrollView>(_NormalIconContainer.gameObject);
         }
