@@ -36,7 +36,7 @@ public class ChapterData : IClientData
     /// </summary>
     public PlotData GetPlot(int id)
     {
-        // Matches on chapterId, not plotId, so it returns the first plot in that chapter, or null.
-        return plotList.Find(X => X.chapterId == id);
+        // Matches on plotId, so it returns the plot with that id, or null.
+        return plotList.Find(X => X.plotId == id);
     }
 }
