@@ -39,9 +39,8 @@ public class ChapterDataForm : ASteinDataForm
         data.chapterId = ReadInt("storyId");
         data.pictureId = ReadInt("pictureId");
         int chapterNameId = ReadInt("storyName");
-        // Takes the name from ManualLangCommon, while InternalProcessData uses the chapter
-        // language table.
-        data.chapterName = ManualLangCommon.GetString(chapterNameId);
+        // Takes the name from the chapter language table, as InternalProcessData does.
+        data.chapterName = GameChapterLangDataForm.GetInstance().GetString(chapterNameId);
         data.joinLevel = ReadInt("joinLevel");
         data.initPlotId = ReadInt("initPlotId");
 
