@@ -25,6 +25,10 @@ public class CharacterAIAttackTarget : ACharacterAIState
     }
     public override void OnEnter(object param)
     {
+        if (param is ASteinCharacterBase)
+        {
+            Target = (ASteinCharacterBase)param;
+        }
         ultraSkill = Character.GetUltraSkill();
     }
 
