@@ -43,8 +43,12 @@ public class CharacterSkillList
 
 	public void AddSkill(int skillId,int internalLv,sbyte openLevel, bool haveSkill = true, bool triggerPassive = true)
 	{
-		// GetSkillData returns null on failure, and the next line then throws on tSkill.
+		// GetSkillData returns null on failure, and nothing is added then.
 		CharacterSkill tSkill = GetSkillData(skillId,internalLv);
+		if (tSkill == null)
+		{
+			return;
+		}
 
 		//set open quality
 		tSkill.OpenQuality = openLevel;
@@ -53,7 +57,7 @@ public class CharacterSkillList
 
 		// Passive skills apply their effect at once, but only if they have a level and the caller
 		// allows it.
-		if(tSkill.castType == SkillCastType.Passive && tSkill.InternalLevel > 0 && haveSkill && triggerPassive)
+		if(tSkill.castType == SkillCastType.Passive && tSkill.InternalLevel > 0 && haveSkill && triggerPassive && ReferenceEquals(GetSkill(tSkill.id), tSkill))
 		{
 			tSkill.TriggerEffect(_owner);
 		}
