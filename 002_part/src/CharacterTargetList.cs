@@ -117,16 +117,20 @@ public class CharacterTargetList
     }
 
     /// <summary>
-    /// Unlike Clear, this keeps the filter and leaves handlers attached to the removed characters.
+    /// Unlike Clear, this keeps the filter.
     /// </summary>
     public void ClearList()
     {
+        foreach (ASteinCharacterBase character in targetsMap.Keys)
+            character.CharacterEvent -= HandleSteinCHaracterEvent;
         targetsMap.Clear();
     }
 
     public void Clear()
     {
         filter = null;
+        foreach (ASteinCharacterBase character in targetsMap.Keys)
+            character.CharacterEvent -= HandleSteinCHaracterEvent;
         targetsMap.Clear();
     }
 
