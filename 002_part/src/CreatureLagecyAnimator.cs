@@ -49,6 +49,7 @@ public class CreatureLagecyAnimator : MonoBehaviour {
 		creatureAnimation = bipGo.animation;
 		// Keeps animating when off-screen, so animation events still fire for culled creatures.
 		creatureAnimation.cullingType = AnimationCullingType.AlwaysAnimate;
+		AnimSpeed = _animSpeed;
 
 		creatureAnimData = bipGo.GetComponent<LagecyCreatureAnimData>();
 		if(creatureAnimData == null){
