@@ -66,8 +66,8 @@ public class CreatureView : MonoBehaviour, ICreatureBip {
 			case CreatureAvatar.CreatureAvatarEvent.BipLoaded:{
 				bipLoaded = true;
 				lagecyAnimator.Init(avatar.creatureBip);
-				// Subscribed again on every skeleton load, so after a reload each animation event
-				// is forwarded more than once.
+				// Removed first so that a skeleton reload keeps a single subscription.
+				lagecyAnimator.OnSteinAnimEvent -= HandleOnSteinAnimEvent;
 				lagecyAnimator.OnSteinAnimEvent += HandleOnSteinAnimEvent;
 			}
 			break;
