@@ -113,7 +113,7 @@ public override float Thickness
                     }
                 }
             }
-            else if(GameRolePlayer.GetInstance().dailySigninState < (int)DailySigninUI.SigninState.SigninWithoutDouble && item.id == GameRolePlayer.GetInstance().dailySigninTimes)
+            else if(GameRolePlayer.GetInstance().dailySigninState < (int)DailySigninUI.SigninState.SigninWithoutDouble && item.id == GameRolePlayer.GetInstance().dailySigninTimes && eventOp == (int)DailySigningoodsItem.GoodsItemClick.pressItem)
             {
                 // multipleRewards doubles as the VIP level needed for the doubled reward. For
                 // example, a value of 3 needs VIP 3 or higher, while 1 means there is no doubling
