@@ -93,8 +93,8 @@ public class DailySigningoodsItem : ASUIItemBase
 	}
     private void UpdatesigninGoods(DailySigninInfomation data)
     {
-        // This subscribes each time content is set, so a reused item adds one more handler per
-        // call.
+        // Any earlier subscription is removed first, so a reused item keeps a single handler.
+        GameRolePlayer.GetInstance().OnDailysigninStateChange -= HandleOnDailysigninStateChange;
         GameRolePlayer.GetInstance().OnDailysigninStateChange += HandleOnDailysigninStateChange;
 
         // Days up to and including dailySigninTimes are shown as claimed, with the select and mask
