@@ -35,9 +35,10 @@ public class DynamicSelectTargetSkill : ASkillBase {
 		//显示多个子弹弹出文字
 		_caster.characterModel.ShowPopupItem(SteinCharacterModelEventType.MultipleCasting, bulletNum);
 		//循环生成子弹，直到达到子弹数量
+		bulletCount = 0;
 		foreach (ASteinCharacterBase targetSprite in _target.targetList) {
-			// bulletCount is a field that is never reset here, so a second call on the same
-			// instance fires no bullets until it is reset.
+			// bulletCount is a field that is reset before each cast, so every call on the same
+			// instance fires its own bullets.
 			bulletCount++;
 			if (bulletCount > bulletNum) {
 				break;
