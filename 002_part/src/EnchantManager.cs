@@ -428,9 +428,10 @@ public class EnchantManager
 
     public void ClearCurEnchantEquip()
     {
-        // Only the gear list is nulled. _curEnchantEquip keeps the last selection, so the getters
-        // that check it for null still act on that gear.
+        // The gear list and _curEnchantEquip are both nulled, so the getters that check it for
+        // null see no selected gear.
         _EquipList = null ;
+        _curEnchantEquip = null;
         InvokeChangeCurEquipEvt(EnchantManager.Equip_Clear, null);
     }
 
