@@ -19,10 +19,10 @@ public class EnergyReduceSkillEffect : ASkillEffectBase
 
     protected override void InternalInvocate()
     {
-        // The amount is computed from the target and logged with the same sign it is applied with.
+        // The amount is computed from the target and logged as a negative change.
         int value = SkillUtils.CalcEnergyReduce(target, EffectData.damageCalcuType, level, EffectData.damageCalcuParam, EffectData.damageLevelStep);
         target.RecoveryEnergy(EnergyRecoveryEvent.EnergyDecrease, value);
-        BattleLogBuilder.GetInstance().BuildLog(LogEntryType.EnergyUpdate, target, value);
+        BattleLogBuilder.GetInstance().BuildLog(LogEntryType.EnergyUpdate, target, -value);
     }
 }
 
