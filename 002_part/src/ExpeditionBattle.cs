@@ -122,7 +122,7 @@ public class ExpeditionBattle : AGameBattle
             // battle starts from them.
             hero.SetExpeditionLiveData();
         }
-        info.Remove(info.Length - 1);
+        if (info.Length > 0) info = info.Remove(info.Length - 1);
         return info;
     }
 
