@@ -211,7 +211,7 @@ public class ExpeditionRewardItem : ASUIItemBase
     public void SetArrowPos(Transform target)
     {
         var btnWidget = _showRewardBtn.GetComponent<UIWidget>();
-        var pos = _showRewardBtn.transform.position + new Vector3(0, btnWidget.height, 0);
+        var pos = _showRewardBtn.transform.localPosition + new Vector3(0, btnWidget.height, 0);
         target.parent = btnWidget.transform.parent;
         target.localPosition = pos;
     }
