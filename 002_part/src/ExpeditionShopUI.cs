@@ -188,25 +188,25 @@ public class ExpeditionShopUI : AStein2DUIBase
         GameShopManager.GetInstance().SaySomething(MendianTxt.NpcTxt2528, MendianTxt.NpcTxt2532, sentence, sentenceBG);
     }
     /// <summary>
-    /// Splits the list into two fixed pages: items 0 to 5 and items 6 to 11. The array length is
-    /// Count / 6, so a list of 12 gives 2 pages. Returns null when list is null.
+    /// Splits the list into pages of six: items 0 to 5, items 6 to 11, and so on. The array length is
+    /// Count / 6 rounded up, so a list of 12 gives 2 pages. Returns null when list is null.
     /// </summary>
     private PageData[] GetShopGoodsData(List<ShopGoodsData> list)
     {
         _firstPage.Clear();
         _secondPage.Clear();
         if (list == null) { return null; }
-        PageData[] datas = new PageData[list.Count / 6];
-        for (int i = 0; i <= 5; i++)
+        int pageCount = (list.Count + 5) / 6;
+        PageData[] datas = new PageData[pageCount];
+        for (int p = 0; p < pageCount; p++)
         {
-            _firstPage.Add(list[i]);
+            List<ShopGoodsData> page = p == 0 ? _firstPage : (p == 1 ? _secondPage : new List<ShopGoodsData>());
+            for (int i = p * 6; i < list.Count && i < p * 6 + 6; i++)
+            {
+                page.Add(list[i]);
+            }
+            datas[p] = new PageData(p, page);
         }
-        for (int i = 6; i <= 11; i++)
-        {
-            _secondPage.Add(list[i]);
-        }
-        datas[0] = new PageData(0, _firstPage);
-        datas[1] = new PageData(1, _secondPage);
         return datas;
     }
     /// <summary>
