@@ -137,13 +137,13 @@ public class FightHistoryItem : ASUIItemBase
         {
             _hpContainer.SetContents(defenderData);
         }
-        DateTime createTime = DateTime.FromBinary(data.createTime);
-        DateTime nowTime = DateTime.FromBinary(data.currentTime);
+        DateTime createTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(data.createTime);
+        DateTime nowTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(data.currentTime);
         
-        // TimeSpan.Hours is the hours part only (0 to 23), so the days branch below is never
-        // reached.
-        TimeSpan ts0 = createTime - nowTime;
-        int hours = ts0.Hours;
+        // TimeSpan.TotalHours is the whole elapsed time in hours, so a day or more uses the days
+        // branch below.
+        TimeSpan ts0 = nowTime - createTime;
+        int hours = (int)ts0.TotalHours;
         if (hours < 24)
         {
             LanguageManager.GetInstance().UpdateLable("main_time_format", this._timeLabel, hours.ToString());
