@@ -414,6 +414,7 @@ public class FightUI:AStein2DUIBase
             // Only PVE enemies drop chests when they die.
             if (GameBattleManager.GetInstance().CurBattle.battleType == BattleType.NormalPVE)
             {
+                current.characterModel.character.CharacterEvent -= new SteinCharacterEventDele(this.HandleCharacterEvent);
                 current.characterModel.character.CharacterEvent += new SteinCharacterEventDele(this.HandleCharacterEvent);
             }
         }
