@@ -275,9 +275,11 @@ public class Fight_PlayerItem : ASUIItemBase
 
 		Hp.value = characterModel.HealthPercent;
 		hpReduce.value = characterModel.HealthPercent;
+		_hpTargetValue = characterModel.HealthPercent;
 
 		Mp.value = characterModel.EnergyPercent;
 		mpReduce.value = characterModel.EnergyPercent;
+		_mpTargetValue = characterModel.EnergyPercent;
 
 		// The array holds only nulls. Its length, one slot per star, is all the container uses.
 		starContainer.SetContents(new object[(uint)characterModel.StarLevel], (int)characterModel.StarLevel);
