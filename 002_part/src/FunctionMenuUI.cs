@@ -339,6 +339,7 @@ public class FunctionMenuUI : AStein2DUIBase
 
         GameRolePlayer.GetInstance().OnDailysigninStateChange -= HandleOnDailysigninStateChange;
         GameRolePlayer.GetInstance().OnPayenergyTimesChange -= HandleOnPayenergyTimesChange;
+        GameRolePlayer.GetInstance().energyManager.OnRecoverTimeEvent -= HandleOnRecoverTimeEvent;
     }
     #endregion
 
@@ -652,7 +653,7 @@ public class FunctionMenuUI : AStein2DUIBase
         }
 
 
-        // Subscribes to the recover timer each time this runs, and this class never unsubscribes
+        // Subscribes to the recover timer each time this runs; ClearPlayerListener unsubscribes
         // it.
         GameRolePlayer.GetInstance().energyManager.OnRecoverTimeEvent += HandleOnRecoverTimeEvent;
 
