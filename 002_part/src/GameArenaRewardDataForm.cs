@@ -108,9 +108,8 @@ public class GameArenaRewardDataForm : ASteinDataForm
     {
         string rewardStr = ReadUTF8(str);
 
-        // Split never returns null or an empty array, so the check below never fires; a trailing
-        // ';' makes an empty entry that fails to parse.
-        string[] rewards = rewardStr.Split(new char[] { ';' });
+        // Empty entries, such as after a trailing ';', are skipped; an empty field gives no entries.
+        string[] rewards = rewardStr.Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
 
         if (rewards == null 
             || rewards.Length < 1)
