@@ -83,6 +83,7 @@ public class GameEffectBase : AbstractPoolObject
 		target = null;
 		_pause = false;
 		initViewData = false;
+		effectParams = null;
 		// Every field is reset, including listeners and initViewData, so a pooled effect starts
 		// clean.
 		base.POReset();
