@@ -1384,6 +1384,7 @@ public class GameHero
             Equipment equipment = AItem.GetItem(itemData) as Equipment;
             // An empty cell would give a null item, so only equip where the cell's item data
             // resolves to Equipment.
+            if (equipment == null) return;
             equipment.curEnchantPoint = enchantPoint;
             Equip(pos, equipment);
         }
