@@ -346,7 +346,7 @@ public class GameLogic: IMessageListener
 		//客户端版本低于服务器端
 		for (int i=0; i<curVersionNumArray.Length; i++) {
 
-			result = curVersionNumArray [i].CompareTo (versionNumArray [i]);
+			result = curVersionNumArray [i].CompareTo (i < versionNumArray.Length ? versionNumArray [i] : 0);
 
 			if (result != 0) {
 				return result;
