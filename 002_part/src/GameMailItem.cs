@@ -24,13 +24,18 @@ public class GameMailItem :ASUIItemBase
     {
         if (content == null) return;
         EmailInfomation info = content as EmailInfomation;
+        if (mailInfo != null)
+        {
+            mailInfo.OnmailStateChange -= HandleOnmailStateChange;
+            mailInfo.OnmailExtraChange -= HandleOnmailExtraChange;
+        }
         mailInfo = info;
         UpdatemailInfo(info);
     }
 
     /// <summary>
-    /// Subscribes on every SetContent call and never unsubscribes, so a recycled item can keep
-    /// receiving events from mails it showed earlier.
+    /// Subscribes to the shown mail's events; SetContentImpl unsubscribes from the previously
+    /// shown mail first.
     /// </summary>
     void UpdatemailInfo(EmailInfomation emailData)
     {
@@ -85,8 +90,8 @@ public class GameMailItem :ASUIItemBase
     }
 
     /// <summary>
-    /// The tag is hidden only when this item's own mail reports no attachment; every other event,
-    /// including one from another mail, turns the tag on.
+    /// The tag is hidden when this item's own mail reports no attachment and shown when it reports
+    /// one; events from another mail are ignored.
     /// </summary>
     void HandleOnmailExtraChange(string curMail, bool curValue)
     {
@@ -94,7 +99,7 @@ public class GameMailItem :ASUIItemBase
         {
             mailExtraTag.gameObject.SetActive(false);
         }
-        else
+        else if (curMail == mailInfo.mailID)
         {
             mailExtraTag.gameObject.SetActive(true);
         }
