@@ -83,10 +83,10 @@ public class GameSkillDataForm : ASteinDataForm
         skill.SetSkillView(SteinClientDataBase.GetInstance().GetClientData(ClientDataType.SkillView, viewId, null) as SkillViewData);
         skill.castConstrain = (CharacterSpecialStateType)base.ReadInt("stateCastLimit");
         skill.effectIdStr = base.ReadUTF8("skillEffectIdStr");
-        // Unlike InternalProcessData, this loop has no null check on the parsed id list.
+        // As in InternalProcessData, a null parsed id list leaves effectDataList empty.
         int[] effectIds = base.ReadIdList("skillEffectIdStr", ',');
         GameSkillEffectDataForm effectData =SteinClientDataBase.GetInstance().GetGameData(ClientDataType.SkillEffect) as GameSkillEffectDataForm;
-        foreach (int effectId in effectIds)
+        foreach (int effectId in effectIds ?? new int[0])
         {
             // A lookup that misses adds null to effectDataList, so consumers of the list must
             // allow null entries.
