@@ -386,8 +386,9 @@ public class GateKeeper : IMessageListener, IUpdateListener, IHFUpdateListener
     /// </summary>
     public void ConnectServer()
     {
-        // Each call adds another handler; the TimeUp branch and FrameUpdate remove one, keeping
-        // the count balanced across retries.
+        // Any earlier handler is removed first so only one stays attached; the TimeUp branch and
+        // FrameUpdate remove it.
+        connectTimer.OnSteinTimerEvent -= new TimerEvent(HandleOnConnectTimerEvent);
         connectTimer.OnSteinTimerEvent += new TimerEvent(HandleOnConnectTimerEvent);
         // Times out after 5 seconds, with Progress ticks every 0.5 seconds that open the loading
         // alert once.
