@@ -131,7 +131,7 @@ public class GetDailySigninUI : AStein2DUIBase
             return;
         }
 
-        // With no doubling, or with VIP below multipleRewards, the multiple column is hidden and
+        // With no doubling, or with VIP below needVipLevel, the multiple column is hidden and
         // the normal reward is moved down by 55 to sit centred.
         if (curItem.dailyInfo.multipleRewards == 1)
         {
@@ -142,7 +142,7 @@ public class GetDailySigninUI : AStein2DUIBase
             var adjustNormal = GetGameObjectInChildren("normal_rewards", null);
             adjustNormal.transform.localPosition = new Vector3(0f, -55f, 0f);
         }
-        else if (GameRolePlayer.GetInstance().vipLevel < curItem.dailyInfo.multipleRewards)
+        else if (GameRolePlayer.GetInstance().vipLevel < curItem.dailyInfo.needVipLevel)
         {
             multipleIcon.gameObject.SetActive(false);
             multipleFrame.gameObject.SetActive(false);
