@@ -120,8 +120,10 @@ public class GetHeroUI : AStein2DUIBase {
     public override void OnClose(object param) {
         base.OnClose(param);
         // The scene object is released before its root GameObject is destroyed.
-        treasureChestScene.Release();
-        treasureChestScene = null;
+        if (null != treasureChestScene) {
+            treasureChestScene.Release();
+            treasureChestScene = null;
+        }
 
         Object.Destroy(sceneRoot);
 
