@@ -31,6 +31,8 @@ public class GoodSItem : ASUIItemBase
             return;
         if (content is ItemCell)
         {
+            if (itemInfo != null)
+                itemInfo.OnItemNumChange -= HandleOnItemNumChange;
             itemInfo = content as ItemCell;
             UpdateRoleBagInfo(itemInfo);
            
@@ -48,21 +50,24 @@ public class GoodSItem : ASUIItemBase
             // count is shown as it is.
             if (roleBagData.ItemNum >= roleBagData.MaxNum)
             {
+                NGUITools.SetActive(goodsCount.gameObject, true);
                 goodsCount.text = roleBagData.MaxNum.ToString();
             }
             else if (roleBagData.ItemNum == 1)
             {
                 goodsCount.text = string.Empty;
+                NGUITools.SetActive(goodsCount.gameObject, false);
             }
             else
             {
                 goodsCount.text = roleBagData.ItemNum.ToString();
+                NGUITools.SetActive(goodsCount.gameObject, true);
             }
             FragmentData fragmentData = roleBagData.Data as FragmentData;
             SetFragmentsNeedNum(fragmentData);
             UpdateFragmentsIsEnough(roleBagData.ItemNum);
-            // Subscribed on every SetContent with no matching removal here, so refilling a cell
-            // adds another handler.
+            // Subscribed on every SetContent; SetContentImpl removes the earlier subscription
+            // before the content is replaced.
             itemInfo.OnItemNumChange += HandleOnItemNumChange;
             RoleBagCommon.UpdateFrame(roleBagData, itemFrame);
         }
@@ -161,6 +166,8 @@ public class GoodSItem : ASUIItemBase
     }
     public override void OnRemove()
     {
+        if (itemInfo != null)
+            itemInfo.OnItemNumChange -= HandleOnItemNumChange;
         base.OnRemove();
     }
 
