@@ -376,9 +376,9 @@ public class GuideStepDataForm : ASteinDataForm
                 break;
 
             case GuideEventType.GameFunctionStateChange:
-                // This checker is tagged as GameFunctionState, not GameFunctionStateChange, so
-                // anything keyed by checkerType files it under GameFunctionState.
-                checker = new GameFunctionStateChangeChecker(GuideEventType.GameFunctionState,
+                // This checker is tagged as GameFunctionStateChange, so anything keyed by
+                // checkerType files it under GameFunctionStateChange.
+                checker = new GameFunctionStateChangeChecker(GuideEventType.GameFunctionStateChange,
                           (GameFunctionType)(int.Parse(param1)),
                           (GameFunctionState)(int.Parse(param2)));
                 break;
