@@ -81,7 +81,7 @@ public class GuideSwitchChecker : AGuideEventChecker
 			}
 			else
 			{
-				this.isTriggerTime = (switchGuideData.Data[2] >= this._configData[2]);
+				this.isTriggerTime = (switchGuideData.Data[0] == this._configData[0] && switchGuideData.Data[1] == this._configData[1] && switchGuideData.Data[2] >= this._configData[2]);
 			}
 			flag &= (switchGuideData.Data[0] == this._configData[0] && switchGuideData.Data[1] == this._configData[1] && switchGuideData.Data[2] >= this._configData[2]);
 			break;
