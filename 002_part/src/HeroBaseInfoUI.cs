@@ -295,6 +295,8 @@ public class HeroBaseInfoUI : AStein2DUIBase
     public override void OnClose(object param)
     {
         base.OnClose(param);
+        SetHeroStateUpdateListner(false, ownList);
+        SetHeroStateUpdateListner(false, otherList);
         GuideSystem.GetInstance().IsPressedEquipBtn = false;
         GuideSystem.GetInstance().Flag_Equip = 0;
         GuideSystem.GetInstance().Flag_WayToGet = 0;
@@ -423,6 +425,8 @@ public class HeroBaseInfoUI : AStein2DUIBase
     {
         // The lists are replaced below anyway, but clearing first drops the old references before
         // filtering.
+        SetHeroStateUpdateListner(false, ownList);
+        SetHeroStateUpdateListner(false, otherList);
         ownList.Clear();
         otherList.Clear();
 
