@@ -308,16 +308,18 @@ public class HeroEquipCell : ItemCell
     public static int GetEnchantStarNum(int enchantPoint, int maxLevel)
     {
         int result = 0;
+        int reachPoint = 0;
         int[] arr = HeroEquipCell.GetEnchantPointArr(maxLevel);
         for (int i = 0; i < arr.Length; i++)
         {
-            if (arr[i] < enchantPoint)
+            reachPoint += arr[i];
+            if (enchantPoint < reachPoint)
             {
                 break;
             }
-            result = i;
+            result = i + 1;
         }
-        return result + 1;
+        return result;
     }
 
 
