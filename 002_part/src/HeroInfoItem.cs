@@ -75,6 +75,7 @@ public class HeroInfoItem : ASUIItemBase
     {
         // Cleared before the null check, so null content leaves the item with no hero but widgets
         // still showing the last one.
+        if (_hero != null) { _hero.OnSteinCharacterModelEvent -= this.HandleOnSteinCharacterModelEvent; }
         _hero = null;
         if (content == null) { return; }
         _hero = _content as RoleHero;
@@ -107,6 +108,7 @@ public class HeroInfoItem : ASUIItemBase
     /// </summary>
     public override void OnRemove()
     {
+        GameRolePlayer.GetInstance().itemManager.OnItemNumChange -= this.HandleOnItemNumChange;
         heroBaseData.OnSteinCharacterModelEvent -= this.HandleOnSteinCharacterModelEvent;
 
         base.OnRemove();
@@ -216,7 +218,7 @@ public class HeroInfoItem : ASUIItemBase
         else
         {
             // Only unsummoned heroes watch item counts. The handler is never removed here, so it
-            // stays on the item manager after the hero is summoned or the item removed.
+            // stays on the item manager after the hero is summoned, until the item is removed.
             InitSoulStoneCell();
             UpdateProgressBar(SoulStoneNum);
         }
