@@ -529,6 +529,14 @@ public class WayToGetPlotComparer : IComparer<ASUIItemBase>
 
         LoopPlotData xData = x.GetData() as LoopPlotData;
         LoopPlotData yData = y.GetData() as LoopPlotData;
+        if (xData == null)
+        {
+            return (yData == null) ? 0 : -1;
+        }
+        if (yData == null)
+        {
+            return 1;
+        }
 
         // Subtracting y from x puts the larger value, open = 1, first.
         int result = GetIsOpenValue(yData) - GetIsOpenValue(xData);
