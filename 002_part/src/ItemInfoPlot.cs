@@ -102,7 +102,7 @@ public class ItemInfoPlot : ASUIItemBase
         _plotName.text = plot.PlotName;
         _chapterName.text = _parentChapter.storyIndexName;
         
-        // Type 0 hides the type label but nothing shows it again, so a reused row keeps it hidden
+        // Type 0 hides the type label; any other type shows it again, so a reused row displays it
         // for later plots.
         if (plot.plotType == 0)
         {
@@ -110,6 +110,7 @@ public class ItemInfoPlot : ASUIItemBase
         }
         else
         {
+            _plotType.gameObject.SetActive(true);
             _plotType.text =ChapterLang.GetPlotTypeName(plot.plotType);
         }
         // A positive maxJoinTimes shows "(used/max)", for example "(2/5)". Zero means no limit,
