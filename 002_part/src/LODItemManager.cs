@@ -489,7 +489,8 @@ public class LODItemManager
             return false;
         }
 
-        Consumable toUse = itemCellDic[itemId].PopItem() as Consumable;
+        AItem popped = itemCellDic[itemId].PopItem();
+        Consumable toUse = popped as Consumable;
         //使用物品
         RoleHero useHero = _owner.heroManager.GetHero(heroId);
         if (useHero != null)
@@ -502,10 +503,12 @@ public class LODItemManager
             }
             else
             {
+                AddItem(popped);
                 return false;
             }
             
         }
+        AddItem(popped);
         return false;
     }
     #endregion
