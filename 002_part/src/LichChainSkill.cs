@@ -67,6 +67,7 @@ public class LichChainSkill : ASkillBase {
 		}
 		lastTarget = _target.targetList[0];
 
+		spriteList.Clear();
 		spriteList.Add(lastTarget);
 		string[] parms = new string[]{actionData.bulletSpeed.ToString(),"0","20"};
 		currentEffect = GameEffectManager.GetInstance().StartEffect(GameEffectType.Common ,skillData.BulletEffect,true, _caster.characterView._mainCreatureView ,lastTarget,parms,null);
