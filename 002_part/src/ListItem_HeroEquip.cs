@@ -96,8 +96,7 @@ public class ListItem_HeroEquip : ASUIItemBase
 
         if (IconQualityBorder != null)
         {
-            // The border is checked for null here, but the gray branch of SetCellStateFlag writes
-            // to it without a check.
+            // The border is optional; it is checked for null here and in SetCellStateFlag.
             IconQualityBorder.spriteName = HeroQualityGeneral.GetQualitySpriteName(data.type, data.quality);
         }
         //设置装备可强化星级
@@ -144,8 +143,8 @@ public class ListItem_HeroEquip : ASUIItemBase
         object[] contents = new object[_maxLv];
         for (int i = contents.Length - 1; i >= 0; i--)
         {
-            // Fills from the front: index i takes i < curLv, so with a max of 5 and a current
-            // level of 2 the stars read lit, lit, off, off, off.
+            // Fills from the back: index i takes i < curLv, so with a max of 5 and a current
+            // level of 2 the stars read off, off, off, lit, lit.
             contents[contents.Length - i - 1] = i < curLv;
         }
         // Cleared first so that a shorter star list does not leave old items behind.
@@ -192,7 +191,8 @@ public class ListItem_HeroEquip : ASUIItemBase
         if (grayMask)
         {
             ColorUtils.GraySprite(EquipIcon.UISprite);
-            IconQualityBorder.spriteName = HeroQualityGeneral.GetQualitySpriteName(1, 0);
+            if (IconQualityBorder != null)
+                IconQualityBorder.spriteName = HeroQualityGeneral.GetQualitySpriteName(1, 0);
         }
         else
         {
