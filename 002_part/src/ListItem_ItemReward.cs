@@ -21,6 +21,7 @@ public class ListItem_ItemReward : ASUIItemBase
 
 		if ( itemData != null )
 		{
+			if ( icon == null ) icon = GetComponent<UIIcon>();
 			icon.IconID = itemData.icon;
 			if ( quality != null )
 			{
