@@ -102,7 +102,7 @@ public class ListItem_Reward : ASUIItemBase
     {
         // Anchor is half the quality frame size offset, plus 10 units up; a 100 by 100 frame gives
         // (50, 60), then converted to screen space.
-        Vector3 itemSize = new Vector3(quality.width / 2, quality.height / 2 + 10, 0);
+        Vector3 itemSize = quality != null ? new Vector3(quality.width / 2, quality.height / 2 + 10, 0) : new Vector3(0, 10, 0);
         Vector3 localPos = Vector3.zero + itemSize;
         Vector3 worldPos = base.transform.TransformPoint(localPos);
         Camera cam = NGUITools.FindCameraForLayer(base.gameObject.layer);
