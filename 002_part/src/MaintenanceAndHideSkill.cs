@@ -44,6 +44,10 @@ public class MaintenanceAndHideSkill : ASkillBase
 	public override void PlayCastGameEffect ()
 	{
 		maintenanceEffect = GameEffectManager.GetInstance().StartEffect(GameEffectType.Maintenance, skillData.castEffect,true,_caster.characterView._mainCreatureView,null,null,null);
+		if(maintenanceEffect == null)
+		{
+			return;
+		}
 		Trigger();
 
 		_timer.StartTimer( actionData.lastTime,actionData.intervalTime);
