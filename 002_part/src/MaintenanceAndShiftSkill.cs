@@ -65,7 +65,10 @@ public class MaintenanceAndShiftSkill : ASkillBase {
 		
 		_timer.StartTimer( actionData.lastTime,actionData.intervalTime);
 		
-		maintenanceEffect.EffectViewEvent += CastEffectEventHandle;
+		if(maintenanceEffect != null)
+		{
+			maintenanceEffect.EffectViewEvent += CastEffectEventHandle;
+		}
 		Trigger();
 	}
 
