@@ -83,16 +83,16 @@ public class MultipleCastSkillEffect : ASkillEffectBase
         realdamage = SkillUtils.ApplyAbsorb(targetHero, base.ownerSkill, num);
         targetHero.ShowPopupItem(SteinCharacterModelEventType.MultipleCasting, num2);
         bool flag = false;
-        // Lethality is judged against the post-absorb damage, but checked on the effect target
-        // rather than targetHero, which may be the source when targetType is Self.
-        if (this.target.Health <= realdamage)
+        // Lethality is judged against the post-absorb damage on targetHero, which may be the
+        // source when targetType is Self.
+        if (targetHero.Health <= realdamage)
         {
             flag = true;
         }
         BattleLogBuilder.GetInstance().BuildLog(new object[]
         {
             LogEntryType.Damage,
-            this.target,
+            targetHero,
             realdamage
         });
         if (flag)
@@ -101,30 +101,30 @@ public class MultipleCastSkillEffect : ASkillEffectBase
             {
                 LogEntryType.RandomDamage,
                 this.source,
-                this.target,
+                targetHero,
                 base.ownerSkill,
                 num,
                 randomNumber,
                 this.effectData
             });
         }
-        SkillUtils.RemoveShield(this.target);
+        SkillUtils.RemoveShield(targetHero);
         // Heroes that can resurrect and heroType 5 are not logged as dead and grant no kill
         // energy.
-        if (flag && (!this.target.canResurrection && this.target.heroType != 5))
+        if (flag && (!targetHero.canResurrection && targetHero.heroType != 5))
         {
             BattleLogBuilder.GetInstance().BuildLog(new object[]
             {
                 LogEntryType.Deadth,
                 this.source,
-                this.target
+                targetHero
             });
             this.source.RecoveryEnergy(EnergyRecoveryEvent.Kill, null);
         }
         // Zero or negative damage after absorb leaves health untouched.
         if (realdamage > 0)
         {
-            this.target.ApplyDamage(realdamage, true, isCrit);
+            targetHero.ApplyDamage(realdamage, true, isCrit);
             this.source.ApplyAbsorb(absorbNumber);
         }
     }
