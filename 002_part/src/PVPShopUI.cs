@@ -143,7 +143,9 @@ public class PVPShopUI : AStein2DUIBase
     /// </summary>
     void SetGoblinShopData()
     {
+        GameShopManager.GetInstance().OnShopDataChange -= this.HandleOnShopDataChange;
         GameShopManager.GetInstance().OnShopDataChange += this.HandleOnShopDataChange;
+        GameRolePlayer.GetInstance().RemoveMoneyChangeEvent(MoneyValueChangeHandle);
         GameRolePlayer.GetInstance().AddMoneyChangeEvent(MoneyValueChangeHandle);
         totalAreaMoney.text = GameRolePlayer.GetInstance().moneyManager.GetMoneyValueByType(MoneyType.Arena).ToString();
         ShopInfo shopInfo = GameShopManager.GetInstance().GetShopInfoByShopType(2);
