@@ -464,6 +464,10 @@ public partial class PlotInfoUI : AStein2DUIBase
 					// already used, not the requested num. Example: dayJoinTimes 1 gives a 2-sweep
 					// gold offer.
 					int num2 = 3 - viewData.dayJoinTimes;
+					if (num2 <= 0)
+					{
+						return;
+					}
 					string str3 = string.Format(ManualLangCommon.GetString(1002), num2);
 					AlertHelper.ShowAlert(str3, (object)num2, SweepbyGold, null, null, null);
 					return;
