@@ -313,10 +313,11 @@ public class PlotItem : ASUIItemBase
             }
             else
             {
-                // The state comes from the manager before SetState runs. SetState returns early
-                // when the state is unchanged, so the icon is not refreshed in that case.
+                // The state comes from the manager, and the icon is always refreshed here because
+                // this item may have shown different content before.
                 sbyte state = GameChapterManager.GetInstance().GetPlotState(plotData.plotType, plotData.plotId);
-                SetState(state);
+                _state = state;
+                SetIcon(state);
             }
             SetSelectGoVisable();
         } 
