@@ -101,6 +101,9 @@ public class PopupTextHUDItem : AbstractHUDItem
   public override void OnHUDItemDestroy()
   {
     // The shared pool is released only when the last popup item is destroyed.
+    // Pooled texts parented under this item go with it, so they leave the pool now.
+    Transform ownTransform = this.gameObject.transform;
+    PopupTextHUDItem.textList.RemoveAll(text => text.transform.parent == ownTransform);
     --PopupTextHUDItem._popupItemCount;
     if (PopupTextHUDItem._popupItemCount != 0)
       return;
