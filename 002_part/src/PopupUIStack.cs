@@ -163,6 +163,8 @@ public class PopupUIStack
 			if( ui != null )
 			{
 				SteinGUIManager.GetInstance().TryCloseUI( ui, null, true );
+				
+				InvokeStackChangeEvt();
 			}
 		}
 	}
