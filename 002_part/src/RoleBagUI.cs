@@ -459,14 +459,14 @@ public class RoleBagUI : AStein2DUIBase
                     itemLevel.color = ColorUtils.GetColor(244, 0, 0, 255);
                     itemLevelDes.color = ColorUtils.GetColor(244, 0, 0, 255);
                 }
-                // A zero count hides the count label, and nothing in this method shows it again,
-                // so it stays hidden for later items until something reactivates it.
+                // A zero count hides the count label; a nonzero count shows it again.
                 if (goodsItem.itemInfo.ItemNum == 0)
                 {
                     NGUITools.SetActive(itemCount.gameObject, false);
                 }
                 else
                 {
+                    NGUITools.SetActive(itemCount.gameObject, true);
                     itemCount.text = goodsItem.itemInfo.ItemNum.ToString();
                 }
                 itemIcon.IconID = goodsItem.itemIcon.IconID;
@@ -568,11 +568,11 @@ public class RoleBagUI : AStein2DUIBase
 
     private void OnShowOutfit()
     {
-        // Laid out from the item count the container already had, before SetEquipData refills it,
-        // so the size reflects the earlier contents.
-        Dolayout(_equipContainer);
+        // Laid out after SetEquipData refills the container, so the size reflects the current
+        // contents.
         NGUITools.SetActive(_equipContainer.gameObject, true);
         SetEquipData();                                     // 设置装备
+        Dolayout(_equipContainer);
         NGUITools.SetActive(_totalContainer.gameObject, false);
         NGUITools.SetActive(_scrollContainer.gameObject, false);
         NGUITools.SetActive(_soulStoneContainer.gameObject, false);
@@ -583,9 +583,9 @@ public class RoleBagUI : AStein2DUIBase
 
     private void OnShowReel()
     {
-        Dolayout(_scrollContainer);
         NGUITools.SetActive(_scrollContainer.gameObject, true);
         SetScrollView();                                     // 设置卷轴
+        Dolayout(_scrollContainer);
         NGUITools.SetActive(_totalContainer.gameObject, false);
         NGUITools.SetActive(_soulStoneContainer.gameObject, false);
         NGUITools.SetActive(_consumabelsContainer.gameObject, false);
@@ -596,9 +596,9 @@ public class RoleBagUI : AStein2DUIBase
 
     private void OnShowSoulStone()
     {
-        Dolayout(_soulStoneContainer);
         NGUITools.SetActive(_soulStoneContainer.gameObject, true);
         SetSoulStoneData();                                 // 设置魂石
+        Dolayout(_soulStoneContainer);
         NGUITools.SetActive(_totalContainer.gameObject, false);
         NGUITools.SetActive(_scrollContainer.gameObject, false);
         NGUITools.SetActive(_consumabelsContainer.gameObject, false);
