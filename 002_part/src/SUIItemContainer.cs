@@ -169,7 +169,7 @@ public class SUIItemContainer : MonoBehaviour
             length = contents.Length;
         }
 
-        int end = Mathf.Clamp(length, 0, itemList.Count);
+        int end = Mathf.Clamp(length, 0, Mathf.Min(itemList.Count, contents.Length));
         for (int i = 0; i < end; i++)
         {
             ASUIItemBase item = GetItem(i);
