@@ -28,9 +28,9 @@ public class SUIProgressBarWidget : ASteinUIWidgetBase
 
         if (!string.IsNullOrEmpty(data.OnPbDrageComplete))
         {
-            // The drag-complete handler is also added to onChange, so it runs on every value
-            // change, alongside OnValueChange.
-            progressbar.onChange.Add(new EventDelegate(owner, data.OnPbDrageComplete));
+            // The drag-complete handler runs when a drag on the progress bar finishes.
+            EventDelegate dragComplete = new EventDelegate(owner, data.OnPbDrageComplete);
+            progressbar.onDragFinished += () => dragComplete.Execute();
         } 
     }
 
@@ -38,5 +38,6 @@ public class SUIProgressBarWidget : ASteinUIWidgetBase
     public override void Release()
     {
         progressbar.onChange.Clear();
+        progressbar.onDragFinished = null;
     }
 }

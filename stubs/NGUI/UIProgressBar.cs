@@ -15,7 +15,11 @@ public class UIProgressBar : UIWidgetContainer
     /// <summary>The bar whose onChange delegates are running.</summary>
     public static UIProgressBar current;
 
+    public delegate void OnDragFinished();
+
     public List<EventDelegate> onChange = new List<EventDelegate>();
+    /// <summary>Run when a drag on the bar ends; nothing drags the bar here.</summary>
+    public OnDragFinished onDragFinished;
     public Transform thumb;
 
     [SerializeField] protected UIWidget mBG;
