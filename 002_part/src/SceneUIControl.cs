@@ -9,6 +9,7 @@ public class SceneUIControl : MonoBehaviour
     private ASceneUI _owner;
     private GameFunction _controlFunc;
     private SceneUIBuildingTitle _title;
+    private IPending _pendingSource;
 
     public void Setup(string funcName, SceneUIBuildingTitle title, ASceneUI owner)
     {
@@ -129,7 +130,8 @@ public class SceneUIControl : MonoBehaviour
             ShowPending(false);
             return;
         }
-        // This is never unsubscribed, including in Release.
+        // This is unsubscribed in Release.
+        _pendingSource = pendingSource;
         pendingSource.OnPendingStateChange +=HandleOnPendingStateChange ;
         ShowPending(pendingSource.HavePending);
     }
@@ -143,6 +145,11 @@ public class SceneUIControl : MonoBehaviour
         if (_controlFunc != null)
         {
             _controlFunc.OnGameFunctionStateChange -= HandleOnGameFunctionStateChange;
+        }
+        if (_pendingSource != null)
+        {
+            _pendingSource.OnPendingStateChange -= HandleOnPendingStateChange;
+            _pendingSource = null;
         }
     }
 
