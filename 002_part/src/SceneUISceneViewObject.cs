@@ -47,6 +47,7 @@ public class SceneUISceneViewObject : SceneViewObjectBase {
 			SetupDoodads(sceneData.DoodadRoot, sceneData.Doodads);
 			AssembleWidget();
 			_requestingDoodads = false;
+			TryLoadComplete();
 		} catch (Exception e) {
 			Debug.LogError(e.ToString());
 		}
@@ -246,13 +247,13 @@ public class SceneUISceneViewObject : SceneViewObjectBase {
 			foreach (var pair in controlData.Controls) {
 				// Each control widget forwards drags to the scene's draggable camera. Its own
 				// doodads load under it and count toward progress.
-				DragSceneUICamera drag = SteinGeneralUtils.EnsureComponent<DragSceneUICamera>(pair.controlData.widget);
-				drag.draggableCamera = this.draggableCamera;
-				SetupDoodads(pair.controlData.widget, pair.Doodads);
 				var data = pair.controlData;
 				if (data.widget == null) {
 					continue;
 				}
+				DragSceneUICamera drag = SteinGeneralUtils.EnsureComponent<DragSceneUICamera>(pair.controlData.widget);
+				drag.draggableCamera = this.draggableCamera;
+				SetupDoodads(pair.controlData.widget, pair.Doodads);
 				switch (data.type) {
 					case DynamicUIControlData.WidgetType.Button:
 					{
