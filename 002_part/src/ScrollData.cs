@@ -39,8 +39,13 @@ public class ScrollData : ItemData
             {
                 foreach (string assemble in arrAssemble)
                 {
-                    // Unlike the outfit parser, every piece needs both id and count; a trailing
-                    // ';', a bare id or a bad number throws out of the setter.
+                    if (string.IsNullOrEmpty(assemble))
+                    {
+                        continue;
+                    }
+
+                    // Unlike the outfit parser, every non-empty piece needs both id and count;
+                    // a bare id or a bad number throws out of the setter.
                     string[] idCount = SteinGeneralUtils.SpliteString(assemble, ',');
 
                     assembleByInfo.Add(int.Parse(idCount[0]), int.Parse(idCount[1]));
