@@ -87,11 +87,15 @@ public class SellableUI : AStein2DUIBase
             // Total = sum of sellPrice * ItemNum. For example, 3 items at 20 plus 1 at 50 gives
             // 110.
             sellCoinCountValue += cell.Data.sellPrice * cell.ItemNum;
-            // If two cells share a goodsId, only the first cell's count is kept for the sale,
-            // while the displayed total still counts both.
+            // If two cells share a goodsId, their counts are added together for the sale,
+            // matching the displayed total.
             if (!_sellable.ContainsKey(cell.Data.goodsId))
             {
                 _sellable.Add(cell.Data.goodsId, cell.ItemNum);
+            }
+            else
+            {
+                _sellable[cell.Data.goodsId] += cell.ItemNum;
             }
         }
         sellCoinCount.text = sellCoinCountValue.ToString();
@@ -111,7 +115,7 @@ public class SellableUI : AStein2DUIBase
     }
 
     /// <summary>
-    /// Clearing here matters because OnOpen only adds keys it has not seen yet. Without the clear,
+    /// Clearing here matters because OnOpen adds counts onto keys already present. Without the clear,
     /// stale counts would carry into the next opening.
     /// </summary>
     public override void OnClose(object param)
