@@ -38,6 +38,10 @@ public class ShopgoodsItem : ASUIItemBase
         // A null content leaves the previous data and display unchanged.
         if (content == null) return;
         ShopGoodsData shopContent = content as ShopGoodsData;
+        if (_shopData != null)
+        {
+            _shopData.OnBoughtStateChange -= HandleOnShopDataChange;
+        }
         _shopData = shopContent;
         UpdateShopGoods(shopContent);
     }
@@ -96,9 +100,10 @@ public class ShopgoodsItem : ASUIItemBase
     void UpdateShopGoods(ShopGoodsData shopData)
     {
         InitUIForwardEvent();
-        // Both subscriptions are made on every update and nothing here removes them. Reusing the
-        // cell for new data keeps the old handlers attached.
+        // Both subscriptions are made on every update. SetContentImpl removes the previous goods
+        // handler, and the money handler is removed before it is added.
         shopData.OnBoughtStateChange += HandleOnShopDataChange;
+        GameRolePlayer.GetInstance().RemoveMoneyChangeEvent(MoneyValueChangeHandle);
         GameRolePlayer.GetInstance().AddMoneyChangeEvent(MoneyValueChangeHandle);
 
         // A single item shows no count. For example, GoodsCount 5 shows "5", and 1 shows nothing.
