@@ -43,9 +43,9 @@ public class SimplePathAvoid : MonoBehaviour {
 			return;
 		}
 		
-		// Add throws if the character is already present, for example on a repeated enter without
-		// an exit.
-		collidingCharacterList.Add(cChar, 0.0f);
+		// A repeated enter without an exit, for example from a second collider, overwrites the
+		// existing entry.
+		collidingCharacterList[cChar] = 0.0f;
 		
 		bool beforeMe = true;
 		// Ties on x are broken by y. Weight +1/d means the other unit is behind on x. For example,
@@ -99,7 +99,7 @@ public class SimplePathAvoid : MonoBehaviour {
 		}
 		ASteinCharacterBase cChar = cView.ownerCharacter;
 		
-		if(cChar.campType != selfCharacter.campType){
+		if(cChar.campType != selfCharacter.campType && !collidingCharacterList.ContainsKey(cChar)){
 			return;
 		}
 		
