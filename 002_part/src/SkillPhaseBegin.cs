@@ -40,7 +40,7 @@ public class SkillPhaseBegin : ASkillPhaseBase
             {
                 this.Caster.Action = this.Skill.skillData.prepareAction;
             }
-            // A fresh timer is made on every entry, and its handler is never removed.
+            // A fresh timer is made on every entry; its handler is removed on exit.
             this._timer = new SteinTimer();
             this._timer.OnSteinTimerEvent += new TimerEvent(this.HandleOnSteinTimerEvent);
             this._timer.StartTimer(this.Skill.skillData.prepareTime, 0f);
@@ -57,6 +57,11 @@ public class SkillPhaseBegin : ASkillPhaseBase
 
     public override void OnExit(object param)
     {
+        if (this._timer != null)
+        {
+            this._timer.OnSteinTimerEvent -= new TimerEvent(this.HandleOnSteinTimerEvent);
+            this._timer = null;
+        }
     }
 
     public override void CancelSkill()
