@@ -166,6 +166,7 @@ public class HealthTarget : ASkillTargetBase
     /// </summary>
     public override void SelectTarget()
     {
+        targetList.Clear();
         switch (areaType)
         {
             case SkillTargetAreaType.EnemyLowHealth:
@@ -204,11 +205,15 @@ public class HealthTarget : ASkillTargetBase
             list.Sort(LowHealthPercentCompare);       
         }
         // Removing the caster after the sort keeps the order, so list[0] is the next lowest; if
-        // the caster was the only unit, list[0] throws.
+        // the caster was the only unit, nothing is added.
         if (areaType == SkillTargetAreaType.AllLowHealthPercent)
         {
             if(list.Contains(caster))
             list.Remove(caster);
+        }
+        if (list.Count <= 0)
+        {
+            return;
         }
         targetList.Add(list[0]);
         
@@ -359,8 +364,9 @@ public class AroundCharacterTarget : ASkillTargetBase
     public override void SelectTarget()
     {
         distanceParam = skillTargetParam as SkillTargetDistanceParam;
-        // characterList is never cleared, so a second SelectTarget on the same instance adds the
-        // candidates again.
+        // characterList is cleared first, so a second SelectTarget on the same instance starts
+        // from fresh candidates.
+        characterList.Clear();
         AreaFilter();
         targetList.Clear();
         if (areaType == SkillTargetAreaType.AroundSelf)
@@ -535,7 +541,7 @@ public class FrontOfCharacterTarget : ASkillTargetBase
         {
             foreach (ASteinCharacterBase item in characterList)
             {
-                if (item.GetTransform.position.z > _caster.GetTransform.position.z)
+                if (!item.characterModel.IsDead && item.characterModel.CanBeSelected && item.GetTransform.position.z > _caster.GetTransform.position.z)
                 {
                     forwardList.Add(item);
                 }
@@ -547,7 +553,7 @@ public class FrontOfCharacterTarget : ASkillTargetBase
         {
             foreach (ASteinCharacterBase item in characterList)
             {
-                if (item.GetTransform.position.z < _caster.GetTransform.position.z)
+                if (!item.characterModel.IsDead && item.characterModel.CanBeSelected && item.GetTransform.position.z < _caster.GetTransform.position.z)
                 {
                     forwardList.Add(item);
                 }
@@ -578,11 +584,12 @@ public class HeroPropertyTypeTarget : ASkillTargetBase
     private List<ASteinCharacterBase> characterList = new List<ASteinCharacterBase>();
     /// <summary>
     /// Keeps enemies within the area whose propertyType differs from the configured
-    /// heroPropertyType; characterList keeps growing across calls.
+    /// heroPropertyType; characterList is rebuilt on each call.
     /// </summary>
     public override void SelectTarget()
     {
         heroPropertyTypeParam = skillTargetParam as SkillTargetHeroPropertyParam;
+        characterList.Clear();
         AreaFilter();
         targetList.Clear();
         if (characterList.Count > 0)
@@ -684,6 +691,7 @@ public class DistanceTarget : ASkillTargetBase
 	/// </summary>
 	public override void SelectTarget()
 	{
+         targetList.Clear();
          List<ASteinCharacterBase> list = new List<ASteinCharacterBase>();
          list.AddRange(GameBattleManager.GetInstance().curCombat.challengerTeam.units);
          list.AddRange(GameBattleManager.GetInstance().curCombat.defenderTeam.units);
@@ -739,6 +747,7 @@ public class KeepSameTarget : ASkillTargetBase
 	/// </summary>
 	public override void SelectTarget()
 	{
+        targetList.Clear();
         if (caster.lastTarget == null)
         {
             targetList.Add(caster.target);
@@ -771,6 +780,7 @@ public class PropertyTarget : ASkillTargetBase
     /// </summary>
     public override void SelectTarget()
     {
+        targetList.Clear();
         SkillTargetPropertyParam propertyParam = skillTargetParam as SkillTargetPropertyParam;
         type = propertyParam.propertyId;
         if (areaType == SkillTargetAreaType.FriendProperty)
