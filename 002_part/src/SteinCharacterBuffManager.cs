@@ -74,6 +74,7 @@ public class SteinCharacterBuffManager
             buff.OnBuffRemove();
         }
 
+        _buffList.Clear();
         _toRemoveList.Clear();
     }
 
