@@ -354,7 +354,7 @@ public class SteinPlayer : ILODSprite
 	}
 	
 	public void UpdateEnergy() {
-        CountRecoveryValue(ref _energy, ref energyRecoverTime, 100, 6L);
+        CountRecoveryValue(ref _energy, ref energyRecoverTime, maxEnergy, 6L);
 	}
 
     private void CountRecoveryValue(ref int value, ref long updateTime, int maxValue, long singleRecoverTime)
