@@ -152,6 +152,10 @@ public class SkillBuff
 
     public void Release()
     {
+        if (_owner != null)
+        {
+            _owner.OnSteinCharacterModelEvent -= HandleOnSteinCharacterModelEvent;
+        }
         _data = null;
         buffEffectList.Clear();
     }
@@ -246,7 +250,7 @@ public class SkillBuff
 
     /// <summary>
     /// Every effect is revoked after the event, and effects that already ended are skipped by their
-    /// state guard. The timer stays unsubscribed afterwards.
+    /// state guard. The timer and the owner's death event stay unsubscribed afterwards.
     /// </summary>
     public void OnBuffRemove()
     {
@@ -267,6 +271,7 @@ public class SkillBuff
         {
             timer.OnSteinTimerEvent -= HandleOnSteinTimerEvent;
         }
+        _owner.OnSteinCharacterModelEvent -= HandleOnSteinCharacterModelEvent;
     }
 
     protected void OnBuffTimeUp()
@@ -282,6 +287,7 @@ public class SkillBuff
         {
             _owner.StopViewEffect(_data.BuffViewEffectId);
         }
+        _owner.OnSteinCharacterModelEvent -= HandleOnSteinCharacterModelEvent;
     }
 
     protected void OnOwnerIsHit()
