@@ -63,23 +63,23 @@ public class SummonSkillEffect : ASkillEffectBase
         this.summonSprite.summonSpriteOwner = this.source.character;
         if (!isFellow)
         {
-            // The timer and handler are created once and restarted on later casts, so only the
-            // most recent summon gets removed.
-            if (this._timer == null)
+            // Each summon gets its own timer, so every summon is removed when its own time ends.
+            ASteinCharacterBase sprite = this.summonSprite;
+            this._timer = new SteinTimer();
+            this._timer.OnSteinTimerEvent += delegate (SteinTimerEvent eventType, float[] paramArray)
             {
-                this._timer = new SteinTimer();
-                this._timer.OnSteinTimerEvent += new TimerEvent(this.HandleOnSteinTimerEvent);
-            }
+                this.HandleOnSteinTimerEvent(eventType, sprite);
+            };
             this._timer.StartTimer(this.EffectData.lastTime, 0f);
         }
     }
 
-    private void HandleOnSteinTimerEvent(SteinTimerEvent eventType, float[] paramArray)
+    private void HandleOnSteinTimerEvent(SteinTimerEvent eventType, ASteinCharacterBase sprite)
     {
-        if (eventType == SteinTimerEvent.TimeUp && this.summonSprite != null)
+        if (eventType == SteinTimerEvent.TimeUp && sprite != null)
         {
-            this.summonSprite.CancelCast();
-            SteinCharacterManager.GetInstance().Remove(this.summonSprite);
+            sprite.CancelCast();
+            SteinCharacterManager.GetInstance().Remove(sprite);
         }
     }
 }
