@@ -135,10 +135,10 @@ public class SweepModule : ASteinUIModuleBase
 			list.Add(completeInfo);
 			SweepMessageInfo bonusInfo = new SweepMessageInfo();
 			bonusInfo.messageType = SweepMessageInfo.SweepMessageType.Bonus;
-			bonusInfo.dropList = GetExtraItemInfo(message.readUTF());
+			bonusInfo.dropList = new Dictionary<int, int>(GetExtraItemInfo(message.readUTF()));
 			list.Add(bonusInfo);
-			SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open, SteinModuleId.Sweep, 0, list, null));
-			// The opened screen keeps its own reference to the list, so it is cleared here only
+			SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open, SteinModuleId.Sweep, 0, new List<SweepMessageInfo>(list), null));
+			// The opened screen gets its own copy of the list, so the shared list is cleared here
 			// after the open call returns.
 			extraData.Clear();
 			list.Clear();
