@@ -87,9 +87,9 @@ public class TeamInfoUI : AStein2DUIBase
     {
         Debug.Log("[teaminfo ui =======  handleonlevelchange]" + curValue);
         TeamInfo_Level_Num.text = curValue.ToString();
-        // After a level change the bar uses the table row for curValue + 1, whereas OnOpen uses
+        // After a level change the bar uses the table row for curValue, as OnOpen uses
         // the row for the current level.
-        CombatTeamLevelData curCombatTeamLevelData = CombatTeamLevelDataForm.GetInstance().GetData(curValue + 1);
+        CombatTeamLevelData curCombatTeamLevelData = CombatTeamLevelDataForm.GetInstance().GetData(curValue);
         UpdateProgressBar(curCombatTeamLevelData);
     }
 
