@@ -137,7 +137,7 @@ public class TreasureChestDataManager : IMessageListener, IUpdateListener,IPendi
             ProcessBuyResult( message );
             break;
         case 77:
-            ProcessInitMessage( message );
+            ProcessDrawResetMessage( message );
             break;
         default:
             b = false;
