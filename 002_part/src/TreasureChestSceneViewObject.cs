@@ -110,7 +110,10 @@ public class TreasureChestSceneViewObject : SceneViewObjectBase
         Object.Destroy( _sceneGO );
         _sceneData = null;
 
-        _sceneResource.Release();
+        if ( _sceneResource != null )
+        {
+            _sceneResource.Release();
+        }
         _sceneResource = null;
     }
 
@@ -143,14 +146,17 @@ public class TreasureChestSceneViewObject : SceneViewObjectBase
     /// </summary>
     protected override void ClearLightmap()
     {
-        // lmList is assigned only in TryApplyLightMap, so this requires lightmaps to have been
-        // applied first.
-        foreach (LightmapData lightmapDataItem in lmdList)
+        // lmList is assigned only in TryApplyLightMap, so the global lightmaps are restored only
+        // when lightmaps have been applied.
+        if (lmList != null && lmdList != null)
         {
-            lmList.Remove(lightmapDataItem);
-        }
+            foreach (LightmapData lightmapDataItem in lmdList)
+            {
+                lmList.Remove(lightmapDataItem);
+            }
 
-        LightmapSettings.lightmaps = lmList.ToArray();
+            LightmapSettings.lightmaps = lmList.ToArray();
+        }
 
        
 
@@ -179,6 +185,11 @@ public class TreasureChestSceneViewObject : SceneViewObjectBase
             loader.SetupLoader( doodadRoot, doodadData );
             loader.StartLoader();
             doodadLoaders.Add( loader );
+        }
+
+        if ( doodads.Length == 0 )
+        {
+            SetupLightmap( this._sceneData );
         }
     }
 
