@@ -74,7 +74,7 @@ public abstract class SState<T>
 /// </summary>
 public class SStateMachine<T> : IUpdateListener
 {
-    public delegate void StateChangeDele(SState<T> newState, SState<T> oldState, T owner);
+    public delegate void StateChangeDele(SState<T> oldState, SState<T> newState, T owner);
     public event StateChangeDele StateChangeEvent;
     public delegate void StateEventDele(int eventIndex);
     public event StateEventDele StateEvent;
@@ -91,10 +91,10 @@ public class SStateMachine<T> : IUpdateListener
 		_previousState = null;
 	}
 
-    protected void InvokeStateChangeEvent(SState<T> newState, SState<T> oldState)
+    protected void InvokeStateChangeEvent(SState<T> oldState, SState<T> newState)
     {
         if (StateChangeEvent != null)
-            StateChangeEvent(newState, oldState, _owner);
+            StateChangeEvent(oldState, newState, _owner);
     }
 
     private void InvokeStateEvent(int eventIndex)

@@ -133,7 +133,7 @@ public class SteinBattleSkillManager {
         skillList.Remove(skill);
     }
 
-    public void StateChangeDele(SState<ASkillBase> newState,SState<ASkillBase> oldState,ASkillBase skill) 
+    public void StateChangeDele(SState<ASkillBase> oldState,SState<ASkillBase> newState,ASkillBase skill) 
     {
         if (newState is SkillPhaseFinish) 
         {
