@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -191,17 +192,20 @@ public class BulletColliderEffectViewObject : AbstractEffectViewObject
         	p.Play();
         }
 
-        // The direction is fixed here and later target movement is not followed. A target bone is
-        // required.
-        _bulletDirection = _targetTransform.position - transform.position;
-        _bulletDirection.Normalize();
+        // The direction is fixed here and later target movement is not followed. Without a target
+        // bone the bullet keeps its direction.
+        if (_targetTransform != null)
+        {
+            _bulletDirection = _targetTransform.position - transform.position;
+            _bulletDirection.Normalize();
+        }
     }
 
     public override void SetEffectParams(string[] effectParam)
     {
         // Expects at least two entries. {"12","0.5"} gives speed 12 and startOffset (0,0,0.5).
-        speed = float.Parse(effectParam[0]);
-        float offset = float.Parse(effectParam[1]);
+        speed = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
+        float offset = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
         this.startOffset = new Vector3(0, 0, offset);
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -38,6 +39,7 @@ public class NoTargetBulletEffectViewObject : AbstractEffectViewObject
     public override void Startup()
     {
         base.Startup();
+        currentStayTime = 0;
     }
 
     public override void Terminate()
@@ -176,8 +178,8 @@ public class NoTargetBulletEffectViewObject : AbstractEffectViewObject
     {
         // Stay time is distance over speed: 60 units at 20 per second gives 3 seconds; speed 0
         // gives infinity.
-        speed = float.Parse(effectParam[0]);
-        float distance = float.Parse(effectParam[2]);
+        speed = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
+        float distance = float.Parse(effectParam[2], CultureInfo.InvariantCulture);
         maxStayTime = distance / speed;
     }
 

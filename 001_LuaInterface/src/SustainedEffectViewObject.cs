@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -103,8 +104,8 @@ public class SustainedEffectViewObject : AbstractEffectViewObject
     // effectParam[0]:interval,effectParam[1]:lasttime
     public override void SetEffectParams(string[] effectParam)
     {
-        interval = float.Parse(effectParam[0]);
-        lastTime = float.Parse(effectParam[1]);
+        interval = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
+        lastTime = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
     }
 
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// 技能效果基类
@@ -238,8 +239,8 @@ public class AxeBeheadEffectData : ASkillEffectDataBase
     /// </summary>
     public override void SetEffectParam(params string[] effectParam)
     {
-        baseValue = float.Parse(effectParam[0]);
-        increaseValue = float.Parse(effectParam[1]);
+        baseValue = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
+        increaseValue = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
         beheadSeparateValue = int.Parse(effectParam[2]); //血量百分比乘以10000
         beheadEffectProportion = byte.Parse(effectParam[3]);//斩首倍率
     }
@@ -287,11 +288,11 @@ public class BlowFlySkillEffectData : ASkillEffectDataBase
 
     public override void SetEffectParam(params string[] effectParam)
     {
-        speed = float.Parse(effectParam[0]);
+        speed = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
         // The shift type is read from column 2 and the offset from column 1. Column order differs
         // from field order.
         shiftType = (ShiftType)byte.Parse(effectParam[2]);
-        offset = float.Parse(effectParam[1]);
+        offset = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
         // Table time is in milliseconds: 1500 becomes 1.5 seconds. The log converts it back with
         // truncation.
         totalTime = int.Parse(effectParam[3]) / 1000f;
@@ -341,8 +342,8 @@ public class ChangePropertySkillEffectData : ASkillEffectDataBase
 
     public override void SetEffectParam(params string[] effectParam)
     {
-        basicValue = float.Parse(effectParam[0]);
-        levelStepValue = float.Parse(effectParam[1]);
+        basicValue = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
+        levelStepValue = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
         propertyId = int.Parse(effectParam[2]);
         // Parsed as sbyte, so negative codes are accepted. When written as a byte, -1 becomes 255.
         sbyte changeTypeValue = sbyte.Parse(effectParam[3]);
@@ -394,8 +395,8 @@ public class DamageSkillEffectData : ASkillEffectDataBase
 
     public override void SetEffectParam(params string[] effectParam)
     {
-        damageCalcuParam = float.Parse(effectParam[0]);
-        damageLevelStep = float.Parse(effectParam[1]);
+        damageCalcuParam = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
+        damageLevelStep = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
         damageCalcuType = (DamageCalcuType)byte.Parse(effectParam[2]);
         // An attenuation of -1 turns off per-trigger falloff in DamageSkillEffect.
         attenuation = short.Parse(effectParam[3]);
@@ -445,8 +446,8 @@ public class EnergyReduceSkillEffectData : ASkillEffectDataBase
     /// </summary>
     public override void SetEffectParam(params string[] effectParam)
     {
-        damageCalcuParam = float.Parse(effectParam[0]);
-        damageLevelStep = float.Parse(effectParam[1]);
+        damageCalcuParam = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
+        damageLevelStep = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
         damageCalcuType = (DamageCalcuType)byte.Parse(effectParam[2]);
     }
 
@@ -490,8 +491,8 @@ public class MultipleCastSkillEffectData : ASkillEffectDataBase
 
     public override void SetEffectParam(params string[] effectParam)
     {
-        damageCalcuParam = float.Parse(effectParam[0]);
-        damageLevelStep = float.Parse(effectParam[1]);
+        damageCalcuParam = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
+        damageLevelStep = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
         damageCalcuType = (DamageCalcuType)byte.Parse(effectParam[2]);
         // Kept as raw text and written with writeUTF, not parsed here.
         probability = effectParam[3];
@@ -535,7 +536,7 @@ public class NecrolyteBeheadEffectData : ASkillEffectDataBase
     {
         // Health fraction times 10000, like the axe behead threshold.
         baseValue = int.Parse(effectParam[0]);//血量百分比乘以10000
-        increaseValue = float.Parse(effectParam[1]);
+        increaseValue = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
         // Kept as raw text and written as-is.
         clampStr = effectParam[2];
     }
@@ -590,8 +591,8 @@ public class ShiftSkillEffectData : ASkillEffectDataBase
 
     public override void SetEffectParam(params string[] effectParam)
     {
-        damageCalcuParam = float.Parse(effectParam[0]);
-        damageLevelStep = float.Parse(effectParam[1]);
+        damageCalcuParam = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
+        damageLevelStep = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
         damageCalcuType = (DamageCalcuType)byte.Parse( effectParam[2]);
         attenuation = short.Parse(effectParam[3]);
     }
@@ -630,7 +631,7 @@ public class SummonSkillEffectData : ASkillEffectDataBase
         heroData = ArenaDataManager.ParseHeroData(heroInfo);
         lastTime = int.Parse(effectParam[1]) / 1000f;
         summonType = byte.Parse(effectParam[2]);//召唤类型,如果召唤后直接上场被ai控制，设置为1，如果自己可控制，设置为0
-        offset = float.Parse(effectParam[3]);//召唤偏移量
+        offset = float.Parse(effectParam[3], CultureInfo.InvariantCulture);//召唤偏移量
     }
 
     public override void SetSkillEffectLog(MessageBase message)

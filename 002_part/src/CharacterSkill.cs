@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 public delegate void UpdateSkillDataDele(UpdateSkillEvt evt, CharacterSkill data);
@@ -609,7 +610,7 @@ public class BulletChainSkillActionData : ASkilllActionData
     
     public override void SetupActionParam(string param1, string param2, string param3)
     {
-        bulletSpeed = float.Parse(param1);
+        bulletSpeed = float.Parse(param1, CultureInfo.InvariantCulture);
         maxSelectNum = int.Parse(param2);
     }
 }
@@ -636,9 +637,9 @@ public class BulletSkillActionData : ASkilllActionData
 
     public override void SetupActionParam(string param1, string param2, string param3)
     {
-        bulletSpeed = float.Parse(param1);
-        startOffset = float.Parse(param2);
-        liveDistance = float.Parse(param3);
+        bulletSpeed = float.Parse(param1, CultureInfo.InvariantCulture);
+        startOffset = float.Parse(param2, CultureInfo.InvariantCulture);
+        liveDistance = float.Parse(param3, CultureInfo.InvariantCulture);
     }
 }
 
@@ -705,7 +706,7 @@ public class MaintenanceSkillActionData : ASkilllActionData
         string[] paramStrs = param1.Split(',');
         lastTime = ((float)int.Parse(paramStrs[0])) / 1000;
         intervalTime = ((float)int.Parse(paramStrs[1])) / 1000f;
-        effectHeight = float.Parse(paramStrs[2]);
+        effectHeight = float.Parse(paramStrs[2], CultureInfo.InvariantCulture);
     }
 }
 
@@ -728,7 +729,7 @@ public class MaintenanceAndShiftSkillActionData : ASkilllActionData
         string[] paramStrs = param1.Split(',');
         lastTime = ((float)int.Parse(paramStrs[0])) / 1000;
         intervalTime = ((float)int.Parse(paramStrs[1])) / 1000f;
-        offset = float.Parse(paramStrs[2]);
+        offset = float.Parse(paramStrs[2], CultureInfo.InvariantCulture);
     }
 }
 
@@ -772,7 +773,7 @@ public class FlakCannonSkillActionData : ASkilllActionData
         string[] paramStrs = param1.Split(',');
         forwardTime = ((float)int.Parse(paramStrs[0])) / 1000;
         intervalTime = ((float)int.Parse(paramStrs[1])) / 1000f;
-        offset = float.Parse(paramStrs[2]);
+        offset = float.Parse(paramStrs[2], CultureInfo.InvariantCulture);
         backTime = ((float)int.Parse(paramStrs[3])) / 1000;
     }
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class FlakCannonShiftData : AShiftData
@@ -18,9 +19,9 @@ public class FlakCannonShiftData : AShiftData
     /// </summary>
     public override void SetupShfitParam(params string[] shfitParams)
     {
-        forwardSpeed = float.Parse(shfitParams[0]);
-        offset = float.Parse(shfitParams[1]);
-        backTime = float.Parse(shfitParams[2]);
+        forwardSpeed = float.Parse(shfitParams[0], CultureInfo.InvariantCulture);
+        offset = float.Parse(shfitParams[1], CultureInfo.InvariantCulture);
+        backTime = float.Parse(shfitParams[2], CultureInfo.InvariantCulture);
 
     }
 }

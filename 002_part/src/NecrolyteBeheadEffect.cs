@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -124,7 +125,7 @@ public class NecrolyteBeheadEffect : ASkillEffectBase
         }
         // int.Parse and float.Parse throw on non-numeric text; the base must be an integer, the
         // per-level step may be fractional.
-        float result = (float)int.Parse(array[0]) + (float)base.ownerSkill.InternalLevel * float.Parse(array[1]);
+        float result = (float)int.Parse(array[0]) + (float)base.ownerSkill.InternalLevel * float.Parse(array[1], CultureInfo.InvariantCulture);
         return result;
     }
 }

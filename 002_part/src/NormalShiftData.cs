@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class NormalShiftData : AShiftData
@@ -12,7 +13,7 @@ public class NormalShiftData : AShiftData
     public override void SetupShfitParam(params string[] shfitParams)
     {
         // Parameters are speed then offset.
-        speed = float.Parse(shfitParams[0]);
-        offset = float.Parse(shfitParams[1]);
+        speed = float.Parse(shfitParams[0], CultureInfo.InvariantCulture);
+        offset = float.Parse(shfitParams[1], CultureInfo.InvariantCulture);
     }
 }

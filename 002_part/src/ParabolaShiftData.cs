@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 
@@ -25,12 +26,12 @@ public class ParabolaShiftData : AShiftData
     /// </summary>
     public override void SetupShfitParam(params string[] shiftParams)
     {
-        offset = float.Parse(shiftParams[1]);
-        totalTime = float.Parse(shiftParams[2]);
+        offset = float.Parse(shiftParams[1], CultureInfo.InvariantCulture);
+        totalTime = float.Parse(shiftParams[2], CultureInfo.InvariantCulture);
         // totalTime of zero gives an infinite horizontal speed.
         horizontalSpeed = offset/totalTime;
 
-        accelerateSpeed = float.Parse(shiftParams[0]);
+        accelerateSpeed = float.Parse(shiftParams[0], CultureInfo.InvariantCulture);
         verticalSpeed = accelerateSpeed * totalTime * 0.5f;
     }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Static configuration for one buff effect. Each subclass reads its own positional string
@@ -118,8 +119,8 @@ public class AbsorbBuffEffectData : ABuffEffectData
     /// </summary>
     public override void SetBuffEffectParam(params string[] effectParam)
     {
-        baseAbsorbValue = float.Parse(effectParam[0]);
-        absorbValueLevelStep = float.Parse(effectParam[1]);
+        baseAbsorbValue = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
+        absorbValueLevelStep = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
 
         absorbType = (DamageAbsorbType)byte.Parse(effectParam[2]);
         shieldType = (ShieldType)byte.Parse(effectParam[3]);
@@ -164,8 +165,8 @@ public class DOTBuffEffectData : ABuffEffectData
     /// </summary>
     public override void SetBuffEffectParam(params string[] effectParam)
     {
-        damageCalcuParam = float.Parse(effectParam[0]);
-        damageLevelStep = float.Parse(effectParam[1]);
+        damageCalcuParam = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
+        damageLevelStep = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
         damageCalcuType = (DamageCalcuType)(byte.Parse(effectParam[2]));
     }
 
@@ -203,8 +204,8 @@ public class HOTBuffEffectData : ABuffEffectData
     /// </summary>
     public override void SetBuffEffectParam(params string[] effectParam)
     {
-        damageCalcuParam = float.Parse(effectParam[0]);
-        damageLevelStep = float.Parse(effectParam[1]);
+        damageCalcuParam = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
+        damageLevelStep = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
         damageCalcuType = (DamageCalcuType)(byte.Parse(effectParam[2]));
     }
 
@@ -240,8 +241,8 @@ public class ChangePropertyBuffEffectData : ABuffEffectData
     /// </summary>
     public override void SetBuffEffectParam(params string[] effectParam)
     {
-        basicValue = float.Parse(effectParam[0]);
-        levelStepValue = float.Parse(effectParam[1]);
+        basicValue = float.Parse(effectParam[0], CultureInfo.InvariantCulture);
+        levelStepValue = float.Parse(effectParam[1], CultureInfo.InvariantCulture);
         propertyId = int.Parse(effectParam[2]);
         sbyte type = sbyte.Parse(effectParam[3]);
         changeType = (SkillValueType)type;
@@ -283,7 +284,7 @@ public class StateChangeBuffEffectData : ABuffEffectData
     /// </summary>
     public override void SetBuffEffectParam(params string[] paramArr)
     {
-        LevelStep = float.Parse(paramArr[1]);
+        LevelStep = float.Parse(paramArr[1], CultureInfo.InvariantCulture);
         index = (CharacterSpecialStateIndex)int.Parse(paramArr[0]);
         specialEffectType = IndexToType(index);
     }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 /// <summary>
 /// 垂直位移对应的数据
@@ -14,8 +15,8 @@ public class VerticalShiftData : AShiftData
     public override void SetupShfitParam(params string[] shfitParams)
     {
         // Parameters are speed then acceleration.
-        speed = float.Parse(shfitParams[0]);
-        accelerateSpeed = float.Parse(shfitParams[1]);
+        speed = float.Parse(shfitParams[0], CultureInfo.InvariantCulture);
+        accelerateSpeed = float.Parse(shfitParams[1], CultureInfo.InvariantCulture);
     }
 
 }
