@@ -200,9 +200,10 @@ public class BlackMarketUI : AStein2DUIBase
        void SetGoblinShopData()
        {
            FunctionState func = FunctionStateManager.GetInstance().Find(2501);//功能是否开启
-           // These subscriptions run every time the shop data is set, so handlers can be added
-           // more than once.
+           // These subscriptions run every time the shop data is set, each removed first.
+           FunctionStateManager.GetInstance().OnFunctionStateUpdate -= HandleOnFunctionStateUpdate;
            FunctionStateManager.GetInstance().OnFunctionStateUpdate += HandleOnFunctionStateUpdate;
+           GameShopManager.GetInstance().OnShopDataChange -= HandleOnShopDataChange;
            GameShopManager.GetInstance().OnShopDataChange += HandleOnShopDataChange;
            GameObject refreshObj = GetGameObjectInChildren("refresh");
            GameObject LockObj = GetGameObjectInChildren("unlock");
@@ -262,8 +263,8 @@ public class BlackMarketUI : AStein2DUIBase
             AlertHelper.ShowAlert(str, (Byte)ShopModule.ShopCmd.Bought, GameShopManager.GetInstance().SendBoughtshopUnlockMessage);            
         }
         /// <summary>
-        /// Assumes at least 12 goods: the first 6 go to page 0 and the next 6 to page 1. Fewer than
-        /// 12 throws, and the array length is Count / 6.
+        /// The first 6 goods go to page 0 and the next 6 to page 1; the second page is left out
+        /// when there are 6 goods or fewer.
         /// </summary>
         PageData[] GetShopGoodsData(List<ShopGoodsData> list)
         {
@@ -275,19 +276,19 @@ public class BlackMarketUI : AStein2DUIBase
             }
             else
             {
-                // For example, 12 goods gives an array length of 2, which holds exactly two pages.
-                PageData[] pageData = new PageData[list.Count / 6];
-                for (int i = 0; i <= 5; i++)
+                // One page, or two when the list has more than 6 goods.
+                PageData[] pageData = new PageData[list.Count > 6 ? 2 : 1];
+                for (int i = 0; i <= 5 && i < list.Count; i++)
                 {
                     _firstPage.Add(list[i]);
                 }
 
-                for (int i = 6; i <= 11; i++)
+                for (int i = 6; i <= 11 && i < list.Count; i++)
                 {                  
                     _secondPage.Add(list[i]);
                 }
                 pageData[0] = new PageData(0, _firstPage);
-                pageData[1] = new PageData(1, _secondPage);
+                if (pageData.Length > 1) pageData[1] = new PageData(1, _secondPage);
                 return pageData;
             }            
         }

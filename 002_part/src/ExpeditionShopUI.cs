@@ -133,15 +133,17 @@ public class ExpeditionShopUI : AStein2DUIBase
         }
     }
     /// <summary>
-    /// Subscribes to money and shop-data events on every call, and OnOpen calls this each time the
-    /// screen opens.
+    /// Subscribes to money and shop-data events, each removed first, and OnOpen calls this each time
+    /// the screen opens.
     /// </summary>
     void SetGoblinShopData()
     {
+        GameRolePlayer.GetInstance().RemoveMoneyChangeEvent(MoneyValueChangeHandle);
         GameRolePlayer.GetInstance().AddMoneyChangeEvent(MoneyValueChangeHandle);
         // Seeds the label with the current balance, since MoneyValueChangeHandle only updates it
         // when the value changes.
         moneyCount.text = GameRolePlayer.GetInstance().moneyManager.GetMoneyValueByType(MoneyType.Expedition).ToString();
+        GameShopManager.GetInstance().OnShopDataChange -= this.HandleOnShopDataChange;
         GameShopManager.GetInstance().OnShopDataChange += this.HandleOnShopDataChange;
         ShopInfo shopInfo = GameShopManager.GetInstance().GetShopInfoByShopType(3);
         _totalList = shopInfo.list;

@@ -200,6 +200,7 @@ public class GoblinShopUI : AStein2DUIBase
     /// </summary>
     void SetGoblinShopData()
     {
+        GameShopManager.GetInstance().OnShopDataChange -= this.HandleOnShopDataChange;
         GameShopManager.GetInstance().OnShopDataChange += this.HandleOnShopDataChange;
         ShopInfo shopInfo = GameShopManager.GetInstance().GetShopInfoByShopType(4);
         FunctionState state = FunctionStateManager.GetInstance().Find((int)FunctionOpenId.FUNCTION_OPEN_GOBLIN_SHOP);

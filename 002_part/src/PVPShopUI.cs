@@ -188,25 +188,25 @@ public class PVPShopUI : AStein2DUIBase
         GameShopManager.GetInstance().SaySomething(MendianTxt.NpcTxt2516, MendianTxt.NpcTxt2520, sentence, sentenceBG);
     }
     /// <summary>
-    /// Splits the list into two fixed pages: items 0 to 5 and items 6 to 11. The array length is
-    /// Count / 6, so a list of 12 gives 2 pages. Returns null when list is null.
+    /// Splits the list into two fixed pages: items 0 to 5 and items 6 to 11. The array holds one
+    /// page, or two when the list has more than 6 items. Returns null when list is null.
     /// </summary>
     private PageData[] GetShopGoodsData(List<ShopGoodsData> list)
     {
         _firstPage.Clear();
         _secondPage.Clear();
         if (list == null) { return null; }
-        PageData[] datas = new PageData[list.Count / 6];
-        for (int i = 0; i <= 5; i++)
+        PageData[] datas = new PageData[list.Count > 6 ? 2 : 1];
+        for (int i = 0; i <= 5 && i < list.Count; i++)
         {
             _firstPage.Add(list[i]);
         }
-        for (int i = 6; i <= 11; i++)
+        for (int i = 6; i <= 11 && i < list.Count; i++)
         {
             _secondPage.Add(list[i]);
         }
         datas[0] = new PageData(0, _firstPage);
-        datas[1] = new PageData(1, _secondPage);
+        if (datas.Length > 1) datas[1] = new PageData(1, _secondPage);
         return datas;
     }
     /// <summary>
