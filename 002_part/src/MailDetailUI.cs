@@ -89,8 +89,8 @@ public class MailDetailUI : AStein2DUIBase
         scrollView = scrollObj.GetComponent<UIScrollView>();//关联scrollview
         scrollView.ResetPosition();
 
-        // Subscribes on every open without unsubscribing, so a mail opened several times adds this
-        // handler several times.
+        // Removed before it is added, so a mail opened several times holds this handler once.
+        mailData.OnmailExtraChange -= HandleOnmailExtraChange;
         mailData.OnmailExtraChange += HandleOnmailExtraChange;      
         GameObject extrafather = GetGameObjectInChildren("extra_goods");
         GameObject father = GetGameObjectInChildren("btn_confirm");

@@ -253,6 +253,7 @@ public class PieceBagUI : AStein2DUIBase
     public override void OnOpen(object param)
     {
         base.OnOpen(param);
+        GameRolePlayer.GetInstance().itemManager.OnItemNumChange -= HandleOnItemNumChange;
         GameRolePlayer.GetInstance().itemManager.OnItemNumChange += HandleOnItemNumChange;
         GameObject content = GetGameObjectInChildren("offerset", null);
         NGUITools.SetActive(content, false);
