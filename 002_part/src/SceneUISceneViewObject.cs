@@ -156,7 +156,7 @@ public class SceneUISceneViewObject : SceneViewObjectBase {
 		Destroy(_sceneGO);
 		_sceneOwner = null;
 		_sceneData = null;
-		_sceneResource.Release();
+		if (_sceneResource != null) _sceneResource.Release();
 		_sceneResource = null;
 	}
 
