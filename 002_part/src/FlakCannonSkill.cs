@@ -73,7 +73,10 @@ public class FlakCannonSkill : ASkillBase {
 		// lasts backTime; whichever ends first removes the effect.
 		_timer.StartTimer( actionData.forwardTime,actionData.intervalTime);
 
-		maintenanceEffect.EffectViewEvent += CastEffectEventHandle;
+		if(maintenanceEffect != null)
+		{
+			maintenanceEffect.EffectViewEvent += CastEffectEventHandle;
+		}
 		// The first hit lands at once on cast; the timer's alarms add the later hits.
 		Trigger();
 	}
