@@ -16,7 +16,7 @@ public class AlbenorFilePackage : IDisposable
 
     public void Open(string path)
     {
-        using (FileStream fileStream = new FileStream(path, FileMode.Open))
+        using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
         {
             ReadPackage(fileStream);
         }
