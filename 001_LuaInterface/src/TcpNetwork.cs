@@ -288,8 +288,8 @@ public class TcpNetwork : AbstractNetwork
 				if (_socket.Connected && _socket.Available > 0)
 				{
 					var m = GetReciveMessage() as TcpMessage;
-					m.decode(_socket);
-					CollectMessage(m);
+					if (m.decode(_socket))
+						CollectMessage(m);
 				}		
 			}
 			catch (System.Exception e) {
