@@ -31,8 +31,8 @@ public class PlotDataForm : ASteinDataForm
     }
 
     /// <summary>
-    /// Texts here come from ManualLangCommon, while InternalProcessData uses GamePlotLangDataForm,
-    /// and heroExp is only read on that other path.
+    /// Texts here come from GamePlotLangDataForm, as in InternalProcessData, and heroExp is only
+    /// read on that other path.
     /// </summary>
     public override IClientData InternalGetClientData( string[] keyNames, string[] keyValues )
     {
@@ -47,7 +47,7 @@ public class PlotDataForm : ASteinDataForm
         outData.plotType = ReadByte("plotType");
 
         int plotNameId = ReadInt("plotName");
-        outData.PlotName = ManualLangCommon.GetString( plotNameId ); 
+        outData.PlotName = GamePlotLangDataForm.GetInstance().GetString( plotNameId ); 
 
         // energyCost and consumePower both read "consumePower", and joinEnergyCost and
         // joinConsumePower both read "joinConsumePower", so each pair always holds the same value.
@@ -61,7 +61,7 @@ public class PlotDataForm : ASteinDataForm
         outData.joinLevel = ReadInt("joinLevel");
         outData.needPassPlotId = ReadInt("needPassPlotId");
         int plotDescId = ReadInt("plotDesc");
-        outData.plotDesc = ManualLangCommon.GetString( plotDescId );
+        outData.plotDesc = GamePlotLangDataForm.GetInstance().GetString( plotDescId );
         outData.blessValue = ReadInt("blessValue");
         outData.maxJoinTimes = ReadInt("maxJoinTimes");
         outData.consumePower = ReadInt("consumePower");
