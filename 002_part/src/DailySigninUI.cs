@@ -115,13 +115,12 @@ public override float Thickness
             }
             else if(GameRolePlayer.GetInstance().dailySigninState < (int)DailySigninUI.SigninState.SigninWithoutDouble && item.id == GameRolePlayer.GetInstance().dailySigninTimes && eventOp == (int)DailySigningoodsItem.GoodsItemClick.pressItem)
             {
-                // multipleRewards doubles as the VIP level needed for the doubled reward. For
-                // example, a value of 3 needs VIP 3 or higher, while 1 means there is no doubling
-                // and the claim goes straight through.
+                // needVipLevel is the VIP level needed for the doubled reward. A multipleRewards
+                // of 1 means there is no doubling and the claim goes straight through.
                 if (itemInfo.multipleRewards > 1)
                 {
                    int curPlayerVipLevel = VIP.GetInstance().Level;
-                   if (curPlayerVipLevel >= itemInfo.multipleRewards)
+                   if (curPlayerVipLevel >= itemInfo.needVipLevel)
                     {
                         SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Open, SteinModuleId.DailySignin, (int)DailySigninUI.SigninState.SigninWithoutDouble, curItem, null));
                     }
