@@ -28,8 +28,9 @@ public sealed class GameHost : IDisposable
 
     // The server makes each new account's role from role.json beside this file (a role that has played a while),
     // edited first by the test when it needs another; with newPlayer, as the server's own new player's role. It
-    // offers the resource update packages of the folder updates (from the repository root) names, else none.
-    public GameHost(Action<JsonObject> editRole = null, string updates = null, bool newPlayer = false)
+    // offers the resource update packages of the folder updates (from the repository root) names, else none; version
+    // is the server's version when given.
+    public GameHost(Action<JsonObject> editRole = null, string updates = null, bool newPlayer = false, string version = null)
     {
         JsonObject role = JsonNode.Parse(File.ReadAllText(Path.Combine(Root, "tests/Game.Tests/role.json"))).AsObject();
         if (editRole != null)
@@ -43,7 +44,8 @@ public sealed class GameHost : IDisposable
         }
         _server = Start("stubs/GameServer/bin/{0}/net10.0/GameServer.dll",
             "--http " + _httpPort + " --tcp " + TcpPort + " --data " + Path.Combine(_dir, "server")
-            + " --updates " + Path.Combine(updates == null ? _dir : Root, updates ?? "updates"));
+            + " --updates " + Path.Combine(updates == null ? _dir : Root, updates ?? "updates")
+            + (version == null ? "" : " --version " + version));
         _server.OutputDataReceived += (s, e) => { lock (_serverLog) _serverLog.WriteLine(e.Data); };
         _server.BeginOutputReadLine();
         for (int i = 0; i < 300 && !ServerLog().Contains("listening"); i++)

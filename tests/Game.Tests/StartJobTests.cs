@@ -28,6 +28,21 @@ public class StartJobTests
         }
     }
 
+    // The client's 1.0.0 against a server version in fewer parts (the missing part reads 0) and in more (only the
+    // client's parts are compared): both are the same version, and the game is entered.
+    [Theory]
+    [InlineData("1.0")]
+    [InlineData("1.0.0.1")]
+    public void EntersTheGameWhenTheServerVersionHasAnotherNumberOfParts(string version)
+    {
+        using (GameHost host = new GameHost(version: version))
+        {
+            string output = host.Play(GameHost.Concat(GameHost.EnterGame, "show"));
+
+            Assert.Contains("label  name: \"Wanderer\"", output);
+        }
+    }
+
     [Fact]
     public void TwoAccountsEachPlayTheirOwnRole()
     {
