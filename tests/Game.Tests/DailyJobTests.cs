@@ -19,6 +19,21 @@ public class DailyJobTests
         }
     }
 
+    // Day 3 doubles its 300 coins from VIP 1 (its needVipLevel; its multipleRewards is 2).
+    [Fact]
+    public void AVipOneRoleClaimsTheThirdDayDoubled()
+    {
+        using (GameHost host = new GameHost(role => { role["vipLevel"] = 1; role["signInTimes"] = 2; }))
+        {
+            string shown = host.Play(GameHost.Concat(GameHost.EnterGame, "click btn_check_in", "wait 2",
+                "click dailysignin_goods_item002/goods_bg", "wait 1", "show", "click btn_confirm", "wait 2", "show"));
+
+            Assert.Contains("label  lb_get_des_2: \"VIP 1: double\"  (Close/GetDailygoods_UI(Clone))", shown);
+            Assert.Contains("label  coin_value: \"12,600\"", shown);
+            Assert.Single(GameHost.Lines(host.ServerLog(), "[tcp] sign-in day 3 state 2: 600 coins, coins 12600"));
+        }
+    }
+
     [Fact]
     public void ClaimsAFinishedQuestAndGetsItsCoinsAndTheNextQuest()
     {
