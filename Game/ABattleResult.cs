@@ -107,7 +107,7 @@ public abstract class ABattleResult
     public abstract void InitExpMap();
 
     protected int _star;
-    public void GetRewardCoin(int number)
+    public void AddRewardCoin(int number)
     {
         _coin += number;
     }

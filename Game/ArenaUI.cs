@@ -233,7 +233,7 @@ public partial class ArenaUI : AStein2DUIBase
         else
         {
             inCountDown = false;
-            _timer.Pause();
+            _timer.TogglePause();
         }
     }
 

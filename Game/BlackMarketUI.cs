@@ -167,7 +167,7 @@ public class BlackMarketUI : AStein2DUIBase
            else
            {
                inCountDown = false;
-               _timer.Pause();
+               _timer.TogglePause();
            }
        }
 

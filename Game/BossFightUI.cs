@@ -236,7 +236,7 @@ public class BossFightUI : AStein2DUIBase
     {
         // Any change of battle state stops the countdown, so Arrived cannot fire after a win or
         // loss.
-        timer.Pause();
+        timer.TogglePause();
 
         switch (state)
         {
@@ -321,9 +321,9 @@ public class BossFightUI : AStein2DUIBase
         RefreshGuideData_CanCastUltra();
     }
 
-    public void PauseTimer()
+    public void TogglePauseTimer()
     {
-        timer.Pause();
+        timer.TogglePause();
     }
 
     public void RefreshData()
@@ -405,7 +405,7 @@ public class BossFightUI : AStein2DUIBase
         {
             case SteinCharacterModelEventType.Death:
                 ABattleResult winResult = GameBattleManager.GetInstance().CurBattle.battleResult;
-                winResult.GetRewardCoin(model.coins);
+                winResult.AddRewardCoin(model.coins);
                 break;
             case SteinCharacterModelEventType.HealthUpdate:
                 _bossHpBar.value = model.HealthPercent;

@@ -24,17 +24,17 @@ public class CreatureAvatar : MonoBehaviour {
 	private bool bipLoadComplete;
 	public bool useShadow = true;
 	
-	public List<CreatureBodypart> bodypartDic = new List<CreatureBodypart>();
+	public List<CreatureBodypart> bodypartList = new List<CreatureBodypart>();
 	
 	protected Stack<CreatureCorporalityElementData> requestStack = new Stack<CreatureCorporalityElementData>();
 	
 	public void Release(){
 		DestroyBip();
 		
-		foreach(CreatureBodypart cbp in bodypartDic){
+		foreach(CreatureBodypart cbp in bodypartList){
 			cbp.RemoveBodypart();
 		}
-		bodypartDic.Clear();
+		bodypartList.Clear();
 		
 		requestStack.Clear();
 		
@@ -88,10 +88,10 @@ public class CreatureAvatar : MonoBehaviour {
 		if(creatureBip != null){
 			DestroyBip();
 
-			foreach(CreatureBodypart cbp in  bodypartDic){
+			foreach(CreatureBodypart cbp in  bodypartList){
 				cbp.RemoveBodypart();
 			}
-			bodypartDic.Clear();
+			bodypartList.Clear();
 		}
 		// Set before the BipLoaded event, so handlers that request body parts load them directly
 		// instead of queuing them.
@@ -108,7 +108,7 @@ public class CreatureAvatar : MonoBehaviour {
 		
 		// Listeners run before the queued requests are applied.
 		InvokeAvatarEvent(CreatureAvatarEvent.BipLoaded);
-		// Queued requests are drained only after SetupBodyStruct has filled bodypartDic, because
+		// Queued requests are drained only after SetupBodyStruct has filled bodypartList, because
 		// LoadBodypartRes looks parts up there.
 		ApplyBodypartResRequests();
 	}
@@ -121,7 +121,7 @@ public class CreatureAvatar : MonoBehaviour {
 	}
 	
 	protected void SetupBodyStruct(GameObject bip){
-		// Any failure here is only logged, leaving bodypartDic partly filled or empty. Later
+		// Any failure here is only logged, leaving bodypartList partly filled or empty. Later
 		// requests for missing parts then log an unsupported-type error.
 		try {
 			if(bip == null){
@@ -134,7 +134,7 @@ public class CreatureAvatar : MonoBehaviour {
 			}
 			
 			foreach(CreatureBodypartData cbd in structData.bodyElementStruct){
-				bodypartDic.Add(new CreatureBodypart(bip, cbd, useShadow));
+				bodypartList.Add(new CreatureBodypart(bip, cbd, useShadow));
 			}
 		}
 		catch(System.Exception e){
@@ -164,7 +164,7 @@ public class CreatureAvatar : MonoBehaviour {
 	
 	protected void LoadBodypartRes(CreatureCorporalityElementData partData){
 		// When several parts share an index, only the first match receives the resource.
-		CreatureBodypart cbp = bodypartDic.Find(x => x.bodypartIndex == partData.bodypartIndex);
+		CreatureBodypart cbp = bodypartList.Find(x => x.bodypartIndex == partData.bodypartIndex);
 		if(cbp == null){
 			Debug.LogError("Unsupport bodypart type[" + partData.bodypartIndex + "]");
 		}
@@ -175,7 +175,7 @@ public class CreatureAvatar : MonoBehaviour {
 	
 	public void ShowBodyPart(bool show)
 	{
-		foreach(CreatureBodypart cbp in  bodypartDic){
+		foreach(CreatureBodypart cbp in  bodypartList){
 			cbp.ShowBodyPart(show);
 		}
 	}

@@ -197,7 +197,7 @@ public class DropGoodsItem : ASUIItemBase
     {
         if (isPressed)
         {
-            GetdropGoodsTips(itemData);
+            ShowDropGoodsTip(itemData);
         }
         else
         {
@@ -215,7 +215,7 @@ public class DropGoodsItem : ASUIItemBase
     /// <summary>
     /// Fills the shared CurItemTipData in place; any other user of that object sees these values.
     /// </summary>
-    private void GetdropGoodsTips(ItemData itemData)
+    private void ShowDropGoodsTip(ItemData itemData)
     {
         var td = TipModel.CurItemTipData;
         td.Data = itemData;

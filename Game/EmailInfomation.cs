@@ -86,7 +86,7 @@ public class EmailInfomation
         else
         {
             inCountDown = false;
-            _timer.Pause();
+            _timer.TogglePause();
         }
 
     }

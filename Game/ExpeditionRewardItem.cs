@@ -185,7 +185,7 @@ public class ExpeditionRewardItem : ASUIItemBase
             }
             else
             {
-                _timer.Pause();
+                _timer.TogglePause();
                 ShakeBox();
             }
         }
@@ -221,7 +221,7 @@ public class ExpeditionRewardItem : ASUIItemBase
     /// </summary>
     public void GetReward()
     {
-        _timer.Pause();
+        _timer.TogglePause();
         StopShake();
         if(index == 3 || index == 6 || index == 9 || index == 12)
         {

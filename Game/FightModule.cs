@@ -64,7 +64,7 @@ public class FightModule : ASteinUIModuleBase
             case FightCustomCommandId.Pause:
                 if (fightUi != null)
                 {
-                    fightUi.PauseTimer();
+                    fightUi.TogglePauseTimer();
                 }
                 break;
             case FightCustomCommandId.ResumeBattle:
@@ -78,14 +78,14 @@ public class FightModule : ASteinUIModuleBase
             case FightCustomCommandId.GuidePause:
                 if (fightUi != null)
                 {
-                    fightUi.PauseTimer();
+                    fightUi.TogglePauseTimer();
                 }
                 else
                 {
                     BossFightUI bossUi = GetOpennedUi(2) as BossFightUI;
                     if (bossUi != null)
                     {
-                        bossUi.PauseTimer();
+                        bossUi.TogglePauseTimer();
                     }
                 }
 

@@ -238,7 +238,7 @@ public class FightUI:AStein2DUIBase
     private void HandlebattleStateChange(BattleState state)
     {
         // Any state change ends the countdown for the current combat.
-        this.timer.Pause();
+        this.timer.TogglePause();
         switch (state)
         {
             case BattleState.BattleWin:
@@ -374,7 +374,7 @@ public class FightUI:AStein2DUIBase
 
     public void HandleCombatResultEvent(CombatResult result)
     {
-        this.timer.Pause();
+        this.timer.TogglePause();
         if (result == CombatResult.ChallengerWin)
         {
             NGUITools.SetActive(this.nextCombatBtn.gameObject, true);
@@ -382,9 +382,9 @@ public class FightUI:AStein2DUIBase
         }
     }
 
-    public void PauseTimer()
+    public void TogglePauseTimer()
     {
-        this.timer.Pause();
+        this.timer.TogglePause();
     }
 
     public void RefreshData()
@@ -449,7 +449,7 @@ public class FightUI:AStein2DUIBase
         }
         ABattleResult battleResult = GameBattleManager.GetInstance().CurBattle.battleResult;
         // Adds the dead enemy's coins to the battle result, then pulses the coin label.
-        battleResult.GetRewardCoin(model.coins);
+        battleResult.AddRewardCoin(model.coins);
         this.JinBiNum.text = battleResult.coin.ToString();
         TweenScale tweenScale = TweenScale.Begin(this.JinBiNum.gameObject, 0.2f, new Vector3(1.1f, 1.1f, 1.1f));
         // The one-shot callback scales the label back to 1 after the 0.2 s pulse.

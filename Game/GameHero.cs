@@ -533,7 +533,7 @@ public class GameHero
     protected int _curEnergy;
 
     public bool autoCastUltra;
-    public SteinCharacterFactory.CharacterType spriteType;
+    public SteinCharacterFactory.CharacterType characterType;
 
     /// <summary>
     /// 重置战斗中变动的属性值

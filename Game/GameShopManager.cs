@@ -164,8 +164,8 @@ public class GameShopManager : IMessageListener
 		else
 		{
 			this.inCountDown = false;
-			this._goblinTimer.Pause();
-			this._blackMraketTimer.Pause();
+			this._goblinTimer.TogglePause();
+			this._blackMraketTimer.TogglePause();
 		}
 	}
 

@@ -168,7 +168,7 @@ public class GoblinShopUI : AStein2DUIBase
         else
         {
             inCountDown = false;
-            _timer.Pause();
+            _timer.TogglePause();
         }
     }
 

@@ -93,7 +93,7 @@ public class GuideBattle : AGameBattle
         base.OnBattleWin();
         // The completion timer is paused and isBattleComplete is set false, so the guide battle
         // skips the normal completion step.
-        BattleCompleteWaitTimer.Pause();
+        BattleCompleteWaitTimer.TogglePause();
         BattleCompleteHandle(true);
         SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Close, SteinModuleId.Fight, (int)EFightCommand.EFC_Release_Fight_View));
     }
@@ -101,7 +101,7 @@ public class GuideBattle : AGameBattle
     public override void OnBattleLost()
     {
         base.OnBattleLost();
-        BattleCompleteWaitTimer.Pause();
+        BattleCompleteWaitTimer.TogglePause();
         BattleCompleteHandle(false);
         SteinModuleManager.GetInstance().CallModule(new UIControlCommand(UIControlCommand.UICommand.Close, SteinModuleId.Fight, (int)EFightCommand.EFC_Release_Fight_View));
     }

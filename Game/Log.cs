@@ -29,9 +29,9 @@ public class Log
 
     public static bool UseBattleLog = false;
 
-    public static string Fromat(string content, LogSource logType = LogSource.None)
+    public static string Fromat(string content, LogSource logSource = LogSource.None)
     {
-        return logType == LogSource.None ? content : string.Format("[{0}]{1}", logType, content);
+        return logSource == LogSource.None ? content : string.Format("[{0}]{1}", logSource, content);
     }
 
     /// <summary>

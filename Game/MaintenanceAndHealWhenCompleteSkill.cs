@@ -90,7 +90,7 @@ public class MaintenanceAndHealWhenCompleteSkill : ASkillBase
 			// granting the end-of-channel heal after cancel.
 			if(_timer != null)
 			{
-				_timer.Pause();
+				_timer.TogglePause();
 				_timer.OnSteinTimerEvent -= HandleOnSteinTimerEvent;
 			}
 		}

@@ -85,24 +85,24 @@ public class RoleBagCommon
     /// Chooses the frame map by item type. Consumables, outfits and scrolls share the bag map, soul
     /// stones and fragments have their own maps, and any other type leaves the frame unchanged.
     /// </summary>
-    public static void UpdateFrame(ItemCell itemData, UISprite itemFrame)
+    public static void UpdateFrame(ItemCell itemCell, UISprite itemFrame)
     {
-        switch (itemData.Data.type)
+        switch (itemCell.Data.type)
         {
             case Consumabel:
-                UpdateItemQuality(itemFrame, itemData.Data.quality);
+                UpdateItemQuality(itemFrame, itemCell.Data.quality);
                 break;
             case Outfit:
-                UpdateItemQuality(itemFrame, itemData.Data.quality);
+                UpdateItemQuality(itemFrame, itemCell.Data.quality);
                 break;
             case Scroll:
-                UpdateItemQuality(itemFrame, itemData.Data.quality);
+                UpdateItemQuality(itemFrame, itemCell.Data.quality);
                 break;
             case SoulStone:
-                UpdateSoulStoneQuality(itemFrame, itemData.Data.quality);
+                UpdateSoulStoneQuality(itemFrame, itemCell.Data.quality);
                 break;
             case Fragement:
-                UpdatePieceQuality(itemFrame, itemData.Data.quality);
+                UpdatePieceQuality(itemFrame, itemCell.Data.quality);
                 break;
         }
     }

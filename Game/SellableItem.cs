@@ -50,11 +50,11 @@ public class SellableItem : ASUIItemBase
                 break;
         }
     }
-    void SetItemData(ItemCell itemData)
+    void SetItemData(ItemCell itemCell)
     {
         // A stack of exactly one shows no number.
-        goodsCount.text = (itemData.ItemNum == 1) ? string.Empty : itemData.ItemNum.ToString();
-        goodsIcon.IconID = itemData.Data.icon;
-        RoleBagCommon.UpdateFrame(itemData, goodsFrame);
+        goodsCount.text = (itemCell.ItemNum == 1) ? string.Empty : itemCell.ItemNum.ToString();
+        goodsIcon.IconID = itemCell.Data.icon;
+        RoleBagCommon.UpdateFrame(itemCell, goodsFrame);
     }
 }

@@ -205,14 +205,13 @@ public class SteinBattleSkillManager {
         {
             if (!timer.IsPaused)
             {
-                timer.Pause();
+                timer.TogglePause();
             }
         }
     }
 
     /// <summary>
-    /// Pause is called again on timers that are already paused, so Pause has to act as a toggle for
-    /// this to resume them.
+    /// TogglePause is called again on timers that are already paused, which resumes them.
     /// </summary>
     public void ResumeTimer()
     {
@@ -220,7 +219,7 @@ public class SteinBattleSkillManager {
         {
             if (timer.IsPaused)
             {
-                timer.Pause();
+                timer.TogglePause();
             }
         }
     }

@@ -10,7 +10,7 @@ public sealed class SteinCharacterFactory
     public static ASteinCharacterBase GenerateSprite(int spriteId, GameHero hero, CharacterCampType camp)
     {
         // Returns null for an unknown type; the caller must check the result.
-        ASteinCharacterBase spriteInst = CreateCharacter(hero.spriteType);
+        ASteinCharacterBase spriteInst = CreateCharacter(hero.characterType);
         if(spriteInst != null)
         {
             spriteInst.campType = camp;

@@ -164,18 +164,18 @@ public class SkillBuff
     {
         if (!timer.IsPaused)
         {
-            timer.Pause();
+            timer.TogglePause();
         }
     }
 
     /// <summary>
-    /// Calls Pause again only while paused, so the timer's Pause acts as the resume step.
+    /// Toggles the timer only while paused, so the toggle is the resume step.
     /// </summary>
     public void Resume()
     {
         if (timer.IsPaused)
         {
-            timer.Pause();
+            timer.TogglePause();
         }
     }
 

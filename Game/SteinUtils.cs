@@ -195,7 +195,7 @@ public static class SteinGeneralUtils
     /// Logs the BinaryFormatter serialized size, which needs a [Serializable] target and is not the
     /// in-memory size.
     /// </summary>
-    public static void GetObjectMem(object target)
+    public static void LogSerializedSize(object target)
     {
         MemoryStream buffer = new MemoryStream();
         BinaryFormatter formatter = new BinaryFormatter();
@@ -327,7 +327,7 @@ public class SteinTimer : IUpdateListener, IHFUpdateListener
     /// <summary>
     /// Toggles, so a second call resumes.
     /// </summary>
-    public void Pause()
+    public void TogglePause()
     {
         paused = !paused;
     }

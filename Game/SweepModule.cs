@@ -12,7 +12,7 @@ public class SweepModule : ASteinUIModuleBase
 		public const int sweep_ui = 0;
 	}
 
-	public const int OP_OpenSweepUI = 0;
+	public const int OP_Sweep = 0;
 
 	public Dictionary<int, int> extraData = new Dictionary<int, int>();
 
