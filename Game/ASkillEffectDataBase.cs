@@ -101,37 +101,28 @@ public abstract class ASkillEffectDataBase : IClientData
         {
             case SkillEffectType.Damage:
             case SkillEffectType.Heal:
-                DamageSkillEffectData damageData = new DamageSkillEffectData();
-                return damageData;
+                return new DamageSkillEffectData();
             case SkillEffectType.IntelligenceHeal:
             case SkillEffectType.EnergyReduce:
             case SkillEffectType.Resurrection:
             case SkillEffectType.EnergyStolen:
             case SkillEffectType.EnergyTransfer:
             case SkillEffectType.DamageSelf:
-                EnergyReduceSkillEffectData erData = new EnergyReduceSkillEffectData();
-                return erData;
+                return new EnergyReduceSkillEffectData();
             case SkillEffectType.IncreaseAttribute:
-                ChangePropertySkillEffectData cpData = new ChangePropertySkillEffectData();
-                return cpData;
+                return new ChangePropertySkillEffectData();
             case SkillEffectType.Summon:
-                SummonSkillEffectData summonEffectData = new SummonSkillEffectData();
-                return summonEffectData;
+                return new SummonSkillEffectData();
             case SkillEffectType.AddBuff:
-                AddBuffEffectData addBuffEffectData = new AddBuffEffectData();
-                return addBuffEffectData;
+                return new AddBuffEffectData();
             case SkillEffectType.AxeBehead:
-                AxeBeheadEffectData axeBeheadEffectData = new AxeBeheadEffectData();
-                return axeBeheadEffectData;
+                return new AxeBeheadEffectData();
             case SkillEffectType.NecrolyteBehead:
-                NecrolyteBeheadEffectData notebookEffectData = new NecrolyteBeheadEffectData();
-                return notebookEffectData;
+                return new NecrolyteBeheadEffectData();
             case SkillEffectType.BlowFly:
-                BlowFlySkillEffectData blowFlyEffectData = new BlowFlySkillEffectData();
-                return blowFlyEffectData;
+                return new BlowFlySkillEffectData();
             case SkillEffectType.MultipleCast:
-                MultipleCastSkillEffectData multiEffectData = new MultipleCastSkillEffectData();
-                return multiEffectData;
+                return new MultipleCastSkillEffectData();
             default:
                 return new NoneSkillEffectData();
         }

@@ -81,8 +81,7 @@ public class MonsterDataForm : ASteinDataForm
     public MonsterData GetData( int id )
     {
         // The indexer throws KeyNotFoundException for an unknown id instead of returning null.
-        MonsterData tmpData = (IClientData)_dataMap[id] as MonsterData;
-        return tmpData;
+        return _dataMap[id] as MonsterData;
     }
 
     /// <summary>

@@ -543,7 +543,7 @@ public class RoleHero : GameHero, IPending
 
 						// When every cell is Opened, the hint asks for a quality upgrade unless
 						// the hero is already at full quality.
-						if (equipedCount == (int)_hero._heroEquipmentArr.Length) {
+						if (equipedCount == _hero._heroEquipmentArr.Length) {
 								pendingState = !_hero.IsFullQuality;
 						}else{
 								pendingState=false;
@@ -565,7 +565,7 @@ public class RoleHero : GameHero, IPending
 								}
 						}
 
-						if (equipedCount == (int)_hero._heroEquipmentArr.Length) {
+						if (equipedCount == _hero._heroEquipmentArr.Length) {
 								SetPendingState (!_hero.IsFullQuality);
 						} else {
 								SetPendingState (false);

@@ -133,8 +133,8 @@ public class SceneLoadingUI : AStein2DUIBase
         var tipData = LoadingTipsDataForm.GetInstance().GetData(_loadingTips);
         // Range with int bounds excludes the max, so index runs from 0 to Length-1. An empty
         // contentsID list gives index 0 and the lookup throws.
-        int index = UnityEngine.Random.Range(0, (int)tipData.contentsID.Length);
-        content.text = ManualLangCommon.GetString((int)tipData.contentsID[index]);
+        int index = UnityEngine.Random.Range(0, tipData.contentsID.Length);
+        content.text = ManualLangCommon.GetString(tipData.contentsID[index]);
     }
 
     private void HandleOnProgressChange(float progress)
