@@ -633,7 +633,7 @@ public abstract class AGameBattle : IMessageListener
         if (battleResult.isBattleComplete && isBattleComplete)
         {
             ASteinUIBase battleUI = SteinModuleManager.GetInstance().GetOpeningUI(SteinModuleId.Fight, 1);
-            if (battleUI != null) SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Fight, 3));
+            if (battleUI != null) SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Fight, FightModule.FightCustomCommandId.ResumeBattle));
             //open battle result UI
             GameBattleManager.GetInstance().isInBattleResultUI = true;
             if (isWin)

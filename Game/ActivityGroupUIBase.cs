@@ -177,7 +177,7 @@ public class ActivityGroupUIBase : AStein2DUIBase
         tipData.AnchorPos = GetShowPos();
         tipData.pivot = UIWidget.Pivot.Bottom;
         tipData.NeedMask = true;
-        SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, 0, tipData));
+        SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, TipModule.TipCmd.Open, tipData));
     }
 
     protected virtual Vector3 GetShowPos()

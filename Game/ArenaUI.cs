@@ -35,7 +35,7 @@ public partial class ArenaUI : AStein2DUIBase
     {
         get
         {
-            return FunctionStateManager.GetInstance().IsUnLockUse(504);
+            return FunctionStateManager.GetInstance().IsUnLockUse(FunctionID.Times_BuyArena);
         }
     }
 
@@ -46,7 +46,7 @@ public partial class ArenaUI : AStein2DUIBase
     {
         get
         {
-            return FunctionStateManager.GetInstance().IsUnLockUse(2);
+            return FunctionStateManager.GetInstance().IsUnLockUse(FunctionID.ArenaCD_Reset);
         }
     }
 
@@ -502,7 +502,7 @@ public partial class ArenaUI : AStein2DUIBase
     void BuyTimes()
     {
         string str = ManualLangCommon.GetString(33003);
-        int maxBuyTimes = FunctionStateManager.GetInstance().GetMaxCount(504);
+        int maxBuyTimes = FunctionStateManager.GetInstance().GetMaxCount(FunctionID.Times_BuyArena);
         str = string.Format(str, buyChallengeTimesNeedDiamond, ArenaDataManager.GetInstance().haveBuyTimes, maxBuyTimes);
         string confirmButtonStr = ManualLangCommon.GetString(208);
         AlertHelper.ShowAlert(str, null, BuyChallengeTimesConfirm, null, confirmButtonStr);
@@ -556,7 +556,7 @@ public partial class ArenaUI : AStein2DUIBase
     /// </summary>
     void ResetTimeAlertConfirmHandle(object data)
     {
-        bool canReset = FunctionStateManager.GetInstance().IsUnLockUse(2);
+        bool canReset = FunctionStateManager.GetInstance().IsUnLockUse(FunctionID.ArenaCD_Reset);
         bool diamondEnough = resetTimeNeedDiamond <= GameRolePlayer.GetInstance().moneyManager.GetMoneyValueByType(MoneyType.Gold);
         string strContent = string.Empty;
         if (!canReset)
@@ -601,12 +601,12 @@ public partial class ArenaUI : AStein2DUIBase
     /// </summary>
     void BuyChallengeTimesConfirm(object data)
     {
-        bool canBuyTime = FunctionStateManager.GetInstance().IsUnLockUse(504);
+        bool canBuyTime = FunctionStateManager.GetInstance().IsUnLockUse(FunctionID.Times_BuyArena);
         bool diamondEnough = buyChallengeTimesNeedDiamond <= GameRolePlayer.GetInstance().moneyManager.GetMoneyValueByType(MoneyType.Gold);
         string strContent = string.Empty;
         if (!canBuyTime)
         {
-            AlertHelper.CheckVip(504);
+            AlertHelper.CheckVip(FunctionID.Times_BuyArena);
             return;
         }
         if (!diamondEnough)
@@ -628,7 +628,7 @@ public partial class ArenaUI : AStein2DUIBase
         }
         // Reaching this branch means the purchase count hit the limit, which leads to the VIP
         // screen.
-        if (FunctionStateManager.GetInstance().IsCountOk(504, ArenaDataManager.GetInstance().haveBuyTimes))
+        if (FunctionStateManager.GetInstance().IsCountOk(FunctionID.Times_BuyArena, ArenaDataManager.GetInstance().haveBuyTimes))
         {
             strContent = ManualLangCommon.GetString(33007);
             string confirmContent = ManualLangCommon.GetString(3415);

@@ -84,11 +84,11 @@ public class BattleResultGoodsItem : ASUIItemBase
             data.Data = this.GetData() as ItemData;
             data.AnchorPos = this.GetShowPos();
             data.pivot = UIWidget.Pivot.Bottom;
-            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, 0, data));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, TipModule.TipCmd.Open, data));
         }
         else
         {
-            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, 1, null));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, TipModule.TipCmd.CloseCurTip, null));
         }
     }
 

@@ -199,7 +199,7 @@ public class BlackMarketUI : AStein2DUIBase
        /// </summary>
        void SetGoblinShopData()
        {
-           FunctionState func = FunctionStateManager.GetInstance().Find(2501);//功能是否开启
+           FunctionState func = FunctionStateManager.GetInstance().Find(FunctionID.BLACK_MARKET);//功能是否开启
            // These subscriptions run every time the shop data is set, each removed first.
            FunctionStateManager.GetInstance().OnFunctionStateUpdate -= HandleOnFunctionStateUpdate;
            FunctionStateManager.GetInstance().OnFunctionStateUpdate += HandleOnFunctionStateUpdate;
@@ -298,7 +298,7 @@ public class BlackMarketUI : AStein2DUIBase
         /// </summary>
         void OnRefreshShop()//刷新按钮
         {
-            FunctionState func = FunctionStateManager.GetInstance().Find(2501);//功能是否开启
+            FunctionState func = FunctionStateManager.GetInstance().Find(FunctionID.BLACK_MARKET);//功能是否开启
             if (func.State == (int)UpgradeState.UpgradeAvailable)//功能未开启
             {
                 string str = string.Format(ManualLangCommon.GetString(2908), GameShopManager.GetInstance().blackMarketUnlockMoney);

@@ -203,7 +203,7 @@ public class DropGoodsItem : ASUIItemBase
         {
             SteinModuleManager.GetInstance().CallModule(
                   new CustomModuleCommand(SteinModuleId.Tip,
-                      1, null));
+                      TipModule.TipCmd.CloseCurTip, null));
         }
     }
 
@@ -224,7 +224,7 @@ public class DropGoodsItem : ASUIItemBase
 
         SteinModuleManager.GetInstance().CallModule(
                new CustomModuleCommand(SteinModuleId.Tip,
-                   0, td));
+                   TipModule.TipCmd.Open, td));
     }
 
     /// <summary>

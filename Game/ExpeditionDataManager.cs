@@ -282,7 +282,7 @@ public partial class ExpeditionDataManager
             // Hero state is reset before the new plot data replaces the old.
             ResetHeroState();
             this.InitExpedition(message);
-            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Expedition, 0, null));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Expedition, ExpeditionModule.ExpeditionCommandOperation.ResetExpedition, null));
         }
         else
         {

@@ -43,7 +43,7 @@ public class FightPauseUI : AStein2DUIBase
 	{
 		base.OnOpen(param);
 		// Command 2 is also sent on resume, so both ends of the pause go through the same command.
-		Module.ExecuteCommand(new CustomModuleCommand(SteinModuleId.Fight, 2, null));
+		Module.ExecuteCommand(new CustomModuleCommand(SteinModuleId.Fight, FightModule.FightCustomCommandId.Pause, null));
 		CombatAudioManager.GetInstance().Pause = true;
 		Time.timeScale = 0;
 	}
@@ -93,7 +93,7 @@ public class FightPauseUI : AStein2DUIBase
 	{
 		Time.timeScale = 1;
 		CombatAudioManager.GetInstance().Pause = false;
-		Module.ExecuteCommand(new CustomModuleCommand(SteinModuleId.Fight, 2, null));
+		Module.ExecuteCommand(new CustomModuleCommand(SteinModuleId.Fight, FightModule.FightCustomCommandId.Pause, null));
 		Close(null);
 	}
 
@@ -137,7 +137,7 @@ public class FightPauseUI : AStein2DUIBase
 		{
 			// Unsubscribe first so the results screen is requested once per exit.
 			SteinGameCore.GetInstance().GameMainStateMachine.StateChangeEvent -= StateChangeDele;
-			SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.CombatResult, 0, battleTempData));
+			SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.CombatResult, BattleResultModule.BattleResultCmd.BackToMenu, battleTempData));
 		}
 	}
 }

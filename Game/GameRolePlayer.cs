@@ -36,9 +36,9 @@ public class GameRolePlayer : SteinPlayer, IMessageListener, IUpdateListener, IL
     protected bool _canShowLevelUp = true;
     protected Queue<FunctionOpenData> fodList = new Queue<FunctionOpenData>();
     protected SteinTimer showResultTimer = new SteinTimer();
-    private const int unlockGoblinFuncID = 2500;
-    private const int unlockBlackMarketFuncID = 2501;
-    private const int unlockNormalShopFuncID = 2000;
+    private const int unlockGoblinFuncID = FunctionID.GOBLIN_SHOP;
+    private const int unlockBlackMarketFuncID = FunctionID.BLACK_MARKET;
+    private const int unlockNormalShopFuncID = FunctionID.SHOP;
     private const int GoldNotEnoughMessageId = 211;
     private const int GoldNotEnoughTextId = 203;
     private const int RechargeTextId = 206;

@@ -762,7 +762,7 @@ public class GuideSystem
                     0, actions[1]));
                 break;
             case GuideActionID.Refresh_CastUltra:
-                SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Fight, 5, null));
+                SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Fight, FightModule.FightCustomCommandId.RefreshBossFightCastUltra, null));
                 break;
             case GuideActionID.Start_PauseFight:
                 // Pause and resume are skipped when no battle is running. ClearBattle below has no

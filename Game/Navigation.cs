@@ -72,10 +72,10 @@ public class UINavigation : INavigation
                 OpenPlotInfo();
                 break;
             case NavigationPanelID.PlotCommon:
-                SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Chapter, 1, null));
+                SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Chapter, ChapterModule.ChapterCmd.ShowCommonChapter, null));
                 break;
             case NavigationPanelID.PlotElit:
-                SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Chapter, 2, null));
+                SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Chapter, ChapterModule.ChapterCmd.ShowEliteChapter, null));
                 break;
             case NavigationPanelID.Cave:
                 GameFunctionManager.GetInstance().ExecuteFunction(GameFunctionType.TimePortal);
@@ -96,7 +96,7 @@ public class UINavigation : INavigation
                 break;
             case NavigationPanelID.DianJinShou:
                 SteinModuleManager.GetInstance().CallModule(
-                      new UIControlCommand(UIControlCommand.UICommand.Open, SteinModuleId.FunctionMenu, 3));
+                      new UIControlCommand(UIControlCommand.UICommand.Open, SteinModuleId.FunctionMenu, FunctionMenuModule.UIID.BOUGHT_COIN_UI));
                 break;
             case NavigationPanelID.OutEnchant:
                 GameFunctionManager.GetInstance().ExecuteFunction(GameFunctionType.EquipEnhance);
@@ -106,7 +106,7 @@ public class UINavigation : INavigation
                 break;
             case NavigationPanelID.ChongZhi:
                 SteinModuleManager.GetInstance().CallModule(
-                     new UIControlCommand(UIControlCommand.UICommand.Open, SteinModuleId.FunctionMenu, 4));
+                     new UIControlCommand(UIControlCommand.UICommand.Open, SteinModuleId.FunctionMenu, FunctionMenuModule.UIID.RECHARGE_UI));
                 break;
             default:
                 AlertHelper.ShowAlert(ManualLangCommon.GetString(1000));

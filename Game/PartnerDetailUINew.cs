@@ -318,12 +318,12 @@ public class ListItem_Skill : ASUIItemBase
 
             // Operation 0 opens the tip with the data, and operation 1 on release closes it.
             SteinModuleManager.GetInstance().CallModule(
-                new CustomModuleCommand(SteinModuleId.Tip, 0, data));
+                new CustomModuleCommand(SteinModuleId.Tip, TipModule.TipCmd.Open, data));
         }
         else
         {
             SteinModuleManager.GetInstance().CallModule(
-                new CustomModuleCommand(SteinModuleId.Tip, 1, null));
+                new CustomModuleCommand(SteinModuleId.Tip, TipModule.TipCmd.CloseCurTip, null));
         }
     }
 

@@ -116,11 +116,11 @@ public class PlotEnemyItem : ASUIItemBase
             tipData.Data = tempData;
             tipData.AnchorPos = GetShowPos();
             tipData.pivot = UIWidget.Pivot.Bottom;
-            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, 0, tipData));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, TipModule.TipCmd.Open, tipData));
         }
         else
         {
-            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, 1, null));
+            SteinModuleManager.GetInstance().CallModule(new CustomModuleCommand(SteinModuleId.Tip, TipModule.TipCmd.CloseCurTip, null));
         }
     }
     //  µª˜±ﬂΩ÷ªÚŒª÷√£¨µ◊øÚ◊Ûœ¬Ω«ÕØ◊Û1∏Ò£¨”““⁄10∏Ò¥Ûµƒ π¶ƒ‹ø…øøµ«£•¨≤ª“ÿ”⁄”À–∏
