@@ -341,7 +341,7 @@ public abstract class ASteinUIModuleBase : ASteinModuleBase
     }
 
     /// <summary>
-    /// Without a layer, AlbenorUILayer.Close is passed as the forced layer.
+    /// Without a layer, SteinUILayer.Close is passed as the forced layer.
     /// </summary>
     public void OpenUI(int uiIndex, object param = null)
     {

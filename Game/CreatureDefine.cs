@@ -12,7 +12,7 @@ public enum BodypartMeshType
 public delegate void AlbenorAnimEvent(SteinAnimEventType eventType);
 
 /// <summary>
-/// Starts at 7, so default(AlbenorAnimEventType) is 0 and matches no named value.
+/// Starts at 7, so default(SteinAnimEventType) is 0 and matches no named value.
 /// </summary>
 public enum SteinAnimEventType
 {

@@ -82,7 +82,7 @@ public enum SteinResType
     Effect = 12,
     EffectElement = 13,
     /// <summary>
-    /// _NUM is 14, one past the last real type, so arrays indexed by AlbenorResType need 14 slots.
+    /// _NUM is 14, one past the last real type, so arrays indexed by SteinResType need 14 slots.
     /// </summary>
     _NUM = 14,
 }

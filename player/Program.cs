@@ -1,4 +1,4 @@
-// The host example: plays the Unity engine's part for the game (PLAN.md "The host example"). It builds the objects of
+// The host example: plays the Unity engine's part for the game. It builds the objects of
 // the first scene, runs frames at the game's frame rate, and takes one command a line from standard input:
 //   click NAME        the NGUI click (press, release, click) on the active object NAME (or a path ending in NAME;
 //                     of several, the one made last, e.g. the popup over a screen); or, when the last OnGUI pass
