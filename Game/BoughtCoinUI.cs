@@ -140,11 +140,13 @@ public class BoughtCoinUI : AStein2DUIBase
 		if(GameRolePlayer.GetInstance().payCoinTimes >= 30)
 		{
 			CommonPriceData temp = CommonPriceDataForm.GetInstance().GetData(30);
+			_needMoney = temp;
 			needDiamondCount.text = temp.coinPrice.ToString();
 		}
 		else
 		{
 			CommonPriceData temp = CommonPriceDataForm.GetInstance().GetData(GameRolePlayer.GetInstance().payCoinTimes + 1);
+			_needMoney = temp;
 			needDiamondCount.text = temp.coinPrice.ToString();
 		}
 		critCount.text = string.Format(ManualLangCommon.GetString(43028),_funcData[2] - GameRolePlayer.GetInstance().payCoinTimes,_funcData[2]);
@@ -205,8 +207,8 @@ public class BoughtCoinUI : AStein2DUIBase
 			AlertHelper.ShowAlert(ManualLangCommon.GetString(43027));
 			return;
 		}
-		// The five-times buy needs a limit of at least 5.
-		if(_funcData[2] < 5)
+		// The five-times buy needs at least 5 buys left under the limit.
+		if(_funcData[2] - GameRolePlayer.GetInstance().payCoinTimes < 5)
 		{
 			AlertHelper.ShowAlert(58,null,SteinPlayerCommon.OnShowVIP,null,ManualLangCommon.GetString(207));
 			return;
@@ -225,6 +227,11 @@ public class BoughtCoinUI : AStein2DUIBase
 				CommonPriceData temp = CommonPriceDataForm.GetInstance().GetData(GameRolePlayer.GetInstance().payCoinTimes + i + 1);
 				money = money + temp.coinPrice;
 			}
+		}
+		if(!HaveEnoughMoney(money))
+		{
+			AlertHelper.ShowAlert(ManualLangCommon.GetString(203),null,SteinPlayerCommon.OnShowRechargeUI,null,ManualLangCommon.GetString(206));
+			return;
 		}
 		// The request is sent only if the player confirms the total.
 		AlertHelper.ShowAlert(string.Format(ManualLangCommon.GetString(43026),money),null,SendBoughtFiveTimes);
