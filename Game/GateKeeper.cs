@@ -282,7 +282,8 @@ public class GateKeeper : IMessageListener, IUpdateListener, IHFUpdateListener
         message.writeUTF(toSave.token);
         message.writeUTF(toSave.deviceUID);
         message.writeUTF(toSave.userName);
-        message.writeUTF(toSave.password);
+        // The password is not kept on the device; its field stays, empty, so saved records read the same.
+        message.writeUTF(string.Empty);
         message.writeUTF(toSave.serverIp);
         message.writeShort(toSave.serverPort);
         message.writeShort(toSave.serverId);

@@ -42,6 +42,7 @@ public class LoginReplyTests
     {
         GateKeeper keeper = Keeper();
         keeper.CurUserData.uid = "bob";
+        keeper.CurUserData.password = "pw";
         var results = LoginResults(keeper);
 
         Assert.True(keeper.OnMessage(LoginReply("127.0.0.1,29090,3,1,Local,2")));
@@ -65,6 +66,8 @@ public class LoginReplyTests
         Assert.Equal(29090, saved.serverPort);
         Assert.Equal(3, saved.serverId);
         Assert.Equal("Local", saved.serverName);
+        // The password is not kept on the device.
+        Assert.Equal("", saved.password);
     }
 
     [Fact]
