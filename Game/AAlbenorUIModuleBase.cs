@@ -353,7 +353,7 @@ public abstract class ASteinUIModuleBase : ASteinModuleBase
     public void CloseUI(int uiIndex, object param = null)
     {
         ASteinUIBase ui = GetOpennedUi(uiIndex);
-        CloseUI(ui);
+        CloseUI(ui, param);
     }
 
     public void ShowUI(int uiIndex)
