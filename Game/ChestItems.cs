@@ -296,19 +296,11 @@ public class ChestItemGold : ASUIItemBase
     }
 
 
-    /// <summary>
-    /// When the timer starts, FreeCount is raised to at least 1, so the card shows a free draw
-    /// while the timer runs. A positive count is left as it is.
-    /// </summary>
     private void HandleOnSteinTimerEvent(SteinTimerEvent eventType, float[] paramArray)
     {
         switch (eventType)
         {
             case SteinTimerEvent.TimeStart:
-                if (ChestData.FreeCount <= 0)
-                {
-                    ChestData.FreeCount = 1;
-                }
                 OnFreeStateChange();
                 break;
             case SteinTimerEvent.TimeUp:
@@ -382,6 +374,7 @@ public class ChestItemGold : ASUIItemBase
             }
             else
             {
+                viewCost.text = buyCost.text = ChestData.cost.ToString();
                 freeLableLower.text = freeLableUpper.text = GameUILangDataForm.GetInstance().GetString(34009);
             }
         }

@@ -28,8 +28,10 @@ public class QuestChestJobTests
     public void DrawsTheGoldChestOnceAndTenTimesAndTheSoulChest()
     {
         // VIP 1 opens the soul chest (vip.xml function 8); each chest gives one kind of prize so the result is known.
+        // The gold chest's one free draw a day comes back at once (no countdown).
         using (GameHost host = new GameHost(role =>
         {
+            role["chests"][1]["freeCooldown"] = 0;
             role["vipLevel"] = 1;
             role["vipExp"] = 100;
             role["diamonds"] = 5000;
@@ -40,7 +42,7 @@ public class QuestChestJobTests
             string shown = host.Play(GameHost.Concat(GameHost.EnterGame, "click ZhaoHuanBaoXiang", "wait 2", "show",
                 "click chest_item_gold(Clone)/detail/buy_btn", "wait 7", "show", "click confirm_btn", "wait 2",
                 "click chest_item_gold(Clone)/detail/buy_10_btn", "wait 12", "show", "click confirm_btn", "wait 2",
-                "click chest_item_soul(Clone)/detail/buy_btn", "wait 7", "show"));
+                "click chest_item_soul(Clone)/detail/buy_btn", "wait 7", "show", "click confirm_btn", "wait 2", "show"));
 
             string[] shows = shown.Split("[UIRoot]");
             Assert.Contains("label  buy_cost_value: \"Free\"  (Close/chest_select_ui(Clone)/chest_container/chest_item_gold(Clone)", shows[1]);
@@ -54,6 +56,13 @@ public class QuestChestJobTests
             // The soul chest for 400 diamonds: five prizes of five soul stones.
             Assert.Equal(5, GameHost.Lines(shows[4], "label  goods_count: \"5\"  (Close/treasure_chest_ui(Clone)").Length);
             Assert.Contains("label  gold_value: \"2,080\"", shows[4]);
+            // The day's free gold draw is used: the next one costs.
+            Assert.Contains("label  buy_cost_value: \"280\"  (Close/chest_select_ui(Clone)/chest_container/chest_item_gold(Clone)", shows[5]);
+
+            // The next start, with no free draw left today: the gold chest shows its price.
+            string again = host.Play("wait 4", "click btn_enter_game", "wait 10", "click ZhaoHuanBaoXiang", "wait 2", "show");
+            Assert.Contains("label  buy_cost_value: \"280\"  (Close/chest_select_ui(Clone)/chest_container/chest_item_gold(Clone)", again);
+            Assert.Contains("label  free_lable_lower: \"No free draws left today\"  (Close/chest_select_ui(Clone)/chest_container/chest_item_gold(Clone)", again);
         }
     }
 
