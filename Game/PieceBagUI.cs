@@ -70,12 +70,12 @@ public class PieceBagUI : AStein2DUIBase
     }
 
     /// <summary>
-    /// Called by the item manager whenever an item count changes. It only acts once a fragment has
-    /// been selected into _goodsItem; nothing is shown before that.
+    /// Called by the item manager whenever an item count changes. It only acts for the fragment
+    /// selected into _goodsItem; nothing is shown before that.
     /// </summary>
     private void HandleOnItemNumChange(int itemId, int num)
     {
-        if (_goodsItem != null)
+        if (_goodsItem != null && itemId == _goodsItem.itemInfo.Data.goodsId)
         {
             if (num != 0)
                 itemCount.text = num.ToString();

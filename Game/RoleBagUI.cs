@@ -231,16 +231,15 @@ public class RoleBagUI : AStein2DUIBase
     }
 
     /// <summary>
-    /// Only reacts while an item is selected. A nonzero count updates the label in place; zero
+    /// Only reacts to the selected item. A nonzero count updates the label in place; zero
     /// means the stack is gone, so the detail panel is hidden and every category list is rebuilt.
     /// </summary>
     private void HandleOnItemNumChange(int itemId, int num)
     {
-        if (_goodsItem != null)
+        if (_goodsItem != null && itemId == _goodsItem.itemInfo.Data.goodsId)
         {
             if (num != 0)
             {
-                // The count is shown for any item id, not only for the selected one.
                 itemCount.text = num.ToString();
             }
             else

@@ -33,6 +33,25 @@ public class BagJobTests
         }
     }
 
+    // The bag's Small Exp Potion x5 picked, then a Magic Ring made of 10 of 25 Ring Fragments in the fragment bag: each
+    // screen keeps showing its own item's count.
+    [Fact]
+    public void ComposingInTheFragmentBagKeepsEachSelectedItemsCount()
+    {
+        using (GameHost host = new GameHost(role => role["items"][4]["count"] = 25))
+        {
+            string shown = host.Play(GameHost.Concat(GameHost.EnterGame,
+                "click menu_btn", "wait 1", "click 1_bag", "wait 2", "click total_container/goods_item001", "wait 1",
+                "click menu_btn", "wait 1", "click 2_fragment", "wait 2", "click piece_item000", "wait 1", "click btn_compose",
+                "wait 1", "click compose_item_ui(Clone)/btn_compose", "wait 2", "show", "click back_to_last_ui", "wait 2", "show"));
+
+            string[] shows = shown.Split("[UIRoot]");
+            Assert.Contains("label  alert_content: \"Crafted!\"", shows[1]);
+            Assert.Contains("label  item_count: \"15\"  (Close/piece_bag_ui(Clone)/offerset)", shows[1]);
+            Assert.Contains("label  item_count: \"5\"  (Close/role_bag_ui(Clone)/offerset)", shows[2]);
+        }
+    }
+
     // Small Exp Potion (consumable.xml 1001: subType 1, effectValue 100) x5; the Guardian (191) at level 10 with 0 of
     // level.xml's heroMaxExp 500. The feeding list is sorted Archer, Fire Mage, Guardian; closing it sends the uses.
     [Fact]
