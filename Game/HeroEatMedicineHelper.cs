@@ -100,8 +100,7 @@ public class HeroEatMedicineHelper
     }
 
     /// <summary>
-    /// Spends one potion per call. Every exit after the decrement still costs a potion, because the
-    /// count drops before the unknown-hero and full-level checks.
+    /// Spends one potion per call, only once the hero is known and below full level.
     /// </summary>
     public void UseDrug(int heroId)
     {
@@ -110,7 +109,6 @@ public class HeroEatMedicineHelper
             AlertHelper.ShowTextAlert(ManualLangCommon.GetString(2909), 0.5f);
             return;
         }
-        _remainDrugNum--;
         DrugHero drugHero = GetHero(heroId);
         if (drugHero == null)
         {
@@ -123,6 +121,7 @@ public class HeroEatMedicineHelper
             return;
         }
         // The potion is counted for the server only after its exp has been applied.
+        _remainDrugNum--;
         drugHero.AddExp(_drugValue);
         AddDrugUse(heroId, _drugItemId);
     }
