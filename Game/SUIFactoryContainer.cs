@@ -73,8 +73,8 @@ public class SUIFactoryContainer : SUIItemContainer
         _finalLength = contents.Length;
         if (length > 0)
         {
-            // Takes the larger of contents.Length and length, so extra slots get null content.
-            _finalLength = contents.Length < length ? length : contents.Length;
+            // Takes length, so extra slots get null content and contents past it are left out.
+            _finalLength = length;
         }
 
 
@@ -84,8 +84,6 @@ public class SUIFactoryContainer : SUIItemContainer
         {
             for (int i = 0; i < _finalLength; i++)
             {
-                // Stops after index length, so one item past length is still made when
-                // _finalLength is larger.
                 if (length > 0 && i > length)
                 {
                     break;
@@ -95,14 +93,12 @@ public class SUIFactoryContainer : SUIItemContainer
                 if (item == null)
                 {
                     item = _factory.InstantiateItem();
-                    // Runs before the null check below, so a failed instantiation throws here
-                    // rather than being skipped.
-                    NGUITools.SetLayer(item.gameObject, gameObject.layer);
                     if (item == null)
                     {
                         Debug.LogWarning("SUIFactoryContainer [" + name + "] instantiat item failed");
                         continue;
                     }
+                    NGUITools.SetLayer(item.gameObject, gameObject.layer);
 
                     AddItem(item, false);
                 }
@@ -169,12 +165,12 @@ public class SUIFactoryContainer : SUIItemContainer
             if (item == null)
             {
                 item = _factory.InstantiateItem();
-                NGUITools.SetLayer(item.gameObject, gameObject.layer);
                 if (item == null)
                 {
                     Debug.LogWarning("SUIFactoryContainer [" + name + "] instantiat item failed");
                     continue;
                 }
+                NGUITools.SetLayer(item.gameObject, gameObject.layer);
                 AddItem(item, false);
             }
             item.SetContent(perContent);
