@@ -36,8 +36,8 @@ public class ShopGoodsData
 	}
 
 	/// <summary>
-	/// Raises OnBoughtStateChange only on a real change, so setting the same value twice fires
-	/// once.
+	/// Raises OnBoughtStateChange, with true once bought, only on a real change, so setting the
+	/// same value twice fires once.
 	/// </summary>
 	public byte CanBought
 	{
@@ -52,20 +52,20 @@ public class ShopGoodsData
 				this._canBought = value;
 				if (this.OnBoughtStateChange != null)
 				{
-					this.OnBoughtStateChange(this.CanBuy);
+					this.OnBoughtStateChange(!this.CanBuy);
 				}
 			}
 		}
 	}
 
 	/// <summary>
-	/// True only when CanBought is 0; any non-zero value means the slot cannot be bought.
+	/// False only when CanBought is 0, a sold-out slot.
 	/// </summary>
 	public bool CanBuy
 	{
 		get
 		{
-			return this.CanBought == 0;
+			return this.CanBought != 0;
 		}
 	}
 
