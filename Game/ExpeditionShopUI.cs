@@ -238,4 +238,10 @@ public class ExpeditionShopUI : AStein2DUIBase
         // so far.
         return string.Format(GameUILangDataForm.GetInstance().GetString(2901), data.yuanzhenShopPrice, shopInfo.refreshCount);
     }
+    public override void OnClose(object param)
+    {
+        base.OnClose(param);
+        GameRolePlayer.GetInstance().RemoveMoneyChangeEvent(MoneyValueChangeHandle);
+        GameShopManager.GetInstance().OnShopDataChange -= this.HandleOnShopDataChange;
+    }
 }

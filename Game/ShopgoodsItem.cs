@@ -46,6 +46,16 @@ public class ShopgoodsItem : ASUIItemBase
         UpdateShopGoods(shopContent);
     }
 
+    public override void OnRemove()
+    {
+        base.OnRemove();
+        GameRolePlayer.GetInstance().RemoveMoneyChangeEvent(MoneyValueChangeHandle);
+        if (_shopData != null)
+        {
+            _shopData.OnBoughtStateChange -= HandleOnShopDataChange;
+        }
+    }
+
     public override void OnAutoWidgetAssebled(DynamicUIControlData.WidgetType widgetType, ASteinUIWidgetBase widget)
     {
         base.OnAutoWidgetAssebled(widgetType, widget);
