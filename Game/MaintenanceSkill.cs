@@ -71,17 +71,15 @@ public class MaintenanceSkill : ASkillBase {
 	public override void Cancel()
 	{
 		base.Cancel();
-		// Timer cleanup only happens when an effect exists; if no effect started, the timer stays
-		// registered.
 		if(maintenanceEffect != null)
 		{
 			GameEffectManager.GetInstance().RemoveEffect(maintenanceEffect);
-			if(_timer != null)
-			{
-				_timer.OnSteinTimerEvent -= HandleOnSteinTimerEvent;
-				_timer.StopTimer();
-				this.skillManager.RemoveTimer(_timer);
-			}
+		}
+		if(_timer != null)
+		{
+			_timer.OnSteinTimerEvent -= HandleOnSteinTimerEvent;
+			_timer.StopTimer();
+			this.skillManager.RemoveTimer(_timer);
 		}
 	}
 	
