@@ -501,8 +501,7 @@ public class ArenaRulesUI : AStein2DUIBase
 
 	/// <summary>
 	/// Uses the first bracket, in the table's enumeration order, whose inclusive minRank to maxRank
-	/// range contains myRank. If there is none, the method returns before any label or container is
-	/// filled.
+	/// range contains myRank. If there is none, the own bracket's title and rewards are left out.
 	/// </summary>
 	private void InitData()
 	{
@@ -518,14 +517,12 @@ public class ArenaRulesUI : AStein2DUIBase
 			}
 		}
 
-	    if (rewardData == null)
+	    if (rewardData != null)
 	    {
-	        return;
+			string rankRangeFormat = ManualLangCommon.GetString(33001);
+			_rewardTitle.text = string.Format(rankRangeFormat, rewardData.minRank , rewardData.maxRank);
+			_myRewardContainer.SetContents(rewardData.rewardArr);
 	    }
-
-		string rankRangeFormat = ManualLangCommon.GetString(33001);
-		_rewardTitle.text = string.Format(rankRangeFormat, rewardData.minRank , rewardData.maxRank);
-		_myRewardContainer.SetContents(rewardData.rewardArr);
 		// Called after both containers are filled, because UpdateLayout reads their item counts
 		// and sizes.
 		_dailyRewardContainer.SetContents(GetRewardList().ToArray());

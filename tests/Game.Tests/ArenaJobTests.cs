@@ -18,7 +18,7 @@ public class ArenaJobTests
         }))
         {
             string shown = host.Play(GameHost.Concat(GameHost.EnterGame,
-                "click JingJiChang", "wait 2", "click player_detail_btn 3", "wait 1", "show",
+                "click JingJiChang", "wait 2", "click rules_btn", "wait 2", "show", "click mask", "wait 1", "click player_detail_btn 3", "wait 1", "show",
                 "click mask", "wait 1", "click rank_btn", "wait 2", "show", "click back_to_last_ui", "wait 1",
                 "click adjust_team_btn", "wait 2", "click hero_container/team_hero_item(Clone)/bg 1", "wait 1",
                 "click confirm_btn", "wait 2", "show",
@@ -30,6 +30,8 @@ public class ArenaJobTests
                 "click buy_challenge_times_btn", "wait 1", "click btn_ok", "wait 2", "show",
                 "click fight_history_btn", "wait 2", "click record_detail_btn", "wait 2", "show"));
 
+            // The rules, for a rank (120) past the reward brackets.
+            Assert.Contains("label  rules_desc_label: \"Challenge players ranked above you;", shown);
             // An opponent's detail and the ranking.
             Assert.Contains("label  player_name_label: \"Odrin\"  (Close/arena_player_detail_ui(Clone))", shown);
             Assert.Contains("label  other_player_rank_label: \"Rank 100\"", shown);
