@@ -396,16 +396,16 @@ public class GameCombat
 
         RtsTeam team;
 
-        // A Friendly unit joins the defender team and gets its index from the challenger count;
-        // enemy units work the other way.
+        // A Friendly unit joins the challenger team and gets its index from the challenger count;
+        // enemy units join the defender team.
         if (camp == CharacterCampType.Friendly)
         {
-            team = defenderTeam;
+            team = challengerTeam;
             index = GameBattleManager.GetInstance().curCombat.challengerTeam.Count;
         }
         else
         {
-            team = challengerTeam;
+            team = defenderTeam;
             index = GameBattleManager.GetInstance().curCombat.defenderTeam.Count;
         }
 
