@@ -350,18 +350,18 @@ public class SteinPlayer : ILODSprite
 	public void UpdateSkillPoint() {
         GameUserVipData vipData = VIP.GetInstance().Find(505);
         int skilPointMaxCount = vipData.GetMaxCount(505);
-        CountRecoveryValue(ref _skillPoint, ref skillPointRecoverTime, skilPointMaxCount, 5L);
+        CountRecoveryValue(ref _skillPoint, ref skillPointRecoverTime, skilPointMaxCount, 5L * 60 * 1000);
 	}
 	
 	public void UpdateEnergy() {
-        CountRecoveryValue(ref _energy, ref energyRecoverTime, maxEnergy, 6L);
+        CountRecoveryValue(ref _energy, ref energyRecoverTime, maxEnergy, 6L * 60 * 1000);
 	}
 
     private void CountRecoveryValue(ref int value, ref long updateTime, int maxValue, long singleRecoverTime)
     {
         float time = Time.time;
-        // Time.time is in seconds and updateTime is in milliseconds. For example, at 10 s with
-        // updateTime 9990 and a step of 5, the result is 2.
+        // Time.time is in seconds, updateTime and the step in milliseconds. For example, at 610 s
+        // with updateTime 10000 and a step of 300000, the result is 2.
         int recoverCount = (int)((time * 1000 - updateTime) / singleRecoverTime);
         if (recoverCount > 0)
         {
