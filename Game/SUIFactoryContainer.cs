@@ -84,11 +84,6 @@ public class SUIFactoryContainer : SUIItemContainer
         {
             for (int i = 0; i < _finalLength; i++)
             {
-                if (length > 0 && i > length)
-                {
-                    break;
-                }
-
                 var item = GetItem(i);
                 if (item == null)
                 {
